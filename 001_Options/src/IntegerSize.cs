@@ -1,0 +1,11 @@
+/// <summary>
+/// NotApplicable comes first, so it is what a new variable of this type holds.
+/// </summary>
+internal enum IntegerSize
+{
+    NotApplicable,
+    UnsignedByte,
+    UnsignedShort,
+    UnsignedInt,
+    UnsignedLong
+}

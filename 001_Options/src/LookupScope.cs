@@ -1,0 +1,10 @@
+/// <summary>
+/// TypesAndStaticMembers comes first, so it is what a new variable of this type holds.
+/// </summary>
+internal enum LookupScope // LookupScopes
+{
+    TypesAndStaticMembers,
+    BaseClasses,
+    Members,
+    BaseClassMembers
+}

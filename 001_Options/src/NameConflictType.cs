@@ -1,0 +1,10 @@
+#pragma warning disable CS8618
+
+/// <summary>
+/// None comes first, so it is what a new variable of this type holds.
+/// </summary>
+internal enum NameConflictType {
+    None,
+    MemberNamedSameAsNestedType,
+    MethodSameNameAsChangedMethodName,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// SampleLocation comes first, so it is what a new variable of this type holds.
+/// </summary>
+internal enum SearchLocation
+{
+    SampleLocation,
+    TestLocation,
+    FileLocation,
+}

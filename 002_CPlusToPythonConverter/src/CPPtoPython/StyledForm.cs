@@ -1,0 +1,25 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace CPPtoPython
+{
+    internal class StyledForm : Form
+    {
+        public StyledForm()
+        {
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            // Base load runs first so Load handlers see controls before the font is reset.
+            base.OnLoad(e);
+            // Only direct children get the font; controls nested inside panels or group boxes keep
+            // theirs.
+            foreach (object control in this.Controls)
+            {
+                ((Control)control).Font = new Font("Segoe UI", 9f);
+            }
+        }
+    }
+}

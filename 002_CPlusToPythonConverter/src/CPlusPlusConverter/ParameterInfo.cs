@@ -1,0 +1,979 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace CPlusPlusConverter
+{
+    /// <summary>
+    /// Describes the declared type of one variable or parameter and rewrites each use of that
+    /// variable so the converted code keeps the C++ meaning. Array, list and indexer element types
+    /// are held as nested instances so subscripted uses can be followed down to the element type.
+    /// </summary>
+    internal sealed class ParameterInfo : VariableTypeBase
+    {
+        private readonly TypeUsageUpdater UsageUpdater;
+        private readonly bool IsUnmappedType;
+        private readonly bool IsArrayVariable;
+        private readonly bool IsMultiDimensionalArray;
+        private readonly bool IsFunctionPointerType;
+        private readonly bool IsMemberFunctionPointer;
+        private readonly bool IsStaticMemberFunctionPointer;
+        private readonly bool IsClassLambda;
+        private readonly int StdFunctionParameterCount;
+        private readonly bool IsObjectType;
+        private readonly bool IsTypeInfoType;
+        private readonly bool IsPrimitiveType;
+        private readonly bool IsStringType;
+        private readonly bool IsReferenceLikeType;
+        private readonly System.Collections.Generic.List<IndexerInfo> Indexers;
+        private readonly System.Collections.Generic.List<MemberReplacement> MemberReplacements;
+        private bool IsSTLVectorType;
+        private bool IsSTLMapType;
+        private bool IsSTLPairType;
+        private ParameterInfo ArrayElementParam;
+        private ParameterInfo ListElementParam;
+        private ParameterInfo IndexerElementParam;
+        public readonly bool IsStruct;
+        public readonly bool IsPointer;
+        public readonly bool HasIndirectionOperator;
+        public readonly bool HasDereferenceOperator;
+        public readonly bool IsCompoundCaseStatement;
+        public readonly bool IsReference;
+        public readonly bool IsStringLike;
+        public readonly UserDefinedTypeCategory UserTypeCategory;
+        /// <summary>
+        /// Static guard against endless recursion when an indexer returns the type that declares
+        /// it. It is set only while the indexer element instance is being built and is reset in a
+        /// finally block.
+        /// </summary>
+        private static bool IsCreatingIndexerElement;
+        private readonly string FunctionPointerParameterNames = "";
+        private readonly System.Collections.Generic.List<OverloadedOperator> OverloadedOperators = new System.Collections.Generic.List<OverloadedOperator>();
+
+        public ParameterInfo(string classType, bool isPointer, bool isReference, UserDefinedTypeCategory userTypeCategory, bool isStringLike, string templateArguments, string arraySuffix, TypeCategory typeCategory, bool isCompoundCaseStatement)
+        {
+            ClassType = classType;
+            TemplateArguments = templateArguments;
+            Category = typeCategory;
+            // TypeArguments is parsed only when template arguments are present, so it keeps its
+            // default for non-template types.
+            if (TemplateArguments.Length > 0)
+            {
+                TypeArguments = TemplateHelper.GetTypeArguments(TemplateArguments);
+            }
+            if (arraySuffix.Length > 0)
+            {
+                IsArrayType = true;
+                ArraySuffix = arraySuffix;
+                // The rank is the number of '[' characters in the suffix, so "[3][4]" gives a rank
+                // of 2. A suffix that uses commas, such as "[,]", gives a rank of 1 even though it
+                // is multi-dimensional.
+                ArrayRank = StringFunctions.CountChar(ArraySuffix, '[');
+            }
+
+            ClassInfo classInfo;
+            bool classInfoFound;
+            GetClassInfo(out classInfo, out classInfoFound);
+            System.Collections.Generic.List<BaseClassReference> baseClasses;
+            if (classInfoFound)
+            {
+                IsStruct = classInfo.IsStruct;
+                baseClasses = classInfo.BaseClasses;
+            }
+            else
+            {
+                baseClasses = null;
+            }
+
+            IsCompoundCaseStatement = isCompoundCaseStatement;
+            MemberReplacements = GetMemberReplacements(ClassType, TemplateArguments, baseClasses);
+            if (IsArrayType)
+            {
+                IsArrayVariable = true;
+                // An array counts as multi-dimensional if its suffix has a comma or an adjacent
+                // "][". A later step converts single-index access only for arrays that are not
+                // multi-dimensional.
+                IsMultiDimensionalArray = ArraySuffix.IndexOf(',') > -1 || ArraySuffix.Contains("][");
+            }
+
+            UserTypeCategory = userTypeCategory;
+            IsStringLike = isStringLike;
+            if (IsStringLike)
+            {
+                IsReferenceLikeType = true;
+            }
+
+            PrimitiveType primitiveType;
+            // A known class is never looked up as a primitive, even if its name matches one. This
+            // keeps user types out of the primitive and string paths.
+            if (classInfoFound)
+            {
+                primitiveType = PrimitiveType.None;
+            }
+            else
+            {
+                primitiveType = TypeHelper.GetPrimitiveType(ClassType);
+                IsStringType = primitiveType == PrimitiveType.String;
+                if (IsStringType)
+                {
+                    IsReferenceLikeType = true;
+                }
+                else
+                {
+                    IsPrimitiveType = TypeHelper.IsPrimitive(primitiveType);
+                }
+            }
+
+            // Type names are collected only for non-primitive types, and only when
+            // App.CollectTypeNames is set.
+            if (primitiveType == PrimitiveType.None && App.CollectTypeNames)
+            {
+                TypeNameCollector.Add(ClassType);
+            }
+
+            // Double and Float are excluded here even if TypeHelper.IsPrimitive rejects them, so
+            // they never reach the object, enum or unmapped-type classification below.
+            if (!IsStringType && !IsPrimitiveType && primitiveType != PrimitiveType.Double && primitiveType != PrimitiveType.Float)
+            {
+                if (ClassType == "object")
+                {
+                    IsObjectType = true;
+                }
+                else if (ClassType == "std::type_info")
+                {
+                    IsTypeInfoType = true;
+                }
+                else if (!IsStringLike)
+                {
+                    IsEnumType = classInfoFound && classInfo.Kind == TypeKind.EnumType;
+                    if (!IsEnumType)
+                    {
+                        // A type listed in TypeReplacements maps to a known replacement and is not
+                        // reference-like. Any other class is marked unmapped and reference-like,
+                        // and a later step sends it through UnmappedTypes.ConvertUsage.
+                        if (TypeReplacements.Contains(ClassType))
+                        {
+                            IsReferenceLikeType = false;
+                        }
+                        else
+                        {
+                            IsReferenceLikeType = true;
+                            IsUnmappedType = true;
+                        }
+
+                        // classInfo can be null here when no class was found, so this check guards
+                        // the operator lookup.
+                        if (classInfo != null)
+                        {
+                            bool hasOtherOperators;
+                            bool hasIndirectionOperator;
+                            bool hasDereferenceOperator;
+                            System.Collections.Generic.List<OverloadedOperator> operators = classInfo.GetOverloadedOperators(out hasOtherOperators, out hasIndirectionOperator, out hasDereferenceOperator);
+                            if (operators != null)
+                            {
+                                OverloadedOperators.AddRange(operators);
+
+                                if (hasIndirectionOperator)
+                                {
+                                    HasIndirectionOperator = true;
+                                }
+
+                                if (hasDereferenceOperator)
+                                {
+                                    HasDereferenceOperator = true;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+
+            IsPointer = isPointer;
+            IsReference = isReference;
+            IsFunctionPointerType = UserTypeCategory == UserDefinedTypeCategory.FunctionPointerType;
+            if (IsFunctionPointerType)
+            {
+                if (classInfo != null)
+                {
+                    // For a function pointer, the member or static flags and the parameter names
+                    // come from the class info. When no class info exists, all of them keep their
+                    // defaults: false, false and "".
+                    classInfo.GetFunctionPointerInfo(out IsMemberFunctionPointer, out IsStaticMemberFunctionPointer, out FunctionPointerParameterNames);
+                }
+            }
+            else if (ClassType == "std::function" && TemplateArguments.Length > 0)
+            {
+                IsClassLambda = true;
+                // The argument count is read only when the template argument text ends in ')'. It
+                // looks at the character before the last one, so for example "void(int, int)>"
+                // gives a count of 2. Nested parentheses inside the argument list do not split it.
+                if (StringFunctions.PreviousNonWhitespaceChar(TemplateArguments, TemplateArguments.Length - 2) == ')')
+                {
+                    int index = TemplateArguments.LastIndexOf(')');
+                    int matchingIndex = GroupingHelper.GetMatchingOpenGroupingChar(TemplateArguments, index);
+                    if (matchingIndex > -1)
+                    {
+                        string delegateParams = GroupingHelper.SubstringBetween(TemplateArguments, matchingIndex, index);
+                        if (delegateParams.Length == 0 || delegateParams == Keywords.EmptyParameterList)
+                        {
+                            StdFunctionParameterCount = 0;
+                        }
+                        else
+                        {
+                            StdFunctionParameterCount = StringFunctions.SplitLevelRespectingParentheses(delegateParams, ',', false).Length;
+                        }
+                    }
+                }
+            }
+
+            if (primitiveType == PrimitiveType.None && !IsEnumType)
+            {
+                // Base classes are walked only for user types, not for "std::" types, so inherited
+                // vector, map or pair behaviour is detected as well.
+                SetContainerKind(ClassType);
+                if (!TextHelper.StartsWithOrdinal(ClassType, "std::") && baseClasses != null)
+                {
+                    foreach (BaseClassReference baseClass in baseClasses)
+                    {
+                        CheckBaseClass(baseClass);
+                    }
+                }
+            }
+
+            Indexers = ClassInfoStore.Instance.GetIndexers(ClassType);
+            HasIndexers = Indexers != null && Indexers.Count > 0;
+            // A pointer variable never applies the class's -> or * overloads to itself, so both
+            // flags are cleared after the operator scan.
+            if (IsPointer)
+            {
+                HasIndirectionOperator = false;
+                HasDereferenceOperator = false;
+            }
+
+            UsageUpdater = new TypeUsageUpdater(ClassType, TemplateArguments, ArraySuffix, IsPointer);
+            // An array's element info is the same type with an empty suffix. It returns early, so
+            // an array never also gets list or indexer element info.
+            if (ArraySuffix.Length > 0)
+            {
+                ArrayElementParam = new ParameterInfo(ClassType, isPointer, isReference, userTypeCategory, isStringLike, TemplateArguments, "", Category, isCompoundCaseStatement);
+                return;
+            }
+
+            if (primitiveType == PrimitiveType.None && !IsEnumType)
+            {
+                CreateElementInfo();
+            }
+        }
+
+        public bool IsIndexable
+        {
+            get
+            {
+                // True for strings, arrays, string-like types and types with indexers.
+                // Multi-dimensional arrays are included here even though single-index conversion
+                // skips them.
+                return IsStringType || IsArrayType || HasIndexers || IsStringLike;
+            }
+        }
+
+        public bool IsNonArrayClassType
+        {
+            get
+            {
+                return !IsPointer && !IsArrayType && UserTypeCategory == UserDefinedTypeCategory.ClassicUserDefinedType;
+            }
+        }
+
+        /// <summary>
+        /// Handles a plain function pointer that is assigned a named function, as in "fp = f;". The
+        /// right side is rewritten into a lambda that forwards the parameter names. A known
+        /// function is called directly, and anything else is called through ".invoke(...)".
+        /// </summary>
+        public void UpdateMemberPointer(ref string output, string varName, int outputIndex, int varIndex)
+        {
+            if (IsFunctionPointerType)
+            {
+                if (!IsMemberFunctionPointer)
+                {
+                    if (outputIndex < output.Length)
+                    {
+                        if (StringFunctions.TextOccursAtIndex(output, outputIndex, varName, false, true, true) && StringFunctions.NextNonWhitespaceChar(output, varIndex) == '=')
+                        {
+                            int equalsSignIndex = output.IndexOf('=', varIndex);
+                            string rightSide = output.Substring(equalsSignIndex + 1).Trim().TrimEnd(';', ' ');
+                            // The literal "None" is skipped so that assigning null to the pointer
+                            // is left unchanged.
+                            if (rightSide != "None" && FunctionReferences.IsFunctionName(rightSide))
+                            {
+                                if (ClassInfoStore.Instance.IsFunction(rightSide))
+                                {
+                                    output = output.Substring(0, equalsSignIndex + 1) + " (" + FunctionPointerParameterNames + ") => " + rightSide + "(" + FunctionPointerParameterNames + ");";
+                                }
+                                else
+                                {
+                                    output = output.Substring(0, equalsSignIndex + 1) + " (" + FunctionPointerParameterNames + ") => " + rightSide + ".invoke(" + FunctionPointerParameterNames + ");";
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Rewrites calls through a function pointer or std::function variable. The argument count
+        /// comes from the pointer's parameter names, or from the parsed std::function signature. It
+        /// returns false for any other type.
+        /// </summary>
+        public bool HandleCase(ref string code, VariableDeclarationInfo paramsListData, Scope scope, bool noErrorMessage, string variableName)
+        {
+            if (IsFunctionPointerType)
+            {
+                if (FunctionPointerParameterNames.Length == 0)
+                {
+                    return HandleCaseHelper(ref code, paramsListData, scope, noErrorMessage, variableName, 0);
+                }
+                else
+                {
+                    return HandleCaseHelper(ref code, paramsListData, scope, noErrorMessage, variableName, StringFunctions.SplitLevelRespectingParentheses(FunctionPointerParameterNames, ',', false).Length);
+                }
+            }
+            else if (IsClassLambda)
+            {
+                return HandleCaseHelper(ref code, paramsListData, scope, noErrorMessage, variableName, StdFunctionParameterCount);
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Returns at the first call it rewrites, so only one call per invocation is changed. If a
+        /// stop is requested, it returns false with the code left partly scanned.
+        /// </summary>
+        private bool HandleCaseHelper(ref string code, VariableDeclarationInfo paramsListData, Scope scope, bool noErrorMessage, string variableName, int namesOfCsParamsCount)
+        {
+            int searchStart = -1;
+            while ((searchStart = StringFunctions.IndexOf(code, paramsListData.VariableName, searchStart + 1, false, true)) > -1)
+            {
+                if (App.StopRequested)
+                {
+                    return false;
+                }
+
+                // A non-static member function pointer is passed as needing an instance. The
+                // minimum and maximum argument counts are both set to the expected count.
+                CallInfo paramInfo = new CallInfo(!IsStaticMemberFunctionPointer, false, false, (namesOfCsParamsCount > 0), namesOfCsParamsCount, namesOfCsParamsCount, false, paramsListData.IsStatic, false);
+                string tempData;
+                int thisIndex;
+                int callEndIndex;
+                string classVariableName;
+                if (MemberCalls.TryParseCall(code, paramsListData.VariableName, searchStart, paramInfo, out tempData, out thisIndex, out callEndIndex, out classVariableName))
+                {
+                    if (MemberCalls.ProcessCall(code, paramsListData.VariableName, searchStart, scope, paramsListData.IsStatic, paramsListData.DeclaringClass, paramsListData.DeclaringClassTypeArguments, null, tempData, variableName, paramInfo, noErrorMessage, CodeOrigin.UserCode, null, false, false, false, false))
+                    {
+                        // ".invoke" is inserted just before the argument list, so "fp(a)" becomes
+                        // "fp.invoke(a)". Inserting before the open parenthesis leaves thisIndex,
+                        // which is earlier, still valid for the "self." insertion that follows.
+                        if (code[callEndIndex - 1] == ')')
+                        {
+                            int closeParenIndex = code.LastIndexOf(')', callEndIndex - 1);
+                            int openParenIndex = GroupingHelper.GetMatchingOpenGroupingChar(code, closeParenIndex);
+                            if (openParenIndex > -1)
+                            {
+                                code = code.Insert(openParenIndex, ".invoke");
+                                // A non-static field used without an explicit object gets "self."
+                                // in front.
+                                if (paramsListData.IsField && !paramsListData.IsStatic && tempData.Length == 0)
+                                {
+                                    code = code.Insert(thisIndex, "self.");
+                                }
+                                return true;
+                            }
+                        }
+                    }
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Recursively sets the container flags from every non-"std::" ancestor. A base that names
+        /// its own class with the same type arguments is skipped, which prevents direct
+        /// self-recursion.
+        /// </summary>
+        private void CheckBaseClass(BaseClassReference baseClass)
+        {
+            if (baseClass != null)
+            {
+                SetContainerKind(baseClass.FullName);
+                ClassInfo classInfo;
+                if (!TextHelper.StartsWithOrdinal(baseClass.FullName, "std::") && ClassInfoStore.Instance.TryGetClassInfo(baseClass.FullName, baseClass.TypeArguments, out classInfo) && classInfo.BaseClasses != null)
+                {
+                    foreach (BaseClassReference innerBaseClass in classInfo.BaseClasses)
+                    {
+                        if (classInfo.Name != innerBaseClass.Name || classInfo.TypeArguments != innerBaseClass.TypeArguments)
+                        {
+                            if (App.StopRequested)
+                            {
+                                return;
+                            }
+
+                            CheckBaseClass(innerBaseClass);
+                        }
+                    }
+                }
+            }
+        }
+
+        private void SetContainerKind(string typeName)
+        {
+            // std::pair is checked first and returns early, so a pair is never also looked up as a
+            // container kind.
+            if (typeName == "std::pair")
+            {
+                IsSTLPairType = true;
+                return;
+            }
+
+            switch (ContainerKinds.GetContainerKind(typeName))
+            {
+                case ContainerKind.STLVector:
+                    IsSTLVectorType = true;
+                    break;
+                case ContainerKind.STLMap:
+                case ContainerKind.STLUnorderedMap:
+                    IsSTLMapType = true;
+                    break;
+            }
+        }
+
+        public bool IsListElementEnum
+        {
+            get
+            {
+                return ListElementParam != null && ListElementParam.IsEnumType;
+            }
+        }
+
+        /// <summary>
+        /// Moves from this variable to the type of the element reached by the subscript or
+        /// .get(...) that follows it. On a match it extends expression and endIndex past that
+        /// access. It returns null if no access follows or the element type is unknown.
+        /// </summary>
+        private ParameterInfo GetElementInfo(ref string code, ref string expression, ref int endIndex, out ElementAccessKind accessKind)
+        {
+            accessKind = ElementAccessKind.None;
+            if (IsArrayType)
+            {
+                if (endIndex < code.Length && StringFunctions.NextNonWhitespaceChar(code, endIndex) == '[')
+                {
+                    int subscriptStart = code.IndexOf('[', endIndex);
+                    char firstSubscriptChar = StringFunctions.NextNonWhitespaceChar(code, subscriptStart + 1);
+                    // Empty or comma-led subscripts such as "[]" or "[,]" are not element reads
+                    // and are skipped.
+                    if (firstSubscriptChar != ']' && firstSubscriptChar != ',' && firstSubscriptChar != '[')
+                    {
+                        int dimensionCount;
+                        int subscriptEnd = GroupingHelper.GetSubscriptEnd(code, subscriptStart, ArrayRank, out dimensionCount);
+                        if (subscriptEnd > -1)
+                        {
+                            endIndex = subscriptEnd + 1;
+                            // Only a subscript with a full set of indices reaches the element
+                            // type. A partial one, such as one index on a rank-2 array, still
+                            // moves endIndex forward but returns null.
+                            if (dimensionCount == ArrayRank)
+                            {
+                                expression = expression + code.Substring(subscriptStart, 1 + subscriptEnd - subscriptStart);
+                                if (ArrayElementParam != null)
+                                {
+                                    accessKind = ElementAccessKind.ArrayObjectType;
+                                    return ArrayElementParam;
+                                }
+                                return null;
+                            }
+                        }
+                    }
+                }
+            }
+            else if (IsListType)
+            {
+                if (ListElementParam == null)
+                {
+                    return null;
+                }
+
+                if (endIndex < code.Length)
+                {
+                    if (StringFunctions.NextNonWhitespaceChar(code, endIndex) == '[')
+                    {
+                        int subscriptStart = code.IndexOf('[', endIndex);
+                        int subscriptEnd = GroupingHelper.GetMatchingCloseGroupingChar(code, subscriptStart);
+                        if (subscriptEnd > -1)
+                        {
+                            expression = expression + code.Substring(endIndex, 1 + subscriptEnd - endIndex);
+                            endIndex = subscriptEnd + 1;
+                            accessKind = ElementAccessKind.ListElement;
+                            return ListElementParam;
+                        }
+                    }
+                    else if (StringFunctions.TextOccursAtIndex(code, endIndex, ".get(", false, true, true))
+                    {
+                        int argumentsStart = code.IndexOf('(', endIndex);
+                        int argumentsEnd = GroupingHelper.GetMatchingCloseGroupingChar(code, argumentsStart);
+                        if (argumentsEnd > -1)
+                        {
+                            expression = expression + code.Substring(endIndex, 1 + argumentsEnd - endIndex);
+                            endIndex = argumentsEnd + 1;
+                            accessKind = ElementAccessKind.ListElement;
+                            return ListElementParam;
+                        }
+                    }
+                }
+            }
+            else if (IndexerElementParam != null && endIndex < code.Length && StringFunctions.TextOccursAtIndex(code, endIndex, ".get(", false, true, true))
+            {
+                int argumentsStart = code.IndexOf('(', endIndex);
+                // An empty ".get()" call is not an indexer read and is skipped.
+                if (StringFunctions.NextNonWhitespaceChar(code, argumentsStart + 1) != ')')
+                {
+                    int argumentsEnd = GroupingHelper.GetMatchingCloseGroupingChar(code, argumentsStart);
+                    if (argumentsEnd > -1)
+                    {
+                        expression = expression + code.Substring(endIndex, 1 + argumentsEnd - endIndex);
+                        endIndex = argumentsEnd + 1;
+                        accessKind = ElementAccessKind.NonGenericTypeWithIndexer;
+                        return IndexerElementParam;
+                    }
+                }
+            }
+
+            return null;
+        }
+
+        public bool IsListElementArray
+        {
+            get
+            {
+                return ListElementParam != null && ListElementParam.IsArrayType;
+            }
+        }
+
+        public bool IsListElementPointer
+        {
+            get
+            {
+                return ListElementParam != null && ListElementParam.IsPointer;
+            }
+        }
+
+        /// <summary>
+        /// Builds element info only for non-array user types. "list&lt;T&gt;" gets a list element
+        /// of type T and is marked indexable. A non-template type with indexers gets the return
+        /// type of its first indexer.
+        /// </summary>
+        private void CreateElementInfo()
+        {
+            if (TemplateArguments.Length > 0)
+            {
+                IsListType = ClassType == "list";
+                if (IsListType)
+                {
+                    string typeArg = TemplateHelper.GetFirstTypeArgument(TemplateArguments);
+                    if (typeArg.Length == 0)
+                    {
+                        // A list with no readable type argument is treated as not being a list.
+                        IsListType = false;
+                        return;
+                    }
+
+                    HasIndexers = true;
+                    string tkType;
+                    string namEnclosingClas;
+                    string numStringLit;
+                    TypeParser.ParseType(typeArg, out tkType, out namEnclosingClas, out numStringLit);
+                    UserDefinedTypeCategory userType = ClassInfoStore.Instance.GetUserDefinedTypeCategory(tkType);
+                    ListElementParam = new ParameterInfo(tkType, false, false, userType, false, namEnclosingClas, numStringLit, new TypeCategory(), false);
+                }
+            }
+            else if (HasIndexers && !IsCreatingIndexerElement && Indexers != null)
+            {
+                string tkType;
+                string namEnclosingClas;
+                string numStringLit;
+                TypeParser.ParseType(Indexers[0].ReturnType, out tkType, out namEnclosingClas, out numStringLit);
+                string unqualifiedName = TypeParser.GetUnqualifiedName(tkType);
+                // When the indexer returns the declaring type itself, the flag stops the nested
+                // instance from building its own indexer element again.
+                IsCreatingIndexerElement = ClassType == unqualifiedName || TextHelper.EndsWithOrdinal(ClassType, "." + unqualifiedName);
+                try
+                {
+                    UserDefinedTypeCategory userType = ClassInfoStore.Instance.GetUserDefinedTypeCategory(tkType);
+                    IndexerElementParam = new ParameterInfo(tkType, false, false, userType, false, namEnclosingClas, numStringLit, new TypeCategory(), false);
+                }
+                finally
+                {
+                    IsCreatingIndexerElement = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Converts one use of a variable, spanning startIndex to endIndex, and keeps both indices
+        /// on the moved text as the code is edited. If the use is wrapped in parentheses, the span
+        /// is widened to include them and narrowed back in the finally block, even on early return.
+        /// </summary>
+        public static void ConvertUsage(ParameterInfo paramInfo, ref string code, bool isAssignmentTarget, System.Collections.Generic.List<string> imports, ref int statementIndex, ref int startIndex, ref int endIndex, bool operatorsOnly, bool isCasting)
+        {
+            bool isParenthesized = TypeParser.IsParenthesized(code, startIndex, endIndex);
+            if (isParenthesized)
+            {
+                endIndex = endIndex + 1;
+                startIndex = startIndex - 1;
+            }
+
+            try
+            {
+                string expression = code.Substring(startIndex, endIndex - startIndex);
+                int enclosingStart;
+                int enclosingEnd;
+                // The enclosing expression is converted first, recursively. If that moves or
+                // removes this use, the indices are re-found and the method stops so the use is
+                // not converted twice.
+                if (!operatorsOnly && ExpressionFinder.TryGetEnclosingExpression(code, startIndex, endIndex, out enclosingStart, out enclosingEnd))
+                {
+                    if (App.StopRequested)
+                    {
+                        return;
+                    }
+
+                    int enclosingEndExclusive = enclosingEnd + 1;
+                    ConvertUsage(paramInfo, ref code, false, imports, ref statementIndex, ref enclosingStart, ref enclosingEndExclusive, false, isCasting);
+                    int newStartIndex = StringFunctions.IndexOfIdentifier(code, expression, startIndex, true);
+                    if (newStartIndex != startIndex)
+                    {
+                        if (newStartIndex > -1)
+                        {
+                            startIndex = newStartIndex;
+                            endIndex = startIndex + expression.Length;
+                        }
+                        return;
+                    }
+                }
+
+                bool isFirstPass = true;
+                // The first pass converts the variable itself. Later passes step into the element
+                // reached by each following subscript or .get(...), so "a[i].x" converts both a
+                // and its element. The loop ends when no further element access is found.
+                while (isFirstPass || paramInfo.IsListType || paramInfo.IndexerElementParam != null || paramInfo.IsArrayType)
+                {
+                    if (isFirstPass)
+                    {
+                        isFirstPass = false;
+                    }
+                    else
+                    {
+                        ElementAccessKind accessKind;
+                        paramInfo = paramInfo.GetElementInfo(ref code, ref expression, ref endIndex, out accessKind);
+                        if (paramInfo == null)
+                        {
+                            return;
+                        }
+                    }
+
+                    // In operators-only mode, only the overloaded -> and * of non-pointer values
+                    // are rewritten.
+                    if (operatorsOnly)
+                    {
+                        if (!paramInfo.IsPointer)
+                        {
+                            if (paramInfo.HasIndirectionOperator)
+                            {
+                                UpdateMemberFunctionCallUpdateIfTemporaryPointer(ref code, paramInfo.OverloadedOperators, paramInfo.ClassType, expression, ref startIndex, ref endIndex);
+                            }
+
+                            if (paramInfo.HasDereferenceOperator)
+                            {
+                                UpdateMemberFunctionCallUpdateIfPointerDereference(ref code, paramInfo.OverloadedOperators, paramInfo.ClassType, endIndex);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        bool isClassReference = false;
+                        if (paramInfo.OverloadedOperators.Count > 0)
+                        {
+                            OperatorOverloads.ConvertOperatorUsage(ref code, expression, paramInfo.ClassType, paramInfo.OverloadedOperators, imports, paramInfo.IsPointer, out isClassReference, ref statementIndex, ref startIndex, ref endIndex);
+                        }
+
+                        if ((paramInfo.IsArrayType && !paramInfo.IsMultiDimensionalArray) || paramInfo.IsStringLike)
+                        {
+                            VariableUsageConverter.ConvertIndexableUsage(ref code, expression, ref startIndex, ref endIndex);
+                        }
+
+                        UpdateMemberFunctionDeclarationUsage(ref code, paramInfo, expression, isClassReference, isCasting, ref startIndex, ref endIndex);
+                        paramInfo.UsageUpdater.Update(ref code, ref startIndex, ref endIndex);
+                        // For arrays, the loop continues to the element whenever no whole-array
+                        // assignment or call was converted. It also continues when the use ends
+                        // the code.
+                        if (paramInfo.IsArrayType)
+                        {
+                            if (endIndex >= code.Length)
+                            {
+                                continue;
+                            }
+
+                            if (LibraryUsageConverter.TryConvertArrayAssignment(ref code, expression, startIndex, endIndex))
+                            {
+                                return;
+                            }
+
+                            if (!ArrayConversions.TryConvertArrayCall(ref code, expression, paramInfo.ClassType, startIndex))
+                            {
+                                continue;
+                            }
+
+                            return;
+                        }
+
+                        MemberReplacement replacement;
+                        // A matching member replacement ends the conversion, so the type-specific
+                        // steps below do not run on the replaced text.
+                        if (paramInfo.MemberReplacements != null && MemberReplacer.TryReplace(ref code, paramInfo.MemberReplacements, expression, ref startIndex, ref endIndex, out replacement))
+                        {
+                            return;
+                        }
+
+                        if (paramInfo.IsUnmappedType)
+                        {
+                            UnmappedTypes.ConvertUsage(ref code, expression, ref startIndex, ref endIndex);
+                        }
+
+                        if (paramInfo.IsPrimitiveType)
+                        {
+                            VariableUsageConverter.ConvertPrimitiveUsage(ref code, paramInfo.ClassType, ref startIndex, ref endIndex);
+                        }
+                        else if (paramInfo.IsEnumType)
+                        {
+                            AddIntCastForEnumSubscript(ref code, expression, ref startIndex, ref endIndex);
+                        }
+                        else if (paramInfo.IsObjectType)
+                        {
+                            LibraryUsageConverter.ConvertObjectUsage(ref code, expression, ref startIndex, ref endIndex);
+                        }
+
+                        if (paramInfo.HasIndexers && paramInfo.Indexers != null)
+                        {
+                            foreach (IndexerInfo indexer in paramInfo.Indexers)
+                            {
+                                IndexerConversions.ReplaceAccessors(ref code, endIndex, indexer.Name, "get", "set");
+                            }
+                        }
+
+                        if (paramInfo.IsStringType || paramInfo.IsStringLike)
+                        {
+                            ConvertStringLikeUsage(ref code, paramInfo.IsStringType, paramInfo.IsStringLike, isAssignmentTarget, expression, ref startIndex, ref endIndex);
+                        }
+                        else if (paramInfo.IsSTLVectorType)
+                        {
+                            LibraryUsageConverter.ConvertVectorUsage(ref code, expression, paramInfo.TemplateArguments, ref startIndex, ref endIndex);
+                        }
+                        else if (paramInfo.IsSTLMapType)
+                        {
+                            LibraryUsageConverter.ConvertMapUsage(ref code, expression, ref startIndex, ref endIndex);
+                        }
+                        else if (paramInfo.IsSTLPairType)
+                        {
+                            LibraryUsageConverter.ConvertPairUsage(ref code, expression, paramInfo.TemplateArguments, ref startIndex, ref endIndex);
+                        }
+                        else if (paramInfo.IsStruct)
+                        {
+                            VariableUsageConverter.ConvertStructUsage(ref code, endIndex);
+                        }
+                        else if (paramInfo.IsTypeInfoType)
+                        {
+                            LibraryUsageConverter.ConvertTypeInfoUsage(ref code, expression, ref startIndex, ref endIndex);
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                if (isParenthesized)
+                {
+                    startIndex = startIndex + 1;
+                    endIndex = endIndex - 1;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The order of steps matters here: assignment spacing, then subscript assignment, then the
+        /// class-reference check, then subscript index updates. Each step can shift the indices
+        /// that the next one uses.
+        /// </summary>
+        private static void UpdateMemberFunctionDeclarationUsage(ref string output, ParameterInfo var, string varName, bool isClassReference, bool isCasting, ref int varOutputDataIndex, ref int varOutputDataLength)
+        {
+            TypeParser.NormalizeVariableUsage(ref output, varName);
+
+            if (var.IsArrayVariable)
+            {
+                output = StringFunctions.ReplaceText(output, "]=", "] =", true, false, true);
+            }
+
+            if (var.IsArrayVariable)
+            {
+                ReferenceConversions.HandleSubscriptAssignment(ref output, varName, ref varOutputDataIndex, ref varOutputDataLength);
+            }
+
+            bool isCsStaticClassReference;
+            if (isClassReference)
+            {
+                isCsStaticClassReference = true;
+            }
+            else
+            {
+                if (var.IsPointer || var.IsStringType || var.IsArrayVariable)
+                {
+                    isCsStaticClassReference = ReferenceConversions.UpdateIfClassReference(ref output, varName, var.IsStringType || var.IsArrayVariable, ref varOutputDataIndex, ref varOutputDataLength);
+                }
+                else
+                {
+                    isCsStaticClassReference = false;
+                }
+            }
+
+            if (var.IsArrayVariable)
+            {
+                ReferenceConversions.UpdateSubscriptIndex(ref output, varName, ref varOutputDataIndex, ref varOutputDataLength);
+            }
+
+            if (!isCasting && !var.IsStringType && !var.IsArrayVariable && !var.IsReference && !var.IsStringLike)
+            {
+                // Copy semantics are added only for class values that are not casts, strings,
+                // arrays, references or string-like. A pointer qualifies only when it refers to a
+                // class, or when the name is "this" or "base".
+                if (isCsStaticClassReference || !var.IsPointer || varName == "this" || varName == "base")
+                {
+                    if (Options.Instance.AddCopyConstructorCalls)
+                    {
+                        // A statement that begins with "name=" gets a copy-constructor call. A
+                        // plain "return name;" is instead wrapped so that a copy is returned.
+                        if (output.Substring(0, varOutputDataIndex).Trim().Length == 0 && StringFunctions.TextOccursAtIndex(TextHelper.TrimLeadingWhitespace(output), 0, varName + "=", false, false, true))
+                        {
+                            VariableUsageConverter.AddCopyConstructorCall(ref output, varName, var.UserTypeCategory, var.IsPointer, var.ClassType, var.TemplateArguments, isCsStaticClassReference);
+                        }
+                        else if (output.Substring(0, varOutputDataIndex).Trim() == Keywords.Return && StringFunctions.NextNonWhitespaceChar(output, varOutputDataLength) == ';')
+                        {
+                            UpdateReturnExpressionWithCast(ref output, varName, var, ref varOutputDataIndex, ref varOutputDataLength);
+                        }
+                    }
+                }
+            }
+
+            if (var.IsReferenceLikeType)
+            {
+                ReferenceConversions.UpdateSubscriptIndex(ref output, varName, ref varOutputDataIndex, ref varOutputDataLength);
+            }
+        }
+
+        private static void UpdateReturnExpressionWithCast(ref string output, string varName, ParameterInfo var, ref int varOutputDataIndex, ref int varOutputDataLength)
+        {
+            if (Options.Instance.AddCopyConstructorCalls && var.IsNonArrayClassType)
+            {
+                string copyExpression = TypeKeywords.New + " " + var.ClassType + var.TemplateArguments;
+                // The whole statement is replaced, which keeps only its leading whitespace. The
+                // indices are then reset to the variable inside the new parentheses.
+                output = StringFunctions.GetLeadingWhitespace(output) + Keywords.Return + " " + copyExpression + "(" + varName + ");";
+                varOutputDataIndex = TextHelper.IndexOfOrdinal(output, "(" + varName + ")") + 1;
+                varOutputDataLength = varOutputDataIndex + varName.Length;
+                ClassInfo classInfo = ClassInfoStore.Instance.GetClassInfo(var.ClassType);
+                if (classInfo != null && !classInfo.HasCopyConstructor)
+                {
+                    ConversionNotes.Report(ConversionNote.CopyConstructor);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A string-like read is converted before the generic string and access rewrites. It is
+        /// skipped when the variable is being assigned to.
+        /// </summary>
+        private static void ConvertStringLikeUsage(ref string code, bool isString, bool isStringLike, bool isAssignmentTarget, string expression, ref int startIndex, ref int endIndex)
+        {
+            if (isStringLike && !isAssignmentTarget)
+            {
+                VariableUsageConverter.ConvertStringLikeRead(ref code, expression, startIndex, endIndex);
+            }
+
+            if (isString)
+            {
+                LibraryUsageConverter.ConvertStringUsage(ref code, expression, ref startIndex, ref endIndex);
+            }
+
+            if (isStringLike)
+            {
+                VariableUsageConverter.ConvertStringLikeAccess(ref code, ref startIndex, ref endIndex);
+            }
+        }
+
+        private static void UpdateMemberFunctionCallUpdateIfTemporaryPointer(ref string output, System.Collections.Generic.List<OverloadedOperator> operators, string classType, string varName, ref int varOutputDataIndex, ref int varOutputDataLength)
+        {
+            if (operators != null)
+            {
+                // Only the first indirection overload is applied.
+                foreach (OverloadedOperator param in operators)
+                {
+                    if (param.Kind == OperatorKind.OpIndirection)
+                    {
+                        VariableUsageConverter.ConvertIndirectionOperator(ref output, varName, classType, param.ReturnType, false, ref varOutputDataIndex, ref varOutputDataLength);
+                        return;
+                    }
+                }
+            }
+        }
+
+        private static void UpdateMemberFunctionCallUpdateIfPointerDereference(ref string output, System.Collections.Generic.List<OverloadedOperator> operators, string classType, int varOutputDataLength)
+        {
+            if (operators != null)
+            {
+                foreach (OverloadedOperator param in operators)
+                {
+                    if (param.Kind == OperatorKind.OpDereference)
+                    {
+                        VariableUsageConverter.ConvertDereferenceOperator(ref output, classType, param.ReturnType, varOutputDataLength);
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// An enum used as a subscript is cast to int. This covers "[e" and ", e]", for example
+        /// "a[i, e]" becomes "a[i, (int)e]". The indices are then moved past the inserted "(int)".
+        /// </summary>
+        private static void AddIntCastForEnumSubscript(ref string code, string expression, ref int startIndex, ref int endIndex)
+        {
+            bool isSubscript = false;
+            if (startIndex > 0)
+            {
+                if (StringFunctions.PreviousNonWhitespaceChar(code, startIndex - 1) == '[')
+                {
+                    isSubscript = true;
+                }
+                else if (StringFunctions.PreviousNonWhitespaceChar(code, startIndex - 1) == ',' && endIndex < code.Length && StringFunctions.NextNonWhitespaceChar(code, endIndex) == ']')
+                {
+                    isSubscript = true;
+                }
+            }
+
+            if (isSubscript)
+            {
+                code = code.Insert(startIndex, "(int)");
+                startIndex = StringFunctions.IndexOfIdentifier(code, expression, startIndex, true);
+                endIndex = startIndex + expression.Length;
+            }
+        }
+    }
+}

@@ -1,0 +1,239 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Holds per-class facts gathered while scanning declarations: instance fields, overloaded
+/// operators and, for function-pointer types, the parameter list rebuilt as names.
+/// </summary>
+internal sealed class ClassDefinition : TypeDefinition
+{
+	private List<OperatorMethod> _operatorMethods;
+	private bool _hasLessThanOperator = false;
+	private bool _isMarked = false;
+	private bool _hasKeyword = false;
+	private string _parameterNames = "";
+
+	public List<string> InstanceFields { get; private set; } = new List<string>();
+	public int ReferenceCount { get; private set; }
+
+	public ClassDefinition(string name, string qualifiedName, TypeCategory category, TypeKind kind, List<BaseTypeInfo> baseTypes, List<string> templateParameters) : base(name, qualifiedName, category, templateParameters, kind, baseTypes)
+	{
+	}
+
+	public void AddInstanceField(string field)
+	{
+		this.InstanceFields.Add(field);
+	}
+
+	public bool HasInstanceFields
+	{
+		get
+		{
+			return this.InstanceFields.Count > 0;
+		}
+	}
+
+	/// <summary>
+	/// Advances lineIndex before each insert, so the block lands after the current line in order
+	/// and lineIndex ends on the trailing blank line it inserts.
+	/// </summary>
+	public void InsertInstanceFieldsComment(List<string> lines, ref int lineIndex, string indent)
+	{
+		lineIndex++;
+		lines.Insert(lineIndex, indent + "// instance fields found by C++ to Python Converter:");
+		foreach (string fieldName in this.InstanceFields)
+		{
+			lineIndex++;
+			lines.Insert(lineIndex, indent + fieldName);
+		}
+		lineIndex++;
+		lines.Insert(lineIndex, "");
+	}
+
+	public void IncrementReferenceCount()
+	{
+		this.ReferenceCount++;
+	}
+
+	/// <summary>
+	/// The mark flag only ever sets the marked state; a later call with false leaves an earlier
+	/// true in place.
+	/// </summary>
+	public void SetFunctionPointerInfo(string declaration, bool mark)
+	{
+		if (mark)
+		{
+			this._isMarked = true;
+		}
+		this._hasKeyword = CodeText.IndexOfWord(declaration, Keywords.FunctionPointerKeyword, 0, true) > -1;
+
+		int closeParenPos = declaration.LastIndexOf(')');
+		// Uses the last ')' so the parameter list is taken from the end of the declaration rather
+		// than from an earlier parenthesized part.
+		int openParenPos = ParenthesisHelper.FindOpeningParenthesis(declaration, closeParenPos);
+		if (openParenPos > -1)
+		{
+			string paramString = ParenthesisHelper.GetTextBetween(declaration, openParenPos, closeParenPos);
+
+			string newText = "";
+
+			// An empty parameter list leaves an empty name string, but it still overwrites the
+			// previous value.
+			if (paramString.Length > 0)
+			{
+				string[] parameters = CodeText.SplitOutsideBrackets(paramString, ',', false);
+
+				int paramNameCounter = 0;
+
+				for (int i = 0; i < parameters.Length; i++)
+				{
+					if (i > 0)
+					{
+						newText += ", ";
+					}
+
+					int arrayPos;
+					// Array bounds are cut off, so "int a[4]" is treated as "int a".
+					if (CodeText.EndsWithText(parameters[i], -1, ']', true))
+					{
+						arrayPos = parameters[i].IndexOf('[');
+
+						if (arrayPos > -1)
+						{
+							parameters[i] = parameters[i].Substring(0, arrayPos);
+						}
+					}
+
+					string paramNoValue = parameters[i].TrimStart().TrimEnd('*', '&', ' ');
+
+					// A parameter with no space, or one containing '>', is taken to have no name,
+					// so a generated one is used: "int, char*" becomes "p1, p2".
+					if (paramNoValue.IndexOf(' ') == -1 || StringUtil.ContainsChar(paramNoValue, '>'))
+					{
+						// A variadic "..." is not counted and goes on to the name parser instead
+						// of getting a generated name.
+						if (paramNoValue != "...")
+						{
+							paramNameCounter++;
+							newText += "p" + paramNameCounter;
+							continue;
+						}
+					}
+
+					string newParamType = DeclarationParser.GetParameterName(parameters[i].Trim(), -1);
+					newText += newParamType;
+				}
+			}
+
+			this._parameterNames = newText;
+		}
+	}
+
+	public void AddOperatorMethod(string declaration)
+	{
+		OperatorKind fmpOp = OperatorParser.GetOperatorKind(declaration);
+		// Operators that are not converted are dropped, except that assignment is still recorded
+		// as a flag.
+		if (fmpOp == OperatorKind.OpNotConverted)
+		{
+			if (StringUtil.IndexOfText(declaration, "operator =") > -1)
+			{
+				this.HasAssignmentOperator = true;
+			}
+		}
+		else
+		{
+			if (fmpOp == OperatorKind.OpFunctorMethod)
+			{
+				this.HasFunctorMethod = true;
+			}
+			else if (fmpOp == OperatorKind.OpLogicalNot)
+			{
+				this.HasLogicalNotOperator = true;
+			}
+			else if (fmpOp == OperatorKind.OpIndirection)
+			{
+				this.HasIndirectionOperator = true;
+				// Indirection and dereference operators are also reported to the file's type
+				// registry so calls returning this type can be handled.
+				this.SourceFile.TypeRegistry.RegisterPointerOperator();
+			}
+			else if (fmpOp == OperatorKind.OpDereference)
+			{
+				this.HasDereferenceOperator = true;
+				this.SourceFile.TypeRegistry.RegisterPointerOperator();
+			}
+
+			OperatorMethod operatorMethod;
+
+			if (fmpOp == OperatorKind.OpExplicitCast)
+			{
+				string castTo = CastParser.GetCastType(declaration);
+
+				// A cast operator is kept only when its cast text starts with the operator
+				// keyword; the rest after the keyword becomes the target type, otherwise nothing
+				// is added.
+				if (StringUtil.ContainsText(castTo, Keywords.Operator))
+				{
+					operatorMethod = new OperatorMethod(castTo.Substring(Keywords.Operator.Length).TrimStart());
+				}
+				else
+				{
+					return;
+				}
+			}
+			else
+			{
+				operatorMethod = new OperatorMethod(fmpOp);
+			}
+
+			// The list is created on first use, so GetOperatorMethods returns null for a class
+			// with no converted operators.
+			if (this._operatorMethods == null)
+			{
+				this._operatorMethods = new List<OperatorMethod>();
+			}
+
+			this._operatorMethods.Add(operatorMethod);
+
+			if (fmpOp == OperatorKind.OpLessThan)
+			{
+				this._hasLessThanOperator = true;
+			}
+		}
+	}
+
+	public bool HasLessThanOperator
+	{
+		get
+		{
+			return this._hasLessThanOperator;
+		}
+	}
+
+	public void GetFunctionPointerInfo(out bool isMarked, out bool hasKeyword, out string parameterNames)
+	{
+		// Only function-pointer types report the recorded values; any other kind gets false, false
+		// and an empty string.
+		if (this.Kind == TypeKind.FunctionPointerType)
+		{
+			isMarked = this._isMarked;
+			hasKeyword = this._hasKeyword;
+			parameterNames = this._parameterNames;
+		}
+		else
+		{
+			isMarked = false;
+			hasKeyword = false;
+			parameterNames = "";
+		}
+	}
+
+	public List<OperatorMethod> GetOperatorMethods(out bool hasLogicalNotOperator, out bool hasIndirectionOperator, out bool hasDereferenceOperator)
+	{
+		hasLogicalNotOperator = this.HasLogicalNotOperator;
+		hasIndirectionOperator = this.HasIndirectionOperator;
+		hasDereferenceOperator = this.HasDereferenceOperator;
+		return this._operatorMethods;
+	}
+}

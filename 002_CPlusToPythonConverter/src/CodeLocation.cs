@@ -1,0 +1,9 @@
+/// <summary>
+/// Where the code being converted came from.
+/// </summary>
+internal enum CodeLocation
+{
+    SampleLocation,
+    TestLocation,
+    FileLocation
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Where the code for a symbol comes from.
+/// </summary>
+internal enum CodeOrigin
+{
+    UserCode,
+    CustomAssemblyCode,
+    SystemAssemblyCode
+}

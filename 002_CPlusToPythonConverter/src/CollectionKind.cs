@@ -1,0 +1,9 @@
+/// <summary>
+/// Kinds of collection produced in the converted output.
+/// </summary>
+internal enum CollectionKind
+{
+    ListType,
+    DictionaryType,
+    ArrayType
+}

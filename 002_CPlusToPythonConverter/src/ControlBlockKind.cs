@@ -1,0 +1,14 @@
+/// <summary>
+/// Kind of C++ control statement being converted; NoBlock marks code outside any block.
+/// </summary>
+internal enum ControlBlockKind
+{
+	NoBlock,
+	IfBlock,
+	ElseIfBlock,
+	ForBlock,
+	WhileBlock,
+	DoWhileBlock,
+	SwitchBlock,
+	OtherBlock
+}

@@ -1,0 +1,500 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Holds method bodies that were written outside their class, keyed by class name, until a matching
+/// declaration takes them or they are emitted as a standalone class. The state is static, so Clear
+/// must run between conversions or bodies leak into the next output.
+/// </summary>
+internal static class DorbevoOrphanedMethodImplementations
+{
+    public const string DorbevoOrphanedMethodImplementationMarker = "Dorbevo Orphaned Method Implementation";
+    public const string DorbevoMethodImplementationNotFoundMarker = "Dorbevo Method Implementation Not Found";
+
+    /// <summary>
+    /// Keys may carry a dotted namespace path ("ns.Outer"), which the wrapped and VB transfer
+    /// methods split off at the last dot.
+    /// </summary>
+    private static readonly Dictionary<string, List<ProcessedFunction>> classes = new Dictionary<string, List<ProcessedFunction>>();
+
+    public static void Clear()
+    {
+        classes.Clear();
+    }
+
+    public static bool HasOrphanedImplementations
+    {
+        get
+        {
+            return classes.Count > 0;
+        }
+    }
+
+    /// <summary>
+    /// Returns a copy, so callers can enumerate it while entries are removed from the dictionary.
+    /// </summary>
+    public static List<string> ClassNames
+    {
+        get
+        {
+            List<string> classNames = new List<string>();
+            foreach (string className in classes.Keys)
+            {
+                classNames.Add(className);
+            }
+            return classNames;
+        }
+    }
+
+    /// <summary>
+    /// Throws KeyNotFoundException if className has no pending bodies; callers should take names
+    /// from ClassNames. Each body gets its own not-found note, and a blank line separates
+    /// consecutive bodies.
+    /// </summary>
+    public static void AppendOrphanedImplementations(ref string text, string className, string indent)
+    {
+        bool first = true;
+        foreach (ProcessedFunction function in classes[className])
+        {
+            if (!first)
+            {
+                text = text + "\r\n";
+            }
+            string note = "";
+            Notes.AppendNote(ref note, NoteType.MethodDeclarationNotFound_CPlusSource);
+            text = text + "\r\n" + note;
+            function.AppendTo(ref text, indent);
+            first = false;
+        }
+    }
+
+    /// <summary>
+    /// Only property and method header lines are checked; every other line type reports false
+    /// without consulting the implemented-methods set.
+    /// </summary>
+    public static void CheckForMethodImplementationNotFound(LineType lineType, string line, out bool implementationNotFound)
+    {
+        if (lineType == LineType.DeclspecProperty || lineType == LineType.MethodHeader)
+        {
+            implementationNotFound = LineTypeHelper.IsImplementationMissing(line, ConversionContext.Instance.ImplementedMethods);
+            if (App.InsertNotes && implementationNotFound)
+            {
+                Notes.Add(NoteType.MethodDeclarationNotFound_CPlusSource);
+            }
+        }
+        else
+        {
+            implementationNotFound = false;
+        }
+    }
+
+    /// <summary>
+    /// Returns true only when a pending body was inserted after iLine, which then points at the
+    /// last inserted line. foundMarker is set only when the marker was present but nothing matched,
+    /// so the caller can tell a leftover marker from an ordinary line.
+    /// </summary>
+    public static bool ProcessImplementationNotFoundMarker(ref string line, List<string> lines, ref int iLine, out bool foundMarker)
+    {
+        foundMarker = false;
+        if (StringHelper.ContainsToken(line, 0, App.CommentDelimiter, true, true, true) && line.Contains(DorbevoMethodImplementationNotFoundMarker))
+        {
+            int markerIndex = StringSearch.IndexOf(line, DorbevoMethodImplementationNotFoundMarker);
+            string function = line.Substring(markerIndex + DorbevoMethodImplementationNotFoundMarker.Length);
+            string trailingComment;
+            LineHelper.SplitTrailingComment(ref function, out trailingComment);
+            // The marker text is expected as "Class-signature". The first dash splits it, so a
+            // class name containing a dash would be cut short.
+            int classSeparator = function.IndexOf('-');
+            if (classSeparator > -1)
+            {
+                string className = function.Substring(0, classSeparator);
+                string functionDefinition = function.Substring(classSeparator + 1);
+                // Drops the marker from the line, whether or not a matching body is then found.
+                line = line.Substring(0, markerIndex);
+
+                if (classes.ContainsKey(className))
+                {
+                    bool foundFunction = false;
+                    for (int p = 0; p < classes[className].Count; p++)
+                    {
+                        if (classes[className][p].TryInsert(functionDefinition, lines, ref iLine))
+                        {
+                            // Removing during the index loop is only safe because the loop breaks
+                            // right after. The class key is dropped once empty so
+                            // HasOrphanedImplementations turns false.
+                            classes[className].RemoveAt(p);
+                            if (classes[className].Count == 0)
+                            {
+                                classes.Remove(className);
+                            }
+                            foundFunction = true;
+                            break;
+                        }
+                    }
+                    if (foundFunction)
+                    {
+                        return true;
+                    }
+                }
+            }
+
+            // Reached both when no class separator was found and when no pending body matched. The
+            // trailing comment is put back so it is not lost.
+            foundMarker = true;
+            if (trailingComment.Length > 0)
+            {
+                line = line + " " + App.CommentDelimiter + trailingComment;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// The comment carries "marker name[:namespace]". The marker is stripped from the comment
+    /// before the line is searched, so the marker text never ends up in the output.
+    /// </summary>
+    public static bool ProcessOrphanedImplementation(ref string line, ref string comment, List<string> lines, int iLine)
+    {
+        string functionName;
+        int markerIndex = StringSearch.IndexOf(comment, DorbevoOrphanedMethodImplementationMarker);
+        string markerText = comment.Substring(markerIndex + DorbevoOrphanedMethodImplementationMarker.Length);
+        string namespaceName;
+        int colonIndex = markerText.IndexOf(':');
+        if (colonIndex > -1)
+        {
+            functionName = markerText.Substring(0, colonIndex).Trim();
+            namespaceName = markerText.Substring(colonIndex + 1);
+        }
+        else
+        {
+            functionName = markerText;
+            namespaceName = "";
+        }
+
+        if (markerIndex == 0)
+        {
+            comment = "";
+        }
+        else
+        {
+            comment = comment.Substring(0, markerIndex);
+        }
+
+        // Looks for the qualified form "Qualifier.name" to learn the owning class. Without a
+        // dot-qualified match the line is left for normal processing and false is returned.
+        int nameIndex = StringSearch.IndexOf(line, "." + functionName);
+        if (nameIndex > -1)
+        {
+            string qualifier = IdentifierHelper.GetPrecedingIdentifier(line, nameIndex - 1);
+            if (qualifier.Length > 0)
+            {
+                if (qualifier.IndexOf('.') > -1)
+                {
+                    // For property accessors the name found is "get" or "set", so the search steps
+                    // back one dot. Then "A.Prop.get" yields qualifier A and name Prop.
+                    if (functionName == "get" || functionName == "set")
+                    {
+                        nameIndex = line.LastIndexOf('.', nameIndex - 1);
+                        qualifier = IdentifierHelper.GetPrecedingIdentifier(line, nameIndex - 1);
+                        functionName = IdentifierHelper.GetFollowingIdentifier(line, nameIndex + 1);
+                    }
+                }
+
+                string className = (namespaceName.Length > 0 ? namespaceName + "." : "") + qualifier;
+                // Strips the class qualifier, so the body reads as an in-class member once it is
+                // moved.
+                line = StringHelper.ReplaceFirst(line, qualifier + "." + functionName, functionName, false, false, true);
+
+                List<string> functionLines;
+                // A destructor ("~Name") has no direct equivalent. The header is replaced with
+                // close() for Java and Dispose() for C# and VB, and virtual or Overridable is kept
+                // when present.
+                if (StringSearch.StartsWith(functionName, '~'))
+                {
+                    if (App.UsesJavaSyntax)
+                    {
+                        line = StringHelper.GetLeadingWhitespace(line) + TargetKeywords.Public + " " + TargetKeywords.Void + " close()";
+                    }
+                    else if (App.UsesCSharpSyntax)
+                    {
+                        bool isVirtual = StringHelper.ContainsToken(line, 0, TargetKeywords.Virtual, true, true, true);
+                        line = StringHelper.GetLeadingWhitespace(line) + TargetKeywords.Public + " " + (isVirtual ? TargetKeywords.Virtual + " " : "") + TargetKeywords.Void + " Dispose()";
+                    }
+                    else if (App.UsesVBSyntax)
+                    {
+                        bool isOverridable = StringHelper.ContainsToken(line, 0, "Overridable ", true, true, true);
+                        line = StringHelper.GetLeadingWhitespace(line) + "Public " + (isOverridable ? "Overridable " : "") + "Sub Dispose()";
+                    }
+                }
+
+                functionLines = new List<string>();
+                // Pulls the rest of the method body out of lines, starting at iLine, into
+                // functionLines.
+                MethodExtractor.ExtractMethod(ref line, lines, iLine, functionLines);
+                if (!classes.ContainsKey(className))
+                {
+                    classes.Add(className, new List<ProcessedFunction>());
+                }
+                classes[className].Add(new ProcessedFunction(functionName, functionLines));
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Emits each class holding unclaimed bodies as a new class after iLine, leaving iLine on the
+    /// last inserted line. The store is emptied afterwards, so it can run only once per batch.
+    /// </summary>
+    public static void TransferProcessedFunctions(List<string> lines, ref int iLine)
+    {
+        foreach (string className in classes.Keys)
+        {
+            iLine++;
+            lines.Insert(iLine, "");
+            iLine++;
+            lines.Insert(iLine, TargetKeywords.Public + " " + TargetKeywords.Class + " " + className);
+            iLine++;
+            lines.Insert(iLine, "{");
+
+            foreach (ProcessedFunction function in classes[className])
+            {
+                function.Output("", lines, ref iLine);
+            }
+
+            iLine++;
+            lines.Insert(iLine, "}");
+        }
+
+        classes.Clear();
+    }
+
+    /// <summary>
+    /// Like TransferProcessedFunctions, but a dotted key becomes nested namespace blocks. For
+    /// "a.b.C" it opens namespace a, then an indented namespace b, then class C, and closes the
+    /// braces in reverse.
+    /// </summary>
+    public static void TransferProcessedFunctionsWrapped(List<string> lines, ref int iLine, HashSet<string> classNames)
+    {
+        foreach (string className in classes.Keys)
+        {
+            string classNameWOPath, path;
+
+            int classSeparator = className.LastIndexOf('.');
+            if (classSeparator > -1)
+            {
+                path = className.Substring(0, classSeparator).Trim();
+                classNameWOPath = className.Substring(classSeparator + 1);
+            }
+            else
+            {
+                path = "";
+                classNameWOPath = className;
+            }
+
+            if (!classNames.Contains(classNameWOPath))
+            {
+                // Records the bare class name in the caller's set, so later stages know the class
+                // now exists.
+                classNames.Add(classNameWOPath);
+            }
+            iLine++;
+            lines.Insert(iLine, "");
+
+            string[] parenEnding = null;
+            string spacesForPathNamespace = "";
+            string spacesForNestedNamespace;
+
+            if (path.Length > 0)
+            {
+                string[] pathSegments = path.Split(new char[] { '.' });
+                parenEnding = new string[pathSegments.Length];
+
+                for (int i = 0; i < pathSegments.Length; i++)
+                {
+                    string spaces;
+                    if (i > 0)
+                    {
+                        spaces = StringHelper.GetIndent(i);
+                    }
+                    else
+                    {
+                        spaces = "";
+                    }
+
+                    iLine++;
+                    lines.Insert(iLine, spaces + "namespace " + pathSegments[i].Trim());
+                    iLine++;
+                    lines.Insert(iLine, spaces + "{");
+
+                    parenEnding[i] = spaces + "}";
+
+                    spacesForPathNamespace = spaces;
+                }
+            }
+
+            // The class is indented one level past the innermost namespace, and is not indented at
+            // all when there is no path.
+            spacesForNestedNamespace = spacesForPathNamespace.Length > 0 ? spacesForPathNamespace + IndentSettings.OneLevel : "";
+
+            iLine++;
+            lines.Insert(iLine, spacesForNestedNamespace + TargetKeywords.Public + " " + TargetKeywords.Class + " " + classNameWOPath);
+            iLine++;
+            lines.Insert(iLine, spacesForNestedNamespace + "{");
+
+            foreach (ProcessedFunction function in classes[className])
+            {
+                function.Output(spacesForPathNamespace, lines, ref iLine);
+            }
+
+            iLine++;
+            lines.Insert(iLine, spacesForNestedNamespace + "}");
+
+            if (parenEnding != null)
+            {
+                for (int i = parenEnding.Length - 1; i >= 0; i--)
+                {
+                    iLine++;
+                    lines.Insert(iLine, parenEnding[i]);
+                }
+            }
+        }
+
+        classes.Clear();
+    }
+
+    /// <summary>
+    /// The VB form of the wrapped transfer. VB blocks close with End statements rather than braces,
+    /// so only the opening keyword lines are inserted as the blocks open.
+    /// </summary>
+    public static void TransferProcessedFunctionsVB(List<string> lines, ref int iLine, HashSet<string> classNames)
+    {
+        foreach (string className in classes.Keys)
+        {
+            string classNameWOPath, path;
+
+            int classSeparator = className.LastIndexOf('.');
+            if (classSeparator > -1)
+            {
+                path = className.Substring(0, classSeparator).Trim();
+                classNameWOPath = className.Substring(classSeparator + 1);
+            }
+            else
+            {
+                path = "";
+                classNameWOPath = className;
+            }
+
+            if (!classNames.Contains(classNameWOPath))
+            {
+                classNames.Add(classNameWOPath);
+            }
+            iLine++;
+            lines.Insert(iLine, "");
+
+            string[] namespaceEnding = null;
+            string spacesForPathNamespace = "";
+            string spacesForNestedNamespace;
+
+            if (path.Length > 0)
+            {
+                string[] pathSegments = path.Split(new char[] { '.' });
+                namespaceEnding = new string[pathSegments.Length];
+
+                for (int i = 0; i < pathSegments.Length; i++)
+                {
+                    string spaces;
+                    if (i > 0)
+                    {
+                        spaces = StringHelper.GetIndent(i);
+                    }
+                    else
+                    {
+                        spaces = "";
+                    }
+
+                    iLine++;
+                    lines.Insert(iLine, spaces + "Namespace " + pathSegments[i].Trim());
+
+                    namespaceEnding[i] = spaces + "End Namespace";
+
+                    spacesForPathNamespace = spaces;
+                }
+            }
+
+            spacesForNestedNamespace = spacesForPathNamespace.Length > 0 ? spacesForPathNamespace + IndentSettings.OneLevel : "";
+
+            iLine++;
+            lines.Insert(iLine, spacesForNestedNamespace + "Public Class " + classNameWOPath);
+
+            foreach (ProcessedFunction function in classes[className])
+            {
+                function.Output(spacesForPathNamespace, lines, ref iLine);
+            }
+
+            iLine++;
+            lines.Insert(iLine, spacesForNestedNamespace + "End Class");
+
+            if (namespaceEnding != null)
+            {
+                for (int i = namespaceEnding.Length - 1; i >= 0; i--)
+                {
+                    iLine++;
+                    lines.Insert(iLine, namespaceEnding[i]);
+                }
+            }
+        }
+
+        classes.Clear();
+    }
+
+    private class ProcessedFunction
+    {
+        private readonly string functionName;
+        private readonly List<string> functionLines = new List<string>();
+
+        public ProcessedFunction(string functionName, List<string> functionLines)
+        {
+            this.functionName = functionName;
+            this.functionLines = functionLines;
+        }
+
+        /// <summary>
+        /// Matches on an exact string compare between the stored name and the marker's signature
+        /// text. Only bodies whose first line is unindented get one extra level.
+        /// </summary>
+        public bool TryInsert(string functionDefinition, List<string> lines, ref int iLine)
+        {
+            if (functionName == functionDefinition)
+            {
+                // Throws if functionLines is empty. ExtractMethod is relied on to return at least
+                // one line.
+                bool indent = !StringSearch.StartsWith(functionLines[0], ' ');
+                foreach (string line in functionLines)
+                {
+                    iLine++;
+                    lines.Insert(iLine, (indent ? IndentSettings.OneLevel : "") + line);
+                }
+                return true;
+            }
+            return false;
+        }
+
+        public void Output(string prefix, List<string> lines, ref int iLine)
+        {
+            bool indent = !StringSearch.StartsWith(functionLines[0], ' ');
+            foreach (string line in functionLines)
+            {
+                iLine++;
+                lines.Insert(iLine, prefix + (indent ? IndentSettings.OneLevel : "") + line);
+            }
+        }
+
+        public void AppendTo(ref string text, string indent)
+        {
+            foreach (string line in functionLines)
+            {
+                text = text + "\r\n" + indent + IndentSettings.OneLevel + line;
+            }
+        }
+    }
+}

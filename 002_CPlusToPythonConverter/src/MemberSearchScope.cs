@@ -1,0 +1,10 @@
+/// <summary>
+/// Where a member lookup searches.
+/// </summary>
+internal enum MemberSearchScope
+{
+    TypesAndStaticMembers,
+    BaseClasses,
+    Members,
+    BaseClassMembers
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Severity of a message shown to the user.
+/// </summary>
+public enum MessageSeverity
+{
+    Note,
+    Warning,
+    Task
+}

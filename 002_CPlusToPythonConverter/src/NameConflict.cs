@@ -1,0 +1,8 @@
+/// <summary>
+/// Kinds of name clash that are detected.
+/// </summary>
+internal enum NameConflict
+{
+    None,
+    MemberNamedSameAsNestedType
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Where a declaration lives.
+/// </summary>
+internal enum Scope
+{
+    Local,
+    ClassLevel,
+    Global
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Snippet elements that can be given their own colour.
+/// </summary>
+public enum SnippetColorItem
+{
+    KeywordItems,
+    TypeItems,
+    CommentItems,
+    PreprocessorTermItems,
+    StringLiteralItems,
+    IncludeFilesOrModuleNames
+}

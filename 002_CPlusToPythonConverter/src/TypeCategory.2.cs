@@ -1,0 +1,10 @@
+/// <summary>
+/// None means the type fits none of these indexing categories.
+/// </summary>
+internal enum TypeCategory
+{
+	ArrayObjectType,
+	ClassOrGenericTypeOrGenericTypeWithIndexer,
+	NonGenericTypeWithIndexer,
+	None
+}
