@@ -8,4 +8,15 @@ namespace Converter
     /// default(SourceType) is ArrayObjectType, not None; reordering changes the numeric values.
     /// </summary>
     enum SourceType { ArrayObjectType, GenericTypeWithIndexer, NonGenericTypeWithIndexer, None }
+
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new CPlusToPythonConverter.MainForm());
+        }
+    }
 }

@@ -233,7 +233,6 @@ public enum ConversionNote { InvalidSyntax, AssignmentsWithinExpressionsNotConve
     NoGotosOrLabels, OperatorCannotBeConverted, NoEquivalentToVolatileVariables, CommentedDeclspecSpecificMethod, CallsToPostIncrementAndPostIncrementInControlStatements,
     StaticLocalVariableMoved, StaticLocalVariable, DefineConstantDefinedInDifferentWays, NoEquivalentToSizeOf, NoPreprocessor, DecompositionDeclaration, NoEquivalentToNamespaceAliases, NoEquivalentToDesignatedInitializers
 }
-public enum TypeCategory { ClassType, InterfaceType, EnumType, DelegateType, None }
 
 internal enum MemberCategory { None, Fields, Methods, Properties }
 
@@ -243,11 +242,6 @@ internal enum CodeOrigin { UserCode, CustomAssemblyCode, SystemAssemblyCode }
 internal enum CollectionKind { ListType, DictionaryType, ArrayType }
 internal enum VariableScope { Local, ClassLevel, Global }
 internal enum CodeVersion { OriginalCode, ConvertedCode }
-/// <summary>
-/// OpNotConverted is the last member and serves as the value for an operator that has no named
-/// method.
-/// </summary>
-internal enum OperatorMethod { OpAddition, OpBitwiseAnd, OpBitwiseOr, OpFunctorMethod, OpLogicalAnd, OpLogicalOr, OpIndirection, OpDereference, OpAdditionAssignment, OpSubtractionAssignment, OpMultiplyAssignment, OpDivisionAssignment, OpExclusiveOrAssignment, OpModulusAssignment, OpBitwiseAndAssignment, OpBitWiseOrAssignment, OpLeftShiftAssignment, OpRightShiftAssignment, OpDecrement, OpDivision, OpEquality, OpExclusiveOr, OpExplicitCast, OpGreaterThan, OpGreaterThanOrEqual, OpIncrement, OpInequality, OpLeftShift, OpLessThan, OpLessThanOrEqual, OpLogicalNot, OpModulus, OpMultiply, OpOnesComplement, OpRightShift, OpSubtraction, OpUnaryNegation, OpUnaryPlus, OpNotConverted }
 
 internal enum BracketType { Round, Square, Curly, Angle, None }
 
@@ -256,7 +250,6 @@ internal enum InheritanceType { NotApplicable, PrivateInheritance, PublicInherit
 
 public enum CommentType { Note, Warning, ToDo }
 
-internal enum LookupScope { TypesAndStaticMembers, BaseClasses, Members, BaseClassMembers }
 
 internal enum CodeLocation { SampleLocation, FileLocation }
 
@@ -272,7 +265,6 @@ internal enum OperatorPrecedence { UnaryOps, MultiplicativeOrHigher, VBIntegerDi
 
 internal enum EnclosingBlockType { NoBlock, IfBlock, ElseIfBlock, ForBlock, WhileBlock, DoWhileBlock, SwitchBlock, OtherBlock }
 internal enum HelperClassType { None, RefObject, ArrayHelper }
-internal enum TypeKind { None, FundamentalType, EnumType, TemplateTypeParameter, ClassicUserDefinedType, FunctionPointerType }
 
 internal enum IndexerTypeCategory { ArrayObjectType, GenericTypeWithIndexer, NonGenericTypeWithIndexer, None }
 internal enum StlContainerType { None, STLVector, STLMap, STLUnorderedMap, STLLinkedList, STLStack, STLQueue, STLDeque, STLSet, STLUnorderedSet }

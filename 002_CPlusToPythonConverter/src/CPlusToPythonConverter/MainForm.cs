@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace CPlusToPythonConverter
+{
+    /// <summary>
+    /// The main window: C++ source on the left, the Python conversion on the right.
+    /// </summary>
+    internal partial class MainForm : Form
+    {
+        /// <summary>
+        /// The window that is open; the sample runner shows its source and result here.
+        /// </summary>
+        public static MainForm Instance { get; private set; }
+
+        /// <summary>
+        /// When set, a conversion runs on the caller's thread instead of the background worker.
+        /// </summary>
+        public static bool ConvertSynchronously { get; set; }
+
+        public MainForm()
+        {
+            InitializeComponent();
+            Instance = this;
+        }
+
+        public string SourceText
+        {
+            get { return txtSource.Text; }
+            set { txtSource.Text = value; }
+        }
+
+        public string ResultText
+        {
+            get { return txtResult.Text; }
+        }
+
+        public void SetResult(string result)
+        {
+            txtResult.Text = result;
+        }
+
+        public void AddSampleMenuItem(string caption, string tag)
+        {
+            mnuSamples.DropDownItems.Add(NewSampleItem(caption, tag));
+        }
+
+        public void AddSampleSubMenu(string caption, Dictionary<string, string> captionToTag)
+        {
+            ToolStripMenuItem subMenu = new ToolStripMenuItem(caption);
+
+            foreach (KeyValuePair<string, string> item in captionToTag)
+                subMenu.DropDownItems.Add(NewSampleItem(item.Key, item.Value));
+
+            mnuSamples.DropDownItems.Add(subMenu);
+        }
+
+        private ToolStripMenuItem NewSampleItem(string caption, string tag)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(caption);
+            item.Tag = tag;
+            return item;
+        }
+    }
+}
