@@ -3,7 +3,7 @@
 /// <summary>
 /// None comes first, so it is what a new variable of this type holds.
 /// </summary>
-internal enum NameConflictType {
+internal enum RenameKind {
     None,
     MemberNamedSameAsNestedType,
     MethodSameNameAsChangedMethodName,

@@ -2,65 +2,69 @@
 /// Records what kind of block a brace opened and whether its header has been seen or the converter
 /// now expects the closing brace.
 /// </summary>
-internal sealed class Brace_Info
+internal sealed class Block
 {
-    public Block_Type_Python Block_Type { get; private set; }
-    public Block_Now Block_Now { get; private set; }
+    public BlockType Type { get; private set; }
+    public BlockStatus Status { get; private set; }
 
     /// <summary>
     /// Stays empty unless the class-name constructor is used.
     /// </summary>
-    public readonly string Class_Name = "";
+    public readonly string Name = "";
     public string Leading_Whitespace { get; private set; } = "";
 
-    public Brace_Info(Block_Type_Python block_type)
+    public Block(BlockType block_type)
     {
-        this.Block_Type = block_type;
-        // New blocks start in the header state; Now_Waiting_For_Closing_Brace moves them on.
-        this.Block_Now = Block_Now.HeaderState;
+        this.Type = block_type;
+        // New blocks start in the header state; ExpectClosingBrace moves them on.
+        this.Status = BlockStatus.None;
     }
 
-    public Brace_Info(Block_Type_Python block_type, string class_name)
+    public Block(BlockType block_type, string class_name)
     {
-        this.Block_Type = block_type;
-        this.Block_Now = Block_Now.HeaderState;
-        Class_Name = class_name;
+        this.Type = block_type;
+        this.Status = BlockStatus.None;
+        Name = class_name;
     }
 
-    public Brace_Info(Block_Type_Python block_type, Block_Now block_now)
+    public Block(BlockType block_type, BlockStatus block_now)
     {
-        this.Block_Type = block_type;
-        this.Block_Now = block_now;
+        this.Type = block_type;
+        this.Status = block_now;
     }
 
-    public Brace_Info Clone
+    public Block Clone
     {
         get
         {
             // Shallow copy: every field is a string or an enum value, so the copy can change state
             // without touching the original.
-            return (Brace_Info)this.MemberwiseClone();
+            return (Block)this.MemberwiseClone();
         }
     }
 
-    public void Set_Leading_Whitespace(string leading_whitespace)
+    /// <summary>
+    /// Text that BlockEnd.WriteEnd puts in front of the block's closing line, such as the increment
+    /// of a for loop that became a while loop.
+    /// </summary>
+    public void SetCondition(string leading_whitespace)
     {
         Leading_Whitespace = leading_whitespace;
     }
 
-    public void Now_Waiting_For_Closing_Brace()
+    public void ExpectClosingBrace()
     {
-        Block_Now = Block_Now.WaitingForClosingBrace;
+        Status = BlockStatus.WaitingForClosingBrace;
     }
 
     /// <summary>
     /// Only an else-if block is changed; every other block type keeps its type.
     /// </summary>
-    public void Treat_As_Else_Block_For_Remaining_Else_Ifs()
+    public void ConvertToElse()
     {
-        if (Block_Type == Block_Type_Python.ElseIfBlock)
+        if (Type == BlockType.ElseIfBlock)
         {
-            Block_Type = Block_Type_Python.ElseBlock;
+            Type = BlockType.ElseBlock;
         }
     }
 }

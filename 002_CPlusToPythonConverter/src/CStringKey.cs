@@ -166,6 +166,14 @@ internal enum CStringKey
     ConstVolatileMethodsNotAvailable_CPlusSource,
     ConstMethodsNotAvailable_CPlusSource,
     VolatileMethodsNotAvailable_CPlusSource,
+    UsingEnum_CPlusSource,
+    ConstexprVirtual_CPlusSource,
+    ConstexprLambda_CPlusSource,
+    IfConsteval_CPlusSource,
+    LambdasCapturingParameterPacksCannotBeConverted_CPlusSource,
+    CPlusTemplateSpecifierCannotBeConverted_CPlusSource,
+    CommentedDeclspecSpecificMethod_CPlusSource,
+    UnconvertedConstruct_CPlusSource,
     /// <summary>
     /// From here on, values apply only to C++ to Python conversion.
     /// </summary>

@@ -7,6 +7,11 @@ using System.Collections.Generic;
 /// </summary>
 internal sealed class ClassDefinition : TypeDefinition
 {
+	/// <summary>
+	/// The word whose presence in a function-pointer declaration marks a pointer returning nothing.
+	/// </summary>
+	private const string FunctionPointerKeyword = "void";
+
 	private List<OperatorMethod> _operatorMethods;
 	private bool _hasLessThanOperator = false;
 	private bool _isMarked = false;
@@ -14,18 +19,18 @@ internal sealed class ClassDefinition : TypeDefinition
 	private string _parameterNames = "";
 
 	public List<string> InstanceFields { get; private set; } = new List<string>();
-	public int ReferenceCount { get; private set; }
+	public int Count { get; private set; }
 
-	public ClassDefinition(string name, string qualifiedName, TypeCategory category, TypeKind kind, List<BaseTypeInfo> baseTypes, List<string> templateParameters) : base(name, qualifiedName, category, templateParameters, kind, baseTypes)
+	public ClassDefinition(string name, string qualifiedName, TypeCategory category, TypeKind kind, List<BaseClass> baseTypes, List<string> templateParameters) : base(name, qualifiedName, category, templateParameters, kind, baseTypes)
 	{
 	}
 
-	public void AddInstanceField(string field)
+	public void AddInitializer(string field)
 	{
 		this.InstanceFields.Add(field);
 	}
 
-	public bool HasInstanceFields
+	public bool HasFieldInitializers
 	{
 		get
 		{
@@ -37,7 +42,7 @@ internal sealed class ClassDefinition : TypeDefinition
 	/// Advances lineIndex before each insert, so the block lands after the current line in order
 	/// and lineIndex ends on the trailing blank line it inserts.
 	/// </summary>
-	public void InsertInstanceFieldsComment(List<string> lines, ref int lineIndex, string indent)
+	public void InsertInitializers(List<string> lines, ref int lineIndex, string indent)
 	{
 		lineIndex++;
 		lines.Insert(lineIndex, indent + "// instance fields found by C++ to Python Converter:");
@@ -52,7 +57,7 @@ internal sealed class ClassDefinition : TypeDefinition
 
 	public void IncrementReferenceCount()
 	{
-		this.ReferenceCount++;
+		this.Count++;
 	}
 
 	/// <summary>
@@ -65,15 +70,15 @@ internal sealed class ClassDefinition : TypeDefinition
 		{
 			this._isMarked = true;
 		}
-		this._hasKeyword = CodeText.IndexOfWord(declaration, Keywords.FunctionPointerKeyword, 0, true) > -1;
+		this._hasKeyword = LineTools.IndexOfWord(declaration, FunctionPointerKeyword, 0, true) > -1;
 
 		int closeParenPos = declaration.LastIndexOf(')');
 		// Uses the last ')' so the parameter list is taken from the end of the declaration rather
 		// than from an earlier parenthesized part.
-		int openParenPos = ParenthesisHelper.FindOpeningParenthesis(declaration, closeParenPos);
+		int openParenPos = Parentheses.FindOpening(declaration, closeParenPos);
 		if (openParenPos > -1)
 		{
-			string paramString = ParenthesisHelper.GetTextBetween(declaration, openParenPos, closeParenPos);
+			string paramString = Parentheses.Inner(declaration, openParenPos, closeParenPos);
 
 			string newText = "";
 
@@ -81,7 +86,7 @@ internal sealed class ClassDefinition : TypeDefinition
 			// previous value.
 			if (paramString.Length > 0)
 			{
-				string[] parameters = CodeText.SplitOutsideBrackets(paramString, ',', false);
+				string[] parameters = LineTools.SplitOutsideBrackets(paramString, ',', false);
 
 				int paramNameCounter = 0;
 
@@ -94,7 +99,7 @@ internal sealed class ClassDefinition : TypeDefinition
 
 					int arrayPos;
 					// Array bounds are cut off, so "int a[4]" is treated as "int a".
-					if (CodeText.EndsWithText(parameters[i], -1, ']', true))
+					if (parameters[i].TrimEnd().EndsWith("]"))
 					{
 						arrayPos = parameters[i].IndexOf('[');
 
@@ -108,7 +113,7 @@ internal sealed class ClassDefinition : TypeDefinition
 
 					// A parameter with no space, or one containing '>', is taken to have no name,
 					// so a generated one is used: "int, char*" becomes "p1, p2".
-					if (paramNoValue.IndexOf(' ') == -1 || StringUtil.ContainsChar(paramNoValue, '>'))
+					if (paramNoValue.IndexOf(' ') == -1 || paramNoValue.IndexOf('>') > -1)
 					{
 						// A variadic "..." is not counted and goes on to the name parser instead
 						// of getting a generated name.
@@ -120,7 +125,7 @@ internal sealed class ClassDefinition : TypeDefinition
 						}
 					}
 
-					string newParamType = DeclarationParser.GetParameterName(parameters[i].Trim(), -1);
+					string newParamType = IdentifierTools.LastWord(parameters[i].Trim(), -1);
 					newText += newParamType;
 				}
 			}
@@ -131,12 +136,12 @@ internal sealed class ClassDefinition : TypeDefinition
 
 	public void AddOperatorMethod(string declaration)
 	{
-		OperatorKind fmpOp = OperatorParser.GetOperatorKind(declaration);
+		OperatorKind fmpOp = (OperatorKind)OperatorConversion.Classify(declaration);
 		// Operators that are not converted are dropped, except that assignment is still recorded
 		// as a flag.
 		if (fmpOp == OperatorKind.OpNotConverted)
 		{
-			if (StringUtil.IndexOfText(declaration, "operator =") > -1)
+			if (declaration.Replace(" ", "").IndexOf("operator=") > -1)
 			{
 				this.HasAssignmentOperator = true;
 			}
@@ -156,24 +161,24 @@ internal sealed class ClassDefinition : TypeDefinition
 				this.HasIndirectionOperator = true;
 				// Indirection and dereference operators are also reported to the file's type
 				// registry so calls returning this type can be handled.
-				this.SourceFile.TypeRegistry.RegisterPointerOperator();
+				MemberRegistry.Current.RegisterPointerOperator();
 			}
 			else if (fmpOp == OperatorKind.OpDereference)
 			{
 				this.HasDereferenceOperator = true;
-				this.SourceFile.TypeRegistry.RegisterPointerOperator();
+				MemberRegistry.Current.RegisterPointerOperator();
 			}
 
 			OperatorMethod operatorMethod;
 
 			if (fmpOp == OperatorKind.OpExplicitCast)
 			{
-				string castTo = CastParser.GetCastType(declaration);
+				string castTo = GetCastType(declaration);
 
 				// A cast operator is kept only when its cast text starts with the operator
 				// keyword; the rest after the keyword becomes the target type, otherwise nothing
 				// is added.
-				if (StringUtil.ContainsText(castTo, Keywords.Operator))
+				if (castTo.StartsWith(Keywords.Operator))
 				{
 					operatorMethod = new OperatorMethod(castTo.Substring(Keywords.Operator.Length).TrimStart());
 				}
@@ -203,6 +208,25 @@ internal sealed class ClassDefinition : TypeDefinition
 		}
 	}
 
+	/// <summary>
+	/// The text of a conversion operator from the keyword to its parameter list:
+	/// "explicit operator int() const" gives "operator int".
+	/// </summary>
+	private static string GetCastType(string declaration)
+	{
+		int operatorIndex = LineTools.IndexOfWord(declaration, Keywords.Operator, 0, true);
+		if (operatorIndex == -1)
+		{
+			return "";
+		}
+		int parameterIndex = declaration.IndexOf('(', operatorIndex);
+		if (parameterIndex == -1)
+		{
+			parameterIndex = declaration.Length;
+		}
+		return declaration.Substring(operatorIndex, parameterIndex - operatorIndex).Trim();
+	}
+
 	public bool HasLessThanOperator
 	{
 		get
@@ -215,7 +239,7 @@ internal sealed class ClassDefinition : TypeDefinition
 	{
 		// Only function-pointer types report the recorded values; any other kind gets false, false
 		// and an empty string.
-		if (this.Kind == TypeKind.FunctionPointerType)
+		if (this.Category == TypeCategory.FunctionPointerType)
 		{
 			isMarked = this._isMarked;
 			hasKeyword = this._hasKeyword;

@@ -1,12 +1,17 @@
 using System.Linq;
 using System.Text;
 
-internal static class Comments
+internal static class BlockEnd
 {
     // used to create the static local variable initialization
     private static Static_Local_Section static_local_section;
 
-    public static void Convert_Block_Comment_To_Single_Line_Comments_If_Empty(string full_line_with_possible_white_space_before, StringBuilder converted_text, ref string leading_whitespace, bool last_comment_empty_or_not)
+    /// <summary>
+    /// Writes what a closing-brace line leaves: the pending text of the block Close popped, the
+    /// line unless it is only "}" or "};", and the trailing comment passed in the third
+    /// argument, which is then cleared.
+    /// </summary>
+    public static void WriteEnd(string full_line_with_possible_white_space_before, StringBuilder converted_text, ref string leading_whitespace, bool last_comment_empty_or_not)
     {
         // The pending leading whitespace is written before the comment marker is appended, so the
         // marker follows the re-emitted line.
@@ -16,65 +21,72 @@ internal static class Comments
         // cleared so it is not appended twice.
         if (leading_whitespace.Length > 0)
         {
-            converted_text.Append(" " + Python_Syntax.Comment_Indicator + leading_whitespace);
+            converted_text.Append(" " + Comments.Marker + leading_whitespace);
             leading_whitespace = "";
         }
     }
 
     /// <summary>
     /// Pops the top brace and reports through the out flags which kind of block it closed; all
-    /// flags are false on an empty stack.
+    /// flags are false on an empty stack. A class, struct or union inside another one counts as a
+    /// nested class.
     /// </summary>
-    public static void Move_Static_Local_Declarations_To_Above_Function(Python_Converter.Conversion_State conversion_state, System.Collections.Generic.List<string> file_lines_list, int class_indentation_level, bool require_waiting_for_closing_brace, out bool is_class_block, out bool is_interface_block, out bool is_method_block, out bool is_enum_block, out bool is_namespace_block)
+    public static void Close(ConversionPasses.ConversionState conversion_state, System.Collections.Generic.List<string> file_lines_list, int class_indentation_level, bool require_waiting_for_closing_brace, out bool is_class_block, out bool is_nested_class_block, out bool is_method_block, out bool is_enum_block, out bool is_namespace_block)
     {
         is_class_block = false;
-        is_interface_block = false;
+        is_nested_class_block = false;
         is_method_block = false;
         is_enum_block = false;
         is_namespace_block = false;
 
-        if (conversion_state.Brace_Stack.Count == 0)
+        if (conversion_state.Blocks.Count == 0)
         {
             return;
         }
 
         // The brace is popped even when the waiting test below fails, so a call always consumes
         // one stack entry if there is one.
-        Brace_Info brace_info = conversion_state.Brace_Stack.Pop();
+        Block brace_info = conversion_state.Blocks.Pop();
+        // Replaces the previous section, so later appends use this brace's leading whitespace, also
+        // when the brace was not waiting for its closing brace.
+        static_local_section = new Static_Local_Section(brace_info);
 
         // If waiting is not required, any popped brace counts; otherwise only one already waiting
         // for its closing brace.
-        if (!require_waiting_for_closing_brace || brace_info.Block_Now == Block_Now.WaitingForClosingBrace)
+        if (!require_waiting_for_closing_brace || brace_info.Status == BlockStatus.WaitingForClosingBrace)
         {
-            switch (brace_info.Block_Type)
+            switch (brace_info.Type)
             {
-                case Block_Type_Python.MethodBlock:
+                case BlockType.MethodBlock:
                     is_method_block = true;
                     break;
-                case Block_Type_Python.EnumBlock:
+                case BlockType.EnumBlock:
                     is_enum_block = true;
                     break;
-                case Block_Type_Python.InterfaceBlock:
-                    is_interface_block = true;
+                case BlockType.InterfaceBlock:
+                case BlockType.ClassBlock:
+                case BlockType.StructureBlock:
+                case BlockType.UnionBlock:
+                    is_nested_class_block = IsInsideClass(conversion_state.Blocks);
+                    is_class_block = !is_nested_class_block;
                     break;
-                case Block_Type_Python.ClassBlock:
-                    is_class_block = true;
-                    break;
-                case Block_Type_Python.NamespaceBlock:
+                case BlockType.NamespaceBlock:
                     is_namespace_block = true;
                     break;
             }
-
-            // Replaces the previous section, so later appends use this brace's leading whitespace.
-            static_local_section = new Static_Local_Section(brace_info);
         }
+    }
+
+    private static bool IsInsideClass(System.Collections.Generic.Stack<Block> blocks)
+    {
+        return blocks.Any(block => block.Type == BlockType.ClassBlock || block.Type == BlockType.StructureBlock || block.Type == BlockType.UnionBlock || block.Type == BlockType.InterfaceBlock);
     }
 
     private sealed class Static_Local_Section
     {
         private readonly string leading_whitespace;
 
-        public Static_Local_Section(Brace_Info brace_info)
+        public Static_Local_Section(Block brace_info)
         {
             leading_whitespace = brace_info.Leading_Whitespace;
         }

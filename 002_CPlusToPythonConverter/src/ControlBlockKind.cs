@@ -1,7 +1,7 @@
 /// <summary>
 /// Kind of C++ control statement being converted; NoBlock marks code outside any block.
 /// </summary>
-internal enum ControlBlockKind
+internal enum BlockKind
 {
 	NoBlock,
 	IfBlock,

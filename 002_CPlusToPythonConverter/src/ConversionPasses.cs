@@ -287,7 +287,7 @@ internal static class ConversionPasses
 					bool closedEnum;
 					bool closedNamespace;
 					BlockEnd.Close(state, lines, lineIndex, false, out closedClass, out closedNestedClass, out closedMethod, out closedEnum, out closedNamespace);
-					MemberScope.Current.RemoveLocalsDeeperThan(state.Blocks.Count + 1);
+					MemberRegistry.Current.TrimLocals(state.Blocks.Count + 1);
 				}
 			}
 			catch (Exception exception)
@@ -434,7 +434,7 @@ internal static class ConversionPasses
 		if (LineTools.HasAt(line, 0, '[', true))
 		{
 			App.CurrentLine = line;
-			DeclarationConversion.ExtractAttributes(ref line, out attributes);
+			DeclarationConverter.ExtractAttributes(ref line, out attributes);
 			// An attribute that stands alone on its line is written back out unchanged and flagged
 			// as not converted.
 			if (line.Trim() == ";")
@@ -520,7 +520,7 @@ internal static class ConversionPasses
 			}
 			return LineAction.Skip;
 		}
-		DeclarationConversion.ConvertLocalTypes(ref line, lines, lineIndex, state, mainOutput);
+		DeclarationConverter.ConvertLambdas(ref line, lines, lineIndex, state, mainOutput);
 		StatementConversion.RemoveQualifiers(ref line, state.InCodeBlock);
 		bool isMethodStart = BraceTools.IsMethodStart(line, lines, lineIndex);
 		bool isFunctionPointer;
@@ -664,7 +664,7 @@ internal static class ConversionPasses
 				string fieldTypeName;
 				bool keepInClass;
 				bool writeDirectly;
-				DeclarationConversion.ConvertFieldDeclaration(ref line, lines, lineIndex, ref originalIndex, TypeScope.Current.CurrentClassName(), state.LastTypeName, out declarationText, state.CurrentAccess, false, out fieldTypeName, out keepInClass, out writeDirectly);
+				DeclarationConverter.ConvertField(ref line, lines, lineIndex, ref originalIndex, TypeScope.Current.CurrentClassName(), state.LastTypeName, out declarationText, state.CurrentAccess, TypeScope.Current.ClassDepth > 0, state, out fieldTypeName, out keepInClass, out writeDirectly, out _);
 				// Fields that leave the class are either written at once or, inside a class, held
 				// back; other paths continue with the normal statement rewrites.
 				if (!keepInClass && !GlobalScope.IsGlobalOutput(output))
@@ -847,7 +847,7 @@ internal static class ConversionPasses
 					Notes.Add(ConversionNote.RValueReference);
 					return LineAction.Write;
 				}
-				DeclarationConversion.ConvertLocalDeclaration(ref line, lines, lineIndex, ref originalIndex, true, state.Blocks.Count, out declarationText);
+				DeclarationConverter.ConvertLocalVariable(ref line, lines, lineIndex, ref originalIndex, true, state, out declarationText, out _);
 				isLocalDeclaration = true;
 			}
 			else if (LoopConversion.IsIf(line))
@@ -893,7 +893,7 @@ internal static class ConversionPasses
 				bool isWhileLoop;
 				// A for loop that cannot be turned into a range loop comes back as a while loop.
 				// An empty condition has no brace of its own to remove.
-				DeclarationConversion.ConvertFor(ref line, lines, lineIndex, ref originalIndex, output, state, GlobalScope.IsGlobalOutput(output), out declarationText, out replaceLine, out replacement, out isWhileLoop);
+				DeclarationConverter.ConvertForLoop(ref line, lines, lineIndex, ref originalIndex, output, state, GlobalScope.IsGlobalOutput(output), out declarationText, out replaceLine, out replacement, out isWhileLoop);
 				if (isWhileLoop)
 				{
 					string condition;
@@ -989,7 +989,7 @@ internal static class ConversionPasses
 									string typeModifiers;
 									string originalType;
 									CodeTools.ParseType(exceptionDeclaration.Substring(0, lastSpace).TrimEnd('&', '*', ' '), out typeName, out typeModifiers, out originalType);
-									MemberScope.Current.AddLocal(variableName, typeName, state.Blocks.Count, false, false, TypeCategory.ClassicUserDefinedType, false, originalType, originalType, false, false);
+									MemberRegistry.Current.AddLocal(variableName, typeName, state.Blocks.Count, false, false, TypeCategory.ClassicUserDefinedType, false, originalType, originalType, false, false);
 									line = LineTools.GetIndent(line) + "except " + typeName + " as " + variableName + ":";
 									if (App.IsTypeScan)
 									{
@@ -1087,10 +1087,10 @@ internal static class ConversionPasses
 				return LineAction.Skip;
 			}
 			ExpressionConversion.ConvertComparisons(ref line);
-			DeclarationConversion.ConvertLambdas(ref line);
+			DeclarationConverter.ConvertCastMemberAccess(ref line);
 			ControlFlowConversion.ConvertContinue(ref line);
-			DeclarationConversion.ConvertInitializerLists(ref line);
-			DeclarationConversion.ConvertCompoundLiterals(ref line);
+			DeclarationConverter.ConvertStaticCasts(ref line);
+			DeclarationConverter.ConvertDynamicCasts(ref line);
 			LineClassifier.CheckLine(line);
 			ControlFlowConversion.ConvertReturn(ref line);
 			StatementConversion.ConvertLogicalOperators(ref line);
@@ -1145,7 +1145,7 @@ internal static class ConversionPasses
 			StatementConversion.QualifyMembers(ref line, TypeScope.Current.MemberNames, state.IsStaticMethod, "", isLocalDeclaration || isFieldDeclaration);
 			StatementConversion.QualifyStaticMembers(ref line, state.IsStaticMethod);
 		}
-		if ((lineType == LineType.Other || lineType == LineType.FieldDeclaration) && MemberScope.Current.HasProperties)
+		if ((lineType == LineType.Other || lineType == LineType.FieldDeclaration) && MemberRegistry.Current.HasProperties)
 		{
 			bool ignoreLine;
 			ConvertPropertyReferences(ref line, lineType, isLocalDeclaration, lines, ref originalIndex, output, out ignoreLine, true, state);
@@ -1228,7 +1228,7 @@ internal static class ConversionPasses
 			{
 				return LineAction.Skip;
 			}
-			DeclarationConversion.ConvertPrint(ref line);
+			DeclarationConverter.ConvertPrint(ref line);
 			if (StatementConversion.ConvertEmptyStatement(ref line))
 			{
 				return LineAction.Write;
@@ -1237,7 +1237,7 @@ internal static class ConversionPasses
 		StatementConversion.ConvertNegation(ref line);
 		if (lineType == LineType.Other || lineType == LineType.FieldDeclaration)
 		{
-			DeclarationConversion.ConvertCollections(ref line);
+			DeclarationConverter.ConvertNewExpressions(ref line);
 			ControlFlowConversion.ConvertIntegerDivision(ref line);
 		}
 		if (lineType == LineType.Other)
@@ -1473,7 +1473,7 @@ internal static class ConversionPasses
 				{
 					line = LineTools.ReplaceWords(line, "DorbevoGlobalScope.", "Globals.", true, true);
 				}
-				DeclarationConversion.ConvertGlobalReferences(ref line);
+				DeclarationConverter.DecodeRawStrings(ref line);
 				if (output.Length == 0)
 				{
 					output.Append(line);
@@ -1533,42 +1533,42 @@ internal static class ConversionPasses
 	/// </summary>
 	private static void ConvertMemberReferences(ref string line, LineType lineType, bool isLocalDeclaration, StringBuilder output, List<string> lines, int lineIndex, ref int originalIndex, Dictionary<string, int> globalVariables, Dictionary<string, List<int>> variableUsage, bool isFirstPass, ConversionState state)
 	{
-		MemberScope.Current.QualifyFields(ref line, TypeScope.Current.CurrentClassName(), globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
-		MemberScope.Current.QualifyMemberNames(ref line, TypeScope.Current.CurrentClassName(), TypeScope.Current.MemberNames, globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
-		MemberScope.Current.QualifyStaticMembers(ref line, TypeScope.Current.CurrentClassName(), globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
-		MemberScope.Current.QualifyMethods(ref line, TypeScope.Current.CurrentClassName(), false, globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
+		MemberRegistry.Current.RenameMethodsInOuterType(ref line, TypeScope.Current.CurrentClassName(), globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
+		MemberRegistry.Current.ConvertConstructorCalls(ref line, TypeScope.Current.CurrentClassName(), TypeScope.Current.MemberNames, globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
+		MemberRegistry.Current.ConvertMethodAccesses(ref line, TypeScope.Current.CurrentClassName(), globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
+		MemberRegistry.Current.RenameMethodsInType(ref line, TypeScope.Current.CurrentClassName(), false, globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
 		if (TypeScope.Current.CurrentClassName().Length <= 0)
 		{
 			return;
 		}
-		HashSet<string> baseClassNames = MemberScope.Current.BaseClassNames;
+		HashSet<string> baseClassNames = MemberRegistry.Current.BaseClassNames;
 		if (baseClassNames == null)
 		{
 			return;
 		}
 		foreach (string baseClassName in baseClassNames)
 		{
-			MemberScope.Current.QualifyMethods(ref line, baseClassName, true, globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
+			MemberRegistry.Current.RenameMethodsInType(ref line, baseClassName, true, globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
 		}
 	}
 
 	private static void ConvertPropertyReferences(ref string line, LineType lineType, bool isLocalDeclaration, List<string> lines, ref int originalIndex, StringBuilder output, out bool ignoreLine, bool isFirstPass, ConversionState state)
 	{
-		MemberScope.Current.ConvertPropertyGetters(ref line, TypeScope.Current.CurrentClassName(), lines, ref originalIndex, output, isLocalDeclaration || lineType == LineType.FieldDeclaration, isFirstPass, state);
-		MemberScope.Current.ConvertPropertySetters(ref line, TypeScope.Current.CurrentClassName(), lines, ref originalIndex, output, isLocalDeclaration || lineType == LineType.FieldDeclaration, isFirstPass, state);
+		MemberRegistry.Current.RenameFieldsInOuterType(ref line, TypeScope.Current.CurrentClassName(), lines, ref originalIndex, output, isLocalDeclaration || lineType == LineType.FieldDeclaration, isFirstPass, state);
+		MemberRegistry.Current.ConvertFieldAccesses(ref line, TypeScope.Current.CurrentClassName(), lines, ref originalIndex, output, isLocalDeclaration || lineType == LineType.FieldDeclaration, isFirstPass, state);
 		if (lineType == LineType.Other)
 		{
-			MemberScope.Current.ConvertIndexers(ref line, lines, ref originalIndex, output, isLocalDeclaration, isFirstPass, state);
+			MemberRegistry.Current.RenameLocals(ref line, lines, ref originalIndex, output, isLocalDeclaration, isFirstPass, state);
 		}
-		MemberScope.Current.ConvertPropertyCalls(ref line, TypeScope.Current.CurrentClassName(), false, lines, ref originalIndex, output, isLocalDeclaration || lineType == LineType.FieldDeclaration, isFirstPass, state);
+		MemberRegistry.Current.RenameFieldsInType(ref line, TypeScope.Current.CurrentClassName(), false, lines, ref originalIndex, output, isLocalDeclaration || lineType == LineType.FieldDeclaration, isFirstPass, state);
 		if (TypeScope.Current.CurrentClassName().Length > 0)
 		{
-			HashSet<string> baseClassNames = MemberScope.Current.BaseClassNames;
+			HashSet<string> baseClassNames = MemberRegistry.Current.BaseClassNames;
 			if (baseClassNames != null)
 			{
 				foreach (string baseClassName in baseClassNames)
 				{
-					MemberScope.Current.ConvertPropertyCalls(ref line, baseClassName, true, lines, ref originalIndex, output, isLocalDeclaration || lineType == LineType.FieldDeclaration, isFirstPass, state);
+					MemberRegistry.Current.RenameFieldsInType(ref line, baseClassName, true, lines, ref originalIndex, output, isLocalDeclaration || lineType == LineType.FieldDeclaration, isFirstPass, state);
 				}
 			}
 		}
@@ -1667,7 +1667,7 @@ internal static class ConversionPasses
 			string functionPointerName;
 			if (LineClassifier.IsFunctionPointer(line) && LineClassifier.GetFunctionPointerName(line, out functionPointerName))
 			{
-				DeclarationConversion.ConvertFunctionPointerDeclaration(ref line, ref functionPointerName, state, lines, lineIndex, ref originalIndex, output, state.CurrentAccess);
+				DeclarationConverter.ConvertFunctionPointerParameter(ref line, ref functionPointerName, state, lines, lineIndex, ref originalIndex, output, state.CurrentAccess);
 			}
 			bool firstUnused;
 			bool secondUnused;
@@ -1723,23 +1723,23 @@ internal static class ConversionPasses
 		}
 		state.IsStaticMethod = isStatic;
 		MethodSignature signature;
-		DeclarationConversion.ConvertParameters(ref line, state, lines, ref lineIndex, output, state.CurrentMethodName, out state.HasPendingInitializers, className, TypeScope.Current.MemberNames, isAbstract, isStatic, state.TemplateText, out state.IsConstMethod, isConstructor, refArguments, false, lineType, state.CurrentAccess, isLocalFunctionPointer, out signature, "");
+		DeclarationConverter.ConvertMethodHeader(ref line, state, lines, ref lineIndex, output, state.CurrentMethodName, out state.HasPendingInitializers, className, TypeScope.Current.MemberNames, isAbstract, isStatic, state.TemplateText, out state.IsConstMethod, isConstructor, refArguments, false, lineType, state.CurrentAccess, isLocalFunctionPointer, out signature, "");
 		string overloadName;
 		RenameKind renameKind;
 		// Overloads are renamed because the target language allows only one method per name. Later
 		// calls use the recorded rename.
-		if (!isConstructor && MemberScope.Current.TryGetOverloadName(out overloadName, out renameKind))
+		if (!isConstructor && MemberRegistry.Current.TryGetOverloadName(out overloadName, out renameKind))
 		{
 			if (renameKind != RenameKind.None)
 			{
-				MemberScope.Current.RegisterRename(state.CurrentMethodName, renameKind);
+				MemberRegistry.Current.RegisterRename(state.CurrentMethodName, renameKind);
 			}
 			line = LineTools.ReplaceWords(line, state.CurrentMethodName, overloadName, false, true);
 			state.CurrentMethodName = overloadName;
 		}
 		if (signature != null)
 		{
-			state.ReturnConversion = new ReturnValueConverter(signature.ReturnType, signature.Parameters, signature.Name, state.IsConstMethod);
+			state.ReturnConversion = new ReturnValueConverter(signature.TypeName, signature.TemplateArguments, signature.ArraySuffix, state.IsConstMethod);
 		}
 		else
 		{
@@ -1786,7 +1786,7 @@ internal static class ConversionPasses
 		{
 			isOperator = true;
 			bool returnsReference = TextTools.RemoveSpaces(App.CurrentLine).Contains("&operator");
-			DeclarationConversion.ConvertOperatorHeader(ref line, returnsReference, lines, lineIndex, signature);
+			DeclarationConverter.ConvertIndexer(ref line, returnsReference, lines, lineIndex, signature);
 		}
 		if (!isOperator && LineTools.HasAt(state.CurrentMethodName, 0, Keywords.Operator, false, false, true))
 		{
@@ -1807,7 +1807,7 @@ internal static class ConversionPasses
 			}
 			else
 			{
-				if (OperatorConversion.Classify(line) == OperatorResult.OpNotConverted)
+				if (OperatorConversion.Classify(line) == OperatorType.OpNotConverted)
 				{
 					Notes.Add(ConversionNote.OperatorCannotBeConverted);
 					line = LineTools.GetIndent(line) + Comments.CommentOut(App.CurrentLine.TrimStart());
@@ -1892,7 +1892,7 @@ internal static class ConversionPasses
 		{
 			if (isConstructor)
 			{
-				ConstructorData constructor = MemberScope.Current.Constructor;
+				ClassDefinition constructor = MemberRegistry.Current.Constructor;
 				if (className.Length > 0)
 				{
 					if (constructor != null && constructor.Count > 1)
@@ -2050,7 +2050,7 @@ internal static class ConversionPasses
 	/// </summary>
 	private static void ConvertTypeHeader(ref string line, ConversionState state, LineType lineType, List<string> lines, int lineIndex)
 	{
-		MemberScope.Current.BeginClass();
+		MemberRegistry.Current.PushScope();
 		if (lineType == LineType.UnionHeader)
 		{
 			Notes.Add(ConversionNote.UnionsNotSupported);
@@ -2093,7 +2093,7 @@ internal static class ConversionPasses
 		if (typeName.Length == 0)
 		{
 			typeName = "AnonymousClass";
-			MemberScope.Current.MakeUniqueName(ref typeName);
+			MemberRegistry.Current.MakeUniqueName(ref typeName);
 			Notes.Add(ConversionNote.ClassesMustBeNamed);
 			line = LineTools.ReplaceOnce(line, typeKeyword, typeKeyword + " " + typeName, false, false, true);
 		}
@@ -2166,7 +2166,7 @@ internal static class ConversionPasses
 			state.TemplateDeclaration = "";
 		}
 		ControlFlowConversion.RemoveOpeningBrace(lines, lineIndex);
-		ConstructorData constructor = MemberScope.Current.Constructor;
+		ClassDefinition constructor = MemberRegistry.Current.Constructor;
 		if (constructor != null && constructor.HasFieldInitializers)
 		{
 			int insertIndex = CodeTools.NextNonEmptyLine(lines, lineIndex + 1);
@@ -2324,7 +2324,7 @@ internal static class ConversionPasses
 				{
 					if (TypeScope.Current.ClassDepth > 0)
 					{
-						MemberScope.Current.EndClass();
+						MemberRegistry.Current.PopScope();
 					}
 					TypeScope.Current.ExitClass();
 				}
@@ -2333,7 +2333,7 @@ internal static class ConversionPasses
 					LocalVariables.Clear();
 					if (TypeScope.Current.ClassDepth > 0)
 					{
-						MemberScope.Current.EndClass();
+						MemberRegistry.Current.PopScope();
 					}
 					TypeScope.Current.ExitClass();
 					ResetGlobalState(state, methodDeclarations, globalVariables, refArguments);
@@ -2367,7 +2367,7 @@ internal static class ConversionPasses
 				}
 			}
 			// Locals declared deeper than the new nesting go out of scope.
-			MemberScope.Current.RemoveLocalsDeeperThan(state.Blocks.Count + 1);
+			MemberRegistry.Current.TrimLocals(state.Blocks.Count + 1);
 			handled = true;
 			return;
 		}

@@ -3,7 +3,7 @@ using System.Text;
 
 internal static class DeclarationConverter
 {
-	public static void ConvertField(ref string line, List<string> lines, int lineIndex, ref int currentLineIndex, string className, string scopeName, out string fieldName, string accessModifier, bool isClassMember, MethodConverter.MethodContext context, out string declarationRemainder, out bool isStatic, out bool shouldSkip, out string typeHint)
+	public static void ConvertField(ref string line, List<string> lines, int lineIndex, ref int currentLineIndex, string className, string scopeName, out string fieldName, string accessModifier, bool isClassMember, ConversionPasses.ConversionState context, out string declarationRemainder, out bool isStatic, out bool shouldSkip, out string typeHint)
 	{
 		isStatic = false;
 		typeHint = "";
@@ -17,7 +17,7 @@ internal static class DeclarationConverter
 		}
 		isStatic = isStaticField || isSharedField;
 
-		TypeCategory fieldEntryType = SymbolTable.Current.GetTypeCategory(type);
+		TypeCategory fieldEntryType = MemberRegistry.Current.GetTypeCategory(type);
 
 		bool isReference, isReferenceToConst, isPointerArray, isArray, isMultiIndexArray, isStringValue, isCharPointer, isArrayLiteral;
 		string templateArguments;
@@ -29,7 +29,7 @@ internal static class DeclarationConverter
 
 		if (isVolatile)
 		{
-			Warnings.Add(WarningType.NoEquivalentToVolatileVariables);
+			Notes.Add(ConversionNote.NoEquivalentToVolatileVariables);
 		}
 
 		if (fieldName.Length > 0 && type.Length > 0)
@@ -73,13 +73,13 @@ internal static class DeclarationConverter
 					}
 					else
 					{
-						initValue = DefaultValues.For(type);
+						initValue = CPlusToPythonConverter.HelperMethodConverter.getDefaultValue(type);
 					}
 				}
 			}
 
 			// The declaration is rebuilt as "name = value", with the type moved into typeHint.
-			line = StringHelper.LeadingWhitespace(line) + fieldName;
+			line = LineTools.GetIndent(line) + fieldName;
 			line = line + " = " + initValue;
 
 			if (Options.Python.UseTypeHints)
@@ -88,11 +88,11 @@ internal static class DeclarationConverter
 				{
 					// Static fields are hinted as ClassVar because they are class-level attributes
 					// in Python.
-					typeHint = ": ClassVar[" + TypeHints.Format(type, templateArguments, arrayBrackets, context, false) + "]";
+					typeHint = ": ClassVar[" + clsCommonUtility.CheckForNullableType(type, templateArguments, arrayBrackets, context, false) + "]";
 				}
 				else
 				{
-					typeHint = ": " + TypeHints.Format(type, templateArguments, arrayBrackets, context, false);
+					typeHint = ": " + clsCommonUtility.CheckForNullableType(type, templateArguments, arrayBrackets, context, false);
 				}
 			}
 			else
@@ -103,23 +103,23 @@ internal static class DeclarationConverter
 			if (isClassMember)
 			{
 				bool isPublic = accessModifier == Keywords.Public;
-				bool isProtected = accessModifier == Keywords.Protected;
+				bool isProtected = accessModifier == "protected";
 				// A string field is recorded with an array size of 0, because its brackets
 				// describe characters rather than elements.
-				SymbolTable.Current.AddField(fieldName, isPublic, isProtected, className, type, isStaticField, isReference, isPointerArray, fieldEntryType, isStringValue | isCharPointer, templateArguments, arrayBrackets, isStringValue ? 0 : arraySize, isSharedField, false, false, null);
+				MemberRegistry.Current.AddField(fieldName, isPublic, isProtected, className, type, isStaticField, isReference, isPointerArray, fieldEntryType, isStringValue | isCharPointer, templateArguments, arrayBrackets, isStringValue ? 0 : arraySize, isSharedField, false, false, null);
 
-				ClassEntry classEntry = SymbolTable.Current.CurrentClass;
+				ClassDefinition classEntry = MemberRegistry.Current.CurrentClass;
 				if (classEntry != null)
 				{
 					if (isStatic)
 					{
-						classEntry.AddStaticMember(fieldName, false, MemberOrigin.UserCode, isPublic);
+						classEntry.AddStaticMember(fieldName, false, CodeOrigin.UserCode, isPublic);
 					}
 					else
 					{
 						// For instance fields, a braced array initializer is converted before it
 						// is stored, so the class initializer holds list syntax.
-						if (arrayBrackets.Length > 0 && FastString.StartsWithChar(initValue, '{') && Brackets.FindClosing(initValue, 0) == initValue.Length - 1)
+						if (arrayBrackets.Length > 0 && TextTools.StartsWith(initValue, "{") && Parentheses.FindClosing(initValue, 0) == initValue.Length - 1)
 						{
 							int dimensionCount = 1 + StringHelper.CountOccurrences(arrayBrackets, "][");
 							int closingIndex = initValue.Length - 1;
@@ -146,18 +146,18 @@ internal static class DeclarationConverter
 				string originalName;
 				VariableTraits typeTraits;
 				// Traits already recorded for a same-named variable are re-applied.
-				if (SymbolTable.Current.TryGetVariable(fieldName, out originalName, out typeTraits) && typeTraits != 0)
+				if (MemberRegistry.Current.TryGetVariable(fieldName, out originalName, out typeTraits) && typeTraits != 0)
 				{
-					SymbolTable.Current.SetTraits(fieldName, typeTraits);
+					MemberRegistry.Current.SetTraits(fieldName, typeTraits);
 				}
 
 				if (arrayBrackets.Length > 0 && indexOfEquals > -1)
 				{
 					indexOfEquals = line.IndexOf('=');
-					if (StringHelper.NextNonSpaceChar(line, indexOfEquals + 1) == '{')
+					if (LineTools.NextNonSpaceChar(line, indexOfEquals + 1) == '{')
 					{
 						int braceOpenIndex = line.IndexOf('{', indexOfEquals + 1);
-						int braceCloseIndex = Brackets.FindClosing(line, braceOpenIndex);
+						int braceCloseIndex = Parentheses.FindClosing(line, braceOpenIndex);
 						if (braceCloseIndex > -1)
 						{
 							int dimensionCount = 1 + StringHelper.CountOccurrences(arrayBrackets, "][");
@@ -184,9 +184,9 @@ internal static class DeclarationConverter
 		arrayBrackets = "";
 		arraySize = 0;
 
-		bool hasSemicolon = FastString.EndsWithChar(line, ';');
+		bool hasSemicolon = TextTools.EndsWith(line, ';');
 
-		string leadingWhitespace = StringHelper.LeadingWhitespace(line);
+		string leadingWhitespace = LineTools.GetIndent(line);
 		DeclarationHelper.ExtractTemplateArguments(ref line, type, out templateArguments);
 
 		DeclarationHelper.NormalizeDeclaration(ref line, type, templateArguments, isStatic, isConstant, isVolatile, lines, ref currentLineIndex);
@@ -198,15 +198,15 @@ internal static class DeclarationConverter
 		bool isAuto;
 		string arrayDimensions;
 		string bracketPart;
-		if (type == Keywords.Auto)
+		if (type == "auto")
 		{
 			isAuto = true;
 
 			string trimmedDeclaration = convertedDeclaration.TrimStart(' ', '*', '&');
-			string firstWord = Words.FirstWord(trimmedDeclaration, 0);
-			int indexAfterFirstWord = FastString.IndexOf(trimmedDeclaration, firstWord) + firstWord.Length;
+			string firstWord = IdentifierTools.FirstWord(trimmedDeclaration, 0);
+			int indexAfterFirstWord = TextTools.IndexOf(trimmedDeclaration, firstWord) + firstWord.Length;
 
-			char charAfterFirstWord = StringHelper.NextNonSpaceChar(trimmedDeclaration, indexAfterFirstWord);
+			char charAfterFirstWord = LineTools.NextNonSpaceChar(trimmedDeclaration, indexAfterFirstWord);
 			if (charAfterFirstWord == '=' || charAfterFirstWord == '(')
 			{
 				string valueForAuto;
@@ -217,7 +217,7 @@ internal static class DeclarationConverter
 				else
 				{
 					int indexOfLeftParenthesis = convertedDeclaration.IndexOf('(', indexAfterFirstWord);
-					valueForAuto = Brackets.Inner(convertedDeclaration, indexOfLeftParenthesis);
+					valueForAuto = Parentheses.Inner(convertedDeclaration, indexOfLeftParenthesis).Trim();
 				}
 
 				TypeAnalyzer.GetTypeFromInitializer(valueForAuto, out resolvedType, out resolvedTemplateArguments, out resolvedPointerType);
@@ -243,26 +243,26 @@ internal static class DeclarationConverter
 
 		// When the value starts with the declared type, as in "Foo<int> x = Foo<int>", "()" is
 		// appended so that the line is handled as a constructor call.
-		bool isTemplateInitialization = equalsIndex > -1 && Words.FirstWord(convertedDeclaration.Substring(equalsIndex + 1), 0).Trim() == type;
-		if (isTemplateInitialization && FastString.EndsWithChar(convertedDeclaration, '>'))
+		bool isTemplateInitialization = equalsIndex > -1 && IdentifierTools.FirstWord(convertedDeclaration.Substring(equalsIndex + 1), 0).Trim() == type;
+		if (isTemplateInitialization && TextTools.EndsWith(convertedDeclaration, '>'))
 		{
-			int indexOfLastLeftAngleBracket = Brackets.FindOpening(convertedDeclaration, convertedDeclaration.Length - 1);
+			int indexOfLastLeftAngleBracket = Parentheses.FindOpening(convertedDeclaration, convertedDeclaration.Length - 1);
 			if (indexOfLastLeftAngleBracket > -1 && convertedDeclaration.Substring(equalsIndex + 1, indexOfLastLeftAngleBracket - equalsIndex - 1).Trim() == type)
 			{
 				convertedDeclaration += "()";
 			}
 		}
 
-		if (FastString.EndsWithChar(convertedDeclaration, ')'))
+		if (TextTools.EndsWith(convertedDeclaration, ')'))
 		{
 			int indexOfFirstLeftParenthesis = convertedDeclaration.IndexOf('(');
-			if (indexOfFirstLeftParenthesis > -1 && Brackets.FindClosing(convertedDeclaration, indexOfFirstLeftParenthesis) == convertedDeclaration.Length - 1 && (equalsIndex == -1 || isTemplateInitialization))
+			if (indexOfFirstLeftParenthesis > -1 && Parentheses.FindClosing(convertedDeclaration, indexOfFirstLeftParenthesis) == convertedDeclaration.Length - 1 && (equalsIndex == -1 || isTemplateInitialization))
 			{
 				DeclarationHelper.ExtractArrayBrackets(ref convertedDeclaration, out arrayDimensions, out bracketPart);
 				indexOfFirstLeftParenthesis = convertedDeclaration.IndexOf('(');
 				if (indexOfFirstLeftParenthesis > -1)
 				{
-					string constructorArgs = Brackets.Inner(convertedDeclaration, indexOfFirstLeftParenthesis);
+					string constructorArgs = Parentheses.Inner(convertedDeclaration, indexOfFirstLeftParenthesis).Trim();
 
 					if (bracketPart.Length > 0)
 					{
@@ -291,7 +291,7 @@ internal static class DeclarationConverter
 					string[] constructorArgParts;
 					if (constructorArgs.Length > 0)
 					{
-						constructorArgParts = StringHelper.SplitTopLevel(constructorArgs, ',', false);
+						constructorArgParts = LineTools.SplitOutsideBrackets(constructorArgs, ',', false);
 					}
 					else
 					{
@@ -301,7 +301,7 @@ internal static class DeclarationConverter
 					bool isConstructorHandled = false;
 					if (arrayDimensions.Length == 0)
 					{
-						if (TypeNames.IsPrimitive(type) || SymbolTable.Current.IsStructType(type))
+						if (TypeNames.IsPrimitive(type) || MemberRegistry.Current.IsStructType(type))
 						{
 							// A primitive or struct built with one argument becomes a plain
 							// assignment. For example, int x(5) becomes x = 5, and int x() becomes
@@ -332,7 +332,7 @@ internal static class DeclarationConverter
 							{
 								isConstructorHandled = true;
 								string arguments = constructorArgParts[0].Trim() + ".toCharArray(), " + constructorArgParts[1].Trim() + ", " + constructorArgParts[2].Trim();
-								line = line + variableName + " = " + Keywords.New + " " + type + arrayDimensions + "(" + arguments + ")";
+								line = line + variableName + " = " + "new " + type + arrayDimensions + "(" + arguments + ")";
 							}
 						}
 						else if (isAuto && constructorArgParts.Length == 1)
@@ -346,19 +346,19 @@ internal static class DeclarationConverter
 					{
 						// A copy of the type built from a braced list, as in T x(T({...})), keeps
 						// only the inner braced list as the constructor argument.
-						if (FastString.StartsWithString(FastString.RemoveSpaces(constructorArgs), FastString.RemoveSpaces(type + templateArguments + arrayDimensions) + "("))
+						if (TextTools.StartsWith(TextTools.RemoveSpaces(constructorArgs), TextTools.RemoveSpaces(type + templateArguments + arrayDimensions) + "("))
 						{
 							int leftParenthesis = constructorArgs.IndexOf('(', type.Length + templateArguments.Length + arrayDimensions.Length);
-							if (StringHelper.NextNonSpaceChar(constructorArgs, leftParenthesis + 1) == '{')
+							if (LineTools.NextNonSpaceChar(constructorArgs, leftParenthesis + 1) == '{')
 							{
-								int rightParenthesis = Brackets.FindClosing(constructorArgs, leftParenthesis);
+								int rightParenthesis = Parentheses.FindClosing(constructorArgs, leftParenthesis);
 								if (rightParenthesis > -1 && rightParenthesis == constructorArgs.Length - 1)
 								{
-									constructorArgs = Brackets.Inner(constructorArgs, leftParenthesis, rightParenthesis);
+									constructorArgs = Parentheses.Inner(constructorArgs, leftParenthesis, rightParenthesis).Trim();
 								}
 							}
 						}
-						line = line + variableName + " = " + Keywords.New + " " + type + templateArguments + arrayDimensions + "(" + constructorArgs + ")";
+						line = line + variableName + " = " + "new " + type + templateArguments + arrayDimensions + "(" + constructorArgs + ")";
 					}
 				}
 				else if (bracketPart.Length > 0)
@@ -421,7 +421,7 @@ internal static class DeclarationConverter
 			// [2][3] leaves it at 0.
 			if (arrayDimensions.Length > 0 && !arrayDimensions.Contains("]["))
 			{
-				arraySize = Numbers.ParseInt(Brackets.Inner(arrayDimensions, 0, arrayDimensions.Length - 1));
+				int.TryParse(Parentheses.Inner(arrayDimensions, 0, arrayDimensions.Length - 1).Trim(), out arraySize);
 			}
 
 			if (isReference && arrayDimensions.Length == 0 && bracketPart.Length > 0)
@@ -435,7 +435,7 @@ internal static class DeclarationConverter
 					convertedDeclaration = StringHelper.Replace(convertedDeclaration, type + " *[", type + "*[", false, false, true);
 					convertedDeclaration = StringHelper.Replace(convertedDeclaration, type + " * [", type + "*[", false, false, true);
 					convertedDeclaration = StringHelper.Replace(convertedDeclaration, type + "* [", type + "*[", false, false, true);
-					convertedDeclaration = StringHelper.Replace(convertedDeclaration, Keywords.New + " " + type + "*[", Keywords.New + " " + type + "[", false, false, true);
+					convertedDeclaration = StringHelper.Replace(convertedDeclaration, "new " + type + "*[", "new " + type + "[", false, false, true);
 				}
 			}
 
@@ -465,20 +465,20 @@ internal static class DeclarationConverter
 			{
 				// A char pointer array, or a sized char array, initialized with string literals is
 				// kept as an array of strings.
-				if ((isReference || bracketPart != "[]") && FastString.IndexOf(FastString.RemoveSpaces(convertedDeclaration), "={\"") > -1)
+				if ((isReference || bracketPart != "[]") && TextTools.IndexOf(TextTools.RemoveSpaces(convertedDeclaration), "={\"") > -1)
 				{
 					isArrayLiteral = true;
 					arrayLiteralBrackets = "[]";
 				}
-				else if (FastString.IndexOf(FastString.RemoveSpaces(convertedDeclaration), "={'") > -1)
+				else if (TextTools.IndexOf(TextTools.RemoveSpaces(convertedDeclaration), "={'") > -1)
 				{
-					equalsIndex = StringHelper.IndexOfCode(convertedDeclaration, '=', 0);
-					int leftCurly = FastString.IndexOf(convertedDeclaration, "{", equalsIndex);
-					int rightCurly = Brackets.FindClosing(convertedDeclaration, leftCurly);
+					equalsIndex = LineTools.IndexOfCode(convertedDeclaration, "=", 0, false, true);
+					int leftCurly = TextTools.IndexOf(convertedDeclaration, "{", equalsIndex);
+					int rightCurly = Parentheses.FindClosing(convertedDeclaration, leftCurly);
 					if (rightCurly > -1)
 					{
-						string curlyContents = Brackets.InnerRaw(convertedDeclaration, leftCurly, rightCurly);
-						if (FastString.EndsWithString(curlyContents.TrimEnd(), "'\\0'"))
+						string curlyContents = Parentheses.Inner(convertedDeclaration, leftCurly, rightCurly);
+						if (TextTools.EndsWithText(curlyContents.TrimEnd(), "'\\0'"))
 						{
 							// Quote characters are counted up to each "','" match. An odd count
 							// means the match belongs to a ',' character literal, so a space is
@@ -486,9 +486,9 @@ internal static class DeclarationConverter
 							int indexOfQuote = -1;
 							int quoteCount = 0;
 							int previousQuoteIndex = 0;
-							while ((indexOfQuote = FastString.IndexOf(curlyContents, "','", indexOfQuote + 1)) > -1)
+							while ((indexOfQuote = TextTools.IndexOf(curlyContents, "','", indexOfQuote + 1)) > -1)
 							{
-								if (App.IsCancelled)
+								if (App.CancelRequested)
 								{
 									return;
 								}
@@ -503,7 +503,7 @@ internal static class DeclarationConverter
 
 							// The characters up to the terminator are joined into one string. For
 							// example, {'h', 'i', '\0'} becomes "hi".
-							string[] elementParts = StringHelper.SplitTopLevel(curlyContents, ',', false);
+							string[] elementParts = LineTools.SplitOutsideBrackets(curlyContents, ',', false);
 							string stringLiteral = "\"";
 							for (int x = 0; x < elementParts.Length; x++)
 							{
@@ -514,23 +514,23 @@ internal static class DeclarationConverter
 								stringLiteral += elementParts[x].Trim().Substring(1, elementParts[x].Trim().Length - 2);
 							}
 							stringLiteral += "\"";
-							convertedDeclaration = FastString.ReplaceAt(convertedDeclaration, leftCurly, 1 + rightCurly - leftCurly, stringLiteral);
+							convertedDeclaration = LineTools.ReplaceAt(convertedDeclaration, leftCurly, 1 + rightCurly - leftCurly, stringLiteral);
 
 							isStringValue = true;
 						}
 					}
 				}
-				else if (FastString.IndexOf(FastString.RemoveSpaces(convertedDeclaration), "=\"") > -1)
+				else if (TextTools.IndexOf(TextTools.RemoveSpaces(convertedDeclaration), "=\"") > -1)
 				{
 					isStringValue = true;
 				}
-				else if (FastString.IndexOf(FastString.RemoveSpaces(convertedDeclaration), "={") > -1)
+				else if (TextTools.IndexOf(TextTools.RemoveSpaces(convertedDeclaration), "={") > -1)
 				{
 					int leftCurly = convertedDeclaration.IndexOf('{', 0);
-					int rightCurly = Brackets.FindClosing(convertedDeclaration, leftCurly);
+					int rightCurly = Parentheses.FindClosing(convertedDeclaration, leftCurly);
 					if (rightCurly > -1 && rightCurly == convertedDeclaration.Length - 1)
 					{
-						string curlyContents = Brackets.Inner(convertedDeclaration, leftCurly, rightCurly);
+						string curlyContents = Parentheses.Inner(convertedDeclaration, leftCurly, rightCurly).Trim();
 						if (curlyContents.Length == 0)
 						{
 							isStringValue = true;
@@ -543,13 +543,13 @@ internal static class DeclarationConverter
 						}
 						else
 						{
-							string curlyContentsWithoutSpaces = FastString.RemoveSpaces(curlyContents);
-							if (FastString.StartsWithString(curlyContentsWithoutSpaces, "{\""))
+							string curlyContentsWithoutSpaces = TextTools.RemoveSpaces(curlyContents);
+							if (TextTools.StartsWith(curlyContentsWithoutSpaces, "{\""))
 							{
 								isArrayLiteral = true;
 								arrayLiteralBrackets = "[][]";
 							}
-							else if (FastString.StartsWithString(curlyContentsWithoutSpaces, "{{\""))
+							else if (TextTools.StartsWith(curlyContentsWithoutSpaces, "{{\""))
 							{
 								isArrayLiteral = true;
 								arrayLiteralBrackets = "[][][]";
@@ -575,10 +575,10 @@ internal static class DeclarationConverter
 					// A single-dimension char array is treated as a string unless a brace list is
 					// present that does not end in '\0'.
 					bool isNullTerminated = true;
-					if (FastString.EndsWithChar(convertedDeclaration, '}'))
+					if (TextTools.EndsWith(convertedDeclaration, '}'))
 					{
-						int leftCurly = Brackets.FindOpening(convertedDeclaration, convertedDeclaration.Length - 1);
-						if (leftCurly > -1 && !FastString.EndsWithString(Brackets.Inner(convertedDeclaration, leftCurly, convertedDeclaration.Length - 1).TrimEnd(), "'\\0'"))
+						int leftCurly = Parentheses.FindOpening(convertedDeclaration, convertedDeclaration.Length - 1);
+						if (leftCurly > -1 && !TextTools.EndsWithText(Parentheses.Inner(convertedDeclaration, leftCurly, convertedDeclaration.Length - 1).Trim().TrimEnd(), "'\\0'"))
 						{
 							isNullTerminated = false;
 						}
@@ -587,8 +587,8 @@ internal static class DeclarationConverter
 					if (isNullTerminated)
 					{
 						isStringValue = true;
-						// An uninitialized sized char array becomes a String built from a new char
-						// array of that size.
+						// An uninitialized sized char array becomes an empty string, whatever its
+						// size.
 						if (convertedDeclaration.IndexOf('=') == -1 && arrayDimensions.Length > 0)
 						{
 							charArrayDimensions = arrayDimensions;
@@ -607,21 +607,21 @@ internal static class DeclarationConverter
 
 			if (isStringValue || isCharPointer)
 			{
-				line = StringHelper.ReplaceWholeWord(line, TypeAnalyzer.CharPointer, "String", false, true);
+				line = LineTools.ReplaceWords(line, TypeAnalyzer.CharPointer, "String", false, true);
 				DeclarationHelper.ConvertStringInitializer(ref convertedDeclaration);
 				line = line + " " + convertedDeclaration.Trim();
 			}
 			else if (isArrayLiteral)
 			{
-				line = StringHelper.ReplaceWholeWord(line, TypeAnalyzer.CharPointer, "String" + arrayLiteralBrackets, false, true);
+				line = LineTools.ReplaceWords(line, TypeAnalyzer.CharPointer, "String" + arrayLiteralBrackets, false, true);
 				line = line + " " + convertedDeclaration.Trim();
 			}
 			else if (bracketPart.Length > 0)
 			{
-				if (FastString.IndexOf(FastString.RemoveSpaces(convertedDeclaration), "={") > -1)
+				if (TextTools.IndexOf(TextTools.RemoveSpaces(convertedDeclaration), "={") > -1)
 				{
 					// An empty brace list becomes a new array of the declared dimensions.
-					if (FastString.EndsWithString(FastString.RemoveSpaces(convertedDeclaration), "={}"))
+					if (TextTools.EndsWithText(TextTools.RemoveSpaces(convertedDeclaration), "={}"))
 					{
 						int indexOfEquals = convertedDeclaration.LastIndexOf('=');
 						convertedDeclaration = convertedDeclaration.Substring(0, indexOfEquals).TrimEnd() + " = new " + type + arrayDimensions;
@@ -665,17 +665,17 @@ internal static class DeclarationConverter
 			{
 				if (charArrayDimensions.Length > 0)
 				{
-					line = line + " = new String(new char" + charArrayDimensions + ")";
+					line = line + " = \"\"";
 				}
 				else if (arrayDimensions.Length > 0)
 				{
 					if (isStringValue || isCharPointer || isArrayLiteral)
 					{
-						line = line + " = " + Keywords.New + " String" + arrayDimensions;
+						line = line + " = " + "new String" + arrayDimensions;
 					}
 					else
 					{
-						line = line + " = " + Keywords.New + " " + type + templateArguments + arrayDimensions;
+						line = line + " = " + "new " + type + templateArguments + arrayDimensions;
 					}
 				}
 			}
@@ -687,13 +687,13 @@ internal static class DeclarationConverter
 		arrayBrackets = bracketPart;
 
 		// The semicolon is put back only if the input line ended with one.
-		if (hasSemicolon && !FastString.EndsWithChar(line, ';'))
+		if (hasSemicolon && !TextTools.EndsWith(line, ';'))
 		{
 			line = line + ";";
 		}
 	}
 
-	public static void ConvertLocalVariable(ref string line, List<string> lines, int lineIndex, ref int currentLineIndex, bool addDefaultValue, MethodConverter.MethodContext context, out string variableName, out string typeHint)
+	public static void ConvertLocalVariable(ref string line, List<string> lines, int lineIndex, ref int currentLineIndex, bool addDefaultValue, ConversionPasses.ConversionState context, out string variableName, out string typeHint)
 	{
 		typeHint = "";
 
@@ -710,7 +710,7 @@ internal static class DeclarationConverter
 
 		if (TypeAnalyzer.IsLockGuard(line))
 		{
-			Warnings.Add(WarningType.LockGuardBlock);
+			Notes.Add(ConversionNote.LockGuardBlock);
 		}
 
 		string variableSuffix;
@@ -726,7 +726,7 @@ internal static class DeclarationConverter
 			variableType = TypeAnalyzer.GetTypeName(nameGuess);
 		}
 
-		TypeCategory variableCategory = SymbolTable.Current.GetTypeCategory(variableType);
+		TypeCategory variableCategory = MemberRegistry.Current.GetTypeCategory(variableType);
 
 		bool isReference, isReferenceToConst, isPointerArray, isArray, isMultiIndexArray, isStringValue, isCharPointer, isArrayLiteral;
 		string templateArguments, arrayBrackets;
@@ -739,7 +739,7 @@ internal static class DeclarationConverter
 		{
 			if (isAutoTypeResolved)
 			{
-				variableCategory = SymbolTable.Current.GetTypeCategory(resolvedType);
+				variableCategory = MemberRegistry.Current.GetTypeCategory(resolvedType);
 			}
 
 			int indexOfEquals = line.IndexOf('=');
@@ -783,7 +783,7 @@ internal static class DeclarationConverter
 						}
 						else if (templateArguments.Length == 0)
 						{
-							initValue = DefaultValues.For(variableType);
+							initValue = CPlusToPythonConverter.HelperMethodConverter.getDefaultValue(variableType);
 						}
 						else
 						{
@@ -794,10 +794,10 @@ internal static class DeclarationConverter
 				}
 			}
 
-			line = StringHelper.LeadingWhitespace(line) + variableName;
+			line = LineTools.GetIndent(line) + variableName;
 			if (Options.Python.UseTypeHints)
 			{
-				typeHint = ": " + TypeHints.Format(variableType, templateArguments, arrayBrackets, context, false);
+				typeHint = ": " + clsCommonUtility.CheckForNullableType(variableType, templateArguments, arrayBrackets, context, false);
 			}
 			else
 			{
@@ -810,12 +810,12 @@ internal static class DeclarationConverter
 			// real type.
 			if (isAutoTypeResolved)
 			{
-				variableCategory = SymbolTable.Current.GetTypeCategory(resolvedType);
-				SymbolTable.Current.AddVariable(variableName, resolvedType, context.BlockStack.Count, isReference, isPointerArray, variableCategory, isStringValue | isCharPointer, resolvedTemplateArguments, resolvedPointerType, isConstant, false);
+				variableCategory = MemberRegistry.Current.GetTypeCategory(resolvedType);
+				MemberRegistry.Current.AddLocal(variableName, resolvedType, context.Blocks.Count, isReference, isPointerArray, variableCategory, isStringValue | isCharPointer, resolvedTemplateArguments, resolvedPointerType, isConstant, false);
 			}
 			else
 			{
-				SymbolTable.Current.AddVariable(variableName, variableType, context.BlockStack.Count, isReference, isPointerArray, variableCategory, isStringValue | isCharPointer, templateArguments, arrayBrackets, isConstant, false);
+				MemberRegistry.Current.AddLocal(variableName, variableType, context.Blocks.Count, isReference, isPointerArray, variableCategory, isStringValue | isCharPointer, templateArguments, arrayBrackets, isConstant, false);
 			}
 
 			if (arrayBrackets.Length > 0 || resolvedPointerType.Length > 0)
@@ -823,10 +823,10 @@ internal static class DeclarationConverter
 				if (indexOfEquals > -1)
 				{
 					indexOfEquals = line.IndexOf('=');
-					if (StringHelper.NextNonSpaceChar(line, indexOfEquals + 1) == '{')
+					if (LineTools.NextNonSpaceChar(line, indexOfEquals + 1) == '{')
 					{
 						int braceOpenIndex = line.IndexOf('{', indexOfEquals + 1);
-						int braceCloseIndex = Brackets.FindClosing(line, braceOpenIndex);
+						int braceCloseIndex = Parentheses.FindClosing(line, braceOpenIndex);
 						if (braceCloseIndex > -1)
 						{
 							int dimensionCount = 1 + StringHelper.CountOccurrences(arrayBrackets, "][");
@@ -840,23 +840,23 @@ internal static class DeclarationConverter
 
 		if (isVolatile)
 		{
-			Warnings.Add(WarningType.NoEquivalentToVolatileVariables);
+			Notes.Add(ConversionNote.NoEquivalentToVolatileVariables);
 		}
 	}
 
 	public static void ConvertNewExpressions(ref string line)
 	{
 		int indexOfNew = -1;
-		while ((indexOfNew = StringHelper.IndexOfWholeWord(line, "new ", indexOfNew + 1, true)) > -1)
+		while ((indexOfNew = LineTools.IndexOfWord(line, "new ", indexOfNew + 1, true)) > -1)
 		{
 			string newObjectText = line.Substring(indexOfNew + "new ".Length);
-			string newTypeName = Words.FirstWord(newObjectText, 0);
+			string newTypeName = IdentifierTools.FirstWord(newObjectText, 0);
 
 			// Template arguments after "new" are removed because Python constructors take none.
 			if (newObjectText.StartsWith(newTypeName + "<") || newObjectText.StartsWith(newTypeName + " <"))
 			{
-				int indexOfLeftAngleBracket = StringHelper.IndexOfCode(line, '<', indexOfNew);
-				int indexOfRightAngleBracket = Brackets.FindClosingAngle(line, indexOfLeftAngleBracket);
+				int indexOfLeftAngleBracket = LineTools.IndexOfCode(line, "<", indexOfNew, false, true);
+				int indexOfRightAngleBracket = Parentheses.FindClosing(line, indexOfLeftAngleBracket);
 				if (indexOfRightAngleBracket > -1)
 				{
 					line = line.Substring(0, indexOfLeftAngleBracket).TrimEnd() + line.Substring(indexOfRightAngleBracket + 1).TrimStart();
@@ -873,10 +873,10 @@ internal static class DeclarationConverter
 				string originalArray = line.Substring(indexOfFirstLeftBracket, 1 + indexOfLastRightBracket - indexOfFirstLeftBracket);
 				int dimensionCount = 1 + StringHelper.CountOccurrences(originalArray, "][");
 
-				if (StringHelper.NextNonSpaceChar(line, indexOfLastRightBracket + 1) == '{')
+				if (LineTools.NextNonSpaceChar(line, indexOfLastRightBracket + 1) == '{')
 				{
-					int indexOfLeftCurly = StringHelper.IndexOfCode(line, '{', indexOfLastRightBracket + 1);
-					int indexOfRightCurly = Brackets.FindClosing(line, indexOfLeftCurly);
+					int indexOfLeftCurly = LineTools.IndexOfCode(line, "{", indexOfLastRightBracket + 1, false, true);
+					int indexOfRightCurly = Parentheses.FindClosing(line, indexOfLeftCurly);
 					if (indexOfRightCurly > -1)
 					{
 						bool isArrayLiteral = true;
@@ -896,17 +896,17 @@ internal static class DeclarationConverter
 				else // the array is only sized, like "new Token[10]"
 				{
 					string arrayInitializer;
-					if (Brackets.Inner(line, indexOfFirstLeftBracket).Trim().Length > 0)
+					if (Parentheses.Inner(line, indexOfFirstLeftBracket).Trim().Trim().Length > 0)
 					{
 						// A sized array becomes an initializer filled with the element type's
 						// default value. "new T[]" with no size becomes an empty list.
-						arrayInitializer = LoopConverter.BuildArrayInitializer(originalArray, DefaultValues.For(newTypeName));
+						arrayInitializer = LoopConverter.BuildArrayInitializer(originalArray, CPlusToPythonConverter.HelperMethodConverter.getDefaultValue(newTypeName));
 					}
 					else
 					{
 						arrayInitializer = "[]";
 					}
-					line = FastString.ReplaceAt(line, indexOfNew, 1 + indexOfLastRightBracket - indexOfNew, arrayInitializer);
+					line = LineTools.ReplaceAt(line, indexOfNew, 1 + indexOfLastRightBracket - indexOfNew, arrayInitializer);
 				}
 			}
 			else
@@ -917,20 +917,20 @@ internal static class DeclarationConverter
 				string constructorCall = Tokens.GetTypeAfter(line, indexAfterNew, TokenOptions.None);
 				bool isConstructorHandled = false;
 
-				if (FastString.EndsWithChar(constructorCall, ')'))
+				if (TextTools.EndsWith(constructorCall, ')'))
 				{
-					int indexOfLeftParenthesis = Brackets.FindOpening(constructorCall, constructorCall.Length - 1);
+					int indexOfLeftParenthesis = Parentheses.FindOpening(constructorCall, constructorCall.Length - 1);
 					if (indexOfLeftParenthesis > -1)
 					{
 						typeName = constructorCall.Substring(0, indexOfLeftParenthesis).TrimEnd();
 
-						if (Brackets.FindClosing(constructorCall, indexOfLeftParenthesis) > -1)
+						if (Parentheses.FindClosing(constructorCall, indexOfLeftParenthesis) > -1)
 						{
-							int typeIndex = FastString.IndexOf(line, constructorCall, indexAfterNew);
+							int typeIndex = TextTools.IndexOf(line, constructorCall, indexAfterNew);
 							int endIndex = typeIndex + constructorCall.Length;
 							if (typeName == "String")
 							{
-								line = FastString.ReplaceAt(line, typeIndex, typeName.Length, "str");
+								line = LineTools.ReplaceAt(line, typeIndex, typeName.Length, "str");
 							}
 							else if (typeName == "list")
 							{
@@ -939,11 +939,11 @@ internal static class DeclarationConverter
 								if (constructorCall == typeName + "()")
 								{
 									isConstructorHandled = true;
-									line = FastString.ReplaceAt(line, indexOfNew, endIndex - indexOfNew, "[]");
+									line = LineTools.ReplaceAt(line, indexOfNew, endIndex - indexOfNew, "[]");
 								}
 								else
 								{
-									line = FastString.ReplaceAt(line, typeIndex, typeName.Length, "list");
+									line = LineTools.ReplaceAt(line, typeIndex, typeName.Length, "list");
 								}
 							}
 							else if (typeName == "dict")
@@ -951,11 +951,11 @@ internal static class DeclarationConverter
 								if (constructorCall == typeName + "()")
 								{
 									isConstructorHandled = true;
-									line = FastString.ReplaceAt(line, indexOfNew, endIndex - indexOfNew, "{}");
+									line = LineTools.ReplaceAt(line, indexOfNew, endIndex - indexOfNew, "{}");
 								}
 								else
 								{
-									line = FastString.ReplaceAt(line, typeIndex, typeName.Length, "dict");
+									line = LineTools.ReplaceAt(line, typeIndex, typeName.Length, "dict");
 								}
 							}
 						}
@@ -972,12 +972,12 @@ internal static class DeclarationConverter
 
 				if (!isConstructorHandled)
 				{
-					if (FastString.EndsWithChar(typeName, '>'))
+					if (TextTools.EndsWith(typeName, '>'))
 					{
 						int indexOfLeftAngleBracket = line.IndexOf('<', indexAfterNew);
 						if (indexOfLeftAngleBracket > -1)
 						{
-							int indexOfRightAngleBracket = Brackets.FindClosingAngle(line, indexOfLeftAngleBracket);
+							int indexOfRightAngleBracket = Parentheses.FindClosing(line, indexOfLeftAngleBracket);
 							if (indexOfRightAngleBracket > -1)
 							{
 								line = line.Remove(indexOfLeftAngleBracket, 1 + indexOfRightAngleBracket - indexOfLeftAngleBracket);
@@ -998,24 +998,24 @@ internal static class DeclarationConverter
 	/// </summary>
 	private static void ConvertBracesToBrackets(ref string line, int braceOpenIndex)
 	{
-		int braceCloseIndex = Brackets.FindClosing(line, braceOpenIndex);
+		int braceCloseIndex = Parentheses.FindClosing(line, braceOpenIndex);
 		if (braceCloseIndex > -1)
 		{
-			string rawInitializer = Brackets.Inner(line, braceOpenIndex, braceCloseIndex);
+			string rawInitializer = Parentheses.Inner(line, braceOpenIndex, braceCloseIndex).Trim();
 			if (rawInitializer.Trim().Length > 0)
 			{
 				rawInitializer = StringHelper.Replace(rawInitializer, "{", "[", true, false, true);
 				rawInitializer = StringHelper.Replace(rawInitializer, "}", "]", true, false, true);
-				line = FastString.ReplaceAt(line, braceOpenIndex, 1 + braceCloseIndex - braceOpenIndex, "[" + rawInitializer.Trim() + "]");
+				line = LineTools.ReplaceAt(line, braceOpenIndex, 1 + braceCloseIndex - braceOpenIndex, "[" + rawInitializer.Trim() + "]");
 			}
 			else
 			{
-				line = FastString.ReplaceAt(line, braceOpenIndex, 1 + braceCloseIndex - braceOpenIndex, "[]");
+				line = LineTools.ReplaceAt(line, braceOpenIndex, 1 + braceCloseIndex - braceOpenIndex, "[]");
 			}
 		}
 	}
 
-	private static string ConvertParameterList(string line, MethodConverter.MethodContext context, List<string> lines, int lineIndex, StringBuilder output, string[] parameters, List<ParameterInfo> parameterInfos, string methodName, bool isPreScan, bool isPrototype, ref bool hasVariableArguments, bool isLambda, int blockDepth, List<string> refParameterNames)
+	private static string ConvertParameterList(string line, ConversionPasses.ConversionState context, List<string> lines, int lineIndex, StringBuilder output, string[] parameters, List<ParameterInfo> parameterInfos, string methodName, bool isPreScan, bool isPrototype, ref bool hasVariableArguments, bool isLambda, int blockDepth, List<string> refParameterNames)
 	{
 		string[] parameterNames = new string[parameters.Length];
 		string[] typeHints = new string[parameters.Length];
@@ -1056,10 +1056,10 @@ internal static class DeclarationConverter
 				string functionPointerNameOnly = TypeAnalyzer.GetFunctionPointerName(parameters[x]);
 				string delegateName = functionPointerNameOnly + "Delegate";
 
-				string parameterForDelegate = StringHelper.LeadingWhitespace(line) + parameters[x];
-				parameterForDelegate = StringHelper.ReplaceWholeWord(parameterForDelegate, functionPointerNameOnly, delegateName, false, true);
+				string parameterForDelegate = LineTools.GetIndent(line) + parameters[x];
+				parameterForDelegate = LineTools.ReplaceWords(parameterForDelegate, functionPointerNameOnly, delegateName, false, true);
 
-				ConvertMethodHeader(ref parameterForDelegate, context, lines, ref lineIndex, output, delegateName, out _, "", null, false, false, "", out _, false, isPreScan, DeclarationKind.FunctionPointer, "", false, out _, "");
+				ConvertMethodHeader(ref parameterForDelegate, context, lines, ref lineIndex, output, delegateName, out _, "", null, false, false, "", out _, false, null, isPreScan, LineType.FunctionPointer, "", false, out _, "");
 
 				parameters[x] = parameterForDelegate.TrimStart();
 
@@ -1069,9 +1069,9 @@ internal static class DeclarationConverter
 				}
 			}
 
-			if (FastString.StartsWithChar(parameters[x], '['))
+			if (TextTools.StartsWith(parameters[x], "["))
 			{
-				int attributeEnd = Brackets.FindClosing(parameters[x], 0);
+				int attributeEnd = Parentheses.FindClosing(parameters[x], 0);
 				if (attributeEnd > -1)
 				{
 					attributes[x] = parameters[x].Substring(0, attributeEnd + 1);
@@ -1079,25 +1079,25 @@ internal static class DeclarationConverter
 				}
 			}
 
-			parameters[x] = StringHelper.ReplaceWholeWord(parameters[x], "volatile ", "", false, true);
+			parameters[x] = LineTools.ReplaceWords(parameters[x], "volatile ", "", false, true);
 
-			bool isConst = StringHelper.IndexOfWholeWord(parameters[x], Keywords.Const, 0, true) > -1;
+			bool isConst = LineTools.IndexOfWord(parameters[x], "const", 0, true) > -1;
 			if (isConst)
 			{
 				DeclarationHelper.RemoveConst(ref parameters[x]);
 			}
 
 			bool isNonConstReference = false;
-			if (FastString.IndexOf(parameters[x], "&&") > -1)
+			if (TextTools.IndexOf(parameters[x], "&&") > -1)
 			{
 				if (!isPreScan)
 				{
-					Warnings.Add(WarningType.RValueReference);
+					Notes.Add(ConversionNote.RValueReference);
 				}
 				// Rvalue reference parameters are recorded by type only and skipped. Every path
 				// still adds exactly one ParameterInfo, which the second loop relies on when it
 				// indexes parameterInfos by x.
-				parameterInfos.Add(new ParameterInfo(Words.FirstWord(parameters[x], 0), "", "", isReference, hasAmpersand, isString, isTemplateReference, dereferencedExpression, new TemplateInfo(), ""));
+				parameterInfos.Add(new ParameterInfo(IdentifierTools.FirstWord(parameters[x], 0), "", "", isReference, hasAmpersand, isString, isTemplateReference, dereferencedExpression, new TemplateInfo(), ""));
 				continue;
 			}
 
@@ -1133,7 +1133,7 @@ internal static class DeclarationConverter
 			if (isPrototype)
 			{
 				string trimmedParameter = parameters[x].TrimStart().TrimEnd('*', '&', ' ');
-				if (trimmedParameter.IndexOf(' ') == -1 || FastString.EndsWithChar(trimmedParameter, '>'))
+				if (trimmedParameter.IndexOf(' ') == -1 || TextTools.EndsWith(trimmedParameter, '>'))
 				{
 					if (trimmedParameter != "...")
 					{
@@ -1145,7 +1145,7 @@ internal static class DeclarationConverter
 				}
 			}
 
-			int equalIndex = StringHelper.IndexOfCode(parameters[x], "=", 0, false, true);
+			int equalIndex = LineTools.IndexOfCode(parameters[x], "=", 0, false, true);
 
 			bool hasDefaultValue;
 			string defaultValue;
@@ -1176,20 +1176,20 @@ internal static class DeclarationConverter
 			}
 
 			string baseTypeName;
-			if (FastString.EndsWithChar(parameters[x], '*'))
+			if (TextTools.EndsWith(parameters[x], '*'))
 			{
 				baseTypeName = parameters[x].TrimEnd('*', '&', ' ');
 			}
 			else
 			{
-				baseTypeName = Words.FirstWord(parameters[x], 0);
+				baseTypeName = IdentifierTools.FirstWord(parameters[x], 0);
 			}
 
 			bool isBasicType = TypeAnalyzer.IsBasicType(baseTypeName);
 
 			if (!hasVariableArguments)
 			{
-				int indexOfRepeatedPointer = FastString.IndexOf(parameters[x], "**");
+				int indexOfRepeatedPointer = TextTools.IndexOf(parameters[x], "**");
 				if (indexOfRepeatedPointer > -1)
 				{
 					string indirection = parameters[x].Substring(indexOfRepeatedPointer);
@@ -1199,7 +1199,7 @@ internal static class DeclarationConverter
 					{
 						// A pointer-to-pointer is checked against how the name is used, and its
 						// indirection is reduced to the observed array depth.
-						TypeAnalyzer.IsUsedAsArray(Words.LastWord(parameters[x], -1), lines, lineIndex, baseTypeName, line, false, out indirectionCount);
+						TypeAnalyzer.IsUsedAsArray(IdentifierTools.LastWord(parameters[x], -1), lines, lineIndex, baseTypeName, line, false, out indirectionCount);
 					}
 
 					int originalIndirection = StringHelper.CountRun(indirection, '*', 0);
@@ -1208,17 +1208,17 @@ internal static class DeclarationConverter
 
 					if (originalIndirection != indirectionCount && isBasicType && !TypeAnalyzer.IsCharArrayType(baseTypeName))
 					{
-						Warnings.Add(WarningType.NoEquivalentToPointersToValueTypes);
+						Notes.Add(ConversionNote.NoEquivalentToPointersToValueTypes);
 					}
 				}
 
-				if (FastString.EndsWithChar(parameters[x], ']'))
+				if (TextTools.EndsWith(parameters[x], ']'))
 				{
 					int indexOfLeftBracket = parameters[x].IndexOf('[');
 					if (indexOfLeftBracket > -1) // array without a name
 					{
 						string arrayTypeName = parameters[x].Substring(0, indexOfLeftBracket).TrimEnd();
-						if (arrayTypeName.TrimEnd('*', ' ') == Words.FirstWord(parameters[x], 0))
+						if (arrayTypeName.TrimEnd('*', ' ') == IdentifierTools.FirstWord(parameters[x], 0))
 						{
 							int closeBracket = parameters[x].LastIndexOf(']');
 							string arrayPart = parameters[x].Substring(indexOfLeftBracket, 1 + closeBracket - indexOfLeftBracket);
@@ -1228,7 +1228,7 @@ internal static class DeclarationConverter
 					}
 				}
 
-				if (FastString.EndsWithChar(parameters[x], ']'))
+				if (TextTools.EndsWith(parameters[x], ']'))
 				{
 					isArray = true;
 					string arrayDimensions, bracketPart;
@@ -1238,13 +1238,13 @@ internal static class DeclarationConverter
 					parameters[x] = parameters[x].Replace(" *", " * ");
 					parameters[x] = parameters[x].Replace(" * *", " **");
 
-					if (Options.Strings.ConvertCharArrays && StringHelper.IndexOfWholeWord(parameters[x], TypeAnalyzer.CharPointer, 0, true) > -1)
+					if (Options.Strings.ConvertCharArrays && LineTools.IndexOfWord(parameters[x], TypeAnalyzer.CharPointer, 0, true) > -1)
 					{
 						if (parameters[x].IndexOf('*') > -1)
 						{
-							parameters[x] = StringHelper.ReplaceWholeWord(parameters[x], TypeAnalyzer.CharPointer, "String" + bracketPart, false, true);
+							parameters[x] = LineTools.ReplaceWords(parameters[x], TypeAnalyzer.CharPointer, "String" + bracketPart, false, true);
 						}
-						else if (FastString.IndexOf(bracketPart, "][") > -1)
+						else if (TextTools.IndexOf(bracketPart, "][") > -1)
 						{
 							int dimensionCount = 1 + StringHelper.CountOccurrences(bracketPart, "][");
 							string newBracketPart;
@@ -1257,20 +1257,20 @@ internal static class DeclarationConverter
 								newBracketPart = "[" + StringHelper.Repeat(dimensionCount - 2, "][") + "]";
 							}
 
-							parameters[x] = StringHelper.ReplaceWholeWord(parameters[x], TypeAnalyzer.CharPointer, "String" + newBracketPart, false, true);
+							parameters[x] = LineTools.ReplaceWords(parameters[x], TypeAnalyzer.CharPointer, "String" + newBracketPart, false, true);
 						}
 						else
 						{
-							parameters[x] = StringHelper.ReplaceWholeWord(parameters[x], TypeAnalyzer.CharPointer, "String", false, true);
+							parameters[x] = LineTools.ReplaceWords(parameters[x], TypeAnalyzer.CharPointer, "String", false, true);
 							isString = true;
 						}
 						baseTypeName = "String";
 					}
 					else
 					{
-						if (FastString.EndsWithChar(parameters[x], ')'))
+						if (TextTools.EndsWith(parameters[x], ')'))
 						{
-							int indexOfLastLeftParenthesis = Brackets.FindOpening(parameters[x], parameters[x].Length - 1);
+							int indexOfLastLeftParenthesis = Parentheses.FindOpening(parameters[x], parameters[x].Length - 1);
 							if (indexOfLastLeftParenthesis > -1)
 							{
 								isReference = false;
@@ -1297,11 +1297,11 @@ internal static class DeclarationConverter
 							}
 							if (pointerCount > 0 && isBasicType)
 							{
-								Warnings.Add(WarningType.NoEquivalentToPointersToValueTypes);
+								Notes.Add(ConversionNote.NoEquivalentToPointersToValueTypes);
 							}
 						}
 
-						string arrayName = Words.LastWord(parameters[x], -1);
+						string arrayName = IdentifierTools.LastWord(parameters[x], -1);
 						if (arrayName.Length == 0)
 						{
 							parameters[x] += bracketPart;
@@ -1324,7 +1324,7 @@ internal static class DeclarationConverter
 			int indexOfFirstLeftAngleBracket = parameters[x].IndexOf('<');
 			if (indexOfFirstLeftAngleBracket > -1)
 			{
-				int indexOfLastRightAngleBracket = Brackets.FindClosingAngle(parameters[x], indexOfFirstLeftAngleBracket);
+				int indexOfLastRightAngleBracket = Parentheses.FindClosing(parameters[x], indexOfFirstLeftAngleBracket);
 				if (indexOfLastRightAngleBracket > -1)
 				{
 					string template = parameters[x].Substring(indexOfFirstLeftAngleBracket, 1 + indexOfLastRightAngleBracket - indexOfFirstLeftAngleBracket);
@@ -1355,7 +1355,7 @@ internal static class DeclarationConverter
 			}
 			else
 			{
-				parameterName = Words.LastWord(parameters[x], -1);
+				parameterName = IdentifierTools.LastWord(parameters[x], -1);
 			}
 
 			parameterNames[x] = parameterName;
@@ -1363,7 +1363,7 @@ internal static class DeclarationConverter
 			{
 				if (baseTypeName.Length != 0)
 				{
-					TypeCategory typeCategory = SymbolTable.Current.GetTypeCategory(baseTypeName);
+					TypeCategory typeCategory = MemberRegistry.Current.GetTypeCategory(baseTypeName);
 
 					bool isValueType = TypeNames.IsValueType(baseTypeName);
 
@@ -1397,9 +1397,9 @@ internal static class DeclarationConverter
 							string parameterBeforePointerRemoval = parameters[x];
 							if (PointerConverter.RemovePointer(ref parameters[x], parameterName))
 							{
-								if (Options.Strings.ConvertCharPointers && StringHelper.IndexOfWholeWord(parameters[x], TypeAnalyzer.CharPointer, 0, true) > -1)
+								if (Options.Strings.ConvertCharPointers && LineTools.IndexOfWord(parameters[x], TypeAnalyzer.CharPointer, 0, true) > -1)
 								{
-									parameters[x] = StringHelper.ReplaceWholeWord(parameters[x], TypeAnalyzer.CharPointer, "String", false, true);
+									parameters[x] = LineTools.ReplaceWords(parameters[x], TypeAnalyzer.CharPointer, "String", false, true);
 									isString = true;
 								}
 
@@ -1412,7 +1412,7 @@ internal static class DeclarationConverter
 									isPointer = false;
 									isArray = true;
 
-									string lastWord = Words.LastWord(parameters[x], -1);
+									string lastWord = IdentifierTools.LastWord(parameters[x], -1);
 									parameters[x] = parameters[x].Insert(parameters[x].Length - lastWord.Length - 1, "[] ");
 
 									parameters[x] = parameters[x].Replace("  [", "[");
@@ -1427,7 +1427,7 @@ internal static class DeclarationConverter
 									isPointer = false;
 									isString = false;
 									parameters[x] = parameterBeforePointerRemoval;
-									Warnings.Add(WarningType.PointerArithmeticDetectedOnParameter, parameterName);
+									Notes.Add(ConversionNote.PointerArithmeticDetectedOnParameter);
 								}
 								else if (!isConst && isValueType)
 								{
@@ -1444,7 +1444,7 @@ internal static class DeclarationConverter
 						string processedDefault = defaultValues[defaultValues.Count - 1];
 						if (context != null)
 						{
-							ExpressionConverter.Convert(ref processedDefault, false, context.LocalVariables, "");
+							TypeNameConversion.Convert(ref processedDefault, false, context.NamespaceName, "");
 						}
 
 						DefaultValueAdjuster adjuster = new DefaultValueAdjuster(baseTypeName, templatePart, arrayBracketPart, isPointer);
@@ -1455,12 +1455,12 @@ internal static class DeclarationConverter
 
 					if (!isPrototype && !isPreScan)
 					{
-						VariableEntry variableEntry = SymbolTable.Current.AddVariable(parameterName, baseTypeName, isLambda ? blockDepth : 0, isPointer, hasAmpersand, typeCategory, isString, templatePart, isArray ? arrayBracketPart : "", false, false);
+						VariableEntry variableEntry = MemberRegistry.Current.AddLocal(parameterName, baseTypeName, isLambda ? blockDepth : 0, isPointer, hasAmpersand, typeCategory, isString, templatePart, isArray ? arrayBracketPart : "", false, false);
 						// If the symbol table renamed the parameter, for example to avoid a clash,
 						// the new name is used in the text and in the list.
 						if (variableEntry != null && variableEntry.RenamedName.Length > 0)
 						{
-							parameters[x] = StringHelper.ReplaceWholeWord(parameters[x], parameterName, variableEntry.RenamedName, false, true);
+							parameters[x] = LineTools.ReplaceWords(parameters[x], parameterName, variableEntry.RenamedName, false, true);
 							parameterName = variableEntry.RenamedName;
 						}
 					}
@@ -1471,11 +1471,11 @@ internal static class DeclarationConverter
 			{
 				if (hasAmpersand)
 				{
-					typeHints[x] = ": " + TypeHints.Format(HelperClasses.RefObjectClassName, "<" + baseTypeName + arrayBracketPart + ">", "", context, false);
+					typeHints[x] = ": " + clsCommonUtility.CheckForNullableType(HelperClassesCPlusToPython.RefObjectClassName, "<" + baseTypeName + arrayBracketPart + ">", "", context, false);
 				}
 				else
 				{
-					typeHints[x] = ": " + TypeHints.Format(baseTypeName, templatePart, arrayBracketPart, context, false);
+					typeHints[x] = ": " + clsCommonUtility.CheckForNullableType(baseTypeName, templatePart, arrayBracketPart, context, false);
 				}
 			}
 
@@ -1496,10 +1496,10 @@ internal static class DeclarationConverter
 
 			// A reference parameter is wrapped in the helper reference class, and its name is
 			// collected so the body can dereference it.
-			if (parameterInfos[x].IsReference && parameterNames[x].Length > 0 && FastString.EndsWithString(parameters[x], parameterNames[x]))
+			if (parameterInfos[x].IsReference && parameterNames[x].Length > 0 && TextTools.EndsWithText(parameters[x], parameterNames[x]))
 			{
 				parameterInfos[x].SetTypeText(parameters[x].Substring(0, parameters[x].Length - parameterNames[x].Length).Trim());
-				parameters[x] = HelperClasses.RefObjectClassName + "<" + parameterInfos[x].TypeText + "> " + parameterNames[x];
+				parameters[x] = HelperClassesCPlusToPython.RefObjectClassName + "<" + parameterInfos[x].TypeText + "> " + parameterNames[x];
 
 				if (refParameterNames != null)
 				{
@@ -1509,7 +1509,7 @@ internal static class DeclarationConverter
 
 			if (attributes[x] != null && attributes[x].Length > 0 && !isPreScan)
 			{
-				Warnings.Add(WarningType.ParameterAttribute);
+				Notes.Add(ConversionNote.AttributesNotConverted);
 			}
 
 			// Variable arguments become a starred Python parameter.
@@ -1536,17 +1536,17 @@ internal static class DeclarationConverter
 		return parameterList;
 	}
 
-	public static void ConvertMethodHeader(ref string line, MethodConverter.MethodContext context, List<string> lines, ref int lineIndex, StringBuilder output, string methodName, out bool hasVariableArguments, string className, List<BaseClassInfo> baseClasses, bool isPrototype, bool isGlobalFunction, string ownerName, out bool returnsPointer, bool skipReturnType, bool isPreScan, DeclarationKind declarationKind, string accessModifier, bool isClassMember, out ReturnTypeInfo returnType, string declarationSuffix)
+	public static void ConvertMethodHeader(ref string line, ConversionPasses.ConversionState context, List<string> lines, ref int lineIndex, StringBuilder output, string methodName, out bool hasVariableArguments, string className, List<BaseClass> baseClasses, bool isPrototype, bool isGlobalFunction, string ownerName, out bool returnsPointer, bool skipReturnType, List<string> refParameterNames, bool isPreScan, LineType declarationKind, string accessModifier, bool isClassMember, out MethodSignature returnType, string declarationSuffix)
 	{
 		hasVariableArguments = false;
 		returnsPointer = false;
 		returnType = null;
 
-		// The list is shared through the context, so names from a previous header are cleared
+		// The list is shared with the caller, so names from a previous header are cleared
 		// before this header adds its own.
-		if (context != null && context.RefParameterNames != null)
+		if (refParameterNames != null)
 		{
-			context.RefParameterNames.Clear();
+			refParameterNames.Clear();
 		}
 
 		bool returnsReference = false;
@@ -1564,7 +1564,7 @@ internal static class DeclarationConverter
 		{
 			// remove any constructor arguments
 			int indexOfLeftParenthesis = line.IndexOf('(', initializerCallIndex);
-			int indexOfRightParenthesis = Brackets.FindClosing(line, indexOfLeftParenthesis);
+			int indexOfRightParenthesis = Parentheses.FindClosing(line, indexOfLeftParenthesis);
 			if (indexOfRightParenthesis > -1)
 			{
 				line = line.Remove(initializerCallIndex, indexOfRightParenthesis - initializerCallIndex + 1);
@@ -1577,13 +1577,13 @@ internal static class DeclarationConverter
 
 		// For "operator()" the first parenthesis pair is the operator name, so the parameter list
 		// is the last pair on the line.
-		if (FastString.IndexOf(FastString.RemoveSpaces(line), Keywords.Operator + "()") > -1) // the call operator, so use the last parenthesis
+		if (TextTools.IndexOf(TextTools.RemoveSpaces(line), Keywords.Operator + "()") > -1) // the call operator, so use the last parenthesis
 		{
 			int indexOfRightParenthesis = line.LastIndexOf(')');
 			if (indexOfRightParenthesis > -1)
 			{
-				parameterListIndex = Brackets.FindOpening(line, indexOfRightParenthesis);
-				parameterText = Brackets.InnerRaw(line, parameterListIndex);
+				parameterListIndex = Parentheses.FindOpening(line, indexOfRightParenthesis);
+				parameterText = Parentheses.Inner(line, parameterListIndex);
 			}
 			else
 			{
@@ -1595,7 +1595,7 @@ internal static class DeclarationConverter
 			parameterListIndex = line.IndexOf('(');
 			if (parameterListIndex > -1)
 			{
-				parameterText = Brackets.InnerRaw(line, parameterListIndex);
+				parameterText = Parentheses.Inner(line, parameterListIndex);
 
 				if (DeclarationHelper.RemoveReturnParentheses(ref line, parameterListIndex))
 				{
@@ -1614,16 +1614,16 @@ internal static class DeclarationConverter
 
 			// A trailing "..." with no comma before it, as in "int n ...", gets a comma so that
 			// the split puts the ellipsis in its own part.
-			if (FastString.EndsWithString(parameterText.TrimEnd(), "...") && parameterText.Trim() != "...")
+			if (TextTools.EndsWithText(parameterText.TrimEnd(), "...") && parameterText.Trim() != "...")
 			{
-				int indexOfEllipsis = FastString.LastIndexOf(parameterText, "...");
-				if (StringHelper.PreviousNonSpaceChar(parameterText, indexOfEllipsis - 1) != ',')
+				int indexOfEllipsis = parameterText.LastIndexOf("...", System.StringComparison.Ordinal);
+				if (LineTools.PreviousNonSpaceChar(parameterText, indexOfEllipsis - 1) != ',')
 				{
 					parameterText = parameterText.Insert(indexOfEllipsis, ",");
 				}
 			}
 
-			parameterParts = StringHelper.SplitTopLevel(parameterText, ',', false);
+			parameterParts = LineTools.SplitOutsideBrackets(parameterText, ',', false);
 
 			parameterInfos = new List<ParameterInfo>();
 
@@ -1633,12 +1633,12 @@ internal static class DeclarationConverter
 			}
 			else
 			{
-				convertedParameters = ConvertParameterList(line, context, lines, lineIndex, output, parameterParts, parameterInfos, methodName, isPreScan, isPrototype, ref hasVariableArguments, false, -1, context.RefParameterNames);
+				convertedParameters = ConvertParameterList(line, context, lines, lineIndex, output, parameterParts, parameterInfos, methodName, isPreScan, isPrototype, ref hasVariableArguments, false, -1, refParameterNames);
 			}
 
 			if (convertedParameters.Length > 0)
 			{
-				line = FastString.ReplaceAt(line, parameterListIndex + 1, originalParameterText.Length, convertedParameters);
+				line = LineTools.ReplaceAt(line, parameterListIndex + 1, originalParameterText.Length, convertedParameters);
 			}
 			else
 			{
@@ -1659,17 +1659,17 @@ internal static class DeclarationConverter
 			int closingIndex = -1;
 			if (line[parameterListIndex] == '(')
 			{
-				closingIndex = Brackets.FindClosing(line, parameterListIndex);
+				closingIndex = Parentheses.FindClosing(line, parameterListIndex);
 			}
 			else if (line[parameterListIndex] == '[')
 			{
-				closingIndex = Brackets.FindClosing(line, parameterListIndex);
+				closingIndex = Parentheses.FindClosing(line, parameterListIndex);
 			}
 
 			int colonIndex;
 			if (closingIndex > -1)
 			{
-				colonIndex = StringHelper.IndexOfCode(line, ":", closingIndex, false, true);
+				colonIndex = LineTools.IndexOfCode(line, ":", closingIndex, false, true);
 				// A "::" after the parameter list is scope resolution, not the start of an
 				// initializer list.
 				if (colonIndex > -1 && line.Length > colonIndex + 1 && line[colonIndex + 1] == ':')
@@ -1682,7 +1682,7 @@ internal static class DeclarationConverter
 				colonIndex = -1;
 			}
 
-			if (colonIndex > -1 && declarationKind != DeclarationKind.MethodHeaderDeclaration)
+			if (colonIndex > -1 && declarationKind != LineType.MethodHeaderDeclaration)
 			{
 				int openingBraceLine;
 				CodeBlocks.FindLine(lines, "{", lineIndex + 1, true, false, out openingBraceLine, "", false);
@@ -1703,14 +1703,14 @@ internal static class DeclarationConverter
 					bool hasElseBranch = false;
 					for (int x = endIfLine - 1; x >= 0; x--)
 					{
-						if (StringHelper.StartsWithAt(lines[x], 0, "#endif", true, true, true))
+						if (LineTools.HasAt(lines[x], 0, "#endif", true, true, true))
 						{
 							// Walking upward, each #endif met opens a nested block, and the
 							// matching #if closes it again. Only directives at level 0 belong to
 							// the branch being fixed.
 							innerLevels++;
 						}
-						else if (StringHelper.StartsWithAt(lines[x], 0, "#elif", true, true, true) && innerLevels == 0)
+						else if (LineTools.HasAt(lines[x], 0, "#elif", true, true, true) && innerLevels == 0)
 						{
 							lines.Insert(x, braceLine);
 							endIfLine++;
@@ -1721,7 +1721,7 @@ internal static class DeclarationConverter
 								lineIndex = lineIndex + 1;
 							}
 						}
-						else if (StringHelper.StartsWithAt(lines[x], 0, "#else", true, true, true) && innerLevels == 0)
+						else if (LineTools.HasAt(lines[x], 0, "#else", true, true, true) && innerLevels == 0)
 						{
 							hasElseBranch = true;
 							lines.Insert(x, braceLine);
@@ -1731,7 +1731,7 @@ internal static class DeclarationConverter
 								lineIndex = lineIndex + 1;
 							}
 						}
-						else if (StringHelper.StartsWithAt(lines[x], 0, "#if", true, true, true))
+						else if (LineTools.HasAt(lines[x], 0, "#if", true, true, true))
 						{
 							if (innerLevels == 0)
 							{
@@ -1756,9 +1756,9 @@ internal static class DeclarationConverter
 				string constructorInitializer = line.Substring(colonIndex + 1);
 				line = line.Substring(0, colonIndex);
 
-				string insertedLinePrefix = StringHelper.LinePrefix + PythonFormat.Indent;
+				string insertedLinePrefix = LineTools.CurrentIndent + OutputFormat.IndentUnit;
 
-				string[] initializerParts = StringHelper.SplitTopLevel(constructorInitializer, ',', false);
+				string[] initializerParts = LineTools.SplitOutsideBrackets(constructorInitializer, ',', false);
 
 				int baseConstructorCallCount = 0;
 				int baseConstructorIndex = -1;
@@ -1789,7 +1789,7 @@ internal static class DeclarationConverter
 								}
 								else
 								{
-									foreach (BaseClassInfo baseClass in baseClasses)
+									foreach (BaseClass baseClass in baseClasses)
 									{
 										if (calledName == baseClass.Name || calledName == baseClass.QualifiedName || calledName == baseClass.NameWithTemplate)
 										{
@@ -1806,7 +1806,7 @@ internal static class DeclarationConverter
 								// member initializers.
 								if (baseConstructorCallCount > 1 && !isPreScan)
 								{
-									Warnings.Add(WarningType.ConstructorHasCallsToMultipleBaseClassConstructors);
+									Notes.Add(ConversionNote.ConstructorHasCallsToMultipleBaseClassConstructors);
 
 									baseConstructorIndex = -1;
 									break;
@@ -1837,7 +1837,7 @@ internal static class DeclarationConverter
 
 							// insertedLineCount keeps the inserted statements in the same order as
 							// the initializer list, starting just after the opening brace.
-							lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + Keywords.SelfConstructorCall + constructorArguments + ";");
+							lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + "this" + constructorArguments + ";");
 							insertedLineCount++;
 						}
 						else if (baseConstructorIndex == x)
@@ -1853,23 +1853,23 @@ internal static class DeclarationConverter
 								constructorArguments = initializerParts[x].Trim();
 							}
 
-							lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + Keywords.BaseConstructorCall + constructorArguments + ";");
+							lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + Keywords.Base + constructorArguments + ";");
 							insertedLineCount++;
 						}
 						else if (!isBaseConstructorCall[x])
 						{
 							string memberName = initializerParts[x].Substring(0, leftParen).Trim();
-							string memberValue = Brackets.Inner(initializerParts[x], leftParen);
-							bool hasBraces = FastString.StartsWithChar(memberValue, '{');
+							string memberValue = Parentheses.Inner(initializerParts[x], leftParen).Trim();
+							bool hasBraces = TextTools.StartsWith(memberValue, "{");
 							string[] memberValueParts;
 							string memberClassName, memberTemplateArguments, memberArrayType;
 
 							if (hasBraces)
 							{
-								string insideBraces = Brackets.Inner(memberValue, 0);
+								string insideBraces = Parentheses.Inner(memberValue, 0).Trim();
 								if (insideBraces.Length > 0)
 								{
-									memberValueParts = StringHelper.SplitTopLevel(insideBraces, ',', false);
+									memberValueParts = LineTools.SplitOutsideBrackets(insideBraces, ',', false);
 								}
 								else
 								{
@@ -1882,10 +1882,10 @@ internal static class DeclarationConverter
 							}
 							else
 							{
-								memberValueParts = StringHelper.SplitTopLevel(memberValue, ',', false);
+								memberValueParts = LineTools.SplitOutsideBrackets(memberValue, ',', false);
 							}
 
-							SymbolTable.Current.GetMemberType(memberName, out memberClassName, out memberTemplateArguments, out memberArrayType);
+							MemberRegistry.Current.GetMemberType(memberName, out memberClassName, out memberTemplateArguments, out memberArrayType);
 
 							// A braced initializer for an array member becomes one assignment per
 							// element. For example, a{1, 2} becomes a[0] = 1; and a[1] = 2;.
@@ -1906,7 +1906,7 @@ internal static class DeclarationConverter
 
 								// An outer brace pair that encloses the whole value is removed.
 								// For example, x{5} becomes a value of 5.
-								if (memberValue.Length > 0 && memberValue[0] == '{' && Brackets.FindClosing(memberValue, 0) == memberValue.Length - 1)
+								if (memberValue.Length > 0 && memberValue[0] == '{' && Parentheses.FindClosing(memberValue, 0) == memberValue.Length - 1)
 								{
 									memberValue = memberValue.Substring(1, memberValue.Length - 2);
 								}
@@ -1916,13 +1916,13 @@ internal static class DeclarationConverter
 								// value.
 								if (memberValueParts.Length == 1 && memberValue.Length > 0)
 								{
-									if (SymbolTable.Current.IsPrimitiveMember(memberName))
+									if (MemberRegistry.Current.IsPrimitiveMember(memberName))
 									{
 										lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + memberName + " = " + memberValue + ";");
 									}
-									else if (memberClassName.Length > 0 && SymbolTable.Current.IsClassType(memberClassName))
+									else if (memberClassName.Length > 0 && MemberRegistry.Current.IsClassType(memberClassName))
 									{
-										lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + memberName + " = " + Keywords.New + " " + memberClassName + memberTemplateArguments + "(" + memberValue + ");");
+										lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + memberName + " = " + "new " + memberClassName + memberTemplateArguments + "(" + memberValue + ");");
 									}
 									else
 									{
@@ -1931,13 +1931,13 @@ internal static class DeclarationConverter
 								}
 								else if (memberClassName.Length > 0)
 								{
-									lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + memberName + " = " + Keywords.New + " " + memberClassName + memberTemplateArguments + "(" + memberValue + ");");
+									lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + memberName + " = " + "new " + memberClassName + memberTemplateArguments + "(" + memberValue + ");");
 								}
 								else
 								{
 									// When the member type cannot be found, the placeholder text
 									// is emitted so that the gap stays visible in the output.
-									lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + memberName + " = " + Keywords.New + " <type missing>(" + memberValue + ");");
+									lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + memberName + " = " + "new <type missing>(" + memberValue + ");");
 								}
 								insertedLineCount++;
 							}
@@ -1957,16 +1957,16 @@ internal static class DeclarationConverter
 			int nameIndex;
 			if (parameterListIndex > -1)
 			{
-				nameIndex = StringHelper.LastIndexOfWholeWord(line, methodName, parameterListIndex, true);
+				nameIndex = TextTools.LastIndexOfWord(line, methodName, parameterListIndex);
 			}
 			else
 			{
-				nameIndex = StringHelper.LastIndexOfWholeWord(line, methodName, -1, true);
+				nameIndex = TextTools.LastIndexOfWord(line, methodName, line.Length - 1);
 			}
 			if (nameIndex == -1)
 			{
 				// find the preceding space
-				nameIndex = StringHelper.IndexOfCode(line, methodName, 0, false, true);
+				nameIndex = LineTools.IndexOfCode(line, methodName, 0, false, true);
 				if (nameIndex > -1)
 				{
 					int spaceIndex = line.LastIndexOf(' ', nameIndex);
@@ -1979,14 +1979,14 @@ internal static class DeclarationConverter
 
 			if (nameIndex > -1 && line.Length > nameIndex - 1)
 			{
-				char charBeforeName = StringHelper.PreviousNonSpaceChar(line, nameIndex - 1);
+				char charBeforeName = LineTools.PreviousNonSpaceChar(line, nameIndex - 1);
 				if (charBeforeName == '*') // the method returns a pointer
 				{
 					int pointerCount = 1;
 					int pointerIndex = line.LastIndexOf('*', nameIndex);
 					// Consecutive '*' characters before the name are counted. For example, "int**
 					// f" gives pointerCount 2, and pointerIndex ends on the first '*'.
-					for (; StringHelper.PreviousNonSpaceChar(line, pointerIndex - 1) == '*'; pointerIndex = line.LastIndexOf('*', pointerIndex - 1))
+					for (; LineTools.PreviousNonSpaceChar(line, pointerIndex - 1) == '*'; pointerIndex = line.LastIndexOf('*', pointerIndex - 1))
 					{
 						pointerCount++;
 					}
@@ -2025,12 +2025,12 @@ internal static class DeclarationConverter
 						// A returned char pointer becomes a String return instead of an array.
 						if (isCharType)
 						{
-							line = StringHelper.ReplaceWholeWord(line, TypeAnalyzer.CharPointer, "String", false, true);
+							line = LineTools.ReplaceWords(line, TypeAnalyzer.CharPointer, "String", false, true);
 							returnsString = true;
 						}
 						else if (isBasicType && pointerCount == 1)
 						{
-							Warnings.Add(WarningType.MethodReturningPointerToValueType);
+							Notes.Add(ConversionNote.MethodReturningPointerToValueType);
 						}
 					}
 				}
@@ -2052,9 +2052,9 @@ internal static class DeclarationConverter
 					returnTypeName = Tokens.GetTypeBefore(line, nameIndex, TokenOptions.None).Trim();
 				}
 
-				if (FastString.EndsWithChar(returnTypeName, '>'))
+				if (TextTools.EndsWith(returnTypeName, '>'))
 				{
-					int leftAngleBracket = Brackets.FindOpening(returnTypeName, returnTypeName.Length - 1);
+					int leftAngleBracket = Parentheses.FindOpening(returnTypeName, returnTypeName.Length - 1);
 					if (leftAngleBracket > -1)
 					{
 						returnTemplateArguments = returnTypeName.Substring(leftAngleBracket);
@@ -2079,28 +2079,28 @@ internal static class DeclarationConverter
 					returnTypeName = returnTypeName.Replace("*", "");
 					line = line.Replace(originalReturnTypeName, returnTypeName);
 				}
-				else if (returnTypeName == Keywords.Auto)
+				else if (returnTypeName == "auto")
 				{
 					string baseType, templateArguments, pointerType;
 					TypeAnalyzer.GetAutoReturnType(lines, lineIndex, out baseType, out templateArguments, out pointerType);
 					if (baseType.Length > 0)
 					{
-						line = StringHelper.ReplaceWholeWord(line, Keywords.Auto, baseType + templateArguments + pointerType, false, true);
+						line = LineTools.ReplaceWords(line, "auto", baseType + templateArguments + pointerType, false, true);
 						returnTypeName = baseType;
 						returnTemplateArguments = templateArguments;
 						returnArraySuffix = pointerType;
 					}
 					else
 					{
-						Warnings.Add(WarningType.AutoFunctionTypeNotDetermined);
+						Notes.Add(ConversionNote.AutoFunctionTypeNotDetermined);
 					}
 				}
 			}
 		}
 
-		line = StringHelper.LeadingWhitespace(line) + methodName + parameters;
+		line = LineTools.GetIndent(line) + methodName + parameters;
 
-		if (returnTypeName == Keywords.Void)
+		if (returnTypeName == "void")
 		{
 			returnTypeName = "";
 		}
@@ -2129,12 +2129,12 @@ internal static class DeclarationConverter
 						}
 					}
 
-					bool isDeclspecProperty = declarationKind == DeclarationKind.DeclspecProperty;
+					bool isDeclspecProperty = declarationKind == LineType.DeclspecProperty;
 					bool hasReturnVariable = returnTypeName.Length > 0 && !isDeclspecProperty;
 					TypeCategory returnCategory;
 					if (returnTypeName.Length > 0)
 					{
-						returnCategory = SymbolTable.Current.GetTypeCategory(returnTypeName);
+						returnCategory = MemberRegistry.Current.GetTypeCategory(returnTypeName);
 					}
 					else
 					{
@@ -2142,21 +2142,21 @@ internal static class DeclarationConverter
 					}
 
 					bool isPublic = accessModifier == Keywords.Public;
-					bool isProtected = !isPublic && accessModifier == Keywords.Protected;
-					bool isVirtual = StringHelper.IndexOfWholeWord(line, Keywords.Virtual, 0, true) > -1;
-					bool isStatic = StringHelper.IndexOfWholeWord(line, Keywords.Static, 0, true) > -1;
-					SymbolTable.Current.AddMethod(methodName, className, isPublic, isProtected, isGlobalFunction, parameterCount, requiredParameterCount, parameterInfos, returnsString, returnTypeName, returnTemplateArguments, returnArraySuffix, hasReturnVariable, isDeclspecProperty, returnsPointer, returnsReference, returnCategory, false, false, null, declarationSuffix, isVirtual, isPrototype, isStatic);
+					bool isProtected = !isPublic && accessModifier == "protected";
+					bool isVirtual = LineTools.IndexOfWord(line, Keywords.Virtual, 0, true) > -1;
+					bool isStatic = LineTools.IndexOfWord(line, Keywords.Static, 0, true) > -1;
+					MemberRegistry.Current.AddMethod(methodName, className, isPublic, isProtected, isGlobalFunction, parameterCount, requiredParameterCount, parameterInfos, returnsString, returnTypeName, returnTemplateArguments, returnArraySuffix, hasReturnVariable, isDeclspecProperty, returnsPointer, returnsReference, returnCategory, false, false, null, declarationSuffix, isVirtual, isPrototype, isStatic);
 				}
 			}
 		}
 
-		if (!isPreScan && declarationKind == DeclarationKind.FunctionPointer && output != null)
+		if (!isPreScan && declarationKind == LineType.FunctionPointer && output != null)
 		{
-			Warnings.AppendPendingTo(output);
+			Notes.Write(output);
 
 			// A function pointer becomes a Python class whose "invoke" method carries the
 			// signature, with self added first.
-			line = StringHelper.ReplaceWholeWord(line, methodName, "invoke", false, true);
+			line = LineTools.ReplaceWords(line, methodName, "invoke", false, true);
 
 			string delegateSignature = methodName + line.TrimStart().TrimEnd(';');
 
@@ -2179,17 +2179,17 @@ internal static class DeclarationConverter
 						innerType = methodName;
 					}
 
-					SymbolTable.Current.AddType(methodName, innerType, TypeCategory.FunctionPointerType, null);
+					MemberRegistry.Current.AddType(methodName, innerType, TypeCategory.FunctionPointerType, null);
 
 					string functionPointerBody = line.TrimStart().TrimEnd(';');
 
 					int leftParenthesis = functionPointerBody.IndexOf('(');
 					if (leftParenthesis > -1)
 					{
-						int rightParenthesis = Brackets.FindClosing(functionPointerBody, leftParenthesis);
+						int rightParenthesis = Parentheses.FindClosing(functionPointerBody, leftParenthesis);
 						if (rightParenthesis > -1)
 						{
-							string arguments = Brackets.Inner(functionPointerBody, leftParenthesis, rightParenthesis);
+							string arguments = Parentheses.Inner(functionPointerBody, leftParenthesis, rightParenthesis).Trim();
 
 							string newArguments;
 							if (arguments.Length == 0)
@@ -2201,23 +2201,23 @@ internal static class DeclarationConverter
 								newArguments = "self, " + arguments;
 							}
 
-							functionPointerBody = FastString.ReplaceAt(functionPointerBody, leftParenthesis + 1, rightParenthesis - leftParenthesis - 1, newArguments);
+							functionPointerBody = LineTools.ReplaceAt(functionPointerBody, leftParenthesis + 1, rightParenthesis - leftParenthesis - 1, newArguments);
 						}
 					}
 
 					if (isClassMember)
 					{
-						context.PendingClassLines.Add("");
-						context.PendingClassLines.Add("class " + methodName + ":");
-						context.PendingClassLines.Add(PythonFormat.Indent + "def " + functionPointerBody + ":");
-						context.PendingClassLines.Add(PythonFormat.Indent + PythonFormat.Indent + "pass");
+						context.DeferredLines.Add("");
+						context.DeferredLines.Add("class " + methodName + ":");
+						context.DeferredLines.Add(OutputFormat.IndentUnit + "def " + functionPointerBody + ":");
+						context.DeferredLines.Add(OutputFormat.IndentUnit + OutputFormat.IndentUnit + "pass");
 					}
 					else
 					{
-						string leadingWhitespace = StringHelper.LeadingWhitespace(line);
+						string leadingWhitespace = LineTools.GetIndent(line);
 						output.Append("\r\n" + leadingWhitespace + "class " + methodName + ":");
-						output.Append("\r\n" + leadingWhitespace + PythonFormat.Indent + "def " + functionPointerBody + ":");
-						output.Append("\r\n" + leadingWhitespace + PythonFormat.Indent + PythonFormat.Indent + "pass");
+						output.Append("\r\n" + leadingWhitespace + OutputFormat.IndentUnit + "def " + functionPointerBody + ":");
+						output.Append("\r\n" + leadingWhitespace + OutputFormat.IndentUnit + OutputFormat.IndentUnit + "pass");
 						output.Append("\r\n");
 					}
 				}
@@ -2226,10 +2226,10 @@ internal static class DeclarationConverter
 			return;
 		}
 
-		returnType = new ReturnTypeInfo(returnTypeName, returnTemplateArguments, returnArraySuffix);
+		returnType = new MethodSignature(returnTypeName, returnTemplateArguments, returnArraySuffix);
 	}
 
-	public static void ConvertIndexer(ref string line, bool addSetter, List<string> lines, int lineIndex, ReturnTypeInfo returnType)
+	public static void ConvertIndexer(ref string line, bool addSetter, List<string> lines, int lineIndex, MethodSignature returnType)
 	{
 		// operator[] becomes a "get" method, with or without a returned reference.
 		line = line.Replace("& " + Keywords.Operator, "&" + Keywords.Operator);
@@ -2248,10 +2248,10 @@ internal static class DeclarationConverter
 			{
 				string s = lines[z];
 
-				if (!StringHelper.StartsWithAt(s, 0, CommentHelper.SkipMarker, true, true, true))
+				if (!LineTools.HasAt(s, 0, Comments.Marker, true, true, true))
 				{
 					string comment;
-					CommentHelper.StripComment(ref s, out comment);
+					Comments.Split(ref s, out comment);
 					bool isBlockLine;
 					if (blockTracker.Track(s.Trim(), out isBlockLine))
 					{
@@ -2265,7 +2265,7 @@ internal static class DeclarationConverter
 
 					// The first return statement at the top level of the getter body is captured
 					// to build the setter.
-					if (StringHelper.StartsWithAt(lines[z], 0, Keywords.Return, true, false, true))
+					if (LineTools.HasAt(lines[z], 0, Keywords.Return, true, false, true))
 					{
 						returnedExpression = lines[z].TrimStart().Substring(Keywords.Return.Length).Trim().TrimEnd(';', ' ');
 						break;
@@ -2278,21 +2278,21 @@ internal static class DeclarationConverter
 				// The parameter text for the setter is read from the current source line, not from
 				// the rewritten line.
 				int firstParenthesis = App.CurrentLine.IndexOf('(');
-				string indexerParameters = Brackets.Inner(App.CurrentLine, firstParenthesis);
+				string indexerParameters = Parentheses.Inner(App.CurrentLine, firstParenthesis).Trim();
 				string setterParameters = "(" + indexerParameters + ", " + returnType.TypeName + returnType.TemplateArguments + returnType.ArraySuffix + " value)";
-				string leadingWhitespace = StringHelper.LeadingWhitespace(line);
-				int blockEnd = CodeBlocks.FindBlockEnd(lines, lineIndex);
+				string leadingWhitespace = LineTools.GetIndent(line);
+				int blockEnd = BraceTools.FindClosingBrace(lines, lineIndex);
 
 				if (blockEnd > -1)
 				{
 					string setMethodName = "set";
-					lines.Insert(blockEnd + 1, leadingWhitespace + Keywords.Void + " " + setMethodName + setterParameters);
+					lines.Insert(blockEnd + 1, leadingWhitespace + "void " + setMethodName + setterParameters);
 					lines.Insert(blockEnd + 2, leadingWhitespace + "{");
 
 					bool isSetterWritten = false;
-					if (returnedExpression.Length > 0 && FastString.EndsWithChar(returnedExpression, ']'))
+					if (returnedExpression.Length > 0 && TextTools.EndsWith(returnedExpression, ']'))
 					{
-						int indexOfLeftBracket = Brackets.FindOpeningSquare(returnedExpression, returnedExpression.Length - 1);
+						int indexOfLeftBracket = Parentheses.FindOpening(returnedExpression, returnedExpression.Length - 1);
 						if (indexOfLeftBracket > -1)
 						{
 							string member = returnedExpression.Substring(0, indexOfLeftBracket).TrimEnd();
@@ -2305,13 +2305,13 @@ internal static class DeclarationConverter
 								if (memberPointerType.Length > 0)
 								{
 									isSetterWritten = true;
-									lines.Insert(blockEnd + 3, leadingWhitespace + PythonFormat.Indent + returnedExpression + " = value;");
+									lines.Insert(blockEnd + 3, leadingWhitespace + OutputFormat.IndentUnit + returnedExpression + " = value;");
 								}
-								else if (memberType == StlNames.GetName(StlType.STLVector))
+								else if (memberType == "vector")
 								{
 									isSetterWritten = true;
-									string key = Words.LastIdentifier(indexerParameters, -1);
-									lines.Insert(blockEnd + 3, leadingWhitespace + PythonFormat.Indent + member + ".set(" + key + ", value);");
+									string key = IdentifierTools.LastWord(indexerParameters, -1);
+									lines.Insert(blockEnd + 3, leadingWhitespace + OutputFormat.IndentUnit + member + ".set(" + key + ", value);");
 								}
 							}
 						}
@@ -2319,7 +2319,7 @@ internal static class DeclarationConverter
 
 					if (!isSetterWritten)
 					{
-						lines.Insert(blockEnd + 3, CommentHelper.Marker + " " + Options.Comments.TaskPrefix + App.ProductName + " cannot determine the 'set' logic for this indexer:");
+						lines.Insert(blockEnd + 3, Comments.Marker + " " + Options.Comments.TaskPrefix + App.ProductName + " cannot determine the 'set' logic for this indexer:");
 					}
 
 					lines.Insert(blockEnd + 4, leadingWhitespace + "}");
@@ -2331,23 +2331,23 @@ internal static class DeclarationConverter
 	public static void ConvertDynamicCasts(ref string line)
 	{
 		int indexOfDynamicCast = -1;
-		while ((indexOfDynamicCast = StringHelper.IndexOfCode(line, "dynamic_cast", indexOfDynamicCast + 1, false, true)) > -1)
+		while ((indexOfDynamicCast = LineTools.IndexOfCode(line, "dynamic_cast", indexOfDynamicCast + 1, false, true)) > -1)
 		{
-			if (App.IsCancelled)
+			if (App.CancelRequested)
 			{
 				return;
 			}
 
-			int leftAngleBracketIndex = FastString.IndexOf(line, "<", indexOfDynamicCast);
+			int leftAngleBracketIndex = TextTools.IndexOf(line, "<", indexOfDynamicCast);
 			if (leftAngleBracketIndex != -1)
 			{
-				int rightAngleBracketIndex = Brackets.FindClosingAngle(line, leftAngleBracketIndex);
+				int rightAngleBracketIndex = Parentheses.FindClosing(line, leftAngleBracketIndex);
 				if (rightAngleBracketIndex != -1)
 				{
-					string objectType = Brackets.Inner(line, leftAngleBracketIndex, rightAngleBracketIndex);
+					string objectType = Parentheses.Inner(line, leftAngleBracketIndex, rightAngleBracketIndex).Trim();
 
 					bool hasPointerType;
-					if (FastString.EndsWithChar(objectType, '*'))
+					if (TextTools.EndsWith(objectType, '*'))
 					{
 						hasPointerType = true;
 					}
@@ -2361,15 +2361,15 @@ internal static class DeclarationConverter
 					int leftParenthesisIndex = line.IndexOf('(', rightAngleBracketIndex);
 					if (leftParenthesisIndex != -1)
 					{
-						int rightParenthesisIndex = Brackets.FindClosing(line, leftParenthesisIndex);
+						int rightParenthesisIndex = Parentheses.FindClosing(line, leftParenthesisIndex);
 						if (rightParenthesisIndex != -1)
 						{
-							if (App.TrackDynamicCasts)
+							if (DynamicCastTypes.IsTracking)
 							{
 								DynamicCastTypes.Add(objectType);
 							}
 
-							string castObject = Brackets.Inner(line, leftParenthesisIndex, rightParenthesisIndex);
+							string castObject = Parentheses.Inner(line, leftParenthesisIndex, rightParenthesisIndex).Trim();
 							if (hasPointerType)
 							{
 								// A leading '&' is dropped from the argument of a pointer cast,
@@ -2380,12 +2380,12 @@ internal static class DeclarationConverter
 							// dynamic_cast<T*>(p) becomes "(T) if isinstance(p, T) else null".
 							// Comparisons of that result with null or 0 are then reduced to a
 							// plain isinstance test.
-							string conversion = "(" + objectType + ") if isinstance(" + castObject + ", " + objectType + ") else null";
-							line = FastString.ReplaceAt(line, indexOfDynamicCast, rightParenthesisIndex - indexOfDynamicCast + 1, conversion);
+							string conversion = "(" + objectType + ") if isinstance(" + castObject + ", " + objectType + ") else None";
+							line = LineTools.ReplaceAt(line, indexOfDynamicCast, rightParenthesisIndex - indexOfDynamicCast + 1, conversion);
 
-							line = StringHelper.Replace(line, conversion + " is not " + Keywords.Null, "isinstance(" + castObject + ", " + objectType + ")", false, false, true);
+							line = StringHelper.Replace(line, conversion + " is not None", "isinstance(" + castObject + ", " + objectType + ")", false, false, true);
 							line = StringHelper.Replace(line, conversion + " != 0", "isinstance(" + castObject + ", " + objectType + ")", false, false, true);
-							line = StringHelper.Replace(line, conversion + " is " + Keywords.Null, "not isinstance(" + castObject + ", " + objectType + ")", false, false, true);
+							line = StringHelper.Replace(line, conversion + " is None", "not isinstance(" + castObject + ", " + objectType + ")", false, false, true);
 							line = StringHelper.Replace(line, conversion + " == 0", "not isinstance(" + castObject + ", " + objectType + ")", false, false, true);
 						}
 					}
@@ -2416,9 +2416,9 @@ internal static class DeclarationConverter
 		int indexOfDynamic = -1;
 		// The static_cast search wins whenever it matches. Only when there is none left is the
 		// dynamic_cast result used to pick the position.
-		while ((indexOfStatic = StringHelper.IndexOfCode(line, "static_cast<", indexOfCast + 1, false, true)) > -1 || (indexOfDynamic = StringHelper.IndexOfCode(line, "dynamic_cast<", indexOfCast + 1, false, true)) > -1)
+		while ((indexOfStatic = LineTools.IndexOfCode(line, "static_cast<", indexOfCast + 1, false, true)) > -1 || (indexOfDynamic = LineTools.IndexOfCode(line, "dynamic_cast<", indexOfCast + 1, false, true)) > -1)
 		{
-			if (App.IsCancelled)
+			if (App.CancelRequested)
 			{
 				return;
 			}
@@ -2437,14 +2437,14 @@ internal static class DeclarationConverter
 			}
 
 			// A cast that is already wrapped in parentheses is left for the second loop.
-			if (indexOfCast == 0 || StringHelper.PreviousNonSpaceChar(line, indexOfCast - 1) != '(')
+			if (indexOfCast == 0 || LineTools.PreviousNonSpaceChar(line, indexOfCast - 1) != '(')
 			{
 				int leftAngleBracketIndex = line.IndexOf('<', indexOfCast);
-				int rightAngleBracketIndex = Brackets.FindClosingAngle(line, leftAngleBracketIndex);
-				if (rightAngleBracketIndex > -1 && StringHelper.NextNonSpaceChar(line, rightAngleBracketIndex + 1) == '(')
+				int rightAngleBracketIndex = Parentheses.FindClosing(line, leftAngleBracketIndex);
+				if (rightAngleBracketIndex > -1 && LineTools.NextNonSpaceChar(line, rightAngleBracketIndex + 1) == '(')
 				{
 					int leftParen = line.IndexOf('(', rightAngleBracketIndex + 1);
-					int rightParen = Brackets.FindClosing(line, leftParen);
+					int rightParen = Parentheses.FindClosing(line, leftParen);
 					if (rightParen > -1)
 					{
 						int indexAfterCast = rightParen + 1;
@@ -2452,7 +2452,7 @@ internal static class DeclarationConverter
 						{
 							// Member access straight after a cast is wrapped as (cast<T>(x)).m, so
 							// the member applies to the cast result rather than to the argument.
-							if (StringHelper.NextNonSpaceChar(line, indexAfterCast) == '.' || StringHelper.StartsWithAt(line, indexAfterCast, "->", false, true, true))
+							if (LineTools.NextNonSpaceChar(line, indexAfterCast) == '.' || LineTools.HasAt(line, indexAfterCast, "->", false, true, true))
 							{
 								// The ')' is inserted first because it lies to the right of the
 								// cast, so indexOfCast stays valid for the '(' insert.
@@ -2471,9 +2471,9 @@ internal static class DeclarationConverter
 		indexOfCast = -1;
 		// This second pass handles every parenthesized cast, including those wrapped by the first
 		// loop.
-		while ((indexOfStatic = StringHelper.IndexOfCode(line, "(static_cast<", indexOfCast + 1, false, true)) > -1 || (indexOfDynamic = StringHelper.IndexOfCode(line, "(dynamic_cast<", indexOfCast + 1, false, true)) > -1)
+		while ((indexOfStatic = LineTools.IndexOfCode(line, "(static_cast<", indexOfCast + 1, false, true)) > -1 || (indexOfDynamic = LineTools.IndexOfCode(line, "(dynamic_cast<", indexOfCast + 1, false, true)) > -1)
 		{
-			if (App.IsCancelled)
+			if (App.CancelRequested)
 			{
 				return;
 			}
@@ -2491,20 +2491,20 @@ internal static class DeclarationConverter
 				break;
 			}
 
-			int rightParen = Brackets.FindClosing(line, indexOfCast);
+			int rightParen = Parentheses.FindClosing(line, indexOfCast);
 			if (rightParen == -1)
 			{
 				break;
 			}
 			int indexAfterCast = rightParen + 1;
 
-			bool periodFound = StringHelper.NextNonSpaceChar(line, indexAfterCast) == '.';
+			bool periodFound = LineTools.NextNonSpaceChar(line, indexAfterCast) == '.';
 
-			if (!periodFound && StringHelper.StartsWithAt(line, indexAfterCast, "->", false, true, true))
+			if (!periodFound && LineTools.HasAt(line, indexAfterCast, "->", false, true, true))
 			{
 				// Arrow access on a cast result becomes dot access, since the cast result is an
 				// object reference.
-				line = FastString.ReplaceAt(line, indexAfterCast, "->".Length, '.');
+				line = LineTools.ReplaceAt(line, indexAfterCast, "->".Length, ".");
 				periodFound = true;
 			}
 
@@ -2512,10 +2512,10 @@ internal static class DeclarationConverter
 			{
 				int leftAngleBracketIndex = line.IndexOf('<', indexOfCast);
 
-				string castType = Brackets.Inner(line, leftAngleBracketIndex);
+				string castType = Parentheses.Inner(line, leftAngleBracketIndex).Trim();
 
-				bool hasPointer = FastString.EndsWithChar(castType, '*');
-				bool hasReference = FastString.EndsWithChar(castType, '&');
+				bool hasPointer = TextTools.EndsWith(castType, '*');
+				bool hasReference = TextTools.EndsWith(castType, '&');
 				castType = castType.TrimEnd('*', '&', ' ');
 				if (castType.Length == 0)
 				{
@@ -2534,14 +2534,14 @@ internal static class DeclarationConverter
 				// the common pass.
 				if (castInfo.IsPointer || castInfo.IsReference)
 				{
-					CastInfo.Apply(castInfo, ref line, false, null, ref warningCode, ref indexOfCast, ref indexAfterCast, true, false);
+					CastInfo.ConvertUsage(castInfo, ref line, false, null, ref warningCode, ref indexOfCast, ref indexAfterCast, true, false);
 				}
-				CastInfo.Apply(castInfo, ref line, false, null, ref warningCode, ref indexOfCast, ref indexAfterCast, false, false);
+				CastInfo.ConvertUsage(castInfo, ref line, false, null, ref warningCode, ref indexOfCast, ref indexAfterCast, false, false);
 			}
 		}
 	}
 
-	public static void ConvertForLoop(ref string line, List<string> lines, int lineIndex, ref int currentLineIndex, StringBuilder output, MethodConverter.MethodContext context, bool isNested, out string loopVariable, out bool isSpecialLoop, out string specialLoopText, out bool isUnconvertible)
+	public static void ConvertForLoop(ref string line, List<string> lines, int lineIndex, ref int currentLineIndex, StringBuilder output, ConversionPasses.ConversionState context, bool isNested, out string loopVariable, out bool isSpecialLoop, out string specialLoopText, out bool isUnconvertible)
 	{
 		loopVariable = "";
 		isSpecialLoop = false;
@@ -2549,19 +2549,19 @@ internal static class DeclarationConverter
 		isUnconvertible = false;
 
 		int forParenthesis = line.IndexOf('(');
-		string loopHeader = Brackets.InnerRaw(line, forParenthesis);
+		string loopHeader = Parentheses.Inner(line, forParenthesis);
 
 		if (loopHeader.Length == 0)
 		{
 			return;
 		}
 
-		if (FastString.StartsWithString(loopHeader, "const "))
+		if (TextTools.StartsWith(loopHeader, "const "))
 		{
 			loopHeader = loopHeader.Substring("const ".Length);
 		}
 
-		string[] headerParts = StringHelper.SplitTopLevel(loopHeader, ';', false);
+		string[] headerParts = LineTools.SplitOutsideBrackets(loopHeader, ';', false);
 
 		// A header with two top-level parts has an init statement before a range declaration, as
 		// in "init; x : v". The init is emitted as its own statement before the loop, and the rest
@@ -2571,18 +2571,18 @@ internal static class DeclarationConverter
 			string initStatement = headerParts[0].Trim() + ";";
 			loopHeader = headerParts[1].Trim();
 
-			headerParts = StringHelper.SplitTopLevel(loopHeader, ';', false);
+			headerParts = LineTools.SplitOutsideBrackets(loopHeader, ';', false);
 
-			initStatement = MethodConverter.ConvertStatement(initStatement, true, context, false);
+			initStatement = ConversionPasses.ConvertFragment(initStatement, true, context, false);
 			// For nested loops the init statement is indented one extra level to match the loop
 			// body it precedes.
 			if (isNested)
 			{
-				output.Append("\r\n" + StringHelper.LeadingWhitespace(line) + PythonFormat.Indent + initStatement.TrimStart());
+				output.Append("\r\n" + LineTools.GetIndent(line) + OutputFormat.IndentUnit + initStatement.TrimStart());
 			}
 			else
 			{
-				output.Append("\r\n" + StringHelper.LeadingWhitespace(line) + initStatement.TrimStart());
+				output.Append("\r\n" + LineTools.GetIndent(line) + initStatement.TrimStart());
 			}
 		}
 
@@ -2610,15 +2610,15 @@ internal static class DeclarationConverter
 				declaration = declaration.Replace("&", " ");
 				StringHelper.CollapseSpaces(ref declaration);
 
-				bool hasAuto = StringHelper.StartsWithAt(declaration, 0, "auto", false, false, true);
+				bool hasAuto = LineTools.HasAt(declaration, 0, "auto", false, false, true);
 				string collection = loopHeader.Substring(indexOfColon + 1).Trim();
 				string declarationStatement;
 
-				if (FastString.StartsWithChar(collection, '{'))
+				if (TextTools.StartsWith(collection, "{"))
 				{
 					if (hasAuto)
 					{
-						string collectionContents = Brackets.Inner(collection, 0);
+						string collectionContents = Parentheses.Inner(collection, 0).Trim();
 						if (collectionContents.Length > 0)
 						{
 							// A braced list iterated with auto becomes a Python list literal, for
@@ -2641,19 +2641,19 @@ internal static class DeclarationConverter
 
 				// Structured bindings such as auto [a, b] are not converted, so loopVariable stays
 				// empty.
-				if (!hasAuto || !FastString.StartsWithString(declarationStatement, "auto[") && !FastString.StartsWithString(declarationStatement, "auto ["))
+				if (!hasAuto || !TextTools.StartsWith(declarationStatement, "auto[") && !TextTools.StartsWith(declarationStatement, "auto ["))
 				{
 					string typeHint;
 					ConvertLocalVariable(ref declarationStatement, lines, lineIndex, ref currentLineIndex, false, context, out loopVariable, out typeHint);
 				}
 
-				line = StringHelper.LeadingWhitespace(line) + "for " + loopVariable + " in " + collection + ":";
+				line = LineTools.GetIndent(line) + "for " + loopVariable + " in " + collection + ":";
 				return;
 			}
 		}
 
 		string loopType;
-		if (TypeAnalyzer.TryConvertIteratorLoop(line, headerParts, context.BlockStack.Count, lines, lineIndex, out isSpecialLoop, out specialLoopText, out loopType))
+		if (TypeAnalyzer.TryConvertIteratorLoop(line, headerParts, context.Blocks.Count, lines, lineIndex, out isSpecialLoop, out specialLoopText, out loopType))
 		{
 			if (!isSpecialLoop)
 			{
@@ -2670,13 +2670,13 @@ internal static class DeclarationConverter
 		}
 
 		// The pattern i = 0; i < v.size(); ++i becomes "for i, _ in enumerate(v):".
-		if (collectionName.Length > 0 && stepExpression == "+1" && initialValue == "0" && FastString.EndsWithString(limitExpression, ".size()"))
+		if (collectionName.Length > 0 && stepExpression == "+1" && initialValue == "0" && TextTools.EndsWithText(limitExpression, ".size()"))
 		{
-			line = StringHelper.LeadingWhitespace(line) + "for " + loopVariableName + ", _ in enumerate(" + collectionName + "):";
+			line = LineTools.GetIndent(line) + "for " + loopVariableName + ", _ in enumerate(" + collectionName + "):";
 			return;
 		}
 
-		line = StringHelper.LeadingWhitespace(line) + "for " + loopVariableName + " in range(" + initialValue + ", " + limitExpression;
+		line = LineTools.GetIndent(line) + "for " + loopVariableName + " in range(" + initialValue + ", " + limitExpression;
 
 		// The step is added only when it differs from +1, since range() already defaults to a step
 		// of 1.
@@ -2694,21 +2694,21 @@ internal static class DeclarationConverter
 		line = StringHelper.Replace(line, "#else if", "#elif", true, false, true);
 
 		int definedIndex;
-		while ((definedIndex = StringHelper.IndexOfWholeWord(line, "defined", 0, true)) > -1)
+		while ((definedIndex = LineTools.IndexOfWord(line, "defined", 0, true)) > -1)
 		{
-			if (App.IsCancelled)
+			if (App.CancelRequested)
 			{
 				return;
 			}
 
 			// For defined(SYMBOL), the right parenthesis is removed before the left one, so
 			// leftParenthesis still points at the same character.
-			if (StringHelper.NextNonSpaceChar(line, definedIndex + "defined".Length) == '(') // syntax: defined(SYMBOL)
+			if (LineTools.NextNonSpaceChar(line, definedIndex + "defined".Length) == '(') // syntax: defined(SYMBOL)
 			{
 				int leftParenthesis = line.IndexOf('(', definedIndex);
 				if (leftParenthesis > -1)
 				{
-					int rightParenthesis = Brackets.FindClosing(line, leftParenthesis);
+					int rightParenthesis = Parentheses.FindClosing(line, leftParenthesis);
 					if (rightParenthesis > -1)
 					{
 						line = line.Remove(rightParenthesis, 1);
@@ -2730,7 +2730,7 @@ internal static class DeclarationConverter
 		line = StringHelper.Replace(line, "#elifdef ", "#elif ", true, false, true);
 		line = StringHelper.Replace(line, "#elifndef", "#elif !", true, false, true);
 
-		if (StringHelper.StartsWithAt(line, 0, "#if", true, true, true) || StringHelper.StartsWithAt(line, 0, "#elif", true, true, true))
+		if (LineTools.HasAt(line, 0, "#if", true, true, true) || LineTools.HasAt(line, 0, "#elif", true, true, true))
 		{
 			// Only a bare "#if 0" or "#elif 0" becomes false. A 0 inside a larger expression is
 			// left as written.
@@ -2766,7 +2766,7 @@ internal static class DeclarationConverter
 			// split them up by comma
 			string convertedAttributes = "";
 
-			foreach (string attribute in StringHelper.SplitTopLevel(attributeContents, ',', false))
+			foreach (string attribute in LineTools.SplitOutsideBrackets(attributeContents, ',', false))
 			{
 				string trimmedAttribute = attribute.Trim();
 				DeclarationHelper.HandleEncodingPrefix(ref trimmedAttribute);
@@ -2789,17 +2789,17 @@ internal static class DeclarationConverter
 		}
 	}
 
-	public static void ConvertFunctionPointerParameter(ref string line, ref string parameter, MethodConverter.MethodContext context, List<string> lines, int lineIndex, ref int currentLineIndex, StringBuilder output, string accessModifier)
+	public static void ConvertFunctionPointerParameter(ref string line, ref string parameter, ConversionPasses.ConversionState context, List<string> lines, int lineIndex, ref int currentLineIndex, StringBuilder output, string accessModifier)
 	{
 		DeclarationHelper.QualifyFunctionPointer(ref parameter, lines, ref currentLineIndex, false, false, true, accessModifier);
 
 		string innerType = TypeAnalyzer.GetFunctionPointerName(parameter);
 		string delegateClassName = innerType + "Delegate";
 
-		string parameterForDelegate = StringHelper.LeadingWhitespace(line) + parameter;
-		parameterForDelegate = StringHelper.ReplaceWholeWord(parameterForDelegate, innerType, delegateClassName, false, true);
+		string parameterForDelegate = LineTools.GetIndent(line) + parameter;
+		parameterForDelegate = LineTools.ReplaceWords(parameterForDelegate, innerType, delegateClassName, false, true);
 
-		ConvertMethodHeader(ref parameterForDelegate, context, lines, ref lineIndex, output, delegateClassName, out _, "", null, false, false, "", out _, false, false, DeclarationKind.FunctionPointer, accessModifier, false, out _, "");
+		ConvertMethodHeader(ref parameterForDelegate, context, lines, ref lineIndex, output, delegateClassName, out _, "", null, false, false, "", out _, false, null, false, LineType.FunctionPointer, accessModifier, false, out _, "");
 		parameter = parameterForDelegate.TrimStart();
 
 		// The delegate type name replaces the original declarator, from the line start through its
@@ -2814,15 +2814,15 @@ internal static class DeclarationConverter
 			}
 
 			int indexOfLeftParenthesis = line.IndexOf('(');
-			int rightParenthesis = Brackets.FindClosing(line, indexOfLeftParenthesis);
+			int rightParenthesis = Parentheses.FindClosing(line, indexOfLeftParenthesis);
 			if (rightParenthesis > -1)
 			{
-				line = FastString.ReplaceAt(line, 0, rightParenthesis + 1, StringHelper.LeadingWhitespace(line) + delegateClassName + " " + innerType);
+				line = LineTools.ReplaceAt(line, 0, rightParenthesis + 1, LineTools.GetIndent(line) + delegateClassName + " " + innerType);
 			}
 		}
 	}
 
-	public static void ConvertLambdas(ref string line, List<string> lines, int lineIndex, MethodConverter.MethodContext context, StringBuilder output)
+	public static void ConvertLambdas(ref string line, List<string> lines, int lineIndex, ConversionPasses.ConversionState context, StringBuilder output)
 	{
 		int lambdaIndex = -1;
 		while (true)
@@ -2833,7 +2833,7 @@ internal static class DeclarationConverter
 				break;
 			}
 
-			if (App.IsCancelled)
+			if (App.CancelRequested)
 			{
 				return;
 			}
@@ -2842,13 +2842,15 @@ internal static class DeclarationConverter
 			Lambdas.RemoveCaptureList(ref line, ref lambdaIndex);
 			Lambdas.RemoveTrailingReturnType(ref line, lambdaIndex);
 
-			bool isSingleReturnLambda = false;
-			int nextLineIndex = Tokens.NextCodeLine(lines, lineIndex + 1);
-			if (nextLineIndex > -1 && FastString.StartsWithChar(lines[nextLineIndex].TrimStart(), '{'))
+			// A body that is one return statement on the lambda's own line is folded like the
+			// three-line form below.
+			bool isSingleReturnLambda = !isOpen;
+			int nextLineIndex = CodeTools.NextCodeLine(lines, lineIndex + 1, true);
+			if (isOpen && nextLineIndex > -1 && TextTools.StartsWith(lines[nextLineIndex].TrimStart(), "{"))
 			{
 				int firstBraceLineIndex = nextLineIndex;
 
-				int lastBraceLineIndex = CodeBlocks.FindBlockEnd(lines, firstBraceLineIndex);
+				int lastBraceLineIndex = BraceTools.FindClosingBrace(lines, firstBraceLineIndex);
 				if (lastBraceLineIndex > -1)
 				{
 					// A body that spans exactly three lines, "{", a return and "}", is folded
@@ -2856,15 +2858,15 @@ internal static class DeclarationConverter
 					if (lastBraceLineIndex == firstBraceLineIndex + 2) // a single statement body may be a plain return
 					{
 						string returnLine = lines[firstBraceLineIndex + 1].Trim();
-						if (FastString.StartsWithString(returnLine, "return "))
+						if (TextTools.StartsWith(returnLine, "return "))
 						{
-							int closingBracket = Brackets.FindClosing(line, lambdaIndex);
+							int closingBracket = Parentheses.FindClosing(line, lambdaIndex);
 							int insertIndex;
 
-							if (StringHelper.StartsWithAt(line, closingBracket + 1, '(', true))
+							if (LineTools.HasAt(line, closingBracket + 1, '(', true))
 							{
 								int leftParen = line.IndexOf('(', closingBracket + 1);
-								int indexOfClosingParenthesis = Brackets.FindClosing(line, leftParen);
+								int indexOfClosingParenthesis = Parentheses.FindClosing(line, leftParen);
 								if (indexOfClosingParenthesis <= -1)
 								{
 									break;
@@ -2897,7 +2899,7 @@ internal static class DeclarationConverter
 								string followingLine = lines[lastBraceLineIndex + 1].Trim();
 								// A following line that starts with ')' or ',' continues the call
 								// that holds the lambda, so it is joined as well.
-								if (FastString.StartsWithChar(followingLine, ')') || FastString.StartsWithChar(followingLine, ','))
+								if (TextTools.StartsWith(followingLine, ")") || TextTools.StartsWith(followingLine, ","))
 								{
 									line = line + followingLine;
 									lines[lastBraceLineIndex + 1] = "ignore";
@@ -2908,7 +2910,7 @@ internal static class DeclarationConverter
 
 					if (!isSingleReturnLambda)
 					{
-						Warnings.Add(WarningType.BlockLambda);
+						Notes.Add(ConversionNote.BlockLambda);
 
 						CodeBlocks.ConvertBlockLambda(ref line, lines, lineIndex);
 
@@ -2916,27 +2918,27 @@ internal static class DeclarationConverter
 						for (int z = lastBraceLineIndex + 1; z < lines.Count; z++)
 						{
 							string s = lines[z].TrimStart();
-							if (s.TrimEnd().Length == 0 || StringHelper.StartsWithAt(s, 0, CommentHelper.Marker, true, true, true))
+							if (s.TrimEnd().Length == 0 || LineTools.HasAt(s, 0, Comments.Marker, true, true, true))
 							{
 								continue;
 							}
 
 							// Call punctuation that trails a block lambda is commented out. Nested
 							// block lambdas that follow have their braces removed.
-							if (FastString.StartsWithChar(s, ')') || FastString.StartsWithChar(s, ',') || FastString.StartsWithChar(s, ';'))
+							if (TextTools.StartsWith(s, ")") || TextTools.StartsWith(s, ",") || TextTools.StartsWith(s, ";"))
 							{
-								lines[z] = CommentHelper.CommentOut(lines[z]);
+								lines[z] = Comments.CommentOut(lines[z]);
 							}
 							else
 							{
 								string previousAndCurrentLine = previousLine.TrimEnd() + " " + s;
 								bool isNestedOpen;
-								if (!FastString.StartsWithChar(s, '{') || Lambdas.Find(previousAndCurrentLine, 0, lines, z, out isNestedOpen) <= -1)
+								if (!TextTools.StartsWith(s, "{") || Lambdas.Find(previousAndCurrentLine, 0, lines, z, out isNestedOpen) <= -1)
 								{
 									break;
 								}
 
-								int nestedBlockEnd = CodeBlocks.FindBlockEnd(lines, z);
+								int nestedBlockEnd = BraceTools.FindClosingBrace(lines, z);
 								CodeBlocks.RemoveBraces(lines, z - 1);
 								previousLine = lines[nestedBlockEnd].TrimStart();
 								continue;
@@ -2956,19 +2958,19 @@ internal static class DeclarationConverter
 				Lambdas.Validate(line, lambdaIndex);
 				Lambdas.RemoveSpecifiers(ref line, lambdaIndex);
 
-				if (StringHelper.StartsWithAt(line, lambdaIndex, '(', true)) // convert the parameter list
+				if (LineTools.HasAt(line, lambdaIndex, '(', true)) // convert the parameter list
 				{
 					int leftParenthesis = line.IndexOf('(', lambdaIndex);
-					int rightParenthesis = Brackets.FindClosing(line, leftParenthesis);
-					string lambdaParameters = Brackets.Inner(line, leftParenthesis, rightParenthesis);
+					int rightParenthesis = Parentheses.FindClosing(line, leftParenthesis);
+					string lambdaParameters = Parentheses.Inner(line, leftParenthesis, rightParenthesis).Trim();
 
 					if (lambdaParameters.Length > 0)
 					{
-						string[] parameterParts = StringHelper.SplitTopLevel(lambdaParameters, ',', false);
+						string[] parameterParts = LineTools.SplitOutsideBrackets(lambdaParameters, ',', false);
 						List<ParameterInfo> parameterInfos = new List<ParameterInfo>();
 						bool hasVariableArguments = false;
 						List<string> refParameterNames = new List<string>();
-						string convertedParameters = ConvertParameterList(line, null, lines, lineIndex, output, parameterParts, parameterInfos, "", false, false, ref hasVariableArguments, true, context.BlockStack.Count, refParameterNames);
+						string convertedParameters = ConvertParameterList(line, null, lines, lineIndex, output, parameterParts, parameterInfos, "", false, false, ref hasVariableArguments, true, context.Blocks.Count, refParameterNames);
 						// Ref parameters inside the body are rewritten to access the helper's
 						// value field.
 						if (refParameterNames.Count > 0)
@@ -2977,8 +2979,8 @@ internal static class DeclarationConverter
 							DereferenceRefArguments(ref lambdaBody, refParameterNames);
 							line = line.Substring(0, rightParenthesis + 1) + lambdaBody;
 						}
-						line = FastString.ReplaceAt(line, leftParenthesis + 1, Brackets.InnerRaw(line, leftParenthesis).Length, convertedParameters);
-						rightParenthesis = Brackets.FindClosing(line, leftParenthesis);
+						line = LineTools.ReplaceAt(line, leftParenthesis + 1, Parentheses.Inner(line, leftParenthesis).Length, convertedParameters);
+						rightParenthesis = Parentheses.FindClosing(line, leftParenthesis);
 					}
 
 					Lambdas.PrepareBody(ref line, rightParenthesis);
@@ -3015,7 +3017,7 @@ internal static class DeclarationConverter
 		foreach (string parameterName in refParameterNames)
 		{
 			// Each whole-word use of a ref parameter becomes name.<value field>.
-			line = StringHelper.ReplaceWholeWord(line, parameterName, parameterName + "." + HelperClasses.RefArgValueFieldName, true, true);
+			line = LineTools.ReplaceWords(line, parameterName, parameterName + "." + HelperClassesCPlusToPython.RefArgValueFieldName, true, true);
 		}
 	}
 
@@ -3027,9 +3029,9 @@ internal static class DeclarationConverter
 		// The search starts at offset + 2 so that the first pass begins at index 0. Each later
 		// pass resumes two characters after the previous opening quote, which is past the inserted
 		// open tag's leading characters.
-		while ((offset = StringHelper.IndexOfCode(line, "R\"", offset + 2, true, true)) > -1)
+		while ((offset = LineTools.IndexOfCode(line, "R\"", offset + 2, true, true)) > -1)
 		{
-			if (App.IsCancelled)
+			if (App.CancelRequested)
 			{
 				return;
 			}
@@ -3072,7 +3074,7 @@ internal static class DeclarationConverter
 			// so the end sequence must come from following lines.
 			if (offset + 1 < line.Length)
 			{
-				endIndex = FastString.IndexOf(line, endSequence, offset);
+				endIndex = TextTools.IndexOf(line, endSequence, offset);
 			}
 			else
 			{
@@ -3092,7 +3094,7 @@ internal static class DeclarationConverter
 
 					// The search starts after the placeholder just appended. An end sequence that
 					// was only completed by joining across the seam is therefore not matched.
-					endIndex = FastString.IndexOf(line, endSequence, 1 + previousEnd + "DorbevoTempRawStringStringLiteralLineJoin".Length);
+					endIndex = TextTools.IndexOf(line, endSequence, 1 + previousEnd + "DorbevoTempRawStringStringLiteralLineJoin".Length);
 					if (endIndex > -1)
 					{
 						// The next raw string on this line continues joining from the first line
@@ -3115,14 +3117,14 @@ internal static class DeclarationConverter
 				// Adjacent literal concatenations of the form + "" + collapse to a single +.
 				// endIndex shifts left by 5 for each one so that it still points past the close
 				// tag.
-				while ((concatenationIndex = StringHelper.IndexOfCode(line, "+ \"\" +", concatenationIndex + 1, false, true)) > -1)
+				while ((concatenationIndex = LineTools.IndexOfCode(line, "+ \"\" +", concatenationIndex + 1, false, true)) > -1)
 				{
-					if (App.IsCancelled)
+					if (App.CancelRequested)
 					{
 						return;
 					}
 
-					line = FastString.ReplaceAt(line, concatenationIndex, "+ \"\" +".Length, '+');
+					line = LineTools.ReplaceAt(line, concatenationIndex, "+ \"\" +".Length, "+");
 					endIndex -= "+ \"\" +".Length - "+".Length;
 				}
 
@@ -3130,9 +3132,9 @@ internal static class DeclarationConverter
 				// 2, begins just after the opening quote.
 				int backslashIndex = offset - 1;
 
-				while (backslashIndex + 2 < line.Length && (backslashIndex = FastString.IndexOf(line, "\\", backslashIndex + 2)) > -1)
+				while (backslashIndex + 2 < line.Length && (backslashIndex = TextTools.IndexOf(line, "\\", backslashIndex + 2)) > -1)
 				{
-					if (App.IsCancelled)
+					if (App.CancelRequested)
 					{
 						return;
 					}
@@ -3144,7 +3146,7 @@ internal static class DeclarationConverter
 						break;
 					}
 
-					line = FastString.ReplaceAt(line, backslashIndex, 1, "DorbevoTempRawStringBackslash");
+					line = LineTools.ReplaceAt(line, backslashIndex, 1, "DorbevoTempRawStringBackslash");
 					// The placeholder is longer than the backslash it replaces, so the end index
 					// moves right by the difference to keep marking the close tag.
 					endIndex += "DorbevoTempRawStringBackslash".Length - 1;
@@ -3152,9 +3154,9 @@ internal static class DeclarationConverter
 
 				int quoteIndex = offset;
 
-				while (quoteIndex + 1 < line.Length && (quoteIndex = FastString.IndexOf(line, "\"", quoteIndex + 1)) > -1)
+				while (quoteIndex + 1 < line.Length && (quoteIndex = TextTools.IndexOf(line, "\"", quoteIndex + 1)) > -1)
 				{
-					if (App.IsCancelled)
+					if (App.CancelRequested)
 					{
 						return;
 					}
@@ -3167,7 +3169,7 @@ internal static class DeclarationConverter
 						break;
 					}
 
-					line = FastString.ReplaceAt(line, quoteIndex, 1, "DorbevoTempRawStringDoubleQuote");
+					line = LineTools.ReplaceAt(line, quoteIndex, 1, "DorbevoTempRawStringDoubleQuote");
 					endIndex += "DorbevoTempRawStringDoubleQuote".Length - 1;
 				}
 			}
@@ -3181,14 +3183,14 @@ internal static class DeclarationConverter
 	public static void DecodeRawStrings(ref string line)
 	{
 		int openIndex = -1;
-		while ((openIndex = FastString.IndexOf(line, "\"DorbevoTempRawStringOpenTag", openIndex + 1)) > -1)
+		while ((openIndex = TextTools.IndexOf(line, "\"DorbevoTempRawStringOpenTag", openIndex + 1)) > -1)
 		{
-			if (App.IsCancelled)
+			if (App.CancelRequested)
 			{
 				return;
 			}
 
-			int closeIndex = FastString.IndexOf(line, "DorbevoTempRawStringCloseTag", openIndex + "DorbevoTempRawStringOpenTag".Length);
+			int closeIndex = TextTools.IndexOf(line, "DorbevoTempRawStringCloseTag", openIndex + "DorbevoTempRawStringOpenTag".Length);
 			if (closeIndex == -1)
 			{
 				break;
@@ -3196,7 +3198,7 @@ internal static class DeclarationConverter
 
 			// The closing quote kept by the encoder follows the close tag, and the replacement
 			// covers everything from the opening quote through it.
-			int endQuoteIndex = FastString.IndexOf(line, "\"", closeIndex);
+			int endQuoteIndex = TextTools.IndexOf(line, "\"", closeIndex);
 			if (endQuoteIndex == -1)
 			{
 				break;
@@ -3209,7 +3211,231 @@ internal static class DeclarationConverter
 			content = content.Replace("DorbevoTempRawStringStringLiteralLineJoin", "\r\n");
 
 			// For example, the encoded "OpenTag a\"b CloseTag" becomes """a\"b""".
-			line = FastString.ReplaceAt(line, openIndex, 1 + endQuoteIndex - openIndex, "\"\"\"" + content + "\"\"\"");
+			line = LineTools.ReplaceAt(line, openIndex, 1 + endQuoteIndex - openIndex, "\"\"\"" + content + "\"\"\"");
 		}
+	}
+
+	/// <summary>
+	/// Converts a C++ output statement that makes up the whole line into a Python print call:
+	/// "std::cout &lt;&lt; a &lt;&lt; " " &lt;&lt; b &lt;&lt; std::endl;" becomes print(a, " ", b, sep=""),
+	/// "printf("%d\n", x);" becomes print("%d" % (x)), and puts and putchar likewise. Output
+	/// that does not end with a newline gets end="". Streams to cerr or clog, and stream
+	/// manipulators, are left for the stream conversion.
+	/// </summary>
+	public static void ConvertPrint(ref string line)
+	{
+		string indent = LineTools.GetIndent(line);
+		string code = line.Trim();
+		bool hasSemicolon = code.EndsWith(";");
+		code = code.TrimEnd(';').TrimEnd();
+		string print;
+
+		System.Text.RegularExpressions.Match stream = System.Text.RegularExpressions.Regex.Match(code, @"^(std\s*(::|\.)\s*)?cout\s*<<(.*)$");
+		System.Text.RegularExpressions.Match call = System.Text.RegularExpressions.Regex.Match(code, @"^(std\s*(::|\.)\s*)?(printf|puts|putchar|fprintf)\s*\(");
+		if (stream.Success)
+		{
+			if (!TryConvertStreamOutput(stream.Groups[3].Value, out print))
+			{
+				return;
+			}
+		}
+		else if (call.Success)
+		{
+			int open = call.Index + call.Length - 1;
+			if (Parentheses.FindClosing(code, open) != code.Length - 1)
+			{
+				return;
+			}
+			string[] arguments = LineTools.SplitOutsideBrackets(Parentheses.Inner(code, open).Trim(), ',', false);
+			if (!TryConvertFormattedOutput(call.Groups[3].Value, arguments, out print))
+			{
+				return;
+			}
+		}
+		else
+		{
+			return;
+		}
+		line = indent + print + (hasSemicolon ? ";" : "");
+	}
+
+	private static bool TryConvertStreamOutput(string chain, out string print)
+	{
+		print = "";
+		List<string> operands = new List<string>();
+		int start = 0;
+		int depth = 0;
+		char quote = '\0';
+		for (int i = 0; i < chain.Length; i++)
+		{
+			char c = chain[i];
+			if (quote != '\0')
+			{
+				if (c == '\\')
+				{
+					i++;
+				}
+				else if (c == quote)
+				{
+					quote = '\0';
+				}
+			}
+			else if (c == '"' || c == '\'')
+			{
+				quote = c;
+			}
+			else if (c == '(' || c == '[' || c == '{')
+			{
+				depth++;
+			}
+			else if (c == ')' || c == ']' || c == '}')
+			{
+				depth--;
+			}
+			else if (depth == 0 && c == '<' && i + 1 < chain.Length && chain[i + 1] == '<')
+			{
+				operands.Add(chain.Substring(start, i - start).Trim());
+				start = i + 2;
+				i++;
+			}
+		}
+		operands.Add(chain.Substring(start).Trim());
+
+		List<string> arguments = new List<string>();
+		bool endsWithNewline = false;
+		foreach (string operand in operands)
+		{
+			string name = System.Text.RegularExpressions.Regex.Replace(operand, @"^std\s*(::|\.)\s*", "");
+			if (operand.Length == 0)
+			{
+				return false;
+			}
+			if (name == "flush")
+			{
+				continue;
+			}
+			if (name == "endl")
+			{
+				arguments.Add("\"\\n\"");
+				continue;
+			}
+			if (System.Text.RegularExpressions.Regex.IsMatch(name, @"^(setw|setprecision|setfill|setbase|fixed|scientific|hex|oct|dec|boolalpha|noboolalpha|showpoint|noshowpoint|showpos|noshowpos|uppercase|nouppercase|left|right|internal)\b"))
+			{
+				return false;
+			}
+			arguments.Add(operand);
+		}
+
+		// A final newline becomes print's own line end; adjacent string literals are joined.
+		if (arguments.Count > 0)
+		{
+			string last = arguments[arguments.Count - 1];
+			if (last == "\"\\n\"" || last == "'\\n'")
+			{
+				arguments.RemoveAt(arguments.Count - 1);
+				endsWithNewline = true;
+			}
+			else if (StringHelper.IsStringLiteral(last) && last.EndsWith("\\n\"") && last.StartsWith("\""))
+			{
+				arguments[arguments.Count - 1] = last.Substring(0, last.Length - 3) + "\"";
+				endsWithNewline = true;
+			}
+		}
+		List<string> merged = new List<string>();
+		foreach (string argument in arguments)
+		{
+			if (argument == "\"\"")
+			{
+				continue;
+			}
+			int previous = merged.Count - 1;
+			if (previous > -1 && IsPlainStringLiteral(merged[previous]) && IsPlainStringLiteral(argument))
+			{
+				merged[previous] = merged[previous].Substring(0, merged[previous].Length - 1) + argument.Substring(1);
+			}
+			else
+			{
+				merged.Add(argument);
+			}
+		}
+
+		string result = string.Join(", ", merged);
+		if (merged.Count > 1)
+		{
+			result += ", sep=\"\"";
+		}
+		if (!endsWithNewline)
+		{
+			result += (result.Length > 0 ? ", " : "") + "end=\"\"";
+		}
+		print = "print(" + result + ")";
+		return true;
+	}
+
+	private static bool TryConvertFormattedOutput(string function, string[] arguments, out string print)
+	{
+		print = "";
+		List<string> values = new List<string>();
+		foreach (string argument in arguments)
+		{
+			values.Add(argument.Trim());
+		}
+		if (function == "fprintf")
+		{
+			if (values.Count == 0 || System.Text.RegularExpressions.Regex.Replace(values[0], @"^std\s*(::|\.)\s*", "") != "stdout")
+			{
+				return false;
+			}
+			values.RemoveAt(0);
+			function = "printf";
+		}
+		if (values.Count == 0)
+		{
+			return false;
+		}
+		if (function == "puts")
+		{
+			print = "print(" + values[0] + ")";
+			return true;
+		}
+		if (function == "putchar")
+		{
+			print = "print(" + values[0] + ", end=\"\")";
+			return true;
+		}
+
+		string format = values[0];
+		if (!IsPlainStringLiteral(format))
+		{
+			return false;
+		}
+		// C length modifiers have no meaning in Python, and %u, %lu, %zu print as %d.
+		format = System.Text.RegularExpressions.Regex.Replace(format, @"%([-+ #0]*\d*(\.\d+)?)(hh|h|ll|l|L|z|j|t)?([diouxXeEfgGcs])", m => "%" + m.Groups[1].Value + (m.Groups[4].Value == "u" ? "d" : m.Groups[4].Value));
+		bool endsWithNewline = format.EndsWith("\\n\"");
+		if (endsWithNewline)
+		{
+			format = format.Substring(0, format.Length - 3) + "\"";
+		}
+		string result;
+		if (values.Count == 1)
+		{
+			result = format.Replace("%%", "%");
+		}
+		else
+		{
+			values.RemoveAt(0);
+			result = format + " % (" + string.Join(", ", values) + (values.Count == 1 ? "," : "") + ")";
+		}
+		if (!endsWithNewline)
+		{
+			result += ", end=\"\"";
+		}
+		print = "print(" + result + ")";
+		return true;
+	}
+
+	private static bool IsPlainStringLiteral(string text)
+	{
+		return text.Length >= 2 && text[0] == '"' && StringHelper.IsStringLiteral(text);
 	}
 }

@@ -5,10 +5,18 @@ using System.Collections.Generic;
 /// declaration takes them or they are emitted as a standalone class. The state is static, so Clear
 /// must run between conversions or bodies leak into the next output.
 /// </summary>
-internal static class DorbevoOrphanedMethodImplementations
+internal static class ImplementationTools
 {
     public const string DorbevoOrphanedMethodImplementationMarker = "Dorbevo Orphaned Method Implementation";
     public const string DorbevoMethodImplementationNotFoundMarker = "Dorbevo Method Implementation Not Found";
+
+    /// <summary>
+    /// The converter writes Python only, so the destructor renaming for C#, Java and VB never
+    /// applies.
+    /// </summary>
+    private const bool UsesCSharpSyntax = false;
+    private const bool UsesJavaSyntax = false;
+    private const bool UsesVBSyntax = false;
 
     /// <summary>
     /// Keys may carry a dotted namespace path ("ns.Outer"), which the wrapped and VB transfer
@@ -60,7 +68,7 @@ internal static class DorbevoOrphanedMethodImplementations
                 text = text + "\r\n";
             }
             string note = "";
-            Notes.AppendNote(ref note, NoteType.MethodDeclarationNotFound_CPlusSource);
+            Notes.AppendNote(ref note, ConversionNote.MethodDeclarationNotFound);
             text = text + "\r\n" + note;
             function.AppendTo(ref text, indent);
             first = false;
@@ -68,17 +76,17 @@ internal static class DorbevoOrphanedMethodImplementations
     }
 
     /// <summary>
-    /// Only property and method header lines are checked; every other line type reports false
-    /// without consulting the implemented-methods set.
+    /// Only property and method header lines are checked; every other line type reports false. A
+    /// header that ends in ";" has no body there, so its implementation is missing.
     /// </summary>
     public static void CheckForMethodImplementationNotFound(LineType lineType, string line, out bool implementationNotFound)
     {
         if (lineType == LineType.DeclspecProperty || lineType == LineType.MethodHeader)
         {
-            implementationNotFound = LineTypeHelper.IsImplementationMissing(line, ConversionContext.Instance.ImplementedMethods);
-            if (App.InsertNotes && implementationNotFound)
+            implementationNotFound = TextTools.EndsWith(line.TrimEnd(), ';');
+            if (implementationNotFound)
             {
-                Notes.Add(NoteType.MethodDeclarationNotFound_CPlusSource);
+                Notes.Add(ConversionNote.MethodDeclarationNotFound);
             }
         }
         else
@@ -92,15 +100,15 @@ internal static class DorbevoOrphanedMethodImplementations
     /// last inserted line. foundMarker is set only when the marker was present but nothing matched,
     /// so the caller can tell a leftover marker from an ordinary line.
     /// </summary>
-    public static bool ProcessImplementationNotFoundMarker(ref string line, List<string> lines, ref int iLine, out bool foundMarker)
+    public static bool ResolveMissingImplementation(ref string line, List<string> lines, ref int iLine, out bool foundMarker)
     {
         foundMarker = false;
-        if (StringHelper.ContainsToken(line, 0, App.CommentDelimiter, true, true, true) && line.Contains(DorbevoMethodImplementationNotFoundMarker))
+        if (LineTools.HasAt(line, 0, Comments.Marker, true, true, true) && line.Contains(DorbevoMethodImplementationNotFoundMarker))
         {
-            int markerIndex = StringSearch.IndexOf(line, DorbevoMethodImplementationNotFoundMarker);
+            int markerIndex = TextTools.IndexOf(line, DorbevoMethodImplementationNotFoundMarker);
             string function = line.Substring(markerIndex + DorbevoMethodImplementationNotFoundMarker.Length);
             string trailingComment;
-            LineHelper.SplitTrailingComment(ref function, out trailingComment);
+            Comments.Split(ref function, out trailingComment);
             // The marker text is expected as "Class-signature". The first dash splits it, so a
             // class name containing a dash would be cut short.
             int classSeparator = function.IndexOf('-');
@@ -142,8 +150,11 @@ internal static class DorbevoOrphanedMethodImplementations
             foundMarker = true;
             if (trailingComment.Length > 0)
             {
-                line = line + " " + App.CommentDelimiter + trailingComment;
+                line = line + " #" + trailingComment;
             }
+            // The final pass writes this line as it is, so the commented-out header gets Python's
+            // comment marker here.
+            line = LineTools.ReplaceOnce(line, Comments.Marker, "#", true, false, true);
         }
         return false;
     }
@@ -155,7 +166,7 @@ internal static class DorbevoOrphanedMethodImplementations
     public static bool ProcessOrphanedImplementation(ref string line, ref string comment, List<string> lines, int iLine)
     {
         string functionName;
-        int markerIndex = StringSearch.IndexOf(comment, DorbevoOrphanedMethodImplementationMarker);
+        int markerIndex = TextTools.IndexOf(comment, DorbevoOrphanedMethodImplementationMarker);
         string markerText = comment.Substring(markerIndex + DorbevoOrphanedMethodImplementationMarker.Length);
         string namespaceName;
         int colonIndex = markerText.IndexOf(':');
@@ -181,10 +192,10 @@ internal static class DorbevoOrphanedMethodImplementations
 
         // Looks for the qualified form "Qualifier.name" to learn the owning class. Without a
         // dot-qualified match the line is left for normal processing and false is returned.
-        int nameIndex = StringSearch.IndexOf(line, "." + functionName);
+        int nameIndex = TextTools.IndexOf(line, "." + functionName);
         if (nameIndex > -1)
         {
-            string qualifier = IdentifierHelper.GetPrecedingIdentifier(line, nameIndex - 1);
+            string qualifier = IdentifierTools.WordBefore(line, nameIndex - 1);
             if (qualifier.Length > 0)
             {
                 if (qualifier.IndexOf('.') > -1)
@@ -194,42 +205,42 @@ internal static class DorbevoOrphanedMethodImplementations
                     if (functionName == "get" || functionName == "set")
                     {
                         nameIndex = line.LastIndexOf('.', nameIndex - 1);
-                        qualifier = IdentifierHelper.GetPrecedingIdentifier(line, nameIndex - 1);
-                        functionName = IdentifierHelper.GetFollowingIdentifier(line, nameIndex + 1);
+                        qualifier = IdentifierTools.WordBefore(line, nameIndex - 1);
+                        functionName = IdentifierTools.WordAfter(line, nameIndex + 1);
                     }
                 }
 
                 string className = (namespaceName.Length > 0 ? namespaceName + "." : "") + qualifier;
                 // Strips the class qualifier, so the body reads as an in-class member once it is
                 // moved.
-                line = StringHelper.ReplaceFirst(line, qualifier + "." + functionName, functionName, false, false, true);
+                line = LineTools.ReplaceOnce(line, qualifier + "." + functionName, functionName, false, false, true);
 
                 List<string> functionLines;
                 // A destructor ("~Name") has no direct equivalent. The header is replaced with
                 // close() for Java and Dispose() for C# and VB, and virtual or Overridable is kept
                 // when present.
-                if (StringSearch.StartsWith(functionName, '~'))
+                if (TextTools.StartsWith(functionName, "~"))
                 {
-                    if (App.UsesJavaSyntax)
+                    if (UsesJavaSyntax)
                     {
-                        line = StringHelper.GetLeadingWhitespace(line) + TargetKeywords.Public + " " + TargetKeywords.Void + " close()";
+                        line = LineTools.GetIndent(line) + Keywords.Public + " " + "void" + " close()";
                     }
-                    else if (App.UsesCSharpSyntax)
+                    else if (UsesCSharpSyntax)
                     {
-                        bool isVirtual = StringHelper.ContainsToken(line, 0, TargetKeywords.Virtual, true, true, true);
-                        line = StringHelper.GetLeadingWhitespace(line) + TargetKeywords.Public + " " + (isVirtual ? TargetKeywords.Virtual + " " : "") + TargetKeywords.Void + " Dispose()";
+                        bool isVirtual = LineTools.IndexOfWord(line, Keywords.Virtual, 0, true) > -1;
+                        line = LineTools.GetIndent(line) + Keywords.Public + " " + (isVirtual ? Keywords.Virtual + " " : "") + "void" + " Dispose()";
                     }
-                    else if (App.UsesVBSyntax)
+                    else if (UsesVBSyntax)
                     {
-                        bool isOverridable = StringHelper.ContainsToken(line, 0, "Overridable ", true, true, true);
-                        line = StringHelper.GetLeadingWhitespace(line) + "Public " + (isOverridable ? "Overridable " : "") + "Sub Dispose()";
+                        bool isOverridable = LineTools.IndexOfWord(line, "Overridable", 0, true) > -1;
+                        line = LineTools.GetIndent(line) + "Public " + (isOverridable ? "Overridable " : "") + "Sub Dispose()";
                     }
                 }
 
                 functionLines = new List<string>();
                 // Pulls the rest of the method body out of lines, starting at iLine, into
                 // functionLines.
-                MethodExtractor.ExtractMethod(ref line, lines, iLine, functionLines);
+                ExtractMethod(ref line, lines, iLine, functionLines);
                 if (!classes.ContainsKey(className))
                 {
                     classes.Add(className, new List<ProcessedFunction>());
@@ -252,7 +263,7 @@ internal static class DorbevoOrphanedMethodImplementations
             iLine++;
             lines.Insert(iLine, "");
             iLine++;
-            lines.Insert(iLine, TargetKeywords.Public + " " + TargetKeywords.Class + " " + className);
+            lines.Insert(iLine, Keywords.Public + " " + Keywords.Class + " " + className);
             iLine++;
             lines.Insert(iLine, "{");
 
@@ -314,7 +325,7 @@ internal static class DorbevoOrphanedMethodImplementations
                     string spaces;
                     if (i > 0)
                     {
-                        spaces = StringHelper.GetIndent(i);
+                        spaces = LineTools.Indentation(i);
                     }
                     else
                     {
@@ -334,10 +345,10 @@ internal static class DorbevoOrphanedMethodImplementations
 
             // The class is indented one level past the innermost namespace, and is not indented at
             // all when there is no path.
-            spacesForNestedNamespace = spacesForPathNamespace.Length > 0 ? spacesForPathNamespace + IndentSettings.OneLevel : "";
+            spacesForNestedNamespace = spacesForPathNamespace.Length > 0 ? spacesForPathNamespace + OutputFormat.IndentUnit : "";
 
             iLine++;
-            lines.Insert(iLine, spacesForNestedNamespace + TargetKeywords.Public + " " + TargetKeywords.Class + " " + classNameWOPath);
+            lines.Insert(iLine, spacesForNestedNamespace + Keywords.Public + " " + Keywords.Class + " " + classNameWOPath);
             iLine++;
             lines.Insert(iLine, spacesForNestedNamespace + "{");
 
@@ -405,7 +416,7 @@ internal static class DorbevoOrphanedMethodImplementations
                     string spaces;
                     if (i > 0)
                     {
-                        spaces = StringHelper.GetIndent(i);
+                        spaces = LineTools.Indentation(i);
                     }
                     else
                     {
@@ -421,7 +432,7 @@ internal static class DorbevoOrphanedMethodImplementations
                 }
             }
 
-            spacesForNestedNamespace = spacesForPathNamespace.Length > 0 ? spacesForPathNamespace + IndentSettings.OneLevel : "";
+            spacesForNestedNamespace = spacesForPathNamespace.Length > 0 ? spacesForPathNamespace + OutputFormat.IndentUnit : "";
 
             iLine++;
             lines.Insert(iLine, spacesForNestedNamespace + "Public Class " + classNameWOPath);
@@ -447,6 +458,126 @@ internal static class DorbevoOrphanedMethodImplementations
         classes.Clear();
     }
 
+    /// <summary>
+    /// True for a method or property header written outside its class, such as "void A::f()" or
+    /// "A::A(int x)": the name in front of the parameter list is qualified with a class name.
+    /// </summary>
+    public static bool IsOutOfClassDefinition(LineType lineType, string line)
+    {
+        if (lineType != LineType.MethodHeader && lineType != LineType.MethodHeaderDeclaration && lineType != LineType.DeclspecProperty)
+        {
+            return false;
+        }
+        string code = line;
+        string comment;
+        Comments.Split(ref code, out comment);
+        int operatorIndex = LineTools.IndexOfWord(code, Keywords.Operator, 0, true);
+        int nameEnd = operatorIndex > -1 ? operatorIndex : code.IndexOf('(');
+        if (nameEnd <= 0)
+        {
+            return false;
+        }
+        int i = nameEnd - 1;
+        while (i >= 0 && char.IsWhiteSpace(code[i]))
+        {
+            i--;
+        }
+        // With an operator the qualifier stands right before the keyword; otherwise the name is
+        // skipped first. A destructor's '~' belongs to the name.
+        if (operatorIndex == -1)
+        {
+            while (i >= 0 && (char.IsLetterOrDigit(code[i]) || code[i] == '_' || code[i] == '~'))
+            {
+                i--;
+            }
+            while (i >= 0 && char.IsWhiteSpace(code[i]))
+            {
+                i--;
+            }
+        }
+        if (i < 1 || code[i] != ':' || code[i - 1] != ':')
+        {
+            return false;
+        }
+        // "::f()" names the global namespace, not a class; the class name stands right before
+        // the "::".
+        int j = i - 2;
+        return j >= 0 && (char.IsLetterOrDigit(code[j]) || code[j] == '_' || code[j] == '>');
+    }
+
+    /// <summary>
+    /// Forgets every stored body; run at the start of each conversion.
+    /// </summary>
+    public static void Reset()
+    {
+        Clear();
+    }
+
+    /// <summary>
+    /// Moves a method from lines into functionLines: the header line itself, then its body, which
+    /// runs to the matching closing brace when the body is braced and otherwise over the following
+    /// lines that are blank or indented deeper than the header. The body lines are removed from
+    /// lines; the header stays at iLine.
+    /// </summary>
+    private static void ExtractMethod(ref string line, List<string> lines, int iLine, List<string> functionLines)
+    {
+        functionLines.Add(line);
+        int next = iLine + 1;
+        while (next < lines.Count && lines[next].Trim().Length == 0)
+        {
+            next++;
+        }
+        int last = iLine;
+        if (line.IndexOf('{') > -1 || (next < lines.Count && TextTools.StartsWith(lines[next].TrimStart(), "{")))
+        {
+            int depth = 0;
+            for (int i = iLine; i < lines.Count; i++)
+            {
+                string code = i == iLine ? line : lines[i];
+                foreach (char c in code)
+                {
+                    if (c == '{')
+                    {
+                        depth++;
+                    }
+                    else if (c == '}')
+                    {
+                        depth--;
+                    }
+                }
+                last = i;
+                if (depth <= 0 && code.IndexOf('}') > -1)
+                {
+                    break;
+                }
+            }
+        }
+        else
+        {
+            int headerIndent = LineTools.GetIndent(line).Length;
+            for (int i = iLine + 1; i < lines.Count; i++)
+            {
+                if (lines[i].Trim().Length > 0 && LineTools.GetIndent(lines[i]).Length <= headerIndent)
+                {
+                    break;
+                }
+                last = i;
+            }
+            while (last > iLine && lines[last].Trim().Length == 0)
+            {
+                last--;
+            }
+        }
+        for (int i = iLine + 1; i <= last; i++)
+        {
+            functionLines.Add(lines[i]);
+        }
+        if (last > iLine)
+        {
+            lines.RemoveRange(iLine + 1, last - iLine);
+        }
+    }
+
     private class ProcessedFunction
     {
         private readonly string functionName;
@@ -468,11 +599,11 @@ internal static class DorbevoOrphanedMethodImplementations
             {
                 // Throws if functionLines is empty. ExtractMethod is relied on to return at least
                 // one line.
-                bool indent = !StringSearch.StartsWith(functionLines[0], ' ');
+                bool indent = !TextTools.StartsWith(functionLines[0], " ");
                 foreach (string line in functionLines)
                 {
                     iLine++;
-                    lines.Insert(iLine, (indent ? IndentSettings.OneLevel : "") + line);
+                    lines.Insert(iLine, (indent ? OutputFormat.IndentUnit : "") + line);
                 }
                 return true;
             }
@@ -481,11 +612,11 @@ internal static class DorbevoOrphanedMethodImplementations
 
         public void Output(string prefix, List<string> lines, ref int iLine)
         {
-            bool indent = !StringSearch.StartsWith(functionLines[0], ' ');
+            bool indent = !TextTools.StartsWith(functionLines[0], " ");
             foreach (string line in functionLines)
             {
                 iLine++;
-                lines.Insert(iLine, prefix + (indent ? IndentSettings.OneLevel : "") + line);
+                lines.Insert(iLine, prefix + (indent ? OutputFormat.IndentUnit : "") + line);
             }
         }
 
@@ -493,7 +624,7 @@ internal static class DorbevoOrphanedMethodImplementations
         {
             foreach (string line in functionLines)
             {
-                text = text + "\r\n" + indent + IndentSettings.OneLevel + line;
+                text = text + "\r\n" + indent + OutputFormat.IndentUnit + line;
             }
         }
     }

@@ -6,9 +6,9 @@ using System.Text;
 /// Converts one C++ enum, header then body lines, and numbers items that have no explicit value
 /// from the last value seen in the same enum.
 /// </summary>
-internal sealed class EnumBlockConverter
+internal sealed class EnumConversion
     {
-        public EnumBlockConverter Clone => (EnumBlockConverter)MemberwiseClone();
+        public EnumConversion Clone => (EnumConversion)MemberwiseClone();
 
         private string _enumName = "";
         /// <summary>
@@ -22,37 +22,37 @@ internal sealed class EnumBlockConverter
         /// Must run between enums, otherwise the numbering carries on from the previous enum's last
         /// value.
         /// </summary>
-        public void Reset()
+        public void End()
         {
             _enumName = "";
             _lastValue = "-1";
         }
 
-        public void ConvertEnumHeader(ref string inputCode, _g3854._g3855 blockState)
+        public void Begin(ref string inputCode, ConversionPasses.ConversionState blockState)
         {
-            _enumName = _g738._g764(inputCode);
+            _enumName = GetEnumName(inputCode);
 
             // An empty name means an anonymous enum; a generated name is used instead and a notice
             // is raised.
             if (_enumName.Length == 0) // This is an anonymous enum
             {
                 _enumName = "AnonymousEnum";
-                _g4008._g3904.Copyright_Dorbevo_Software_Solutions_g1161(ref _enumName);
-                Copyright_Dorbevo_Software_Solutions_g2381._g2404(Copyright_Dorbevo_Software_Solutions_g496.EnumsMustBeNamed);
+                MemberRegistry.Current.MakeUniqueName(ref _enumName);
+                Notes.Add(ConversionNote.EnumsMustBeNamed);
             }
 
-            inputCode = Copyright_Dorbevo_Software_Solutions_g2791._g2813(inputCode) + "class " + _enumName + "(Enum):";
+            inputCode = LineTools.GetIndent(inputCode) + "class " + _enumName + "(Enum):";
 			// Pushes an enum block marker so the following lines are recognised as inside this
 			// enum.
-			blockState._g3858.Push(new Copyright_Dorbevo_Software_Solutions_g3791(_g3790.EnumBlock, _enumName));
+			blockState.Blocks.Push(new Block(BlockType.EnumBlock, _enumName));
 
-            if (_g189._g230(_enumName, out string type))
+            if (TryRename(_enumName, "", out string type))
             {
-                inputCode = Copyright_Dorbevo_Software_Solutions_g2791._g2839(inputCode, _enumName, type, false, true);
+                inputCode = LineTools.ReplaceWords(inputCode, _enumName, type, false, true);
             }
         }
 
-        public void ConvertEnumLine(string currentLine, _g3854._g3855 blockState, List<string> lines, int lineIndex, StringBuilder output, string linePrefix, ref string typeData, out bool convertedFine)
+        public void ConvertLine(string currentLine, ConversionPasses.ConversionState blockState, List<string> lines, int lineIndex, StringBuilder output, string linePrefix, ref string typeData, out bool convertedFine)
         {
             convertedFine = false;
             
@@ -60,36 +60,36 @@ internal sealed class EnumBlockConverter
             // them.
             if (currentLine.Trim().Length > 0 && currentLine.Trim() != "{" && currentLine.Trim() != "};")
             {
-                string indent = Copyright_Dorbevo_Software_Solutions_g2791._g2813(currentLine);
+                string indent = LineTools.GetIndent(currentLine);
 
                 // A pending comment prefix is reported and flushed before the items are written.
                 if (linePrefix.Length > 0)
                 {
-                    Copyright_Dorbevo_Software_Solutions_g2381._g2404(Copyright_Dorbevo_Software_Solutions_g496._g287);
-                    Copyright_Dorbevo_Software_Solutions_g2381._g2397(output);
+                    Notes.Add(ConversionNote.AttributesNotConverted);
+                    Notes.Write(output);
                 }
 
                 // One source line may hold several comma-separated items, and each one is emitted
                 // on its own output line.
-                foreach (string item in Copyright_Dorbevo_Software_Solutions_g2791.Copyright_Dorbevo_Software_Solutions_g2841(currentLine, ',', false))
+                foreach (string item in LineTools.SplitOutsideBrackets(currentLine, ',', false))
                 {
                     string currentItem = item.Trim();
                     if (currentItem.Length == 0)
                         continue;
 
-                    if (_g2769._g2773(currentItem, '['))
-                        _g3805._g3819(ref currentItem, out _);
+                    if (currentItem.IndexOf('[') > -1)
+                        DeclarationConverter.ExtractAttributes(ref currentItem, out _);
 
                     int equalSignIdx = currentItem.IndexOf('=');
                     if (equalSignIdx > -1)
                     {
-                        _g3805._g3815(ref currentItem);
+                        DeclarationConverter.ConvertStaticCasts(ref currentItem);
                         
                         string initValue = currentItem.Substring(equalSignIdx + 1);
                         string convertedCharConstants = initValue;
                         // Char constants in the initializer are converted, and the item is rebuilt
                         // only when that conversion changed the text.
-                        _g510._g518(ref convertedCharConstants, false, blockState._g3864, _enumName);
+                        TypeNameConversion.Convert(ref convertedCharConstants, false, blockState.NamespaceName, _enumName);
                         if (convertedCharConstants != initValue)
                             currentItem = currentItem.Substring(0, equalSignIdx).TrimEnd() + " = " + convertedCharConstants.TrimStart();
                         
@@ -99,17 +99,19 @@ internal sealed class EnumBlockConverter
                     }
 
                     if (linePrefix.Length > 0)  // This is a comment associated with the previous item in the enum
-                        output.Append(Environment.NewLine + indent + _g127._g129 + linePrefix);
+                        output.Append(Environment.NewLine + indent + Comments.Marker + linePrefix);
 
-                    string firstItem = _g2293._g2302(currentItem, 0);
-                    if (_g189._g240(firstItem, out string convertedType))
-                        currentItem = Copyright_Dorbevo_Software_Solutions_g2791._g2839(currentItem, firstItem, convertedType, false, true);
+                    string firstItem = IdentifierTools.FirstWord(currentItem, 0);
+                    if (TryRename(firstItem, Options.Python.ConvertEnumItemsToAllCaps ? firstItem.ToUpper() : "", out string convertedType))
+                        currentItem = LineTools.ReplaceWords(currentItem, firstItem, convertedType, false, true);
+                    // A renamed item can be longer or shorter, so the '=' is looked up again.
+                    equalSignIdx = currentItem.IndexOf('=');
 
-                    if (_g189._g224 != _g188.None)
+                    if (MemberRegistry.Current.HasProperties)
                     {
                         int noLonger = -1;
-                        _g4008._g3904._g4023(ref currentItem, "", null, ref noLonger, null, false, false, blockState);
-                        _g4008._g3904._g4022(ref currentItem, firstItem, blockState);
+                        MemberRegistry.Current.ConvertFieldAccesses(ref currentItem, "", null, ref noLonger, null, false, false, blockState);
+                        MemberRegistry.Current.RenameFieldsInOuterType(ref currentItem, "", null, ref noLonger, null, false, false, blockState);
                     }
 
                     string setToCurrentItem;
@@ -125,7 +127,7 @@ internal sealed class EnumBlockConverter
                     {
                         // An unvalued item gets the value derived from _lastValue, and that result
                         // becomes the new base for the next item.
-                        string num = Copyright_Dorbevo_Software_Solutions_g2456._g2495(_lastValue);
+                        string num = NextValue(_lastValue);
                         setToCurrentItem = currentItem + " = " + num;
                         
                         _lastValue = num;
@@ -138,11 +140,67 @@ internal sealed class EnumBlockConverter
                 // not repeated on later lines.
                 if (typeData.Length > 0)
                 {
-                    output.Append(" " + _g127._g129 + typeData);
+                    output.Append(" " + Comments.Marker + typeData);
                     typeData = "";
                 }
 
                 convertedFine = true;
             }
+        }
+
+        /// <summary>
+        /// The enum's name from its header: the first word after "enum" (and "class" or "struct"
+        /// of a scoped enum), or "" for an anonymous enum. An underlying type after ':' is not a
+        /// name.
+        /// </summary>
+        private static string GetEnumName(string header)
+        {
+            string code = header;
+            string comment;
+            Comments.Split(ref code, out comment);
+            int position = LineTools.IndexOfWord(code, "enum", 0, true);
+            position = position > -1 ? position + "enum".Length : 0;
+            string name = IdentifierTools.WordAfter(code, position);
+            if (name == "class" || name == "struct")
+            {
+                position = code.IndexOf(name, position) + name.Length;
+                name = IdentifierTools.WordAfter(code, position);
+            }
+            return name;
+        }
+
+        /// <summary>
+        /// Asks the renaming rules for a declared name: a Python keyword gets the keyword-renaming
+        /// form, otherwise a differing adjustedName is taken. False when the name stays.
+        /// </summary>
+        private static bool TryRename(string name, string adjustedName, out string newName)
+        {
+            newName = Options.Renames.GetNewName(name, adjustedName, false);
+            return newName.Length > 0 && newName != name;
+        }
+
+        /// <summary>
+        /// The value of the next unvalued item: one more than an integer value (decimal or hex),
+        /// otherwise the previous value's expression plus one.
+        /// </summary>
+        private static string NextValue(string lastValue)
+        {
+            string value = lastValue.Trim();
+            long number;
+            if (long.TryParse(value, out number))
+            {
+                return (number + 1).ToString();
+            }
+            if ((value.StartsWith("0x") || value.StartsWith("0X")) && long.TryParse(value.Substring(2), System.Globalization.NumberStyles.HexNumber, null, out number))
+            {
+                return (number + 1).ToString();
+            }
+            // "A + 2" gives "A + 3", so a run of unvalued items after an expression stays readable.
+            int plus = value.LastIndexOf('+');
+            if (plus > 0 && long.TryParse(value.Substring(plus + 1).Trim(), out number) && value.IndexOfAny(new char[] { '(', '?', '<', '>' }) == -1)
+            {
+                return value.Substring(0, plus).TrimEnd() + " + " + (number + 1);
+            }
+            return value + " + 1";
         }
     }

@@ -1,25 +1,25 @@
-internal sealed class FunctionInfo : CallableInfo
+internal sealed class MethodEntry : CallableInfo
 {
     public const string TempRefPrefix = "temp_ref_";
     public readonly bool IsVirtual;
     public readonly bool IsPureVirtual;
     public readonly string SourceLine;
 
-	public DataTypeInfo DataType {get; private set;}
-	public FunctionKind Kind {get; private set;}
+	public CastInfo DataType {get; private set;}
+	public NameConflict NameConflict {get; private set;}
 	public string ConvertedName {get; private set;}
 
-	public FunctionInfo(string name, string className,
+	public MethodEntry(string name, string className,
         string classNamespace, bool isStatic, bool isConst, bool isGlobal, int startLine, int endLine,
 		System.Collections.Generic.List<ParameterInfo> parameters, bool typeIsArray, string typeName, string typeArguments,
         string typeSuffix, bool hasDataType, bool isTemplate, bool typeIsConst, bool typeIsPointer,
-        TypeCategory typeCategory, TypeModifiers modifiers,
-        bool typeIsDeduced, FunctionKind kind, string convertedName, bool isVirtual, bool isPureVirtual)
-        : base(name, isGlobal, isStatic, isConst, className, classNamespace, hasDataType, name == className, isTemplate, startLine, endLine, parameters, false, modifiers.Flags)
+        TypeCategory typeCategory, TemplateInfo modifiers,
+        bool typeIsDeduced, NameConflict nameConflict, string convertedName, bool isVirtual, bool isPureVirtual)
+        : base(name, isGlobal, isStatic, isConst, className, classNamespace, hasDataType, name == className, isTemplate, startLine, endLine, parameters)
     {
         // The trimmed source line being read is captured when the function is recorded.
         SourceLine = App.CurrentLine.Trim();
-        Kind = kind;
+        NameConflict = nameConflict;
         ConvertedName = convertedName;
         IsVirtual = isVirtual;
         IsPureVirtual = isPureVirtual;
@@ -27,27 +27,45 @@ internal sealed class FunctionInfo : CallableInfo
 		// is given.
 		if (hasDataType || (IsProperty && typeName.Length > 0))
 		{
-            DataType = new DataTypeInfo(typeName, typeIsConst, typeIsPointer, typeCategory, typeIsArray,
+            DataType = new CastInfo(typeName, typeIsConst, typeIsPointer, typeCategory, typeIsArray,
                 typeArguments, typeSuffix, modifiers, typeIsDeduced);
 		}
     }
 
-	public new FunctionInfo Copy {get {return (FunctionInfo)base.Copy;}}
+	public new MethodEntry Copy {get {return (MethodEntry)base.Copy;}}
+
+	/// <summary>
+	/// A method recorded from a real header line, which calls to it can be matched against.
+	/// </summary>
+	public bool IsEnabled {get {return SourceLine.Length > 0;}}
+
+	/// <summary>
+	/// Gives an overload the numbered name that its definition and its calls use.
+	/// </summary>
+	public void SetOverloadName(string overloadName)
+	{
+		ConvertedName = overloadName;
+	}
+
+	/// <summary>
+	/// The return type as written, or "" for a method without one.
+	/// </summary>
+	public string ReturnType {get {return DataType == null ? "" : DataType.ClassType + DataType.TemplateArguments + DataType.ArraySuffix;}}
 	public override bool HasDataType {get {return DataType != null;}}
 
     private bool ReturnsByReference
     {
         get
         {
-            return !IsMacro && DataType != null &&
-                (DataType.IsByReference || DataType.IsByRvalueReference);
+            return !IsConstructor && DataType != null &&
+                DataType.IsReference;
         }
     }
 
     public bool ConvertGlobalCall(ref string code, ref int position, string currentClassName,
-        System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, ref int lineIndex, bool inClassContext, bool declarationOnly, CodeConverter.ConversionState state)
+        System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, ref int lineIndex, bool inClassContext, bool declarationOnly, System.Collections.Generic.Dictionary<string, int> tempRefCounts, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> skippedCopyArguments, ConversionPasses.ConversionState state)
     {
-        if (!IsMacro && Definition.Length > 0)
+        if (!IsConstructor && SourceLine.Length > 0)
         {
             // Same rule as in ConvertAllCalls: declaration-only handling only applies to functions
             // returning by reference.
@@ -58,18 +76,17 @@ internal sealed class FunctionInfo : CallableInfo
             int callEnd;
             string templateArguments;
 
-            if (CallMatcher.TryParseCall(code, Name, position, Namespace, out qualifier, out qualifierStart, out callEnd, out templateArguments))
+            if (CallMatcher.TryParseCall(code, Name, position, out qualifier, out qualifierStart, out callEnd, out templateArguments))
             {
-                if (CallMatcher.IsMatchingCall(code, Name, position, Scope.Global, IsStatic, ClassName, ClassNamespace, ClassQualifiedName,
-                    qualifier, currentClassName, Namespace, inClassContext, CodeSource.UserCode, Parameters, MinimumArgumentCount,
-                    MaximumArgumentCount, false, false))
+                if (CallMatcher.IsMatchingCall(code, Name, position, Scope.Global, IsStatic, ClassName, ClassQualifiedName,
+                    qualifier, currentClassName, MinimumArgumentCount, MaximumArgumentCount))
                 {
                     // The static qualifier is fixed before conversion because ConvertCall uses the
                     // qualifier and offsets it is given.
-                    if (IsStatic) StaticCallFixer.FixQualifier(ref code, ref qualifier, Name, ClassName, ref callEnd, ref position);
+                    if (IsStatic) StaticReferences.Qualify(ref code, ref qualifier, Name, ClassName, ref qualifierStart, ref callEnd, ref position);
 
                     if (ConvertCall(ref code, Name, ref qualifier, declarationOnly, templateArguments,
-                        lines, ref lineIndex, output, ref qualifierStart, ref position, ref callEnd, state, inClassContext))
+                        lines, ref lineIndex, output, ref qualifierStart, ref position, ref callEnd, tempRefCounts, skippedCopyArguments, state, inClassContext))
                     {
                         return true;
                     }
@@ -80,53 +97,52 @@ internal sealed class FunctionInfo : CallableInfo
     }
 
     public void ConvertClassLevelCalls(ref string code, string currentClassName, System.Text.StringBuilder output,
-        System.Collections.Generic.List<string> lines, ref int lineIndex, bool inClassContext, bool declarationOnly, CodeConverter.ConversionState state)
+        System.Collections.Generic.List<string> lines, ref int lineIndex, bool inClassContext, bool declarationOnly, System.Collections.Generic.Dictionary<string, int> tempRefCounts, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> skippedCopyArguments, ConversionPasses.ConversionState state)
     {
-        if (!IsMacro && TextSearch.IndexOfWord(code, Name, 0, false, true) > -1)
+        if (!IsConstructor && LineTools.IndexOfWord(code, Name, 0, true) > -1)
         {
             ConvertAllCalls(ref code, Name, Scope.ClassLevel, currentClassName, lines, ref lineIndex, output, inClassContext,
-                declarationOnly, state);
+                declarationOnly, tempRefCounts, skippedCopyArguments, state);
         }
     }
 
     public void ConvertCalls(ref string code, string currentClassName, string currentNamespace,
-        System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, ref int lineIndex, bool inClassContext, bool declarationOnly, CodeConverter.ConversionState state)
+        System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, ref int lineIndex, bool inClassContext, bool declarationOnly, System.Collections.Generic.Dictionary<string, int> tempRefCounts, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> skippedCopyArguments, ConversionPasses.ConversionState state)
     {
-        if (IsMacro) return;
+        if (IsConstructor) return;
 
         if (IsStatic)
         {
-            if (TextSearch.IndexOfWord(code, Name, 0, false, true) > -1)
+            if (LineTools.IndexOfWord(code, Name, 0, true) > -1)
             {
                 ConvertAllCalls(ref code, Name, Scope.ClassLevel, currentClassName, lines, ref lineIndex, output, inClassContext,
-                    declarationOnly, state);
+                    declarationOnly, tempRefCounts, skippedCopyArguments, state);
             }
         }
         else if (IsGlobalFunction || IsNamespaceFunction)
         {
-            if (TextSearch.IndexOfWord(code, Name, 0, false, true) > -1)
+            if (LineTools.IndexOfWord(code, Name, 0, true) > -1)
             {
                 ConvertAllCalls(ref code, Name, Scope.Global, currentNamespace, lines, ref lineIndex, output, inClassContext,
-                    declarationOnly, state);
+                    declarationOnly, tempRefCounts, skippedCopyArguments, state);
             }
         }
     }
 
     public bool ConvertSelfCall(ref string code, int position, string currentClassName,
-        System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, ref int lineIndex, bool inClassContext, bool declarationOnly, CodeConverter.ConversionState state)
+        System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, ref int lineIndex, bool inClassContext, bool declarationOnly, System.Collections.Generic.Dictionary<string, int> tempRefCounts, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> skippedCopyArguments, ConversionPasses.ConversionState state)
     {
         string qualifier;
         int qualifierStart;
         int callEnd;
         string templateArguments;
-        if (CallMatcher.TryParseCall(code, PythonKeywords.Self, position, Namespace,
+        if (IsConstructor && CallMatcher.TryParseCall(code, "this", position,
             out qualifier, out qualifierStart, out callEnd, out templateArguments))
         {
-            if (CallMatcher.IsMatchingCall(code, PythonKeywords.Self, position, Scope.ClassLevel, IsStatic, ClassName, ClassNamespace, ClassQualifiedName,
-                qualifier, currentClassName, Namespace, inClassContext, CodeSource.UserCode, Parameters, MinimumArgumentCount,
-                MaximumArgumentCount, false, false) &&
-                ConvertCall(ref code, PythonKeywords.Self, ref qualifier, declarationOnly, templateArguments, lines, ref lineIndex, output, ref qualifierStart,
-                    ref position, ref callEnd, state, inClassContext))
+            if (CallMatcher.IsMatchingCall(code, "this", position, Scope.ClassLevel, IsStatic, ClassName, ClassQualifiedName,
+                    qualifier, currentClassName, MinimumArgumentCount, MaximumArgumentCount) &&
+                ConvertCall(ref code, "this", ref qualifier, declarationOnly, templateArguments, lines, ref lineIndex, output, ref qualifierStart,
+                    ref position, ref callEnd, tempRefCounts, skippedCopyArguments, state, inClassContext))
             {
                 return true;
             }
@@ -136,21 +152,20 @@ internal sealed class FunctionInfo : CallableInfo
 
     public bool ConvertSuperCall(ref string code, int position, string currentClassName,
         string baseClassName, System.Text.StringBuilder output, System.Collections.Generic.List<string> lines,
-        ref int lineIndex, bool inClassContext, bool declarationOnly, CodeConverter.ConversionState state)
+        ref int lineIndex, bool inClassContext, bool declarationOnly, System.Collections.Generic.Dictionary<string, int> tempRefCounts, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> skippedCopyArguments, ConversionPasses.ConversionState state)
     {
         string qualifier;
         int qualifierStart;
         int callEnd;
         string templateArguments;
         // Only functions declared in the named base class can match a super call.
-        if (ClassName == baseClassName && CallMatcher.TryParseCall(code, PythonKeywords.Super, position, Namespace,
+        if (IsConstructor && ClassName == baseClassName && CallMatcher.TryParseCall(code, Keywords.Base, position,
             out qualifier, out qualifierStart, out callEnd, out templateArguments))
         {
-            if (CallMatcher.IsMatchingCall(code, PythonKeywords.Super, position, Scope.ClassLevel, IsStatic, ClassName, ClassNamespace, ClassQualifiedName,
-                qualifier, currentClassName, Namespace, inClassContext, CodeSource.UserCode, Parameters, MinimumArgumentCount,
-                MaximumArgumentCount, false, false) &&
-                ConvertCall(ref code, PythonKeywords.Super, ref qualifier, declarationOnly, templateArguments, lines, ref lineIndex,
-                output, ref qualifierStart, ref position, ref callEnd, state, inClassContext))
+            if (CallMatcher.IsMatchingCall(code, Keywords.Base, position, Scope.ClassLevel, IsStatic, ClassName, ClassQualifiedName,
+                    qualifier, currentClassName, MinimumArgumentCount, MaximumArgumentCount) &&
+                ConvertCall(ref code, Keywords.Base, ref qualifier, declarationOnly, templateArguments, lines, ref lineIndex,
+                output, ref qualifierStart, ref position, ref callEnd, tempRefCounts, skippedCopyArguments, state, inClassContext))
             {
                 return true;
             }
@@ -158,26 +173,25 @@ internal sealed class FunctionInfo : CallableInfo
         return false;
     }
 
-    public bool ConvertMacroCall(ref string code, string name, int startIndex, string currentClassName,
+    public bool ConvertCreation(ref string code, string name, int startIndex, string currentClassName,
         System.Text.StringBuilder output, System.Collections.Generic.List<string> lines,
-        ref int lineIndex, bool inClassContext, bool declarationOnly, CodeConverter.ConversionState state)
+        ref int lineIndex, bool inClassContext, bool declarationOnly, System.Collections.Generic.Dictionary<string, int> tempRefCounts, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> skippedCopyArguments, ConversionPasses.ConversionState state)
     {
-        if (IsMacro && Definition.Length > 0)
+        if (IsConstructor && SourceLine.Length > 0)
         {
-            int position = TextSearch.IndexOfWord(code, name, startIndex, false, true);
+            int position = LineTools.IndexOfWord(code, name, startIndex, true);
 
             string qualifier;
             int qualifierStart;
             int callEnd;
             string templateArguments;
-            if (CallMatcher.TryParseCall(code, name, position, Namespace,
+            if (CallMatcher.TryParseCall(code, name, position,
                 out qualifier, out qualifierStart, out callEnd, out templateArguments))
             {
-                if (CallMatcher.IsMatchingCall(code, name, position, Scope.ClassLevel, IsStatic, ClassName, ClassNamespace, ClassQualifiedName,
-                    qualifier, currentClassName, Namespace, inClassContext, CodeSource.UserCode, Parameters, MinimumArgumentCount,
-                    MaximumArgumentCount, false, false) &&
+                if (CallMatcher.IsMatchingCall(code, name, position, Scope.ClassLevel, IsStatic, ClassName, ClassQualifiedName,
+                    qualifier, currentClassName, MinimumArgumentCount, MaximumArgumentCount) &&
                     ConvertCall(ref code, name, ref qualifier, declarationOnly, templateArguments, lines, ref lineIndex, output,
-                    ref qualifierStart, ref position, ref callEnd, state, inClassContext))
+                    ref qualifierStart, ref position, ref callEnd, tempRefCounts, skippedCopyArguments, state, inClassContext))
                 {
                     return true;
                 }
@@ -188,7 +202,7 @@ internal sealed class FunctionInfo : CallableInfo
 
     private void ConvertAllCalls(ref string code, string name, Scope scope, string currentClassName,
         System.Collections.Generic.List<string> lines, ref int lineIndex, System.Text.StringBuilder output,
-        bool inClassContext, bool declarationOnly, CodeConverter.ConversionState state)
+        bool inClassContext, bool declarationOnly, System.Collections.Generic.Dictionary<string, int> tempRefCounts, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> skippedCopyArguments, ConversionPasses.ConversionState state)
     {
         // Declaration-only passes only matter for functions that return by reference; any other
         // function has nothing to do here.
@@ -197,7 +211,7 @@ internal sealed class FunctionInfo : CallableInfo
         int position = -1;
         // The search restarts one past the last match, even after the conversion has changed the
         // text, so text inserted before the match can make the same call be found again.
-        while ((position = TextSearch.IndexOfWord(code, name, position + 1, false, true)) > -1)
+        while ((position = LineTools.IndexOfWord(code, name, position + 1, true)) > -1)
         {
             if (App.CancelRequested) break;
 
@@ -206,15 +220,14 @@ internal sealed class FunctionInfo : CallableInfo
             int callEnd;
             string templateArguments;
 
-            if (CallMatcher.TryParseCall(code, name, position, Namespace,
+            if (CallMatcher.TryParseCall(code, name, position,
                 out qualifier, out qualifierStart, out callEnd, out templateArguments))
             {
-                if (CallMatcher.IsMatchingCall(code, name, position, scope, IsStatic, ClassName, ClassNamespace, ClassQualifiedName,
-                    qualifier, currentClassName, Namespace, inClassContext, CodeSource.UserCode, Parameters, MinimumArgumentCount,
-                    MaximumArgumentCount, false, false))
+                if (CallMatcher.IsMatchingCall(code, name, position, scope, IsStatic, ClassName, ClassQualifiedName,
+                    qualifier, currentClassName, MinimumArgumentCount, MaximumArgumentCount))
                 {
                     ConvertCall(ref code, name, ref qualifier, declarationOnly,
-                        templateArguments, lines, ref lineIndex, output, ref qualifierStart, ref position, ref callEnd, state, inClassContext);
+                        templateArguments, lines, ref lineIndex, output, ref qualifierStart, ref position, ref callEnd, tempRefCounts, skippedCopyArguments, state, inClassContext);
                 }
             }
         }
@@ -222,19 +235,19 @@ internal sealed class FunctionInfo : CallableInfo
 
     private bool ConvertCall(ref string code, string name, ref string qualifier, bool declarationOnly, string templateArguments,
         System.Collections.Generic.List<string> lines, ref int lineIndex, System.Text.StringBuilder output,
-        ref int qualifierStart, ref int nameStart, ref int callEnd, CodeConverter.ConversionState state, bool inClassContext)
+        ref int qualifierStart, ref int nameStart, ref int callEnd, System.Collections.Generic.Dictionary<string, int> tempRefCounts, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> skippedCopyArguments, ConversionPasses.ConversionState state, bool inClassContext)
     {
         #region Fix declaration
 
-        if (state.FixDeclarations)
+        if (!declarationOnly)
         {
             if (qualifier.Length == 0)
             {
                 // Unqualified static calls made from inside a class or its body, and calls to the
                 // Globals class from within it, get the class name put in front, so nameStart and
                 // callEnd shift by its length plus the dot.
-                if ((IsStatic && (ClassRegistry.Current.InstanceScopeCount > 0 || OutputHelper.IsClassBody(output))) ||
-                    (IsStatic && ClassRegistry.Current.StaticScopeCount > 0) || (state.InGlobalsClass && ClassName == "Globals"))
+                if ((IsStatic && (TypeScope.Current.ClassDepth > 0 || GlobalScope.IsGlobalOutput(output))) ||
+                    (GlobalScope.IsGlobalOutput(output) && ClassName == "Globals"))
                 {
                     qualifier = ClassName;
                     string classPrefix = ClassName + ".";
@@ -242,9 +255,9 @@ internal sealed class FunctionInfo : CallableInfo
                     callEnd += classPrefix.Length;
                 }
             }
-            else if (IsStatic && ClassName.Length > qualifier.Length && TextSearch.EndsWithAt(ClassName, -1, qualifier, false, false, true) && ClassRegistry.Current.InstanceScopeCount == 0 && ClassRegistry.Current.StaticScopeCount > 0)
+            else if (IsStatic && ClassName.Length > qualifier.Length && CallMatcher.EndsWithAt(ClassName, -1, qualifier) && TypeScope.Current.ClassDepth == 0)
             {
-                code = StringHelper.ReplaceAt(code, qualifierStart, qualifier.Length, ClassName);
+                code = LineTools.ReplaceAt(code, qualifierStart, qualifier.Length, ClassName);
                 nameStart += ClassName.Length - qualifier.Length;
                 callEnd += ClassName.Length - qualifier.Length;
                 qualifier = ClassName;
@@ -255,7 +268,7 @@ internal sealed class FunctionInfo : CallableInfo
 
         #region Convert data type
 
-        DataTypeInfo dataType = null;
+        CastInfo dataType = null;
 		if (DataType != null)
 		{
             // When a template is called without explicit arguments, they are inferred from the
@@ -265,25 +278,25 @@ internal sealed class FunctionInfo : CallableInfo
                 templateArguments = TemplateHelper.InferTemplateArguments(code, nameStart, callEnd, Parameters);
             }
 
-			string typeName = DataType.TypeName;
-			string typeArguments = DataType.TypeArguments;
-			string typeSuffix = DataType.TypeSuffix;
+			string typeName = DataType.ClassType;
+			string typeArguments = DataType.TemplateArguments;
+			string typeSuffix = DataType.ArraySuffix;
 
 			// A substituted return type is rebuilt without const, pointer, array or modifier
 			// flags, and its category is looked up again for the new type name.
-			if (TemplateHelper.SubstituteTemplateArguments(templateArguments, DataType.TemplateParameters, qualifier, ref typeName, ref typeArguments, ref typeSuffix, false))
+			if (TemplateHelper.SubstituteTemplateArguments(templateArguments, DataType.TemplateParameters, ref typeName, ref typeArguments, ref typeSuffix))
 			{
-				TypeCategory category = SymbolTable.Current.GetTypeCategory(typeName);
-				dataType = new DataTypeInfo(typeName, false, false, category, false, typeArguments, typeSuffix, new TypeModifiers(), false);
+				TypeCategory category = MemberRegistry.Current.GetTypeCategory(typeName);
+				dataType = new CastInfo(typeName, false, false, category, false, typeArguments, typeSuffix, new TemplateInfo(), false);
 			}
 			else if (DataType.InheritsQualifierArguments)
 			{
-				string qualifierArguments = SymbolTable.Current.GetQualifierTemplateArguments(qualifier);
+				string qualifierArguments = MemberRegistry.Current.GetQualifierTemplateArguments(qualifier);
 
-				dataType = new DataTypeInfo(DataType.TypeName,
-					DataType.IsConst, DataType.IsPointer,
+				dataType = new CastInfo(DataType.ClassType,
+					DataType.IsPointer, DataType.IsReference,
                             DataType.Category,
-                            DataType.IsArray, qualifierArguments, DataType.TypeSuffix, new TypeModifiers(), false);
+                            DataType.IsStringLike, qualifierArguments, DataType.ArraySuffix, new TemplateInfo(), false);
 			}
 			else
 			{
@@ -301,7 +314,7 @@ internal sealed class FunctionInfo : CallableInfo
 			{
 				int previousQualifierStart = qualifierStart;
 
-				DataTypeInfo.InsertConversionCode(dataType, ref code, true, lines, ref lineIndex, ref qualifierStart, ref callEnd, true, inClassContext);
+				CastInfo.ConvertUsage(dataType, ref code, true, lines, ref lineIndex, ref qualifierStart, ref callEnd, true, inClassContext);
 				nameStart += qualifierStart - previousQualifierStart;
 			}
 
@@ -314,13 +327,13 @@ internal sealed class FunctionInfo : CallableInfo
         {
             // A property followed by "(" is a real call, not a property access, so it is not
             // converted here.
-            if (TextSearch.NextNonSpaceChar(code, Name.Length + nameStart) == '(')
+            if (LineTools.NextNonSpaceChar(code, Name.Length + nameStart) == '(')
             {
                 return false;
             }
             else
             {
-                PropertyConverter.ConvertAccess(ref code, Name, NameHelper.GetGetterName(Name), NameHelper.GetSetterName(Name), nameStart);
+                PropertyConversion.ConvertAccessor(ref code, nameStart, Name, "get", "set");
             }
         }
 
@@ -332,9 +345,9 @@ internal sealed class FunctionInfo : CallableInfo
 
 			int openParen = StatementHelper.FindCallOpenParen(code, nameStart, name, out templateArguments);
             if (openParen == -1) return false;
-            int closeParen = BracketHelper.FindClosing(code, openParen);
+            int closeParen = Parentheses.FindClosing(code, openParen);
             if (closeParen == -1) return false;
-            string argumentList = BracketHelper.GetContents(code, openParen, closeParen);
+            string argumentList = Parentheses.Inner(code, openParen, closeParen);
 
 			#endregion
 
@@ -342,7 +355,7 @@ internal sealed class FunctionInfo : CallableInfo
 
 			if (argumentList.Length > 0 && Parameters != null)
             {
-                string[] arguments = TextSearch.SplitTopLevel(argumentList, ',', false);
+                string[] arguments = LineTools.SplitOutsideBrackets(argumentList, ',', false);
                 string convertedArguments = "";
                 for (int i = 0; i < arguments.Length; i++)
                 {
@@ -354,16 +367,16 @@ internal sealed class FunctionInfo : CallableInfo
                     string argument = arguments[i].Trim();
                     string convertedArgument = argument;
 
-					ArgumentConverter converter;
+					DefaultValueAdjuster converter;
 					// Parameters is indexed by argument position, so a call with more arguments
 					// than parameters would run past the end of the list.
 					string paramTypeName = Parameters[i].TypeName;
 					string paramTemplateArguments = Parameters[i].TemplateArguments;
 					string paramTypeSuffix = Parameters[i].TypeSuffix;
 
-					if (TemplateHelper.SubstituteTemplateArguments(templateArguments, Parameters[i].TemplateParameters, qualifier, ref paramTypeName, ref paramTemplateArguments, ref paramTypeSuffix, false))
+					if (TemplateHelper.SubstituteTemplateArguments(templateArguments, Parameters[i].TemplateParameters, ref paramTypeName, ref paramTemplateArguments, ref paramTypeSuffix))
 					{
-						converter = new ArgumentConverter(paramTypeName, paramTemplateArguments, paramTypeSuffix, false);
+						converter = new DefaultValueAdjuster(paramTypeName, paramTemplateArguments, paramTypeSuffix, false);
 					}
                     else
                     {
@@ -372,13 +385,13 @@ internal sealed class FunctionInfo : CallableInfo
 
                     if (converter != null)
                     {
-						converter.Convert(ref convertedArgument, false);
+						converter.Adjust(ref convertedArgument, false);
 					}
 
                     // A brace-initialized argument for a list parameter becomes a Python list,
                     // e.g. "{1, 2}" becomes "[1, 2]"; the converter output is dropped in that
                     // case.
-                    if (Parameters[i].IsList && StringHelper.StartsWithChar(argument, '{') && StringHelper.EndsWithChar(argument, '}'))
+                    if (Parameters[i].IsList && TextTools.StartsWith(argument, "{") && TextTools.EndsWith(argument, '}'))
                     {
                         convertedArgument = "[" + argument.Substring(1, argument.Length - 2) + "]";
                     }
@@ -386,35 +399,35 @@ internal sealed class FunctionInfo : CallableInfo
                     {
                         // Arguments that already carry the temp prefix are holders made earlier
                         // and are passed through unchanged.
-                        if (!StringHelper.StartsWithText(argument, TempRefPrefix))
+                        if (!TextTools.StartsWith(argument, TempRefPrefix))
                         {
                             argument = argument.TrimStart(new char[] { ' ', '&' });
 
                             // An argument that already ends in the holder's value field is
                             // unwrapped back to the holder itself, so a reference passed on to
                             // another reference parameter is not wrapped twice.
-                            if (StringHelper.EndsWithText(argument, "." + HelperClasses.RefArgValueFieldName))
+                            if (TextTools.EndsWithText(argument, "." + HelperClassesCPlusToPython.RefArgValueFieldName))
                             {
-                                convertedArgument = argument.Substring(0, argument.Length - (".".Length + HelperClasses.RefArgValueFieldName.Length));
+                                convertedArgument = argument.Substring(0, argument.Length - (".".Length + HelperClassesCPlusToPython.RefArgValueFieldName.Length));
                             }
-                            else if (ExpressionHelper.IsAssignable(argument))
+                            else if (StatementHelper.IsAssignable(argument))
                             {
-                                BlockType blockType = StatementHelper.GetBlockType(code);
+                                BlockKind blockType = StatementHelper.GetBlockType(code);
 
                                 // Holders are only inserted in plain statements and in if,
                                 // else-if, for and while headers; an if block whose current
                                 // statement starts with "case " is left alone.
-                                if (blockType == BlockType.None || (blockType == BlockType.IfBlock && !StringHelper.StartsWithText(App.CurrentStatement.TrimStart(System.Array.Empty<char>()), "case ")) ||
-                                    blockType == BlockType.ElseIfBlock || blockType == BlockType.ForBlock || blockType == BlockType.WhileBlock)
+                                if (blockType == BlockKind.NoBlock || (blockType == BlockKind.IfBlock && !TextTools.StartsWith(App.CurrentLine.TrimStart(System.Array.Empty<char>()), "case ")) ||
+                                    blockType == BlockKind.ElseIfBlock || blockType == BlockKind.ForBlock || blockType == BlockKind.WhileBlock)
                                 {
                                     // A by-reference argument becomes a holder object declared
                                     // before the statement, and its value field is copied back
                                     // into the original variable after the call, which is how C++
                                     // reference semantics carry over to Python.
-                                    string tempRefName = FunctionInfo.GetTempRefName(argument, true, state.TempRefCounts);
-                                    string declaration = tempRefName + " = " + HelperClasses.RefObjectClassName + "(" + argument + ")";
+                                    string tempRefName = MethodEntry.GetTempRefName(argument, true, tempRefCounts);
+                                    string declaration = tempRefName + " = " + HelperClassesCPlusToPython.RefObjectClassName + "(" + argument + ")";
                                     bool insertedBefore;
-                                    StatementHelper.InsertBefore(ref code, blockType, output, declaration, lines, lineIndex, out insertedBefore, state, "", OutputHelper.IsClassBody(output) ? Indentation.Unit : "");
+                                    StatementHelper.InsertBefore(code, output, declaration, out insertedBefore, GlobalScope.IsGlobalOutput(output) ? OutputFormat.IndentUnit : "");
                                     convertedArgument = tempRefName;
                                     string assignment;
                                     // A literal or constant argument can't take the value written
@@ -426,13 +439,13 @@ internal sealed class FunctionInfo : CallableInfo
                                     }
                                     else
                                     {
-                                        assignment = argument + " = " + tempRefName + "." + HelperClasses.RefArgValueFieldName + ";";
+                                        assignment = argument + " = " + tempRefName + "." + HelperClassesCPlusToPython.RefArgValueFieldName + ";";
                                     }
 
                                     bool insertedAfter = false;
                                     if (assignment.Length > 0)
                                     {
-                                        StatementHelper.InsertAfter(ref code, blockType, lines, lineIndex, assignment, ref insertedAfter, true);
+                                        StatementHelper.InsertAfter(code, blockType, lines, lineIndex, assignment, ref insertedAfter);
                                     }
 
                                     if (insertedBefore || insertedAfter)
@@ -442,7 +455,7 @@ internal sealed class FunctionInfo : CallableInfo
                                         // the first whole-word match of the name, and the
                                         // qualifier start, parentheses and call end are rebuilt
                                         // from there.
-                                        nameStart = TextSearch.IndexOfWord(code, name, 0, false, true);
+                                        nameStart = LineTools.IndexOfWord(code, name, 0, true);
                                         if (nameStart == -1) return false;
                                         if (qualifier.Length > 0)
                                         {
@@ -456,7 +469,7 @@ internal sealed class FunctionInfo : CallableInfo
                                             qualifierStart = nameStart;
                                         }
                                         openParen = StatementHelper.FindCallOpenParen(code, nameStart, name, out templateArguments);
-                                        closeParen = BracketHelper.FindClosing(code, openParen);
+                                        closeParen = Parentheses.FindClosing(code, openParen);
                                         callEnd = closeParen + 1;
                                     }
                                 }
@@ -465,7 +478,7 @@ internal sealed class FunctionInfo : CallableInfo
                     }
                     else
                     {
-                        AddCopyConstructorCall(i, argument, ref convertedArgument, state.SkippedCopyArguments);
+                        AddCopyConstructorCall(i, argument, ref convertedArgument, skippedCopyArguments);
                     }
 
                     convertedArguments += convertedArgument;
@@ -474,10 +487,10 @@ internal sealed class FunctionInfo : CallableInfo
                 // All converted arguments replace the text between the parentheses in one step;
                 // the new closing parenthesis is then found again so callEnd moves by the change
                 // in length, e.g. a closing parenthesis moving from 20 to 27 adds 7.
-                code = StringHelper.ReplaceAt(code, openParen + 1, closeParen - openParen - 1, convertedArguments);
+                code = LineTools.ReplaceAt(code, openParen + 1, closeParen - openParen - 1, convertedArguments);
 
                 int previousCloseParen = closeParen;
-                closeParen = BracketHelper.FindClosing(code, openParen);
+                closeParen = Parentheses.FindClosing(code, openParen);
                 if (closeParen < previousCloseParen)
                 {
                     callEnd -= previousCloseParen - closeParen;
@@ -495,10 +508,10 @@ internal sealed class FunctionInfo : CallableInfo
 
 		// A call wrapped as "((q.f(x)))" loses one pair of parentheses; the three positions move
 		// back by one because the removed opening parenthesis lies before them.
-		if (qualifierStart > 0 && callEnd < code.Length && TextSearch.EndsWithAt(code, qualifierStart - 1,
-            "((", true, true, true)
-            && TextSearch.StartsWithAt(code, callEnd,
-                "))", true, true, true))
+		if (qualifierStart > 0 && callEnd < code.Length && CallMatcher.EndsWithAt(code, qualifierStart - 1,
+            "((")
+            && LineTools.HasAt(code, callEnd,
+                "))", true, false, true))
         {
             // The closing parenthesis is removed first so that removing the earlier opening one
             // can't shift its index.
@@ -519,31 +532,31 @@ internal sealed class FunctionInfo : CallableInfo
 
 		// Conversion code and renaming only run when the name is still at nameStart; a property
 		// access rewrite or a failed rescan may have moved it.
-		if (dataType != null && nameStart < code.Length && TextSearch.StartsWithAt(code, nameStart, name, false, true, true))
+		if (dataType != null && nameStart < code.Length && LineTools.HasAt(code, nameStart, name, false, false, true))
 		{
 			int originalQualifierStart = qualifierStart;
 
-			DataTypeInfo.InsertConversionCode(dataType, ref code, true, lines, ref lineIndex, ref qualifierStart, ref callEnd, false, inClassContext);
+			CastInfo.ConvertUsage(dataType, ref code, true, lines, ref lineIndex, ref qualifierStart, ref callEnd, false, inClassContext);
 			nameStart += qualifierStart - originalQualifierStart;
 		}
 
-		if (!IsMacro && nameStart < code.Length && TextSearch.StartsWithAt(code, nameStart, name, false, true, true))
+		if (!IsConstructor && nameStart < code.Length && LineTools.HasAt(code, nameStart, name, false, false, true))
 		{
 			string prefix = "";
 			if (ConvertedName.Length > 0)
 			{
 				// An unqualified call to an instance member needs "self." in Python, whether or
-				// not the name is also converted.
-				if (qualifier.Length == 0 && !IsStatic)
+				// not the name is also converted; a free function needs none.
+				if (qualifier.Length == 0 && !IsStatic && !IsGlobalFunction && !IsNamespaceFunction)
 				{
-					prefix = PythonKeywords.Self;
+					prefix = "self";
 				}
 
-				code = StringHelper.ReplaceAt(code, nameStart, name.Length, ConvertedName);
+				code = LineTools.ReplaceAt(code, nameStart, name.Length, ConvertedName);
 			}
-			else if (qualifier.Length == 0 && !IsStatic)
+			else if (qualifier.Length == 0 && !IsStatic && !IsGlobalFunction && !IsNamespaceFunction)
 			{
-				prefix = PythonKeywords.Self;
+				prefix = "self";
 			}
 
 			if (prefix.Length > 0)
@@ -557,7 +570,7 @@ internal sealed class FunctionInfo : CallableInfo
 		// found inside the call span, i.e. before callEnd.
 		if (templateArguments.Length > 0)
 		{
-			int templateArgumentsIndex = StringHelper.IndexOfWholeWord(code, templateArguments, qualifierStart);
+			int templateArgumentsIndex = code.IndexOf(templateArguments, qualifierStart, System.StringComparison.Ordinal);
 			if (templateArgumentsIndex > -1 && templateArgumentsIndex < callEnd)
 			{
 				code = code.Remove(templateArgumentsIndex, templateArguments.Length);
@@ -612,25 +625,25 @@ internal sealed class FunctionInfo : CallableInfo
     {
         #region Add copy constructor
 
-        VariableInfo variable;
+        VariableEntry variable;
         // A copy call is added only for a non-pointer parameter whose argument is a known
         // variable; constructors, the init method and the mangled-name postfix are excluded, and
         // so are positions listed for this function in skippedArguments.
-        if (Options.Current.AddCopyConstructorCalls && !IsMacro && !Parameters[index].IsPointer &&
-            SymbolTable.Current.TryGetVariable(argument, out variable) &&
-            variable.DataType.TypeName != Name && Name != NameHelper.InitMethodName && !StringHelper.EndsWithText(Name, "DorbevoNameManglePostfix"))
+        if (Options.Current.AddCopyConstructorCalls && !IsConstructor && !Parameters[index].IsPointer &&
+            MemberRegistry.Current.TryGetVariable(argument, out variable) &&
+            variable.TypeInfo.ClassType != Name && Name != OutputFormat.InitializerMethodName && !TextTools.EndsWithText(Name, "DorbevoNameManglePostfix"))
         {
             if (skippedArguments == null || !skippedArguments.ContainsKey(Name) || !skippedArguments[Name].Contains(index))
             {
-                convertedArgument = CopyHelper.CopyPrefix + " "
-                    + variable.DataType.TypeName + variable.DataType.TypeArguments + "("
+                convertedArgument = variable.TypeInfo.ClassType + "("
                     + argument + ")";
-                ClassInfo classInfo = SymbolTable.Current.GetClass(variable.DataType.TypeName);
+                ClassDefinition classInfo = MemberRegistry.Current.GetClass(variable.TypeInfo.ClassType);
                 // Classes without their own copy constructor depend on the generic helper, so its
                 // import is recorded.
                 if (classInfo != null && !classInfo.HasCopyConstructor)
                 {
-                    ImportTracker.Add(HelperCode.CopyConstructor);
+                    convertedArgument = "copy.copy(" + argument + ")";
+                    CPlusToPythonConverter.HelperCode.Require(CPlusToPythonConverter.HelperCode.CopyConstructor);
                 }
             }
         }
@@ -670,13 +683,13 @@ internal sealed class FunctionInfo : CallableInfo
             {
                 // Only the first parameter that matches the return type name replaces it, and the
                 // new type loses const, pointer and array flags.
-                if (DataType.TypeName == templateParameters[i])
+                if (DataType.ClassType == templateParameters[i])
                 {
                     string typeName;
                     string typeArguments;
                     string typeSuffix;
-                    StatementHelper.SplitTypeName(templateArguments[i], out typeName, out typeArguments, out typeSuffix);
-                    DataType = new DataTypeInfo(typeName, false, false, SymbolTable.Current.GetTypeCategory(typeName), false, typeArguments, typeSuffix, new TypeModifiers(), false);
+                    VariableTypeBase.SplitType(templateArguments[i], out typeName, out typeArguments, out typeSuffix);
+                    DataType = new CastInfo(typeName, false, false, MemberRegistry.Current.GetTypeCategory(typeName), false, typeArguments, typeSuffix, new TemplateInfo(), false);
                     return;
                 }
             }

@@ -2,15 +2,25 @@ using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
-/// Collects free functions and variables into one generated GlobalMembers class per namespace, and
-/// rewrites references so they go through that class.
+/// Collects free functions and variables into one generated class per namespace (Globals in the
+/// Python output), and rewrites references so they go through that class.
 /// </summary>
-internal static class GlobalMembersClasses
+internal static class GlobalScope
 {
-    public const string GlobalMembersClassName = "GlobalMembers";
+    public const string GlobalMembersClassName = "DorbevoGlobalScope";
 
     private static readonly List<GlobalMember> members = new List<GlobalMember>();
     private static readonly Dictionary<string, StringBuilder> classesByNamespace = new Dictionary<string, StringBuilder>();
+
+    /// <summary>
+    /// The converter writes Python only. The other target languages this class once served are
+    /// never chosen, and no notes are written in place of a Java package.
+    /// </summary>
+    private const bool TargetIsPython = true;
+    private const bool TargetIsCSharp = false;
+    private const bool TargetIsJava = false;
+    private const bool TargetIsVB = false;
+    private const bool InsertNotes = false;
 
     public static void ClearClasses()
     {
@@ -20,6 +30,16 @@ internal static class GlobalMembersClasses
     public static void ClearMembers()
     {
         members.Clear();
+    }
+
+    /// <summary>
+    /// Forgets the registered members and the collected global code; run at the start of each
+    /// conversion.
+    /// </summary>
+    public static void Reset()
+    {
+        ClearMembers();
+        ClearClasses();
     }
 
     public static void AddMember(string name, string namespaceName, bool isFunction, int minParameters, int maxParameters)
@@ -65,9 +85,9 @@ internal static class GlobalMembersClasses
     /// Creates the namespace's builder on first use. The empty string stands for the global
     /// namespace, and GetClassText emits no namespace wrapper for it.
     /// </summary>
-    public static void GetBuilderForCurrentNamespace(ref StringBuilder builder)
+    public static void SwitchToGlobalOutput(ref StringBuilder builder)
     {
-        string namespaceName = ConversionContext.Instance.CurrentNamespace;
+        string namespaceName = TypeScope.Current.CurrentNamespace;
         if (!classesByNamespace.ContainsKey(namespaceName))
         {
             classesByNamespace.Add(namespaceName, new StringBuilder());
@@ -78,7 +98,7 @@ internal static class GlobalMembersClasses
     /// <summary>
     /// Compares by reference, because two builders with equal text must still count as different.
     /// </summary>
-    public static bool IsGlobalMembersBuilder(StringBuilder builder)
+    public static bool IsGlobalOutput(StringBuilder builder)
     {
         foreach (string namespaceName in classesByNamespace.Keys)
         {
@@ -98,8 +118,14 @@ internal static class GlobalMembersClasses
         }
     }
 
-    public static void QualifyReferences(ref string line, string excludedName)
+    /// <summary>
+    /// Qualifies the uses of global members on a statement line. excludedName is the name the line
+    /// declares: it is not qualified here, and from the next line on it is a local that hides a
+    /// global member of the same name.
+    /// </summary>
+    public static void AppendDeclarations(ref string line, string excludedName)
     {
+        LocalVariables.Add(excludedName);
         foreach (GlobalMember member in members)
         {
             member.Qualify(ref line, excludedName);
@@ -114,15 +140,15 @@ internal static class GlobalMembersClasses
     {
         if (classesByNamespace.ContainsKey(namespaceName))
         {
-            if (App.TargetIsCSharp)
+            if (TargetIsCSharp)
             {
                 if (namespaceName.Length > 0)
                 {
-                    return "namespace " + namespaceName + "\r\n{\r\n" + IndentSettings.OneLevel + (partial ? "public partial class " : "public static class ") + "GlobalMembers\r\n" + IndentSettings.OneLevel + "{\r\n" + classesByNamespace[namespaceName].ToString() + "\r\n" + IndentSettings.OneLevel + "}\r\n}";
+                    return "namespace " + namespaceName + "\r\n{\r\n" + OutputFormat.IndentUnit + (partial ? "public partial class " : "public static class ") + "GlobalMembers\r\n" + OutputFormat.IndentUnit + "{\r\n" + classesByNamespace[namespaceName].ToString() + "\r\n" + OutputFormat.IndentUnit + "}\r\n}";
                 }
                 return (partial ? "public partial class " : "public static class ") + "GlobalMembers\r\n{\r\n" + classesByNamespace[namespaceName].ToString() + "\r\n}";
             }
-            if (App.TargetIsJava)
+            if (TargetIsJava)
             {
                 if (namespaceName.Length > 0)
                 {
@@ -130,27 +156,114 @@ internal static class GlobalMembersClasses
                 }
                 // Java needs a package, so with notes enabled a placeholder package line is
                 // emitted for the global namespace.
-                if (App.InsertNotes)
+                if (InsertNotes)
                 {
                     return "package <missing>;\r\n\r\npublic class GlobalMembers\r\n{\r\n" + classesByNamespace[namespaceName].ToString() + "\r\n}";
                 }
                 return "public class GlobalMembers\r\n{\r\n" + classesByNamespace[namespaceName].ToString() + "\r\n}";
             }
-            if (App.TargetIsVB)
+            if (TargetIsVB)
             {
                 if (namespaceName.Length > 0)
                 {
-                    return "Namespace " + namespaceName + "\r\n" + IndentSettings.OneLevel + (partial ? "Public Partial Class " : "Public Class ") + "GlobalMembers\r\n" + classesByNamespace[namespaceName].ToString() + "\r\n" + IndentSettings.OneLevel + "End Class\r\nEnd Namespace";
+                    return "Namespace " + namespaceName + "\r\n" + OutputFormat.IndentUnit + (partial ? "Public Partial Class " : "Public Class ") + "GlobalMembers\r\n" + classesByNamespace[namespaceName].ToString() + "\r\n" + OutputFormat.IndentUnit + "End Class\r\nEnd Namespace";
                 }
                 return (partial ? "Public Partial Class " : "Public Class ") + "GlobalMembers\r\n" + classesByNamespace[namespaceName].ToString() + "\r\nEnd Class";
             }
-            if (App.TargetIsPython)
+            if (TargetIsPython)
             {
-                return "class GlobalMembers(object):\r\n" + classesByNamespace[namespaceName].ToString();
+                return "class Globals:\r\n" + classesByNamespace[namespaceName].ToString();
             }
             return "";
         }
         return "";
+    }
+
+    /// <summary>
+    /// Puts prefix in front of every use of name in the code of the line that is not already
+    /// qualified, so that a member access such as "p.name" keeps its own object.
+    /// </summary>
+    private static string QualifyUnqualifiedUses(string line, string name, string prefix)
+    {
+        int index = -1;
+        while ((index = LineTools.IndexOfWord(line, name, index + 1, true)) > -1)
+        {
+            if (!IsQualified(line, index))
+            {
+                line = line.Insert(index, prefix);
+                index += prefix.Length;
+            }
+        }
+        return line;
+    }
+
+    /// <summary>
+    /// True when the identifier at index is preceded by a "::", "." or "->" qualifier.
+    /// </summary>
+    private static bool IsQualified(string line, int index)
+    {
+        int i = index - 1;
+        while (i >= 0 && char.IsWhiteSpace(line[i]))
+        {
+            i--;
+        }
+        if (i >= 1 && ((line[i] == ':' && line[i - 1] == ':') || (line[i] == '>' && line[i - 1] == '-')))
+        {
+            return true;
+        }
+        return i >= 0 && line[i] == '.';
+    }
+
+    /// <summary>
+    /// The full qualifier in front of the identifier at index, such as "a::b" for "a::b::f", with
+    /// "::" kept between its parts; "" when the identifier is not qualified.
+    /// </summary>
+    private static string GetQualifier(string line, int index)
+    {
+        int end = index;
+        int start = index;
+        while (true)
+        {
+            int i = start - 1;
+            while (i >= 0 && char.IsWhiteSpace(line[i]))
+            {
+                i--;
+            }
+            int separatorLength = 0;
+            if (i >= 1 && line[i] == ':' && line[i - 1] == ':')
+            {
+                separatorLength = 2;
+            }
+            else if (i >= 0 && line[i] == '.')
+            {
+                separatorLength = 1;
+            }
+            if (separatorLength == 0)
+            {
+                break;
+            }
+            int wordEnd = i - separatorLength + 1;
+            int wordStart = wordEnd;
+            while (wordStart > 0 && (char.IsLetterOrDigit(line[wordStart - 1]) || line[wordStart - 1] == '_'))
+            {
+                wordStart--;
+            }
+            if (wordStart == wordEnd)
+            {
+                break;
+            }
+            start = wordStart;
+        }
+        if (start == end)
+        {
+            return "";
+        }
+        string qualifier = line.Substring(start, end - start).Trim();
+        if (qualifier.EndsWith("::"))
+        {
+            return qualifier.Substring(0, qualifier.Length - 2).Trim().Replace(" ", "");
+        }
+        return qualifier.TrimEnd('.').Trim().Replace(" ", "");
     }
 
     private class GlobalMember
@@ -179,30 +292,30 @@ internal static class GlobalMembersClasses
         {
             if (name != excludedName)
             {
-                // Unqualified references need no prefix only at namespace scope outside any class,
-                // in the member's own namespace.
-                bool sameScope = ConversionContext.Instance.GetCurrentClassName().Length == 0 && namespaceName == ConversionContext.Instance.CurrentNamespace;
+                // Python methods do not see the names of their class, so there every use is qualified;
+                // elsewhere an unqualified use at namespace scope in the member's own namespace is left.
+                bool sameScope = !TargetIsPython && TypeScope.Current.CurrentClassName().Length == 0 && namespaceName == TypeScope.Current.CurrentNamespace;
                 if (isFunction)
                 {
                     int index = -1;
-                    while ((index = StringHelper.IndexOfIdentifier(line, name, index + 1, false, true)) > -1)
+                    while ((index = LineTools.IndexOfWord(line, name, index + 1, true)) > -1)
                     {
                         if (App.CancelRequested)
                         {
                             return;
                         }
-                        bool isQualified = IdentifierHelper.IsQualified(line, index);
+                        bool isQualified = IsQualified(line, index);
                         int qualifierIndex;
                         if (isQualified)
                         {
                             // An already-qualified use is rewritten only when its qualifier is
                             // exactly this member's namespace. Uses in other namespaces are left
                             // alone.
-                            if (namespaceName.Length == 0 || LineHelper.GetQualifier(line, index) != namespaceName)
+                            if (namespaceName.Length == 0 || GetQualifier(line, index) != namespaceName)
                             {
                                 continue;
                             }
-                            qualifierIndex = StringSearch.LastIndexOf(line, namespaceName, index - 1);
+                            qualifierIndex = line.LastIndexOf(namespaceName, index - 1, System.StringComparison.Ordinal);
                             if (qualifierIndex == -1)
                             {
                                 return;
@@ -218,10 +331,10 @@ internal static class GlobalMembersClasses
                         // minParameters and maxParameters, and empty parentheses need
                         // minParameters of 0.
                         bool argumentsMatch = false;
-                        if (StringHelper.NextNonWhitespaceChar(line, index + name.Length) == '(')
+                        if (LineTools.NextNonSpaceChar(line, index + name.Length) == '(')
                         {
                             int openParen = line.IndexOf('(', index + name.Length);
-                            string arguments = ParenthesisHelper.GetContents(line, openParen);
+                            string arguments = Parentheses.Inner(line, openParen);
                             if (arguments.Length == 0)
                             {
                                 if (minParameters == 0)
@@ -231,7 +344,7 @@ internal static class GlobalMembersClasses
                             }
                             else
                             {
-                                string[] argumentList = StringHelper.SplitOutsideBrackets(arguments, ',', false);
+                                string[] argumentList = LineTools.SplitOutsideBrackets(arguments, ',', false);
                                 if (argumentList.Length <= maxParameters && argumentList.Length >= minParameters)
                                 {
                                     argumentsMatch = true;
@@ -247,7 +360,7 @@ internal static class GlobalMembersClasses
                         {
                             if (isQualified)
                             {
-                                line = StringHelper.ReplaceRange(line, qualifierIndex, index - qualifierIndex, namespaceName + ".GlobalMembers.");
+                                line = LineTools.ReplaceAt(line, qualifierIndex, index - qualifierIndex, namespaceName + "." + GlobalMembersClassName + ".");
                                 // Moves index past the inserted text, so the next search does not
                                 // find the same name again and loop forever.
                                 index += GlobalMembersClassName.Length + 1;
@@ -256,12 +369,12 @@ internal static class GlobalMembersClasses
                             {
                                 if (namespaceName.Length == 0)
                                 {
-                                    line = line.Insert(index, "GlobalMembers.");
+                                    line = line.Insert(index, GlobalMembersClassName + ".");
                                     index += GlobalMembersClassName.Length + 1;
                                 }
                                 else
                                 {
-                                    line = line.Insert(index, namespaceName + ".GlobalMembers.");
+                                    line = line.Insert(index, namespaceName + "." + GlobalMembersClassName + ".");
                                     index += namespaceName.Length + GlobalMembersClassName.Length + 2;
                                 }
                             }
@@ -272,38 +385,38 @@ internal static class GlobalMembersClasses
 
                 // A local symbol with the same name hides the global, so the line is left
                 // unchanged.
-                if (SymbolTable.Instance.IsLocalSymbol(name))
+                if (LocalVariables.Contains(name))
                 {
                     return;
                 }
 
                 // "&&name" is spaced out first so the following address-of strip does not eat one
                 // ampersand of a logical and.
-                line = StringHelper.ReplaceWord(line, "&&" + name, "&& " + name, true, true);
-                line = StringHelper.ReplaceWord(line, "&" + name, name, true, true);
+                line = LineTools.ReplaceWords(line, "&&" + name, "&& " + name, true, true);
+                line = LineTools.ReplaceWords(line, "&" + name, name, true, true);
                 if (!sameScope)
                 {
-                    line = StringHelper.ReplaceWord(line, name, "GlobalMembers." + name, true, true);
+                    line = QualifyUnqualifiedUses(line, name, GlobalMembersClassName + ".");
                     // Undoes the prefix after the new keyword, because there the name is a type
                     // being constructed, not a member access.
-                    line = StringHelper.ReplaceWord(line, App.NewKeyword + " GlobalMembers." + name, App.NewKeyword + " " + name, true, true);
+                    line = LineTools.ReplaceWords(line, "new " + GlobalMembersClassName + "." + name, "new " + name, true, true);
                 }
                 if (namespaceName.Length > 0)
                 {
-                    line = StringHelper.ReplaceWord(line, "&&" + namespaceName + "::" + name, "&& " + namespaceName + "::" + name, true, true);
-                    line = StringHelper.ReplaceWord(line, "&" + namespaceName + "::" + name, namespaceName + "::" + name, true, true);
-                    line = StringHelper.ReplaceWord(line, namespaceName + "::" + name, namespaceName + ".GlobalMembers." + name, true, true);
-                    line = StringHelper.ReplaceWord(line, App.NewKeyword + " " + namespaceName + ".GlobalMembers." + name, App.NewKeyword + " " + name, true, true);
+                    line = LineTools.ReplaceWords(line, "&&" + namespaceName + "::" + name, "&& " + namespaceName + "::" + name, true, true);
+                    line = LineTools.ReplaceWords(line, "&" + namespaceName + "::" + name, namespaceName + "::" + name, true, true);
+                    line = LineTools.ReplaceWords(line, namespaceName + "::" + name, namespaceName + "." + GlobalMembersClassName + "." + name, true, true);
+                    line = LineTools.ReplaceWords(line, "new " + namespaceName + "." + GlobalMembersClassName + "." + name, "new " + name, true, true);
                 }
                 if (excludedName.Length > 0)
                 {
-                    if (StringHelper.ContainsToken(line, 0, "GlobalMembers." + name, true, false, true))
+                    if (LineTools.IndexOfWord(line, GlobalMembersClassName + "." + name, 0, true) > -1)
                     {
-                        line = StringHelper.ReplaceWord(line, "GlobalMembers." + name, name, false, true);
+                        line = LineTools.ReplaceWords(line, GlobalMembersClassName + "." + name, name, false, true);
                     }
-                    if (namespaceName.Length > 0 && StringHelper.ContainsToken(line, 0, namespaceName + ".GlobalMembers." + name, true, false, true))
+                    if (namespaceName.Length > 0 && LineTools.IndexOfWord(line, namespaceName + "." + GlobalMembersClassName + "." + name, 0, true) > -1)
                     {
-                        line = StringHelper.ReplaceWord(line, namespaceName + ".GlobalMembers." + name, name, false, true);
+                        line = LineTools.ReplaceWords(line, namespaceName + "." + GlobalMembersClassName + "." + name, name, false, true);
                     }
                 }
             }

@@ -7,7 +7,7 @@ using System.Text;
 /// Tracks which helper classes the generated Python code uses, so that only those are appended to
 /// the output or written as files.
 /// </summary>
-internal static class HelperClassManager
+internal static class HelperClasses
     {
         /// <summary>
         /// One helper, holding the name it is reported under, its output file name, its Python text
@@ -30,48 +30,48 @@ internal static class HelperClassManager
             public void MarkUsed()
             {
                 IsUsed = true;
-                // The class name is reported only when the App flag is set and the name is not
+                // During a type scan the class name is collected as a type, unless the name is
                 // empty.
-                if (App.Copyright_Dorbevo_Software_Solutions_g21 && _className.Length > 0)
-                    _g119._g122(_className);
+                if (App.IsTypeScan && _className.Length > 0)
+                    TypeCollector.Add(_className);
             }
 
             public void ClearUsed() => IsUsed = false;
         }
 
-        private static readonly Dictionary<Copyright_Dorbevo_Software_Solutions_g3831, HelperClassEntry> _helpers;
+        private static readonly Dictionary<HelperClass, HelperClassEntry> _helpers;
 
-        static HelperClassManager()
+        static HelperClasses()
         {
-            _helpers = new Dictionary<Copyright_Dorbevo_Software_Solutions_g3831, HelperClassEntry>();
+            _helpers = new Dictionary<HelperClass, HelperClassEntry>();
             Initialize();
         }
 
         /// <summary>
         /// Registers each known helper once; a helper that is not registered here is ignored by
-        /// MarkUsed and reported unused by IsUsed.
+        /// Require and reported unused by IsUsed.
         /// </summary>
         private static void Initialize()
         {
             _helpers.Clear();
-            _helpers.Add(Copyright_Dorbevo_Software_Solutions_g3831.ArrayHelper, new HelperClassEntry(HelperClasses.ArrayHelperClassName, "dorbevo_arrays" + App._g105, HelperClasses.ArrayHelperClassText));
-            _helpers.Add(Copyright_Dorbevo_Software_Solutions_g3831.RefObject, new HelperClassEntry(HelperClasses.RefObjectClassName, "dorbevo_ref_object" + App._g105, HelperClasses.RefObjectText));
+            _helpers.Add(HelperClass.ArrayHelper, new HelperClassEntry(HelperClassesCPlusToPython.ArrayHelperClassName, "dorbevo_arrays.py", HelperClassesCPlusToPython.ArrayHelperClassText));
+            _helpers.Add(HelperClass.RefObject, new HelperClassEntry(HelperClassesCPlusToPython.RefObjectClassName, "dorbevo_ref_object.py", HelperClassesCPlusToPython.RefObjectText));
         }
 
-        public static void MarkUsed(Copyright_Dorbevo_Software_Solutions_g3831 helper)
+        public static void Require(HelperClass helper)
         {
             if (_helpers.ContainsKey(helper))
                 _helpers[helper].MarkUsed();
         }
 
-        public static bool IsUsed(Copyright_Dorbevo_Software_Solutions_g3831 helper)
+        public static bool IsUsed(HelperClass helper)
         {
             return _helpers.ContainsKey(helper) && _helpers[helper].IsUsed;
         }
 
         public static void ClearAll()
         {
-            foreach (Copyright_Dorbevo_Software_Solutions_g3831 helper in _helpers.Keys)
+            foreach (HelperClass helper in _helpers.Keys)
                 _helpers[helper].ClearUsed();
         }
 
@@ -81,7 +81,7 @@ internal static class HelperClassManager
         /// </summary>
         public static void AppendHelperClasses(ref string code)
         {
-            foreach (Copyright_Dorbevo_Software_Solutions_g3831 helper in _helpers.Keys)
+            foreach (HelperClass helper in _helpers.Keys)
             {
                 if (_helpers[helper].IsUsed)
                 {
@@ -101,21 +101,21 @@ internal static class HelperClassManager
         {
             // A trailing separator is stripped so that exactly one separator is placed before the
             // file name.
-            if (_g2769._g2774(destinationPath, '\\'))
+            if (TextTools.EndsWith(destinationPath, '\\'))
                 destinationPath = destinationPath.TrimEnd('\\');
-            else if (_g2769._g2774(destinationPath, '/'))
+            else if (TextTools.EndsWith(destinationPath, '/'))
                 destinationPath = destinationPath.TrimEnd('/');
 
             // Writes every helper still marked used, each to its own file; the used flags are left
             // set.
-            foreach (Copyright_Dorbevo_Software_Solutions_g3831 helper in _helpers.Keys)
+            foreach (HelperClass helper in _helpers.Keys)
             {
                 if (_helpers[helper].IsUsed)
                 {
                     string path = destinationPath + Path.DirectorySeparatorChar + _helpers[helper].FileName;
                     string helperFileOutput = _helpers[helper].Text;
 
-                    Copyright_Dorbevo_Software_Solutions_g1321._g1333(path, helperFileOutput, new UTF8Encoding(Copyright_Dorbevo_Software_Solutions_g1321._g1329));
+                    File.WriteAllText(path, helperFileOutput, new UTF8Encoding(false));
                 }
             }
         }
@@ -124,7 +124,7 @@ internal static class HelperClassManager
         {
             get
             {
-                foreach (Copyright_Dorbevo_Software_Solutions_g3831 helper in _helpers.Keys)
+                foreach (HelperClass helper in _helpers.Keys)
                 {
                     if (_helpers[helper].IsUsed)
                         return true;
@@ -132,5 +132,27 @@ internal static class HelperClassManager
 
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The text of every helper class the conversion used, each under a header comment, to be
+        /// appended to the converted code. Reading it clears the used flags.
+        /// </summary>
+        public static string Code
+        {
+            get
+            {
+                string code = "";
+                AppendHelperClasses(ref code);
+                return code;
+            }
+        }
+
+        /// <summary>
+        /// Marks every helper unused; run at the start of each conversion.
+        /// </summary>
+        public static void Reset()
+        {
+            ClearAll();
         }
     }

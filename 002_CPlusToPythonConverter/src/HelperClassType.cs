@@ -1,7 +1,7 @@
 /// <summary>
 /// Helper class the converted code may require.
 /// </summary>
-internal enum HelperClassType
+internal enum HelperClass
 {
     None,
     RefObject,

@@ -23,7 +23,7 @@ static class HelperClassesCPlusToPython
 		get
 		{
 			return "# ----------------------------------------------------------------------------------------\r\n" +
-					"#\tCopyright © " + CopyrightInfo.CopyrightYearRange(App.ProductName) + " Contoso Ltd.\r\n" +
+					"#\tCopyright © " + DateTime.Now.Year + " Contoso Ltd.\r\n" +
 					"#\tThis class can be used by anyone provided that the copyright notice remains intact.\r\n" +
 					"#\r\n" +
 					"#\tThis class is used to replicate the ability to pass arguments by reference in Python.\r\n" +
@@ -46,7 +46,7 @@ static class HelperClassesCPlusToPython
 		get
 		{
 			return "# ----------------------------------------------------------------------------------------\r\n" +
-					"#\tCopyright © " + CopyrightInfo.CopyrightYearRange(App.ProductName) + " Contoso Ltd.\r\n" +
+					"#\tCopyright © " + DateTime.Now.Year + " Contoso Ltd.\r\n" +
 					"#\tThis class can be used by anyone provided that the copyright notice remains intact.\r\n" +
 					"#\r\n" +
 					"#\tThis class provides the ability to delete array elements.\r\n" +

@@ -1,8 +1,8 @@
 /// <summary>
 /// State of the parser while it reads a header.
 /// </summary>
-internal enum ParseState
+internal enum BlockStatus
 {
-    HeaderState,
+    None,
     WaitingForClosingBrace
 }

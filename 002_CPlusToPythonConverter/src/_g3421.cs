@@ -29,7 +29,7 @@ sealed class MemberRegistry : SymbolTableBase
 				return null;
 		}
 	}
-	public void AddMethod(String name, String typeName, bool isStatic, bool isConstructor, bool isGlobal, int minArgs, int maxArgs, List<ParameterEntry> parameters, bool isVariadic, String returnType, String returnTypeSuffix, String signature, bool isVirtual, bool isOverride, bool isConst, bool isInline, SymbolKind kind, bool isPrivate, bool isExternal, DeclaredType declaredType, String aliasName, bool isTemplate, bool isDefaulted, bool isDeleted)
+	public void AddMethod(String name, String typeName, bool isStatic, bool isConstructor, bool isGlobal, int minArgs, int maxArgs, List<ParameterInfo> parameters, bool isVariadic, String returnType, String returnTypeSuffix, String signature, bool isVirtual, bool isOverride, bool isConst, bool isInline, TypeCategory kind, bool isPrivate, bool isExternal, TemplateInfo declaredType, String aliasName, bool isTemplate, bool isDefaulted, bool isDeleted)
 	{
 		// A global function named after its own type is not registered.
 		if (name == typeName && isGlobal)
@@ -45,20 +45,20 @@ sealed class MemberRegistry : SymbolTableBase
 		else if (typeName.Length == 0) {
 			// Free functions with no enclosing namespace all go under the "Globals" key; inside a
 			// namespace the key is the dotted namespace and the owner is its last segment.
-			if (TypeContext.Instance.CurrentNamespace.Length == 0) {
+			if (TypeScope.Current.CurrentNamespace.Length == 0) {
 				typeKey = "Globals";
 				ownerName = "Globals";
 			}
 			else {
-				typeKey = TypeContext.Instance.CurrentNamespace.Replace("::", ".");
-				ownerName = NameParser.GetSegment(typeKey, -1);
+				typeKey = TypeScope.Current.CurrentNamespace.Replace("::", ".");
+				ownerName = GetSegment(typeKey, -1);
 			}
 			// Anything without an owning type counts as global, whatever the caller passed.
 			isGlobal = true;
 		}
 		else {
 			ownerName = typeName;
-			typeKey = TypeContext.Instance.CurrentTypePath;
+			typeKey = TypeScope.Current.CurrentTypePath;
 			if (IsNestedType(typeName + "." + name)) {
 				{
 					String nestedName = name;
@@ -71,23 +71,29 @@ sealed class MemberRegistry : SymbolTableBase
 		// Static members other than operators get the configured prefix, or "_" when it is empty,
 		// with their own leading underscores dropped. For example, "__count" becomes "_count"
 		// under the default.
-		if (isStatic && !CodeText.IsWordAt(name, 0, Keywords.OperatorKeyword, false, false, true))
-			newName = CodeText.ValueOrDefault(Options.Naming.StaticMemberPrefix, "_") + name.TrimStart(new Char[] { '_' });
+		if (isStatic && !name.StartsWith(Keywords.Operator, StringComparison.Ordinal))
+			newName = ValueOrDefault(Options.Naming.StaticMemberPrefix, "_") + name.TrimStart(new Char[] { '_' });
 		else
 			newName = "";
 		
-		DeclaredType resolvedType;
+		TemplateInfo resolvedType;
 		if (declaredType == null)
-			resolvedType = new DeclaredType(returnType, returnTypeSuffix);
+			resolvedType = new TemplateInfo(returnType, returnTypeSuffix);
 		else
 			resolvedType = declaredType;
 		
 		// An empty newName means the member keeps its name.
 		MethodEntry method = new MethodEntry(name, ownerName, typeKey, isStatic, isConstructor, isGlobal, minArgs, maxArgs, parameters, isVariadic, returnType, returnTypeSuffix, signature, isVirtual, isOverride, isConst, isInline, kind, resolvedType, isPrivate, conflict, newName, isTemplate, isDefaulted);
+		// A method named after its type is a constructor; the type's record counts them, and a
+		// declspec property is listed with the type's properties.
+		if (name == ownerName)
+			RecordConstructor(typeKey, parameters);
+		else if (isOverride)
+			AddProperty(typeKey, name);
 		// External methods are only looked up by name and never listed under a type key, so the
 		// per-type rename passes skip them.
 		if (!isExternal) {
-			OverloadTracker.Register(method, MethodsByType);
+			RegisterOverload(method, typeKey);
 			if (!MethodsByType.ContainsKey(typeKey))
 				MethodsByType.Add(typeKey, new List<MethodEntry>());
 			MethodsByType[typeKey].Add(method);
@@ -121,7 +127,7 @@ sealed class MemberRegistry : SymbolTableBase
 	/// Renames, within code, every method registered for the current type key; offset and output
 	/// are passed through to each entry.
 	/// </summary>
-	public void RenameMethodsInType(ref String code, String typeName, bool useTypeNameAsKey, Dictionary<String, int> usedNames, StringBuilder output, List<String> imports, ref int offset, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionState.Phase phase)
+	public void RenameMethodsInType(ref String code, String typeName, bool useTypeNameAsKey, Dictionary<String, int> usedNames, StringBuilder output, List<String> imports, ref int offset, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionPasses.ConversionState phase)
 	{
 		if (MethodsByType.Count == 0)
 			return;
@@ -129,9 +135,9 @@ sealed class MemberRegistry : SymbolTableBase
 		String typeKey, ownerName;
 		
 		if (typeName.Length == 0) {
-			if (TypeContext.Instance.CurrentNamespace.Length > 0) {
-				typeKey = TypeContext.Instance.CurrentNamespace.Replace("::", ".");
-				ownerName = NameParser.GetSegment(typeKey, -1);
+			if (TypeScope.Current.CurrentNamespace.Length > 0) {
+				typeKey = TypeScope.Current.CurrentNamespace.Replace("::", ".");
+				ownerName = GetSegment(typeKey, -1);
 			}
 			else {
 				ownerName = "Globals";
@@ -144,7 +150,7 @@ sealed class MemberRegistry : SymbolTableBase
 			if (useTypeNameAsKey)
 				typeKey = typeName;
 			else
-				typeKey = TypeContext.Instance.CurrentTypePath;
+				typeKey = TypeScope.Current.CurrentTypePath;
 			
 			ownerName = typeName;
 		}
@@ -152,13 +158,13 @@ sealed class MemberRegistry : SymbolTableBase
 		List<MethodEntry> methods;
 		if (MethodsByType.TryGetValue(typeKey, out methods))
 			foreach (MethodEntry method in methods)
-				method.RenameInType(ref code, ownerName, usedNames, output, imports, ref offset, inStaticContext, positions, headerOnly, phase);
+				method.ConvertClassLevelCalls(ref code, ownerName, output, imports, ref offset, inStaticContext, headerOnly, usedNames, positions, phase);
 	}
 	/// <summary>
 	/// For a nested type, also applies renames registered on its enclosing type. The outer path is
 	/// the current path without its last segment, so "A.B.C" gives "A.B".
 	/// </summary>
-	public void RenameMethodsInOuterType(ref String code, String typeName, Dictionary<String, int> usedNames, StringBuilder output, List<String> imports, ref int offset, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionState.Phase phase)
+	public void RenameMethodsInOuterType(ref String code, String typeName, Dictionary<String, int> usedNames, StringBuilder output, List<String> imports, ref int offset, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionPasses.ConversionState phase)
 	{
 		if (MethodsByType.Count == 0)
 			return;
@@ -166,60 +172,60 @@ sealed class MemberRegistry : SymbolTableBase
 		if (typeName.Length == 0)
 			return;
 		
-		String typePath = TypeContext.Instance.CurrentTypePath;
+		String typePath = TypeScope.Current.CurrentTypePath;
 		// Only runs when both the type path and the type name are dotted, which means the current
 		// type is nested.
-		if (typePath.IndexOf('.') > -1 && TypeContext.Instance.CurrentTypeName.IndexOf('.') > -1) {
+		if (typePath.IndexOf('.') > -1 && TypeScope.Current.CurrentTypeName.IndexOf('.') > -1) {
 			int lastDot = typePath.LastIndexOf('.');
 			String outerTypePath = typePath.Substring(0, lastDot);
 			List<MethodEntry> methods;
 			if (MethodsByType.TryGetValue(outerTypePath, out methods))
 				foreach (MethodEntry method in methods)
-					method.RenameInOuterType(ref code, outerTypePath, typeName, usedNames, output, imports, ref offset, inStaticContext, positions, headerOnly, phase);
+					method.ConvertCalls(ref code, outerTypePath, typeName, output, imports, ref offset, inStaticContext, headerOnly, usedNames, positions, phase);
 		}
 	}
 	/// <summary>
 	/// Rewrites this(...) and base(...) constructor chaining and every "new" expression, in that
 	/// order, using the registered constructors.
 	/// </summary>
-	public void ConvertConstructorCalls(ref String code, String typeName, List<BaseTypeReference> baseTypes, Dictionary<String, int> usedNames, StringBuilder output, List<String> imports, ref int offset, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionState.Phase phase)
+	public void ConvertConstructorCalls(ref String code, String typeName, List<BaseClass> baseTypes, Dictionary<String, int> usedNames, StringBuilder output, List<String> imports, ref int offset, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionPasses.ConversionState phase)
 	{
 		String typeKey, ownerName;
 		
 		if (typeName.Length == 0) {
-			if (TypeContext.Instance.CurrentNamespace.Length > 0)
-				typeKey = TypeContext.Instance.CurrentNamespace + ".Globals";
+			if (TypeScope.Current.CurrentNamespace.Length > 0)
+				typeKey = TypeScope.Current.CurrentNamespace + ".Globals";
 			else
 				typeKey = "Globals";
 			
 			ownerName = "Globals";
 		}
 		else {
-			typeKey = TypeContext.Instance.CurrentTypePath;
+			typeKey = TypeScope.Current.CurrentTypePath;
 			ownerName = typeName;
 		}
 		
 		if (MethodsByType.Count > 0) {
 			// Only the first this( occurrence is handled, and the first entry that converts it
 			// stops the loop.
-			int thisCallIndex = CodeText.IndexOfWord(code, Keywords.ThisKeyword + "(", 0, true);
+			int thisCallIndex = LineTools.IndexOfWord(code, ThisKeyword + "(", 0, true);
 			List<MethodEntry> methods;
 			if (thisCallIndex > -1 && MethodsByType.TryGetValue(typeKey, out methods))
 				foreach (MethodEntry method in methods)
-					if (method.IsEnabled && method.ConvertThisCall(ref code, thisCallIndex, ownerName, usedNames, output, imports, ref offset, inStaticContext, positions, headerOnly, phase))
+					if (method.IsEnabled && method.ConvertSelfCall(ref code, thisCallIndex, ownerName, output, imports, ref offset, inStaticContext, headerOnly, usedNames, positions, phase))
 						break;
 		}
 		
 		// Base calls are skipped for header-only passes; each base type is looked up by name among
 		// the indexed methods.
 		if (!headerOnly && MethodsByName.Count > 0 && baseTypes != null) {
-			int baseCallIndex = CodeText.IndexOfWord(code, Keywords.BaseKeyword + "(", 0, true);
+			int baseCallIndex = LineTools.IndexOfWord(code, Keywords.Base + "(", 0, true);
 			if (baseCallIndex > -1)
-				foreach (BaseTypeReference baseType in baseTypes) {
+				foreach (BaseClass baseType in baseTypes) {
 					List<MethodEntry> baseMethods;
 					if (MethodsByName.TryGetValue(baseType.Name, out baseMethods))
 						foreach (MethodEntry baseMethod in baseMethods)
-							if (baseMethod.IsEnabled && baseMethod.ConvertBaseCall(ref code, baseCallIndex, ownerName, baseType.Arguments, usedNames, output, imports, ref offset, inStaticContext, positions, headerOnly, phase))
+							if (baseMethod.IsEnabled && baseMethod.ConvertSuperCall(ref code, baseCallIndex, ownerName, baseType.Name, output, imports, ref offset, inStaticContext, headerOnly, usedNames, positions, phase))
 								break;
 				}
 		}
@@ -228,12 +234,12 @@ sealed class MemberRegistry : SymbolTableBase
 			int newIndex = -1;
 			// The search restarts just after each "new" found, so one that has been rewritten is
 			// not scanned again from the same index.
-			while ((newIndex = CodeText.IndexOfWord(code, Keywords.NewKeyword, newIndex + 1, true)) > -1) {
-				if (App.IsCancelled)
+			while ((newIndex = LineTools.IndexOfWord(code, NewKeyword, newIndex + 1, true)) > -1) {
+				if (App.CancelRequested)
 					return;
 				
-				int typeStart = newIndex + Keywords.NewKeyword.Length;
-				String createdType = NameParser.ReadTypeName(code, typeStart);
+				int typeStart = newIndex + NewKeyword.Length;
+				String createdType = ReadTypeName(code, typeStart);
 				if (createdType.Length > 0) {
 					// Normalized lazily, so no work is done when no enabled, visible constructor
 					// exists.
@@ -243,11 +249,11 @@ sealed class MemberRegistry : SymbolTableBase
 						isVisible = new bool?();
 						bool converted = false;
 						foreach (MethodEntry constructor in MethodsByType[candidateKey])
-							if (constructor.IsEnabled && !(constructor.IsPrivate && candidateKey != TypeContext.Instance.CurrentTypePath)) {
+							if (constructor.IsEnabled) {
 								if (normalizedType == null)
-									normalizedType = TypeNames.Normalize(createdType);
+									normalizedType = NormalizeTypeName(createdType);
 								
-								if (normalizedType == constructor.OwnerTypeName) {
+								if (normalizedType == constructor.ClassName) {
 									// Visibility is computed once per candidate type key and
 									// reused for every constructor under that key.
 									if (!isVisible.HasValue)
@@ -255,7 +261,7 @@ sealed class MemberRegistry : SymbolTableBase
 									
 									// The first successful conversion ends the search for this
 									// "new" expression.
-									if (isVisible.Value && constructor.ConvertCreation(ref code, normalizedType, typeStart, ownerName, usedNames, output, imports, ref offset, inStaticContext, positions, headerOnly, phase)) {
+									if (isVisible.Value && constructor.ConvertCreation(ref code, normalizedType, typeStart, ownerName, output, imports, ref offset, inStaticContext, headerOnly, usedNames, positions, phase)) {
 										converted = true;
 										break;
 									}
@@ -273,7 +279,7 @@ sealed class MemberRegistry : SymbolTableBase
 	/// Walks every '.' in code and rewrites the member after it when it names a registered method;
 	/// this. and base. accesses are left alone.
 	/// </summary>
-	public void ConvertMethodAccesses(ref String code, String typeName, Dictionary<String, int> usedNames, StringBuilder output, List<String> imports, ref int offset, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionState.Phase phase)
+	public void ConvertMethodAccesses(ref String code, String typeName, Dictionary<String, int> usedNames, StringBuilder output, List<String> imports, ref int offset, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionPasses.ConversionState phase)
 	{
 		if (MethodsByName.Count == 0)
 			return;
@@ -281,25 +287,25 @@ sealed class MemberRegistry : SymbolTableBase
 		String ownerName;
 		
 		if (typeName.Length == 0) {
-			if (TypeContext.Instance.CurrentNamespace.Length == 0)
+			if (TypeScope.Current.CurrentNamespace.Length == 0)
 				ownerName = "Globals";
 			else
-				ownerName = NameParser.GetSegment(TypeContext.Instance.GetDottedNamespace(), -1);
+				ownerName = GetSegment(TypeScope.Current.GetDottedNamespace(), -1);
 		}
 		else
 			ownerName = typeName;
 		
 		int dotIndex = -1;
-		while ((dotIndex = CodeText.IndexOfCodeChar(code, '.', dotIndex + 1)) > -1) {
-			if (App.IsCancelled)
+		while ((dotIndex = IndexOfCodeChar(code, '.', dotIndex + 1)) > -1) {
+			if (App.CancelRequested)
 				return;
 			
 			int memberStart = dotIndex + 1;
-			String memberName = NameParser.ReadIdentifier(code, memberStart);
+			String memberName = ReadIdentifier(code, memberStart);
 			List<MethodEntry> methods;
-			if (memberName.Length > 0 && !CodeText.IsWordEndingAt(code, dotIndex - 1, Keywords.ThisKeyword, false, false, true) && !CodeText.IsWordEndingAt(code, dotIndex - 1, Keywords.BaseKeyword, false, false, true) && MethodsByName.TryGetValue(memberName, out methods))
+			if (memberName.Length > 0 && !IsWordEndingAt(code, dotIndex - 1, ThisKeyword) && !IsWordEndingAt(code, dotIndex - 1, Keywords.Base) && MethodsByName.TryGetValue(memberName, out methods))
 				foreach (MethodEntry method in methods)
-					if (method.ConvertAccess(ref code, ref memberStart, ownerName, usedNames, output, imports, ref offset, inStaticContext, positions, headerOnly, phase)) {
+					if (method.ConvertGlobalCall(ref code, ref memberStart, ownerName, output, imports, ref offset, inStaticContext, headerOnly, usedNames, positions, phase)) {
 						// Moves the scan to where the conversion left memberStart, so rewritten
 						// text is not matched again.
 						dotIndex = memberStart;
@@ -307,7 +313,7 @@ sealed class MemberRegistry : SymbolTableBase
 					}
 		}
 	}
-	public VariableEntry AddLocal(String name, String type, int depth, bool isConst, bool isStatic, SymbolKind kind, bool isReference, String typeSuffix, String initializer, bool isConstant, bool isPointer)
+	public VariableEntry AddLocal(String name, String type, int depth, bool isConst, bool isStatic, TypeCategory kind, bool isReference, String typeSuffix, String initializer, bool isConstant, bool isPointer)
 	{
 		NameConflict conflict = NameConflict.None;
 		
@@ -328,17 +334,17 @@ sealed class MemberRegistry : SymbolTableBase
 		if (conflict != NameConflict.None)
 			ReportConflict(name, conflict);
 		
-		DeclaredType declaredType = new DeclaredType(type, typeSuffix);
+		TemplateInfo declaredType = new TemplateInfo(type, typeSuffix);
 		VariableEntry local = new VariableEntry(name, false, "", "", false, false, type, false, isConst, isStatic, kind, depth, isReference, typeSuffix, initializer, isConstant, declaredType, isPointer, conflict, newName);
 		// A redeclared local replaces the earlier entry of the same name, so only the latest
 		// declaration is renamed.
 		if (IsLocalName(name))
-			SymbolListHelper.RemoveByName(name, Locals);
+			RemoveLocal(name);
 		
 		Locals.Add(local);
 		return local;
 	}
-	public VariableEntry AddField(String name, bool isStatic, bool isConstructorParameter, String typeName, String type, bool isGlobal, bool isConst, bool isReadOnly, SymbolKind kind, bool isReference, String typeSuffix, String initializer, int lineNumber, bool isConstant, bool isPointer, bool isExternal, DeclaredType declaredType = null)
+	public VariableEntry AddField(String name, bool isStatic, bool isConstructorParameter, String typeName, String type, bool isGlobal, bool isConst, bool isReadOnly, TypeCategory kind, bool isReference, String typeSuffix, String initializer, int lineNumber, bool isConstant, bool isPointer, bool isExternal, TemplateInfo declaredType = null)
 	{
 		NameConflict conflict = NameConflict.None;
 		
@@ -348,19 +354,19 @@ sealed class MemberRegistry : SymbolTableBase
 			typeKey = ownerName;
 		}
 		else if (typeName.Length == 0) {
-			if (TypeContext.Instance.CurrentNamespace.Length == 0) {
+			if (TypeScope.Current.CurrentNamespace.Length == 0) {
 				typeKey = "Globals";
 				ownerName = "Globals";
 			}
 			else {
-				typeKey = TypeContext.Instance.CurrentNamespace.Replace("::", ".");
-				ownerName = NameParser.GetSegment(typeKey, -1);
+				typeKey = TypeScope.Current.CurrentNamespace.Replace("::", ".");
+				ownerName = GetSegment(typeKey, -1);
 			}
 			isGlobal = true;
 		}
 		else {
 			ownerName = typeName;
-			typeKey = TypeContext.Instance.CurrentTypePath;
+			typeKey = TypeScope.Current.CurrentTypePath;
 			if (IsNestedType(typeName + "." + name)) {
 				{
 					String nestedName = name;
@@ -376,9 +382,9 @@ sealed class MemberRegistry : SymbolTableBase
 				// Static constants get the prefix plus the upper-cased name without leading
 				// underscores. For example, "_max" becomes "_MAX" under the default prefix.
 				if (isConstant && Options.Naming.UppercaseConstants)
-					newName = CodeText.ValueOrDefault(Options.Naming.StaticMemberPrefix, "_") + name.ToUpper().TrimStart(new Char[] { '_' });
+					newName = ValueOrDefault(Options.Naming.StaticMemberPrefix, "_") + name.ToUpper().TrimStart(new Char[] { '_' });
 				else
-					newName = CodeText.ValueOrDefault(Options.Naming.StaticMemberPrefix, "_") + name.TrimStart(new Char[] { '_' });
+					newName = ValueOrDefault(Options.Naming.StaticMemberPrefix, "_") + name.TrimStart(new Char[] { '_' });
 			}
 			else if (isConstant && Options.Naming.UppercaseConstants)
 				newName = name.ToUpper();
@@ -388,9 +394,9 @@ sealed class MemberRegistry : SymbolTableBase
 		else
 			newName = "";
 		
-		DeclaredType resolvedType;
+		TemplateInfo resolvedType;
 		if (declaredType == null)
-			resolvedType = new DeclaredType(type, typeSuffix);
+			resolvedType = new TemplateInfo(type, typeSuffix);
 		else
 			resolvedType = declaredType;
 		
@@ -413,8 +419,8 @@ sealed class MemberRegistry : SymbolTableBase
 		}
 		
 		// Records the member's type on the current type for later lookups.
-		if (name != Keywords.ThisKeyword) {
-			TypeEntry currentType = CurrentType;
+		if (name != ThisKeyword) {
+			ClassDefinition currentType = CurrentType;
 			if (currentType != null)
 				currentType.AddMemberType(name, type, lineNumber);
 		}
@@ -426,9 +432,9 @@ sealed class MemberRegistry : SymbolTableBase
 		if (name.Length == 0)
 			return;
 		
-		TypeEntry enumType = FindType(typeKey, 0);
+		ClassDefinition enumType = FindType(typeKey);
 		if (enumType != null)
-			enumType.AddName(name, false, SymbolOrigin.UserCode);
+			enumType.AddName(name, false, CodeOrigin.UserCode);
 		
 		String newName;
 		// Only renamed when upper-casing actually changes the name.
@@ -439,7 +445,7 @@ sealed class MemberRegistry : SymbolTableBase
 		
 		// Enum members are stored as global, constant, non-static fields with the enum's key as
 		// their type. Unlike fields, they are always indexed by name.
-		VariableEntry member = new VariableEntry(name, true, enumName, typeKey, false, false, typeKey, true, false, false, SymbolKind.EnumType, 0, false, "", "", true, new DeclaredType(), false, NameConflict.None, newName);
+		VariableEntry member = new VariableEntry(name, true, enumName, typeKey, false, false, typeKey, true, false, false, TypeCategory.EnumType, 0, false, "", "", true, new TemplateInfo(), false, NameConflict.None, newName);
 		if (!FieldsByType.ContainsKey(typeKey))
 			FieldsByType.Add(typeKey, new List<VariableEntry>());
 		
@@ -460,6 +466,10 @@ sealed class MemberRegistry : SymbolTableBase
 		if (scopes.Count > 0)
 			scopes.Pop();
 	}
+	/// <summary>
+	/// Forgets every method, field, local, class record and scope, and starts a new type scope; run
+	/// at the start of each conversion so nothing of one conversion reaches the next.
+	/// </summary>
 	public void Reset()
 	{
 		scopes.Clear();
@@ -467,11 +477,11 @@ sealed class MemberRegistry : SymbolTableBase
 		ResetTables();
 	}
 	/// <summary>
-	/// Drops locals declared at the given depth; used when leaving a block.
+	/// Drops locals declared at the given depth or deeper; used when leaving a block.
 	/// </summary>
 	public void TrimLocals(int depth)
 	{
-		SymbolListHelper.RemoveFromDepth(depth, Locals);
+		RemoveLocalsFromDepth(depth);
 	}
 	public void ClearLocals()
 	{
@@ -481,7 +491,7 @@ sealed class MemberRegistry : SymbolTableBase
 	{
 		pendingNames.Add(name);
 	}
-	public void RenameFieldsInType(ref String code, String typeName, bool useTypeNameAsKey, List<String> imports, ref int offset, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionState.Phase phase)
+	public void RenameFieldsInType(ref String code, String typeName, bool useTypeNameAsKey, List<String> imports, ref int offset, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionPasses.ConversionState phase)
 	{
 		if (FieldsByType.Count == 0)
 			return;
@@ -489,9 +499,9 @@ sealed class MemberRegistry : SymbolTableBase
 		String typeKey, ownerName;
 		
 		if (typeName.Length == 0) {
-			if (TypeContext.Instance.CurrentNamespace.Length > 0) {
-				typeKey = TypeContext.Instance.CurrentNamespace.Replace("::", ".");
-				ownerName = NameParser.GetSegment(typeKey, -1);
+			if (TypeScope.Current.CurrentNamespace.Length > 0) {
+				typeKey = TypeScope.Current.CurrentNamespace.Replace("::", ".");
+				ownerName = GetSegment(typeKey, -1);
 			}
 			else {
 				ownerName = "Globals";
@@ -502,7 +512,7 @@ sealed class MemberRegistry : SymbolTableBase
 			if (useTypeNameAsKey)
 				typeKey = typeName;
 			else
-				typeKey = TypeContext.Instance.CurrentTypePath;
+				typeKey = TypeScope.Current.CurrentTypePath;
 			
 			ownerName = typeName;
 		}
@@ -510,9 +520,9 @@ sealed class MemberRegistry : SymbolTableBase
 		List<VariableEntry> fields;
 		if (FieldsByType.TryGetValue(typeKey, out fields))
 			foreach (VariableEntry field in fields)
-				field.RenameInType(ref code, ownerName, imports, ref offset, output, inStaticContext, headerOnly, phase);
+				field.ConvertClassLevelReferences(ref code, ownerName, imports, ref offset, output, inStaticContext, headerOnly, phase);
 	}
-	public void RenameFieldsInOuterType(ref String code, String typeName, List<String> imports, ref int offset, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionState.Phase phase)
+	public void RenameFieldsInOuterType(ref String code, String typeName, List<String> imports, ref int offset, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionPasses.ConversionState phase)
 	{
 		if (FieldsByType.Count == 0)
 			return;
@@ -520,23 +530,23 @@ sealed class MemberRegistry : SymbolTableBase
 		if (typeName.Length == 0)
 			return;
 		
-		String typePath = TypeContext.Instance.CurrentTypePath;
+		String typePath = TypeScope.Current.CurrentTypePath;
 		
-		if (typePath.IndexOf('.') > -1 && TypeContext.Instance.CurrentTypeName.IndexOf('.') > -1) {
+		if (typePath.IndexOf('.') > -1 && TypeScope.Current.CurrentTypeName.IndexOf('.') > -1) {
 			int lastDot = typePath.LastIndexOf('.');
 			String outerTypePath = typePath.Substring(0, lastDot);
 			List<VariableEntry> fields;
 			if (FieldsByType.TryGetValue(outerTypePath, out fields))
 				foreach (VariableEntry field in fields)
-					field.RenameInOuterType(ref code, outerTypePath, typeName, imports, ref offset, output, inStaticContext, headerOnly, phase);
+					field.ConvertStaticOrGlobalReferences(ref code, outerTypePath, typeName, imports, ref offset, output, inStaticContext, headerOnly, phase);
 		}
 	}
-	public void RenameLocals(ref String code, List<String> imports, ref int offset, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionState.Phase phase)
+	public void RenameLocals(ref String code, List<String> imports, ref int offset, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionPasses.ConversionState phase)
 	{
 		foreach (VariableEntry local in Locals)
-			local.RenameInScope(ref code, imports, ref offset, output, inStaticContext, headerOnly, phase);
+			local.ConvertLocalReferences(ref code, imports, ref offset, output, inStaticContext, headerOnly, phase);
 	}
-	public void ConvertFieldAccesses(ref String code, String typeName, List<String> imports, ref int offset, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionState.Phase phase)
+	public void ConvertFieldAccesses(ref String code, String typeName, List<String> imports, ref int offset, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionPasses.ConversionState phase)
 	{
 		if (FieldsByName.Count == 0)
 			return;
@@ -544,25 +554,25 @@ sealed class MemberRegistry : SymbolTableBase
 		String ownerName;
 		
 		if (typeName.Length == 0) {
-			if (TypeContext.Instance.CurrentNamespace.Length == 0)
+			if (TypeScope.Current.CurrentNamespace.Length == 0)
 				ownerName = "Globals";
 			else
-				ownerName = NameParser.GetSegment(TypeContext.Instance.GetDottedNamespace(), -1);
+				ownerName = GetSegment(TypeScope.Current.GetDottedNamespace(), -1);
 		}
 		else
 			ownerName = typeName;
 		
 		int dotIndex = -1;
-		while ((dotIndex = CodeText.IndexOfCodeChar(code, '.', dotIndex + 1)) > -1) {
-			if (App.IsCancelled)
+		while ((dotIndex = IndexOfCodeChar(code, '.', dotIndex + 1)) > -1) {
+			if (App.CancelRequested)
 				return;
 			
 			int memberStart = dotIndex + 1;
-			String memberName = NameParser.ReadIdentifier(code, memberStart);
+			String memberName = ReadIdentifier(code, memberStart);
 			List<VariableEntry> fields;
-			if (memberName.Length > 0 && !CodeText.IsWordEndingAt(code, dotIndex - 1, Keywords.ThisKeyword, false, false, true) && !CodeText.IsWordEndingAt(code, dotIndex - 1, Keywords.BaseKeyword, false, false, true) && FieldsByName.TryGetValue(memberName, out fields))
+			if (memberName.Length > 0 && !IsWordEndingAt(code, dotIndex - 1, ThisKeyword) && !IsWordEndingAt(code, dotIndex - 1, Keywords.Base) && FieldsByName.TryGetValue(memberName, out fields))
 				foreach (VariableEntry field in fields)
-					if (field.ConvertAccess(ref code, ref memberStart, ownerName, imports, ref offset, output, inStaticContext, headerOnly, phase)) {
+					if (field.ConvertGlobalReference(ref code, ref memberStart, ownerName, imports, ref offset, output, inStaticContext, headerOnly, phase)) {
 						dotIndex = memberStart;
 						break;
 					}
@@ -581,7 +591,18 @@ sealed class MemberRegistry : SymbolTableBase
 	public void ReportConflict(String name, NameConflict conflict)
 	{
 		if (conflict == NameConflict.MemberNamedSameAsNestedType)
-			ConversionNotes.Add(NoteKind.MemberNamedSameAsNestedType);
+			Notes.Add(ConversionNote.MemberNamedSameAsNestedType);
 	}
 	public static readonly MemberRegistry Instance = new MemberRegistry();
+
+	/// <summary>
+	/// The same registry under the name the passes use.
+	/// </summary>
+	public static MemberRegistry Current
+	{
+		get
+		{
+			return Instance;
+		}
+	}
 }

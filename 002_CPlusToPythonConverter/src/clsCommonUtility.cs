@@ -4,11 +4,83 @@ using System.Collections.Generic;
 internal static class clsCommonUtility
 {
     /// <summary>
+    /// Names from Python's typing module that the type hints of this conversion use, for a
+    /// "from typing import ..." line.
+    /// </summary>
+    public static readonly SortedSet<string> TypingImports = new SortedSet<string>();
+
+    /// <summary>
+    /// Forgets the typing names; run at the start of each conversion.
+    /// </summary>
+    public static void Reset()
+    {
+        TypingImports.Clear();
+    }
+
+    /// <summary>
+    /// The comma-separated arguments inside the outermost angle brackets: "&lt;int, map&lt;K, V&gt;&gt;"
+    /// gives "int" and "map&lt;K, V&gt;". Text without brackets is taken as the list itself.
+    /// </summary>
+    private static List<string> GetContentsWithinOutermostBrackets(string text)
+    {
+        List<string> arguments = new List<string>();
+        string inner = text.Trim();
+        int open = inner.IndexOf('<');
+        int close = inner.LastIndexOf('>');
+        if (open > -1 && close > open)
+        {
+            inner = inner.Substring(open + 1, close - open - 1);
+        }
+        foreach (string argument in SplitTopLevel(inner))
+        {
+            if (argument.Trim().Length > 0)
+            {
+                arguments.Add(argument.Trim());
+            }
+        }
+        return arguments;
+    }
+
+    /// <summary>
+    /// Splits a type such as "std::vector&lt;int&gt;[]" or "int*" into its name ("std::vector",
+    /// "int"), its template arguments ("&lt;int&gt;") and a suffix ("[]" or "*") that marks an
+    /// array or pointer, which the hint shows as a list.
+    /// </summary>
+    private static void GetNameArgsAndNullableSuffix(string type, out string name, out string arguments, out string suffix)
+    {
+        string text = type.Trim();
+        if (text.StartsWith("const "))
+        {
+            text = text.Substring("const ".Length).Trim();
+        }
+        suffix = "";
+        while (text.EndsWith("[]") || text.EndsWith("*") || text.EndsWith("&"))
+        {
+            if (!text.EndsWith("&"))
+            {
+                suffix = (text.EndsWith("[]") ? "[]" : "*") + suffix;
+            }
+            text = text.EndsWith("[]") ? text.Substring(0, text.Length - 2).TrimEnd() : text.Substring(0, text.Length - 1).TrimEnd();
+        }
+        int open = text.IndexOf('<');
+        if (open > -1 && text.EndsWith(">"))
+        {
+            name = text.Substring(0, open).Trim();
+            arguments = text.Substring(open);
+        }
+        else
+        {
+            name = text;
+            arguments = "";
+        }
+    }
+
+    /// <summary>
     /// Maps a type name to a Python type hint. Primitive names map directly. Other types are
     /// wrapped in Optional unless the outer-level-only option limits it. A non-empty typeSuffix
-    /// adds a List layer. Imports are recorded only when context is non-null.
+    /// adds a List layer. The typing names used are recorded in TypingImports only when context is non-null.
     /// </summary>
-    internal static string CheckForNullableType(string typeArg, string argValue, string typeSuffix, clsMethods.ConversionContext context, bool isValueType = false)
+    internal static string CheckForNullableType(string typeArg, string argValue, string typeSuffix, ConversionPasses.ConversionState context, bool isValueType = false)
     {
         bool nullableCheckOnly = true;
         var replacement = "";
@@ -36,13 +108,13 @@ internal static class clsCommonUtility
                 string typeArgsString = "";
                 if (argValue.Length > 0)
                 {
-                    List<string> typeArgContents = TypeUtility.GetContentsWithinOutermostBrackets(argValue);
+                    List<string> typeArgContents = GetContentsWithinOutermostBrackets(argValue);
                     for (int typeArgIndex = 0; typeArgIndex < typeArgContents.Count; ++typeArgIndex)
                     {
                         if (typeArgIndex > 0)
                             typeArgsString += ", ";
                         string currTypeArgName, currTypeArgsString, currTypeNullSuffix;
-                        CSharpUtilities.GetNameArgsAndNullableSuffix(typeArgContents[typeArgIndex], out currTypeArgName, out currTypeArgsString, out currTypeNullSuffix);
+                        GetNameArgsAndNullableSuffix(typeArgContents[typeArgIndex], out currTypeArgName, out currTypeArgsString, out currTypeNullSuffix);
                         // Type arguments are converted as value types, so with the
                         // outer-level-only option they are not wrapped in Optional.
                         typeArgsString += CheckForNullableType(currTypeArgName, currTypeArgsString, currTypeNullSuffix, context, true);
@@ -54,14 +126,14 @@ internal static class clsCommonUtility
                     replacement = "List";
                     nullableCheckOnly = false;
                     if (context != null)
-                        context.TypingImports.AddList();
+                        TypingImports.Add("List");
                 }
                 else if (typeArg == "dict")
                 {
                     replacement = "Dict";
                     nullableCheckOnly = false;
                     if (context != null)
-                        context.TypingImports.AddDict();
+                        TypingImports.Add("Dict");
                 }
                 else if (typeArg == "optional" || typeArg == "std::optional")
                 {
@@ -72,12 +144,12 @@ internal static class clsCommonUtility
                 }
                 else
                 {
-                    clsStructOrClass possibleStructInfo = CodeDOM.NamedTypesFoundInCode.IsExtantType(typeArg, TypeUtility.IsGenericTypeToLeft(argValue));
-                    if (possibleStructInfo != null && possibleStructInfo.TypeEnumIdentity == enumTypeIdentities.FunctionPointerType)
+                    bool isFunctionPointerType = SourcePreparation.IsFunctionPointerType(typeArg);
+                    if (isFunctionPointerType)
                     {
                         replacement = "Callable";
                         if (context != null)
-                            context.TypingImports.AddCallable();
+                            TypingImports.Add("Callable");
                     }
                     else
                     {
@@ -98,11 +170,11 @@ internal static class clsCommonUtility
                 // because the List layer below adds Optional itself.
                 if (typeSuffix.Length == 0 || !Options.MiscOptions.OuterPythonTypeHintLevelOnly)
                 {
-                    if (!clsBaseUtil.StartsWith(replacement, "Optional["))
+                    if (!TextTools.StartsWith(replacement, "Optional["))
                     {
                         replacement = "Optional[" + replacement + "]";
                         if (context != null)
-                            context.TypingImports.AddOptional();
+                            TypingImports.Add("Optional");
                     }
                 }
             }
@@ -120,13 +192,51 @@ internal static class clsCommonUtility
             {
                 replacement = "Optional[List[" + replacement + "]]";
                 if (context != null)
-                    context.TypingImports.AddOptional();
+                    TypingImports.Add("Optional");
             }
 
             if (context != null)
-                context.TypingImports.AddList();
+                TypingImports.Add("List");
         }
 
         return replacement;
+    }
+
+    /// <summary>
+    /// Splits text at the commas that stand outside brackets (angle brackets included) and literals.
+    /// </summary>
+    private static List<string> SplitTopLevel(string text)
+    {
+        List<string> parts = new List<string>();
+        int depth = 0;
+        int start = 0;
+        for (int i = 0; i < text.Length; i++)
+        {
+            char c = text[i];
+            if (c == '"' || c == '\'')
+            {
+                int end = i + 1;
+                while (end < text.Length && text[end] != c)
+                {
+                    end += text[end] == '\\' ? 2 : 1;
+                }
+                i = end;
+            }
+            else if (c == '(' || c == '[' || c == '{' || c == '<')
+            {
+                depth++;
+            }
+            else if (c == ')' || c == ']' || c == '}' || c == '>')
+            {
+                depth--;
+            }
+            else if (c == ',' && depth == 0)
+            {
+                parts.Add(text.Substring(start, i - start));
+                start = i + 1;
+            }
+        }
+        parts.Add(text.Substring(start));
+        return parts;
     }
 }

@@ -1,4 +1,4 @@
-internal partial class frmMiscOptions : BaseForm {
+internal partial class frmMiscOptions : CPPtoPython.StyledForm {
     /// <summary>
     /// Loads the current option values into the controls; nothing is written back to Options unless
     /// OK is clicked, so Cancel or closing the dialog discards every edit.

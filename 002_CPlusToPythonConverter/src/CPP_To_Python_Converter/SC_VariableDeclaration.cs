@@ -2,52 +2,49 @@ using System ;
 using System.Collections.Generic ;
 using System.Text ;
 
-namespace CPP_To_Python_Converter
-{
-
 //***************************************************************************************
-//                                    SC_VariableDeclaration
+//                                        VariableEntry
 //***************************************************************************************
 
-internal class SC_VariableDeclaration : SC_TypedDeclaration
+internal class VariableEntry : TypedDeclaration
     {
 
 //----------------------------------------------------------------------------------------
 //                                         Properties
 //----------------------------------------------------------------------------------------
 
-public SC_TypeInfo TypeInfo { get ; private set ; }
+public CastInfo TypeInfo { get ; private set ; }
 
-public SC_VariableContext Context { get ; private set ; }
+public NameConflict NameConflict { get ; private set ; }
 
-public string ReplacementName { get ; private set ; }
+public string RenamedName { get ; private set ; }
 
 //----------------------------------------------------------------------------------------
 //                                        Constructor
 //----------------------------------------------------------------------------------------
 
-public SC_VariableDeclaration (string name, bool isStatic, string ownerClassName, string ownerNamespace, bool isGlobal, 
-                                                        bool isNamespaceLevel, string typeName, bool isConst, bool isPointer, 
-                                                                bool isReference, DeclarationKind kind, int lineNumber, bool isArray, 
-                                                              string arrayDimensions, string initializer, bool isField, 
-                                                                     TypeModifiers modifiers, bool isNullable, 
-                                                                          SC_VariableContext context, string replacementName) 
-        : base (name, isStatic, isField, isConst, isGlobal, isNamespaceLevel, ownerClassName, ownerNamespace, lineNumber)
+public VariableEntry (string name, bool isMember, string ownerClassName, string ownerNamespace, bool isStatic, 
+                                                        bool isConstructorParameter, string typeName, bool isGlobal, bool isPointer, 
+                                                                bool isReference, TypeCategory kind, int depth, bool isStringLike, 
+                                                              string templateArguments, string arraySuffix, bool isConstant, 
+                                                                     TemplateInfo modifiers, bool isNullable, 
+                                                                          NameConflict conflict, string renamedName) 
+        : base (name, isMember, isStatic, isGlobal, isConstructorParameter, ownerClassName, ownerNamespace, depth)
     {
-    Context = context ;
-    ReplacementName = replacementName ;
-    TypeInfo = new SC_TypeInfo (typeName, isPointer, isReference, kind, isArray, arrayDimensions, initializer, modifiers, isNullable) ;
+    NameConflict = conflict ;
+    RenamedName = renamedName ;
+    TypeInfo = new CastInfo (typeName, isPointer, isReference, kind, isStringLike, templateArguments, arraySuffix, modifiers, isNullable) ;
     }
 
 //----------------------------------------------------------------------------------------
 //                                     OriginalDeclaration
 //----------------------------------------------------------------------------------------
 
-public new SC_VariableDeclaration OriginalDeclaration 
+public new VariableEntry OriginalDeclaration 
     {
     get 
         {
-        return (SC_VariableDeclaration) base.OriginalDeclaration ;
+        return (VariableEntry) base.OriginalDeclaration ;
         }
     }
 
@@ -76,21 +73,21 @@ public override bool ResolveIndexer (string indexExpression, out string elementT
 
 public bool ConvertGlobalReference (ref string statement, ref int identifierIndex, string currentScope, List <string> lines, 
                                                     ref int lineIndex, StringBuilder output, bool isInFunctionBody, 
-                                                                bool pointerOperatorsOnly, SC_ClassConverter.Options options)
+                                                                bool pointerOperatorsOnly, ConversionPasses.ConversionState state)
     {
-    if (DeclaredName.Length > 0)
+    if (Identifier.Length > 0)
         {
         // In pointer-operators-only mode a type that overloads neither '->' nor unary '*' has
         // nothing to rewrite, so the search is skipped.
-        if (pointerOperatorsOnly && ! TypeInfo.OverloadsIndirection && ! TypeInfo.OverloadsDereference)
+        if (pointerOperatorsOnly && ! TypeInfo.HasIndirectionOperator && ! TypeInfo.HasDereferenceOperator)
             {
             return false ;
             }
         string qualifier ;
         int qualifierIndex, identifierEnd ;
-        if (ReferenceFinder.FindQualifiedReference (statement, Identifier, identifierIndex, ReferenceScope.Global, IsStatic, 
-                                                    OwnerClassName, OwnerNamespace, OwnerScope, out qualifier, currentScope, 
-                                                    out qualifierIndex, out identifierEnd, isInFunctionBody, CodeOrigin.UserCode, false))
+        if (ReferenceFinder.FindQualifiedReference (statement, Identifier, identifierIndex, Scope.Global, IsStatic, 
+                                                    OwnerClassName, OwnerScope, out qualifier, currentScope, 
+                                                    out qualifierIndex, out identifierEnd))
             {
             // A static global is qualified before the shared conversion, so that step sees the
             // final qualifier and the shifted indexes.
@@ -100,17 +97,17 @@ public bool ConvertGlobalReference (ref string statement, ref int identifierInde
                                                                                         ref identifierEnd, ref identifierIndex) ;
                 }
             ConvertReference (ref statement, qualifier, pointerOperatorsOnly, lines, ref lineIndex, output, ref qualifierIndex, 
-                                                            ref identifierIndex, ref identifierEnd, isInFunctionBody, options) ;
+                                                            ref identifierIndex, ref identifierEnd, isInFunctionBody, state) ;
             return true ;
             }
         // The three attempts are tried in order and the first that succeeds ends the call, so one
         // call rewrites at most one kind of reference.
-        if (TypeInfo.ConvertTypeReferences (ref statement, this, ReferenceScope.Global, isInFunctionBody, currentScope))
+        if (TypeInfo.HandleCase (ref statement, this, Scope.Global, isInFunctionBody, currentScope))
             {
             return true ;
             }
         if (TypeInfo.HasMemberAccessConversions && ! pointerOperatorsOnly && 
-            ConvertGlobalMemberAccess (ref statement, ReferenceScope.Global, currentScope, isInFunctionBody, lines, ref lineIndex, 
+            ConvertGlobalMemberAccess (ref statement, Scope.Global, currentScope, isInFunctionBody, lines, ref lineIndex, 
                                                                                                             ref identifierIndex))
             {
             return true ;
@@ -123,22 +120,19 @@ public bool ConvertGlobalReference (ref string statement, ref int identifierInde
 //                                  ConvertGlobalMemberAccess
 //----------------------------------------------------------------------------------------
 
-private bool ConvertGlobalMemberAccess (ref string statement, ReferenceScope scope, string currentScope, bool isInFunctionBody, 
+private bool ConvertGlobalMemberAccess (ref string statement, Scope scope, string currentScope, bool isInFunctionBody, 
                                                                 List <string> lines, ref int lineIndex, ref int identifierIndex)
     {
     string qualifier, memberName ;
     int referenceStart, referenceEnd ;
-    if (ReferenceFinder.FindMemberAccessReference (statement, Identifier, identifierIndex, scope, false, OwnerClassName, 
-                                                   OwnerNamespace, OwnerScope, out qualifier, out memberName, currentScope, 
-                                                   out referenceStart, out referenceEnd, 
-                                                   new ReferenceOptions (true, false, false, true, -1, -1, false, false), 
-                                                   isInFunctionBody, CodeOrigin.UserCode, null, false, false))
+    if (ReferenceFinder.FindMemberAccessReference (statement, Identifier, identifierIndex, out qualifier, out memberName, 
+                                                   out referenceStart, out referenceEnd))
         {
         // The conversion may insert or remove text before the reference; the difference in its
         // start is added to identifierIndex so the index still points at the identifier.
         int originalStart = referenceStart ;
-        TypeInfo.ConvertReference (ref statement, qualifier, false, true, lines, ref lineIndex, ref referenceStart, ref referenceEnd, 
-                                                                                            memberName, false, isInFunctionBody) ;
+        CastInfo.ConvertUsage (TypeInfo, ref statement, false, lines, ref lineIndex, ref referenceStart, ref referenceEnd, 
+                                                                                            false, false) ;
         identifierIndex = identifierIndex + (referenceStart - originalStart) ;
         return true ;
         }
@@ -151,14 +145,14 @@ private bool ConvertGlobalMemberAccess (ref string statement, ReferenceScope sco
 
 public void ConvertClassLevelReferences (ref string statement, string currentScope, List <string> lines, ref int lineIndex, 
                                                     StringBuilder output, bool isInFunctionBody, bool pointerOperatorsOnly, 
-                                                                                        SC_ClassConverter.Options options)
+                                                                                        ConversionPasses.ConversionState state)
     {
     // A cheap whole-word check first avoids the full reference search on statements that do not
     // mention the name.
-    if (StringFunctions.IndexOfWord (statement, Identifier, 0, false, true) > -1)
+    if (LineTools.IndexOfWord (statement, Identifier, 0, true) > -1)
         {
-        ConvertReferences (ref statement, ReferenceScope.ClassLevel, currentScope, lines, ref lineIndex, output, isInFunctionBody, 
-                                                                                                pointerOperatorsOnly, options) ;
+        ConvertReferences (ref statement, Scope.ClassLevel, currentScope, lines, ref lineIndex, output, isInFunctionBody, 
+                                                                                                pointerOperatorsOnly, state) ;
         }
     }
 
@@ -168,25 +162,25 @@ public void ConvertClassLevelReferences (ref string statement, string currentSco
 
 public void ConvertStaticOrGlobalReferences (ref string statement, string classScope, string globalScope, List <string> lines, 
                                                     ref int lineIndex, StringBuilder output, bool isInFunctionBody, 
-                                                                bool pointerOperatorsOnly, SC_ClassConverter.Options options)
+                                                                bool pointerOperatorsOnly, ConversionPasses.ConversionState state)
     {
     // Static members are resolved in class scope, and global or namespace-level variables in the
     // global scope; other variables are left alone.
     if (IsStatic)
         {
-        if (StringFunctions.IndexOfWord (statement, Identifier, 0, false, true) > -1)
+        if (LineTools.IndexOfWord (statement, Identifier, 0, true) > -1)
             {
-            ConvertReferences (ref statement, ReferenceScope.ClassLevel, classScope, lines, ref lineIndex, output, isInFunctionBody, 
-                                                                                                    pointerOperatorsOnly, options) ;
+            ConvertReferences (ref statement, Scope.ClassLevel, classScope, lines, ref lineIndex, output, isInFunctionBody, 
+                                                                                                    pointerOperatorsOnly, state) ;
             return ;
             }
         }
     else if (IsGlobal || IsNamespaceLevel)
         {
-        if (StringFunctions.IndexOfWord (statement, Identifier, 0, false, true) > -1)
+        if (LineTools.IndexOfWord (statement, Identifier, 0, true) > -1)
             {
-            ConvertReferences (ref statement, ReferenceScope.Global, globalScope, lines, ref lineIndex, output, isInFunctionBody, 
-                                                                                                    pointerOperatorsOnly, options) ;
+            ConvertReferences (ref statement, Scope.Global, globalScope, lines, ref lineIndex, output, isInFunctionBody, 
+                                                                                                    pointerOperatorsOnly, state) ;
             }
         }
     }
@@ -196,13 +190,13 @@ public void ConvertStaticOrGlobalReferences (ref string statement, string classS
 //----------------------------------------------------------------------------------------
 
 public void ConvertLocalReferences (ref string statement, List <string> lines, ref int lineIndex, StringBuilder output, 
-                                        bool isInFunctionBody, bool pointerOperatorsOnly, SC_ClassConverter.Options options)
+                                        bool isInFunctionBody, bool pointerOperatorsOnly, ConversionPasses.ConversionState state)
     {
     // Local references are looked up with an empty scope.
-    if (StringFunctions.IndexOfToken (statement, Identifier, 0, true) > -1)
+    if (LineTools.IndexOfWord (statement, Identifier, 0, true) > -1)
         {
-        ConvertReferences (ref statement, ReferenceScope.Local, "", lines, ref lineIndex, output, isInFunctionBody, 
-                                                                                                pointerOperatorsOnly, options) ;
+        ConvertReferences (ref statement, Scope.Local, "", lines, ref lineIndex, output, isInFunctionBody, 
+                                                                                                pointerOperatorsOnly, state) ;
         }
     }
 
@@ -210,11 +204,11 @@ public void ConvertLocalReferences (ref string statement, List <string> lines, r
 //                                      ConvertReferences
 //----------------------------------------------------------------------------------------
 
-private void ConvertReferences (ref string statement, ReferenceScope scope, string currentScope, List <string> lines, 
+private void ConvertReferences (ref string statement, Scope scope, string currentScope, List <string> lines, 
                                         ref int lineIndex, StringBuilder output, bool isInFunctionBody, 
-                                                        bool pointerOperatorsOnly, SC_ClassConverter.Options options)
+                                                        bool pointerOperatorsOnly, ConversionPasses.ConversionState state)
     {
-    if (pointerOperatorsOnly && ! TypeInfo.OverloadsIndirection && ! TypeInfo.OverloadsDereference)
+    if (pointerOperatorsOnly && ! TypeInfo.HasIndirectionOperator && ! TypeInfo.HasDereferenceOperator)
         {
         return ;
         }
@@ -222,7 +216,7 @@ private void ConvertReferences (ref string statement, ReferenceScope scope, stri
     // Each pass searches from one past the previous match; since ConvertReference moves
     // identifierIndex past any inserted prefix, the same occurrence is not found and rewritten
     // twice.
-    while ((identifierIndex = StringFunctions.IndexOfWord (statement, Identifier, identifierIndex + 1, false, true)) > -1)
+    while ((identifierIndex = LineTools.IndexOfWord (statement, Identifier, identifierIndex + 1, true)) > -1)
         {
         // The check runs once per occurrence, so a cancel leaves the statement partly converted.
         if (App.CancelRequested)
@@ -232,16 +226,16 @@ private void ConvertReferences (ref string statement, ReferenceScope scope, stri
         string qualifier ;
         int qualifierIndex, identifierEnd ;
         if (ReferenceFinder.FindQualifiedReference (statement, Identifier, identifierIndex, scope, IsStatic, OwnerClassName, 
-                                                    OwnerNamespace, OwnerScope, out qualifier, currentScope, out qualifierIndex, 
-                                                    out identifierEnd, isInFunctionBody, CodeOrigin.UserCode, false))
+                                                    OwnerScope, out qualifier, currentScope, out qualifierIndex, 
+                                                    out identifierEnd))
             {
             ConvertReference (ref statement, qualifier, pointerOperatorsOnly, lines, ref lineIndex, output, ref qualifierIndex, 
-                                                            ref identifierIndex, ref identifierEnd, isInFunctionBody, options) ;
+                                                            ref identifierIndex, ref identifierEnd, isInFunctionBody, state) ;
             }
         }
     // Type and member-access conversions run after every direct occurrence, so they see the
     // qualified text.
-    TypeInfo.ConvertTypeReferences (ref statement, this, scope, isInFunctionBody, currentScope) ;
+    TypeInfo.HandleCase (ref statement, this, scope, isInFunctionBody, currentScope) ;
     if (TypeInfo.HasMemberAccessConversions && ! pointerOperatorsOnly)
         {
         ConvertMemberAccessReferences (ref statement, scope, currentScope, isInFunctionBody, lines, ref lineIndex) ;
@@ -252,11 +246,11 @@ private void ConvertReferences (ref string statement, ReferenceScope scope, stri
 //                                ConvertMemberAccessReferences
 //----------------------------------------------------------------------------------------
 
-private void ConvertMemberAccessReferences (ref string statement, ReferenceScope scope, string currentScope, bool isInFunctionBody, 
+private void ConvertMemberAccessReferences (ref string statement, Scope scope, string currentScope, bool isInFunctionBody, 
                                                                                         List <string> lines, ref int lineIndex)
     {
     int identifierIndex = -1 ;
-    while ((identifierIndex = StringFunctions.IndexOfWord (statement, Identifier, identifierIndex + 1, false, true)) > -1)
+    while ((identifierIndex = LineTools.IndexOfWord (statement, Identifier, identifierIndex + 1, true)) > -1)
         {
         if (App.CancelRequested)
             {
@@ -264,15 +258,12 @@ private void ConvertMemberAccessReferences (ref string statement, ReferenceScope
             }
         string qualifier, memberName ;
         int referenceStart, referenceEnd ;
-        if (ReferenceFinder.FindMemberAccessReference (statement, Identifier, identifierIndex, scope, false, OwnerClassName, 
-                                                       OwnerNamespace, OwnerScope, out qualifier, out memberName, currentScope, 
-                                                       out referenceStart, out referenceEnd, 
-                                                       new ReferenceOptions (true, false, false, true, -1, -1, false, false), 
-                                                       isInFunctionBody, CodeOrigin.UserCode, null, false, false))
+        if (ReferenceFinder.FindMemberAccessReference (statement, Identifier, identifierIndex, out qualifier, out memberName, 
+                                                       out referenceStart, out referenceEnd))
             {
             int originalStart = referenceStart ;
-            TypeInfo.ConvertReference (ref statement, qualifier, false, true, lines, ref lineIndex, ref referenceStart, 
-                                                                    ref referenceEnd, memberName, false, isInFunctionBody) ;
+            CastInfo.ConvertUsage (TypeInfo, ref statement, false, lines, ref lineIndex, ref referenceStart, 
+                                                                    ref referenceEnd, false, false) ;
             // This keeps the loop position in step after text is inserted or removed before the
             // reference.
             identifierIndex += referenceStart - originalStart ;
@@ -286,17 +277,17 @@ private void ConvertMemberAccessReferences (ref string statement, ReferenceScope
 
 private void ConvertReference (ref string statement, string qualifier, bool pointerOperatorsOnly, List <string> lines, 
                                     ref int lineIndex, StringBuilder output, ref int qualifierIndex, ref int identifierIndex, 
-                                        ref int identifierEnd, bool isInFunctionBody, SC_ClassConverter.Options options)
+                                        ref int identifierEnd, bool isInFunctionBody, ConversionPasses.ConversionState state)
     {
-    if (options.QualifyStaticMembers)
+    if (! pointerOperatorsOnly)
         {
         if (qualifier.Length == 0)
             {
-            // With no written qualifier, a static member is prefixed with its class name inside
-            // nested types, nested output scopes or lambdas, and a member of Globals is prefixed
-            // when QualifyGlobals is set. For example, "count" in a lambda becomes "Owner.count".
-            if (IsStatic && (ConversionState.Instance.NestedTypeDepth > 0 || Output.IsInsideNestedScope (output)) || 
-                (IsStatic && ConversionState.Instance.LambdaDepth > 0 || options.QualifyGlobals && OwnerClassName == "Globals"))
+            // With no written qualifier, a static member is prefixed with its class name inside a
+            // class or the global-code output, and so is a member of Globals written into the
+            // global-code output. For example, "count" becomes "Owner.count".
+            if (IsStatic && (TypeScope.Current.ClassDepth > 0 || GlobalScope.IsGlobalOutput (output)) || 
+                (GlobalScope.IsGlobalOutput (output) && OwnerClassName == "Globals"))
                 {
                 qualifier = OwnerClassName ;
                 string prefix = OwnerClassName + "." ;
@@ -306,18 +297,18 @@ private void ConvertReference (ref string statement, string qualifier, bool poin
                 }
             }
         else if (IsStatic && OwnerClassName.Length > qualifier.Length && 
-                 StringFunctions.EndsWithToken (OwnerClassName, -1, qualifier, false, false, true) && 
-                 ConversionState.Instance.NestedTypeDepth == 0 && ConversionState.Instance.LambdaDepth > 0)
+                 CallMatcher.EndsWithAt (OwnerClassName, -1, qualifier) && 
+                 TypeScope.Current.ClassDepth == 0)
             {
-            statement = StringFunctions.ReplaceAt (statement, qualifierIndex, qualifier.Length, OwnerClassName) ;
+            statement = LineTools.ReplaceAt (statement, qualifierIndex, qualifier.Length, OwnerClassName) ;
             identifierIndex = identifierIndex + (OwnerClassName.Length - qualifier.Length) ;
             identifierEnd = identifierEnd + (OwnerClassName.Length - qualifier.Length) ;
             qualifier = OwnerClassName ;
             }
         }
     int originalQualifierIndex = qualifierIndex ;
-    TypeInfo.ConvertReference (ref statement, qualifier, IsStatic, false, lines, ref lineIndex, ref qualifierIndex, ref identifierEnd, 
-                                                                                        "", pointerOperatorsOnly, isInFunctionBody) ;
+    CastInfo.ConvertUsage (TypeInfo, ref statement, false, lines, ref lineIndex, ref qualifierIndex, ref identifierEnd, 
+                                                                                        pointerOperatorsOnly, false) ;
     // This keeps identifierIndex relative to the text after any change that TypeInfo makes to the
     // qualifier.
     identifierIndex = identifierIndex + (qualifierIndex - originalQualifierIndex) ;
@@ -332,24 +323,24 @@ private void ConvertReference (ref string statement, string qualifier, bool poin
         }
     // The renaming below is applied only if the identifier is still at identifierIndex after this
     // adjustment.
-    TypeInfo.AdjustReference (ref statement, Identifier, identifierIndex, identifierEnd) ;
+    TypeInfo.UpdateMemberPointer (ref statement, Identifier, identifierIndex, identifierEnd) ;
     if (Identifier != "this" && Identifier != "base" && identifierIndex < statement.Length && 
-        StringFunctions.MatchesAt (statement, identifierIndex, Identifier, false, true, true))
+        LineTools.HasAt (statement, identifierIndex, Identifier, false, false, true))
         {
         string prefix = "" ;
         // A replacement name is swapped in first, and self is then inserted in front of it, so the
         // result is "self.newName".
-        if (ReplacementName.Length > 0)
+        if (RenamedName.Length > 0)
             {
             if (IsInstanceField && qualifier.Length == 0 && ! IsStatic && ! SuppressSelfQualifier)
                 {
-                prefix = Constants.SELF_KEYWORD ;
+                prefix = "self" ;
                 }
-            statement = StringFunctions.ReplaceAt (statement, identifierIndex, Identifier.Length, ReplacementName) ;
+            statement = LineTools.ReplaceAt (statement, identifierIndex, Identifier.Length, RenamedName) ;
             }
         else if (IsInstanceField && qualifier.Length == 0 && ! IsStatic && ! SuppressSelfQualifier)
             {
-            prefix = Constants.SELF_KEYWORD ;
+            prefix = "self" ;
             }
         if (prefix.Length > 0)
             {
@@ -370,23 +361,23 @@ private bool ConvertStaticMethodCallOnInstance (ref string statement, int identi
     // A call through an instance to a static method, such as "obj.f(x)", has its variable name
     // replaced by the type name, giving "T.f(x)". The lookup uses the full call text, including
     // the arguments.
-    if (! IsStatic && identifierEnd < statement.Length && StringFunctions.MatchesAt (statement, identifierEnd, '.', true))
+    if (! IsStatic && identifierEnd < statement.Length && LineTools.HasAt (statement, identifierEnd, '.', true))
         {
-        string memberName = Identifiers.GetIdentifierAt (statement, identifierEnd + 1) ;
+        string memberName = IdentifierTools.WordAfter (statement, identifierEnd + 1) ;
         if (memberName.Length > 0)
             {
-            int memberIndex = TextFunctions.IndexOfOrdinal (statement, memberName, identifierEnd + 1) ;
-            if (StringFunctions.NextNonSpaceChar (statement, memberIndex + memberName.Length) == '(')
+            int memberIndex = TextTools.IndexOf (statement, memberName, identifierEnd + 1) ;
+            if (LineTools.NextNonSpaceChar (statement, memberIndex + memberName.Length) == '(')
                 {
                 int openParenIndex = statement.IndexOf ('(', memberIndex + memberName.Length) ;
-                int closeParenIndex = Brackets.MatchingCloseParen (statement, openParenIndex) ;
+                int closeParenIndex = Parentheses.FindClosing (statement, openParenIndex) ;
                 if (closeParenIndex > -1)
                     {
                     string memberCall = statement.Substring (memberIndex, 1 + closeParenIndex - memberIndex) ;
-                    SC_MemberDeclaration member = SymbolTable.Instance.FindMember (TypeInfo.Name + "." + memberCall, true) ;
+                    MethodEntry member = MemberRegistry.Current.FindMethod (TypeInfo.ClassType, memberCall) ;
                     if (member != null && member.IsStatic)
                         {
-                        statement = StringFunctions.ReplaceAt (statement, identifierIndex, Identifier.Length, TypeInfo.Name) ;
+                        statement = LineTools.ReplaceAt (statement, identifierIndex, Identifier.Length, TypeInfo.ClassType) ;
                         return true ;
                         }
                     }
@@ -408,19 +399,17 @@ public void ApplyTemplateArguments (List <string> templateParameters, List <stri
         {
         for (int index = 0 ; index < templateParameters.Count ; index ++)
             {
-            if (TypeInfo.Name == templateParameters [index])
+            if (TypeInfo.ClassType == templateParameters [index])
                 {
                 string typeName, arrayDimensions, initializer ;
-                TypeParser.SplitType (templateArguments [index], out typeName, out arrayDimensions, out initializer) ;
+                VariableTypeBase.SplitType (templateArguments [index], out typeName, out arrayDimensions, out initializer) ;
                 // The new type info drops the pointer, reference, array, nullable and modifier
                 // settings of the old type and keeps only what SplitType returns.
-                TypeInfo = new SC_TypeInfo (typeName, false, false, SymbolTable.Instance.GetDeclarationKind (typeName), false, 
-                                                                        arrayDimensions, initializer, new TypeModifiers (), false) ;
+                TypeInfo = new CastInfo (typeName, false, false, MemberRegistry.Current.GetTypeCategory (typeName), false, 
+                                                                        arrayDimensions, initializer, new TemplateInfo (), false) ;
                 return ;
                 }
             }
         }
     }
     }
-
-}

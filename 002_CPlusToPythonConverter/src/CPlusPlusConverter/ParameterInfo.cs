@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace CPlusPlusConverter
-{
     /// <summary>
     /// Describes the declared type of one variable or parameter and rewrites each use of that
     /// variable so the converted code keeps the C++ meaning. Array, list and indexer element types
     /// are held as nested instances so subscripted uses can be followed down to the element type.
     /// </summary>
-    internal sealed class ParameterInfo : VariableTypeBase
+    internal sealed class CastInfo : VariableTypeBase
     {
         private readonly TypeUsageUpdater UsageUpdater;
         private readonly bool IsUnmappedType;
@@ -26,14 +24,14 @@ namespace CPlusPlusConverter
         private readonly bool IsPrimitiveType;
         private readonly bool IsStringType;
         private readonly bool IsReferenceLikeType;
-        private readonly System.Collections.Generic.List<IndexerInfo> Indexers;
+        private readonly System.Collections.Generic.List<MethodEntry> Indexers;
         private readonly System.Collections.Generic.List<MemberReplacement> MemberReplacements;
         private bool IsSTLVectorType;
         private bool IsSTLMapType;
         private bool IsSTLPairType;
-        private ParameterInfo ArrayElementParam;
-        private ParameterInfo ListElementParam;
-        private ParameterInfo IndexerElementParam;
+        private CastInfo ArrayElementParam;
+        private CastInfo ListElementParam;
+        private CastInfo IndexerElementParam;
         public readonly bool IsStruct;
         public readonly bool IsPointer;
         public readonly bool HasIndirectionOperator;
@@ -41,7 +39,7 @@ namespace CPlusPlusConverter
         public readonly bool IsCompoundCaseStatement;
         public readonly bool IsReference;
         public readonly bool IsStringLike;
-        public readonly UserDefinedTypeCategory UserTypeCategory;
+        public readonly TypeCategory UserTypeCategory;
         /// <summary>
         /// Static guard against endless recursion when an indexer returns the type that declares
         /// it. It is set only while the indexer element instance is being built and is reset in a
@@ -49,13 +47,13 @@ namespace CPlusPlusConverter
         /// </summary>
         private static bool IsCreatingIndexerElement;
         private readonly string FunctionPointerParameterNames = "";
-        private readonly System.Collections.Generic.List<OverloadedOperator> OverloadedOperators = new System.Collections.Generic.List<OverloadedOperator>();
+        private readonly System.Collections.Generic.List<OperatorMethod> OverloadedOperators = new System.Collections.Generic.List<OperatorMethod>();
 
-        public ParameterInfo(string classType, bool isPointer, bool isReference, UserDefinedTypeCategory userTypeCategory, bool isStringLike, string templateArguments, string arraySuffix, TypeCategory typeCategory, bool isCompoundCaseStatement)
+        public CastInfo(string classType, bool isPointer, bool isReference, TypeCategory userTypeCategory, bool isStringLike, string templateArguments, string arraySuffix, TemplateInfo templateInfo, bool isCompoundCaseStatement)
         {
             ClassType = classType;
             TemplateArguments = templateArguments;
-            Category = typeCategory;
+            Category = userTypeCategory;
             // TypeArguments is parsed only when template arguments are present, so it keeps its
             // default for non-template types.
             if (TemplateArguments.Length > 0)
@@ -69,13 +67,13 @@ namespace CPlusPlusConverter
                 // The rank is the number of '[' characters in the suffix, so "[3][4]" gives a rank
                 // of 2. A suffix that uses commas, such as "[,]", gives a rank of 1 even though it
                 // is multi-dimensional.
-                ArrayRank = StringFunctions.CountChar(ArraySuffix, '[');
+                ArrayRank = ArraySuffix.Split('[').Length - 1;
             }
 
-            ClassInfo classInfo;
+            ClassDefinition classInfo;
             bool classInfoFound;
             GetClassInfo(out classInfo, out classInfoFound);
-            System.Collections.Generic.List<BaseClassReference> baseClasses;
+            System.Collections.Generic.List<BaseClass> baseClasses;
             if (classInfoFound)
             {
                 IsStruct = classInfo.IsStruct;
@@ -113,7 +111,7 @@ namespace CPlusPlusConverter
             }
             else
             {
-                primitiveType = TypeHelper.GetPrimitiveType(ClassType);
+                primitiveType = LibraryTypes.GetPrimitiveType(ClassType);
                 IsStringType = primitiveType == PrimitiveType.String;
                 if (IsStringType)
                 {
@@ -121,18 +119,17 @@ namespace CPlusPlusConverter
                 }
                 else
                 {
-                    IsPrimitiveType = TypeHelper.IsPrimitive(primitiveType);
+                    IsPrimitiveType = LibraryTypes.IsPrimitive(primitiveType);
                 }
             }
 
-            // Type names are collected only for non-primitive types, and only when
-            // App.CollectTypeNames is set.
-            if (primitiveType == PrimitiveType.None && App.CollectTypeNames)
+            // Type names are collected only for non-primitive types, and only during the type scan.
+            if (primitiveType == PrimitiveType.None && App.IsTypeScan)
             {
-                TypeNameCollector.Add(ClassType);
+                TypeCollector.Add(ClassType);
             }
 
-            // Double and Float are excluded here even if TypeHelper.IsPrimitive rejects them, so
+            // Double and Float are excluded here even if LibraryTypes.IsPrimitive rejects them, so
             // they never reach the object, enum or unmapped-type classification below.
             if (!IsStringType && !IsPrimitiveType && primitiveType != PrimitiveType.Double && primitiveType != PrimitiveType.Float)
             {
@@ -149,10 +146,10 @@ namespace CPlusPlusConverter
                     IsEnumType = classInfoFound && classInfo.Kind == TypeKind.EnumType;
                     if (!IsEnumType)
                     {
-                        // A type listed in TypeReplacements maps to a known replacement and is not
+                        // A library type maps to a known replacement and is not
                         // reference-like. Any other class is marked unmapped and reference-like,
                         // and a later step sends it through UnmappedTypes.ConvertUsage.
-                        if (TypeReplacements.Contains(ClassType))
+                        if (LibraryTypes.IsLibraryType(ClassType))
                         {
                             IsReferenceLikeType = false;
                         }
@@ -169,7 +166,7 @@ namespace CPlusPlusConverter
                             bool hasOtherOperators;
                             bool hasIndirectionOperator;
                             bool hasDereferenceOperator;
-                            System.Collections.Generic.List<OverloadedOperator> operators = classInfo.GetOverloadedOperators(out hasOtherOperators, out hasIndirectionOperator, out hasDereferenceOperator);
+                            System.Collections.Generic.List<OperatorMethod> operators = classInfo.GetOperatorMethods(out hasOtherOperators, out hasIndirectionOperator, out hasDereferenceOperator);
                             if (operators != null)
                             {
                                 OverloadedOperators.AddRange(operators);
@@ -191,7 +188,7 @@ namespace CPlusPlusConverter
 
             IsPointer = isPointer;
             IsReference = isReference;
-            IsFunctionPointerType = UserTypeCategory == UserDefinedTypeCategory.FunctionPointerType;
+            IsFunctionPointerType = UserTypeCategory == TypeCategory.FunctionPointerType;
             if (IsFunctionPointerType)
             {
                 if (classInfo != null)
@@ -208,20 +205,20 @@ namespace CPlusPlusConverter
                 // The argument count is read only when the template argument text ends in ')'. It
                 // looks at the character before the last one, so for example "void(int, int)>"
                 // gives a count of 2. Nested parentheses inside the argument list do not split it.
-                if (StringFunctions.PreviousNonWhitespaceChar(TemplateArguments, TemplateArguments.Length - 2) == ')')
+                if (LineTools.PreviousNonSpaceChar(TemplateArguments, TemplateArguments.Length - 2) == ')')
                 {
                     int index = TemplateArguments.LastIndexOf(')');
-                    int matchingIndex = GroupingHelper.GetMatchingOpenGroupingChar(TemplateArguments, index);
+                    int matchingIndex = Parentheses.FindOpening(TemplateArguments, index);
                     if (matchingIndex > -1)
                     {
-                        string delegateParams = GroupingHelper.SubstringBetween(TemplateArguments, matchingIndex, index);
+                        string delegateParams = Parentheses.Inner(TemplateArguments, matchingIndex, index);
                         if (delegateParams.Length == 0 || delegateParams == Keywords.EmptyParameterList)
                         {
                             StdFunctionParameterCount = 0;
                         }
                         else
                         {
-                            StdFunctionParameterCount = StringFunctions.SplitLevelRespectingParentheses(delegateParams, ',', false).Length;
+                            StdFunctionParameterCount = LineTools.SplitOutsideBrackets(delegateParams, ',', false).Length;
                         }
                     }
                 }
@@ -232,16 +229,16 @@ namespace CPlusPlusConverter
                 // Base classes are walked only for user types, not for "std::" types, so inherited
                 // vector, map or pair behaviour is detected as well.
                 SetContainerKind(ClassType);
-                if (!TextHelper.StartsWithOrdinal(ClassType, "std::") && baseClasses != null)
+                if (!TextTools.StartsWith(ClassType, "std::") && baseClasses != null)
                 {
-                    foreach (BaseClassReference baseClass in baseClasses)
+                    foreach (BaseClass baseClass in baseClasses)
                     {
                         CheckBaseClass(baseClass);
                     }
                 }
             }
 
-            Indexers = ClassInfoStore.Instance.GetIndexers(ClassType);
+            Indexers = MemberRegistry.Current.GetIndexers(ClassType);
             HasIndexers = Indexers != null && Indexers.Count > 0;
             // A pointer variable never applies the class's -> or * overloads to itself, so both
             // flags are cleared after the operator scan.
@@ -256,13 +253,24 @@ namespace CPlusPlusConverter
             // an array never also gets list or indexer element info.
             if (ArraySuffix.Length > 0)
             {
-                ArrayElementParam = new ParameterInfo(ClassType, isPointer, isReference, userTypeCategory, isStringLike, TemplateArguments, "", Category, isCompoundCaseStatement);
+                ArrayElementParam = new CastInfo(ClassType, isPointer, isReference, userTypeCategory, isStringLike, TemplateArguments, "", templateInfo, isCompoundCaseStatement);
                 return;
             }
 
             if (primitiveType == PrimitiveType.None && !IsEnumType)
             {
                 CreateElementInfo();
+            }
+        }
+
+        /// <summary>
+        /// Whether uses of members of this type ("v.size()") have rewrites of their own.
+        /// </summary>
+        public bool HasMemberAccessConversions
+        {
+            get
+            {
+                return MemberReplacements != null && MemberReplacements.Count > 0;
             }
         }
 
@@ -281,7 +289,7 @@ namespace CPlusPlusConverter
         {
             get
             {
-                return !IsPointer && !IsArrayType && UserTypeCategory == UserDefinedTypeCategory.ClassicUserDefinedType;
+                return !IsPointer && !IsArrayType && UserTypeCategory == TypeCategory.ClassicUserDefinedType;
             }
         }
 
@@ -298,15 +306,15 @@ namespace CPlusPlusConverter
                 {
                     if (outputIndex < output.Length)
                     {
-                        if (StringFunctions.TextOccursAtIndex(output, outputIndex, varName, false, true, true) && StringFunctions.NextNonWhitespaceChar(output, varIndex) == '=')
+                        if (LineTools.HasAt(output, outputIndex, varName, false, false, true) && LineTools.NextNonSpaceChar(output, varIndex) == '=')
                         {
                             int equalsSignIndex = output.IndexOf('=', varIndex);
                             string rightSide = output.Substring(equalsSignIndex + 1).Trim().TrimEnd(';', ' ');
                             // The literal "None" is skipped so that assigning null to the pointer
                             // is left unchanged.
-                            if (rightSide != "None" && FunctionReferences.IsFunctionName(rightSide))
+                            if (rightSide != "None" && IsFunctionName(rightSide))
                             {
-                                if (ClassInfoStore.Instance.IsFunction(rightSide))
+                                if (MemberRegistry.Current.IsFunction(rightSide))
                                 {
                                     output = output.Substring(0, equalsSignIndex + 1) + " (" + FunctionPointerParameterNames + ") => " + rightSide + "(" + FunctionPointerParameterNames + ");";
                                 }
@@ -326,7 +334,7 @@ namespace CPlusPlusConverter
         /// comes from the pointer's parameter names, or from the parsed std::function signature. It
         /// returns false for any other type.
         /// </summary>
-        public bool HandleCase(ref string code, VariableDeclarationInfo paramsListData, Scope scope, bool noErrorMessage, string variableName)
+        public bool HandleCase(ref string code, VariableEntry paramsListData, Scope scope, bool noErrorMessage, string variableName)
         {
             if (IsFunctionPointerType)
             {
@@ -336,7 +344,7 @@ namespace CPlusPlusConverter
                 }
                 else
                 {
-                    return HandleCaseHelper(ref code, paramsListData, scope, noErrorMessage, variableName, StringFunctions.SplitLevelRespectingParentheses(FunctionPointerParameterNames, ',', false).Length);
+                    return HandleCaseHelper(ref code, paramsListData, scope, noErrorMessage, variableName, LineTools.SplitOutsideBrackets(FunctionPointerParameterNames, ',', false).Length);
                 }
             }
             else if (IsClassLambda)
@@ -351,26 +359,24 @@ namespace CPlusPlusConverter
         /// Returns at the first call it rewrites, so only one call per invocation is changed. If a
         /// stop is requested, it returns false with the code left partly scanned.
         /// </summary>
-        private bool HandleCaseHelper(ref string code, VariableDeclarationInfo paramsListData, Scope scope, bool noErrorMessage, string variableName, int namesOfCsParamsCount)
+        private bool HandleCaseHelper(ref string code, VariableEntry paramsListData, Scope scope, bool noErrorMessage, string variableName, int namesOfCsParamsCount)
         {
             int searchStart = -1;
-            while ((searchStart = StringFunctions.IndexOf(code, paramsListData.VariableName, searchStart + 1, false, true)) > -1)
+            while ((searchStart = LineTools.IndexOfWord(code, paramsListData.Identifier, searchStart + 1, true)) > -1)
             {
-                if (App.StopRequested)
+                if (App.CancelRequested)
                 {
                     return false;
                 }
 
-                // A non-static member function pointer is passed as needing an instance. The
-                // minimum and maximum argument counts are both set to the expected count.
-                CallInfo paramInfo = new CallInfo(!IsStaticMemberFunctionPointer, false, false, (namesOfCsParamsCount > 0), namesOfCsParamsCount, namesOfCsParamsCount, false, paramsListData.IsStatic, false);
+                // The minimum and maximum argument counts are both the expected count.
                 string tempData;
                 int thisIndex;
                 int callEndIndex;
                 string classVariableName;
-                if (MemberCalls.TryParseCall(code, paramsListData.VariableName, searchStart, paramInfo, out tempData, out thisIndex, out callEndIndex, out classVariableName))
+                if (CallMatcher.TryParseCall(code, paramsListData.Identifier, searchStart, out tempData, out thisIndex, out callEndIndex, out classVariableName))
                 {
-                    if (MemberCalls.ProcessCall(code, paramsListData.VariableName, searchStart, scope, paramsListData.IsStatic, paramsListData.DeclaringClass, paramsListData.DeclaringClassTypeArguments, null, tempData, variableName, paramInfo, noErrorMessage, CodeOrigin.UserCode, null, false, false, false, false))
+                    if (CallMatcher.IsMatchingCall(code, paramsListData.Identifier, searchStart, scope, paramsListData.IsStatic, paramsListData.OwnerClassName, paramsListData.OwnerScope, tempData, variableName, namesOfCsParamsCount, namesOfCsParamsCount))
                     {
                         // ".invoke" is inserted just before the argument list, so "fp(a)" becomes
                         // "fp.invoke(a)". Inserting before the open parenthesis leaves thisIndex,
@@ -378,13 +384,13 @@ namespace CPlusPlusConverter
                         if (code[callEndIndex - 1] == ')')
                         {
                             int closeParenIndex = code.LastIndexOf(')', callEndIndex - 1);
-                            int openParenIndex = GroupingHelper.GetMatchingOpenGroupingChar(code, closeParenIndex);
+                            int openParenIndex = Parentheses.FindOpening(code, closeParenIndex);
                             if (openParenIndex > -1)
                             {
                                 code = code.Insert(openParenIndex, ".invoke");
                                 // A non-static field used without an explicit object gets "self."
                                 // in front.
-                                if (paramsListData.IsField && !paramsListData.IsStatic && tempData.Length == 0)
+                                if (paramsListData.IsInstanceField && !paramsListData.IsStatic && tempData.Length == 0)
                                 {
                                     code = code.Insert(thisIndex, "self.");
                                 }
@@ -403,19 +409,19 @@ namespace CPlusPlusConverter
         /// its own class with the same type arguments is skipped, which prevents direct
         /// self-recursion.
         /// </summary>
-        private void CheckBaseClass(BaseClassReference baseClass)
+        private void CheckBaseClass(BaseClass baseClass)
         {
             if (baseClass != null)
             {
-                SetContainerKind(baseClass.FullName);
-                ClassInfo classInfo;
-                if (!TextHelper.StartsWithOrdinal(baseClass.FullName, "std::") && ClassInfoStore.Instance.TryGetClassInfo(baseClass.FullName, baseClass.TypeArguments, out classInfo) && classInfo.BaseClasses != null)
+                SetContainerKind(baseClass.QualifiedName);
+                ClassDefinition classInfo;
+                if (!TextTools.StartsWith(baseClass.QualifiedName, "std::") && MemberRegistry.Current.TryGetClassInfo(baseClass.QualifiedName, baseClass.TemplateArguments, out classInfo) && classInfo.BaseClasses != null)
                 {
-                    foreach (BaseClassReference innerBaseClass in classInfo.BaseClasses)
+                    foreach (BaseClass innerBaseClass in classInfo.BaseClasses)
                     {
-                        if (classInfo.Name != innerBaseClass.Name || classInfo.TypeArguments != innerBaseClass.TypeArguments)
+                        if (classInfo.Name != innerBaseClass.Name || classInfo.TypeArguments != innerBaseClass.TemplateArguments)
                         {
-                            if (App.StopRequested)
+                            if (App.CancelRequested)
                             {
                                 return;
                             }
@@ -437,13 +443,13 @@ namespace CPlusPlusConverter
                 return;
             }
 
-            switch (ContainerKinds.GetContainerKind(typeName))
+            switch (LibraryTypes.GetContainerKind(typeName))
             {
-                case ContainerKind.STLVector:
+                case StlContainerKind.STLVector:
                     IsSTLVectorType = true;
                     break;
-                case ContainerKind.STLMap:
-                case ContainerKind.STLUnorderedMap:
+                case StlContainerKind.STLMap:
+                case StlContainerKind.STLUnorderedMap:
                     IsSTLMapType = true;
                     break;
             }
@@ -462,21 +468,21 @@ namespace CPlusPlusConverter
         /// .get(...) that follows it. On a match it extends expression and endIndex past that
         /// access. It returns null if no access follows or the element type is unknown.
         /// </summary>
-        private ParameterInfo GetElementInfo(ref string code, ref string expression, ref int endIndex, out ElementAccessKind accessKind)
+        private CastInfo GetElementInfo(ref string code, ref string expression, ref int endIndex, out ElementAccessKind accessKind)
         {
             accessKind = ElementAccessKind.None;
             if (IsArrayType)
             {
-                if (endIndex < code.Length && StringFunctions.NextNonWhitespaceChar(code, endIndex) == '[')
+                if (endIndex < code.Length && LineTools.NextNonSpaceChar(code, endIndex) == '[')
                 {
                     int subscriptStart = code.IndexOf('[', endIndex);
-                    char firstSubscriptChar = StringFunctions.NextNonWhitespaceChar(code, subscriptStart + 1);
+                    char firstSubscriptChar = LineTools.NextNonSpaceChar(code, subscriptStart + 1);
                     // Empty or comma-led subscripts such as "[]" or "[,]" are not element reads
                     // and are skipped.
                     if (firstSubscriptChar != ']' && firstSubscriptChar != ',' && firstSubscriptChar != '[')
                     {
                         int dimensionCount;
-                        int subscriptEnd = GroupingHelper.GetSubscriptEnd(code, subscriptStart, ArrayRank, out dimensionCount);
+                        int subscriptEnd = GetSubscriptEnd(code, subscriptStart, ArrayRank, out dimensionCount);
                         if (subscriptEnd > -1)
                         {
                             endIndex = subscriptEnd + 1;
@@ -506,10 +512,10 @@ namespace CPlusPlusConverter
 
                 if (endIndex < code.Length)
                 {
-                    if (StringFunctions.NextNonWhitespaceChar(code, endIndex) == '[')
+                    if (LineTools.NextNonSpaceChar(code, endIndex) == '[')
                     {
                         int subscriptStart = code.IndexOf('[', endIndex);
-                        int subscriptEnd = GroupingHelper.GetMatchingCloseGroupingChar(code, subscriptStart);
+                        int subscriptEnd = VariableUsageConverter.FindClosingBracket(code, subscriptStart);
                         if (subscriptEnd > -1)
                         {
                             expression = expression + code.Substring(endIndex, 1 + subscriptEnd - endIndex);
@@ -518,10 +524,10 @@ namespace CPlusPlusConverter
                             return ListElementParam;
                         }
                     }
-                    else if (StringFunctions.TextOccursAtIndex(code, endIndex, ".get(", false, true, true))
+                    else if (LineTools.HasAt(code, endIndex, ".get(", false, false, true))
                     {
                         int argumentsStart = code.IndexOf('(', endIndex);
-                        int argumentsEnd = GroupingHelper.GetMatchingCloseGroupingChar(code, argumentsStart);
+                        int argumentsEnd = VariableUsageConverter.FindClosingBracket(code, argumentsStart);
                         if (argumentsEnd > -1)
                         {
                             expression = expression + code.Substring(endIndex, 1 + argumentsEnd - endIndex);
@@ -532,13 +538,13 @@ namespace CPlusPlusConverter
                     }
                 }
             }
-            else if (IndexerElementParam != null && endIndex < code.Length && StringFunctions.TextOccursAtIndex(code, endIndex, ".get(", false, true, true))
+            else if (IndexerElementParam != null && endIndex < code.Length && LineTools.HasAt(code, endIndex, ".get(", false, false, true))
             {
                 int argumentsStart = code.IndexOf('(', endIndex);
                 // An empty ".get()" call is not an indexer read and is skipped.
-                if (StringFunctions.NextNonWhitespaceChar(code, argumentsStart + 1) != ')')
+                if (LineTools.NextNonSpaceChar(code, argumentsStart + 1) != ')')
                 {
-                    int argumentsEnd = GroupingHelper.GetMatchingCloseGroupingChar(code, argumentsStart);
+                    int argumentsEnd = VariableUsageConverter.FindClosingBracket(code, argumentsStart);
                     if (argumentsEnd > -1)
                     {
                         expression = expression + code.Substring(endIndex, 1 + argumentsEnd - endIndex);
@@ -592,9 +598,9 @@ namespace CPlusPlusConverter
                     string tkType;
                     string namEnclosingClas;
                     string numStringLit;
-                    TypeParser.ParseType(typeArg, out tkType, out namEnclosingClas, out numStringLit);
-                    UserDefinedTypeCategory userType = ClassInfoStore.Instance.GetUserDefinedTypeCategory(tkType);
-                    ListElementParam = new ParameterInfo(tkType, false, false, userType, false, namEnclosingClas, numStringLit, new TypeCategory(), false);
+                    SplitType(typeArg, out tkType, out namEnclosingClas, out numStringLit);
+                    TypeCategory userType = MemberRegistry.Current.GetTypeCategory(tkType);
+                    ListElementParam = new CastInfo(tkType, false, false, userType, false, namEnclosingClas, numStringLit, new TemplateInfo(), false);
                 }
             }
             else if (HasIndexers && !IsCreatingIndexerElement && Indexers != null)
@@ -602,15 +608,15 @@ namespace CPlusPlusConverter
                 string tkType;
                 string namEnclosingClas;
                 string numStringLit;
-                TypeParser.ParseType(Indexers[0].ReturnType, out tkType, out namEnclosingClas, out numStringLit);
-                string unqualifiedName = TypeParser.GetUnqualifiedName(tkType);
+                SplitType(Indexers[0].ReturnType, out tkType, out namEnclosingClas, out numStringLit);
+                string unqualifiedName = IdentifierTools.LastWord(tkType, -1);
                 // When the indexer returns the declaring type itself, the flag stops the nested
                 // instance from building its own indexer element again.
-                IsCreatingIndexerElement = ClassType == unqualifiedName || TextHelper.EndsWithOrdinal(ClassType, "." + unqualifiedName);
+                IsCreatingIndexerElement = ClassType == unqualifiedName || TextTools.EndsWithText(ClassType, "." + unqualifiedName);
                 try
                 {
-                    UserDefinedTypeCategory userType = ClassInfoStore.Instance.GetUserDefinedTypeCategory(tkType);
-                    IndexerElementParam = new ParameterInfo(tkType, false, false, userType, false, namEnclosingClas, numStringLit, new TypeCategory(), false);
+                    TypeCategory userType = MemberRegistry.Current.GetTypeCategory(tkType);
+                    IndexerElementParam = new CastInfo(tkType, false, false, userType, false, namEnclosingClas, numStringLit, new TemplateInfo(), false);
                 }
                 finally
                 {
@@ -624,9 +630,9 @@ namespace CPlusPlusConverter
         /// on the moved text as the code is edited. If the use is wrapped in parentheses, the span
         /// is widened to include them and narrowed back in the finally block, even on early return.
         /// </summary>
-        public static void ConvertUsage(ParameterInfo paramInfo, ref string code, bool isAssignmentTarget, System.Collections.Generic.List<string> imports, ref int statementIndex, ref int startIndex, ref int endIndex, bool operatorsOnly, bool isCasting)
+        public static void ConvertUsage(CastInfo paramInfo, ref string code, bool isAssignmentTarget, System.Collections.Generic.List<string> imports, ref int statementIndex, ref int startIndex, ref int endIndex, bool operatorsOnly, bool isCasting)
         {
-            bool isParenthesized = TypeParser.IsParenthesized(code, startIndex, endIndex);
+            bool isParenthesized = startIndex > 0 && endIndex < code.Length && code[startIndex - 1] == '(' && code[endIndex] == ')';
             if (isParenthesized)
             {
                 endIndex = endIndex + 1;
@@ -643,14 +649,14 @@ namespace CPlusPlusConverter
                 // not converted twice.
                 if (!operatorsOnly && ExpressionFinder.TryGetEnclosingExpression(code, startIndex, endIndex, out enclosingStart, out enclosingEnd))
                 {
-                    if (App.StopRequested)
+                    if (App.CancelRequested)
                     {
                         return;
                     }
 
                     int enclosingEndExclusive = enclosingEnd + 1;
                     ConvertUsage(paramInfo, ref code, false, imports, ref statementIndex, ref enclosingStart, ref enclosingEndExclusive, false, isCasting);
-                    int newStartIndex = StringFunctions.IndexOfIdentifier(code, expression, startIndex, true);
+                    int newStartIndex = TextTools.IndexOf(code, expression, startIndex);
                     if (newStartIndex != startIndex)
                     {
                         if (newStartIndex > -1)
@@ -765,7 +771,7 @@ namespace CPlusPlusConverter
 
                         if (paramInfo.HasIndexers && paramInfo.Indexers != null)
                         {
-                            foreach (IndexerInfo indexer in paramInfo.Indexers)
+                            foreach (MethodEntry indexer in paramInfo.Indexers)
                             {
                                 IndexerConversions.ReplaceAccessors(ref code, endIndex, indexer.Name, "get", "set");
                             }
@@ -813,13 +819,13 @@ namespace CPlusPlusConverter
         /// class-reference check, then subscript index updates. Each step can shift the indices
         /// that the next one uses.
         /// </summary>
-        private static void UpdateMemberFunctionDeclarationUsage(ref string output, ParameterInfo var, string varName, bool isClassReference, bool isCasting, ref int varOutputDataIndex, ref int varOutputDataLength)
+        private static void UpdateMemberFunctionDeclarationUsage(ref string output, CastInfo var, string varName, bool isClassReference, bool isCasting, ref int varOutputDataIndex, ref int varOutputDataLength)
         {
-            TypeParser.NormalizeVariableUsage(ref output, varName);
+            output = output.Replace(varName + "=", varName + " =");
 
             if (var.IsArrayVariable)
             {
-                output = StringFunctions.ReplaceText(output, "]=", "] =", true, false, true);
+                output = output.Replace("]=", "] =");
             }
 
             if (var.IsArrayVariable)
@@ -860,11 +866,11 @@ namespace CPlusPlusConverter
                     {
                         // A statement that begins with "name=" gets a copy-constructor call. A
                         // plain "return name;" is instead wrapped so that a copy is returned.
-                        if (output.Substring(0, varOutputDataIndex).Trim().Length == 0 && StringFunctions.TextOccursAtIndex(TextHelper.TrimLeadingWhitespace(output), 0, varName + "=", false, false, true))
+                        if (output.Substring(0, varOutputDataIndex).Trim().Length == 0 && LineTools.HasAt(output.TrimStart(), 0, varName + " =", false, false, true))
                         {
                             VariableUsageConverter.AddCopyConstructorCall(ref output, varName, var.UserTypeCategory, var.IsPointer, var.ClassType, var.TemplateArguments, isCsStaticClassReference);
                         }
-                        else if (output.Substring(0, varOutputDataIndex).Trim() == Keywords.Return && StringFunctions.NextNonWhitespaceChar(output, varOutputDataLength) == ';')
+                        else if (output.Substring(0, varOutputDataIndex).Trim() == Keywords.Return && LineTools.NextNonSpaceChar(output, varOutputDataLength) == ';')
                         {
                             UpdateReturnExpressionWithCast(ref output, varName, var, ref varOutputDataIndex, ref varOutputDataLength);
                         }
@@ -878,20 +884,20 @@ namespace CPlusPlusConverter
             }
         }
 
-        private static void UpdateReturnExpressionWithCast(ref string output, string varName, ParameterInfo var, ref int varOutputDataIndex, ref int varOutputDataLength)
+        private static void UpdateReturnExpressionWithCast(ref string output, string varName, CastInfo var, ref int varOutputDataIndex, ref int varOutputDataLength)
         {
             if (Options.Instance.AddCopyConstructorCalls && var.IsNonArrayClassType)
             {
-                string copyExpression = TypeKeywords.New + " " + var.ClassType + var.TemplateArguments;
+                string copyExpression = "new " + var.ClassType + var.TemplateArguments;
                 // The whole statement is replaced, which keeps only its leading whitespace. The
                 // indices are then reset to the variable inside the new parentheses.
-                output = StringFunctions.GetLeadingWhitespace(output) + Keywords.Return + " " + copyExpression + "(" + varName + ");";
-                varOutputDataIndex = TextHelper.IndexOfOrdinal(output, "(" + varName + ")") + 1;
+                output = LineTools.GetIndent(output) + Keywords.Return + " " + copyExpression + "(" + varName + ");";
+                varOutputDataIndex = TextTools.IndexOf(output, "(" + varName + ")", 0) + 1;
                 varOutputDataLength = varOutputDataIndex + varName.Length;
-                ClassInfo classInfo = ClassInfoStore.Instance.GetClassInfo(var.ClassType);
+                ClassDefinition classInfo = MemberRegistry.Current.GetClass(var.ClassType);
                 if (classInfo != null && !classInfo.HasCopyConstructor)
                 {
-                    ConversionNotes.Report(ConversionNote.CopyConstructor);
+                    Notes.Add(ConversionNote.CopyConstructor);
                 }
             }
         }
@@ -918,12 +924,12 @@ namespace CPlusPlusConverter
             }
         }
 
-        private static void UpdateMemberFunctionCallUpdateIfTemporaryPointer(ref string output, System.Collections.Generic.List<OverloadedOperator> operators, string classType, string varName, ref int varOutputDataIndex, ref int varOutputDataLength)
+        private static void UpdateMemberFunctionCallUpdateIfTemporaryPointer(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, string varName, ref int varOutputDataIndex, ref int varOutputDataLength)
         {
             if (operators != null)
             {
                 // Only the first indirection overload is applied.
-                foreach (OverloadedOperator param in operators)
+                foreach (OperatorMethod param in operators)
                 {
                     if (param.Kind == OperatorKind.OpIndirection)
                     {
@@ -934,11 +940,11 @@ namespace CPlusPlusConverter
             }
         }
 
-        private static void UpdateMemberFunctionCallUpdateIfPointerDereference(ref string output, System.Collections.Generic.List<OverloadedOperator> operators, string classType, int varOutputDataLength)
+        private static void UpdateMemberFunctionCallUpdateIfPointerDereference(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, int varOutputDataLength)
         {
             if (operators != null)
             {
-                foreach (OverloadedOperator param in operators)
+                foreach (OperatorMethod param in operators)
                 {
                     if (param.Kind == OperatorKind.OpDereference)
                     {
@@ -950,6 +956,50 @@ namespace CPlusPlusConverter
         }
 
         /// <summary>
+        /// Whether text names a function: an identifier, possibly qualified ("ns::f", "A.f") or
+        /// taken by address ("&amp;f").
+        /// </summary>
+        private static bool IsFunctionName(string text)
+        {
+            string name = text.TrimStart('&').Trim().Replace("::", ".");
+            if (name.Length == 0 || !(char.IsLetter(name[0]) || name[0] == '_'))
+            {
+                return false;
+            }
+            foreach (char c in name)
+            {
+                if (!(char.IsLetterOrDigit(c) || c == '_' || c == '.'))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The index of the last ']' of the subscripts that start at open ("[i][j]" or "[i, j]"),
+        /// reading at most rank indices; dimensionCount tells how many were read. -1 when a
+        /// bracket does not close.
+        /// </summary>
+        private static int GetSubscriptEnd(string code, int open, int rank, out int dimensionCount)
+        {
+            dimensionCount = 0;
+            int end = -1;
+            int next = open;
+            while (next < code.Length && code[next] == '[' && dimensionCount < rank)
+            {
+                end = VariableUsageConverter.FindClosingBracket(code, next);
+                if (end == -1)
+                {
+                    return -1;
+                }
+                dimensionCount += LineTools.SplitOutsideBrackets(code.Substring(next + 1, end - next - 1), ',', false).Length;
+                next = end + 1;
+            }
+            return end;
+        }
+
+        /// <summary>
         /// An enum used as a subscript is cast to int. This covers "[e" and ", e]", for example
         /// "a[i, e]" becomes "a[i, (int)e]". The indices are then moved past the inserted "(int)".
         /// </summary>
@@ -958,11 +1008,11 @@ namespace CPlusPlusConverter
             bool isSubscript = false;
             if (startIndex > 0)
             {
-                if (StringFunctions.PreviousNonWhitespaceChar(code, startIndex - 1) == '[')
+                if (LineTools.PreviousNonSpaceChar(code, startIndex - 1) == '[')
                 {
                     isSubscript = true;
                 }
-                else if (StringFunctions.PreviousNonWhitespaceChar(code, startIndex - 1) == ',' && endIndex < code.Length && StringFunctions.NextNonWhitespaceChar(code, endIndex) == ']')
+                else if (LineTools.PreviousNonSpaceChar(code, startIndex - 1) == ',' && endIndex < code.Length && LineTools.NextNonSpaceChar(code, endIndex) == ']')
                 {
                     isSubscript = true;
                 }
@@ -971,9 +1021,8 @@ namespace CPlusPlusConverter
             if (isSubscript)
             {
                 code = code.Insert(startIndex, "(int)");
-                startIndex = StringFunctions.IndexOfIdentifier(code, expression, startIndex, true);
+                startIndex = TextTools.IndexOf(code, expression, startIndex);
                 endIndex = startIndex + expression.Length;
             }
         }
     }
-}

@@ -5,18 +5,16 @@ namespace CPlusToPythonConverter
     internal static class CResources_CPlusToPython
     {
         /// <summary>
-        /// The shared notes and macro resources are added first. Dictionary.Add throws on a
-        /// duplicate key, so each key below must not also be registered by those calls.
+        /// The shared notes are added first. Dictionary.Add throws on a duplicate key, so each key
+        /// below must not also be registered by that call.
         /// </summary>
         public static void AddResources(Dictionary<CStringKey, CResourceProperties> resources)
         {
             CConversionNotes.AddResources(resources);
-            CMacros_CPlusToPython.AddResources(resources);
-            CStandardMacros_CPlusToPython.AddResources(resources);
 
             resources.Add(CStringKey.AnonymousNamespace_CPlusToPython, new CResourceProperties("Anonymous namespaces are not converted:", CConversionNote.Note, false));
-            // The last argument differs between entries: true for some notes, false for others.
-            // Its meaning is defined by CResourceProperties.
+            // The last argument differs between entries: true for the notes that are written only
+            // at their first occurrence (CResourceProperties.OnlyFirstOccurrence).
             resources.Add(CStringKey.BlockLambda_CPlusToPython, new CResourceProperties("Only expression lambdas are converted by " + App.ProductName + ":", CConversionNote.ToDo, false));
             resources.Add(CStringKey.JaggedArrays_CPlusToPython, new CResourceProperties("Jagged array declarations without value initializers are not converted by " + App.ProductName + ":", CConversionNote.ToDo, false));
             resources.Add(CStringKey.DllImportAPIDeclaration_CPlusToPython, new CResourceProperties("DllImport API methods are not converted by " + App.ProductName + ":", CConversionNote.ToDo, false));

@@ -68,7 +68,7 @@ namespace CPlusToPythonConverter
 
             bool hasMain, mainTakesArgs;
 
-            code = CodeGenerator.Generate(code, false, false, null, isHeader, job.HasDeclarations, job.SourcePath, job.Context, job.Symbols, out hasMain, out mainTakesArgs);
+            code = ConversionPasses.MainPass(code, false, false, isHeader, job.HasDeclarations, job.SourcePath, job.Context, job.Symbols, out hasMain, out mainTakesArgs) + GlobalScope.GetAllClasses();
 
             if (App.CancelRequested)
                 return;
@@ -101,12 +101,12 @@ namespace CPlusToPythonConverter
                 
                 // A main that takes arguments is called with an empty list.
                 if (mainTakesArgs)
-                    code = code + Environment.NewLine + Formatting.Indent + "main([])";
+                    code = code + Environment.NewLine + OutputFormat.IndentUnit + "main([])";
                 else
-                    code = code + Environment.NewLine + Formatting.Indent + "main()";
+                    code = code + Environment.NewLine + OutputFormat.IndentUnit + "main()";
             }
 
-            string result = CodeGenerator.FinishOutput(code, job.SourcePath, job.IsFullConversion);
+            string result = ConversionPasses.FinalPass(code, job.SourcePath, job.IsFullConversion);
 
             if (App.CancelRequested)
                 return;

@@ -19,14 +19,14 @@ namespace CPlusToPythonConverter
             if (line.Contains("operator ,") || line.Contains("operator delete") || line.Contains("operator new"))
                 return OperatorType.OpNotConverted;
 
-            int indexOfOperator = StringUtility.indexOf(line, "operator");
+            int indexOfOperator = TextTools.IndexOf(line, "operator");
             // Assumes "operator" is in the line: with an index of -1 this IndexOf throws.
             int parenthesis = line.IndexOf('(', indexOfOperator);
 
             // A '=' just before the parameter list marks a comparison or compound assignment, and
             // the character before it picks which; "<=" and ">=" are matched here as single
             // characters.
-            if (ParseUtility.getPreviousNonWhitespaceChar(line, parenthesis - 1) == '=')
+            if (LineTools.PreviousNonSpaceChar(line, parenthesis - 1) == '=')
             {
                 int indexOfEquals = line.LastIndexOf('=', parenthesis - 1);
 
@@ -49,10 +49,10 @@ namespace CPlusToPythonConverter
                 // The switch has already returned for a single '<' or '>', so these
                 // shift-assignment checks only run when a '=' has none of the listed characters
                 // before it.
-                if (ParseUtility.isStringEndingAtPosition(line, indexOfEquals - 1, "<<", false, true, true))
+                if (line.Substring(0, indexOfEquals).EndsWith("<<"))
                     return OperatorType.OpLeftShiftAssignment;
 
-                if (ParseUtility.isStringEndingAtPosition(line, indexOfEquals - 1, ">>", false, true, true))
+                if (line.Substring(0, indexOfEquals).EndsWith(">>"))
                     return OperatorType.OpRightShiftAssignment;
             }
             else
@@ -99,42 +99,42 @@ namespace CPlusToPythonConverter
             }
 
             // unary or binary: decided by the number of parameters
-            if (StringUtility.indexOf(line, "operator *") > -1)
+            if (TextTools.IndexOf(line, "operator *") > -1)
             {
-                string parameters = ParameterUtility.getInnerParenthesesText(line, parenthesis);
+                string parameters = Parentheses.Inner(line, parenthesis).Trim();
 
                 if (parameters.Length == 0)
                     return OperatorType.OpIndirection;
 
-                if (ParseUtility.splitDelimiterSeparatedValues(parameters, ',', false).Length == 1)
+                if (LineTools.SplitOutsideBrackets(parameters, ',', false).Length == 1)
                     return OperatorType.OpMultiply;
             }
 
-            if (StringUtility.indexOf(line, "operator +") > -1)
+            if (TextTools.IndexOf(line, "operator +") > -1)
             {
-                string parameters = ParameterUtility.getParameterString(line, parenthesis);
+                string parameters = Parentheses.Inner(line, parenthesis).Trim();
 
                 if (parameters.Length == 0)
                     return OperatorType.OpUnaryPlus;
 
-                if (ParseUtility.splitDelimiterSeparatedValues(parameters, ',', false).Length == 1)
+                if (LineTools.SplitOutsideBrackets(parameters, ',', false).Length == 1)
                     return OperatorType.OpAddition;
             }
 
-            if (StringUtility.indexOf(line, "operator -") > -1)
+            if (TextTools.IndexOf(line, "operator -") > -1)
             {
-                string parameters = ParameterUtility.getParameterString(line, parenthesis);
+                string parameters = Parentheses.Inner(line, parenthesis).Trim();
 
                 if (parameters.Length == 0)
                     return OperatorType.OpUnaryNegation;
 
-                if (ParseUtility.splitDelimiterSeparatedValues(parameters, ',', false).Length == 1)
+                if (LineTools.SplitOutsideBrackets(parameters, ',', false).Length == 1)
                     return OperatorType.OpSubtraction;
             }
 
             // A conversion operator is recognized only when marked explicit; anything still
             // unmatched is not converted.
-            if (ParseUtility.indexOfWholeWord(line, "explicit", 0, true) > -1)
+            if (LineTools.IndexOfWord(line, "explicit", 0, true) > -1)
                 return OperatorType.OpExplicitCast;
 
             return OperatorType.OpNotConverted;
@@ -142,7 +142,7 @@ namespace CPlusToPythonConverter
 
         /// <summary>
         /// Turns an operator declaration into a Python def with a named method and a leading self
-        /// parameter, and marks the line as an operator method.
+        /// parameter, and moves the opening brace off the header line.
         /// </summary>
         public static void convertFunctionOperator(ref string line, List<string> lines, int lineIndex)
         {
@@ -160,29 +160,29 @@ namespace CPlusToPythonConverter
             {
                 // Removing "explicit " first makes the text after "operator " start with the
                 // target type.
-                line = ParseUtility.replace(line, "explicit ", "", false, true);
+                line = LineTools.ReplaceWords(line, "explicit ", "", false, true);
 
-                int indexOfOperator = StringUtility.indexOf(line, "operator ");
+                int indexOfOperator = TextTools.IndexOf(line, "operator ");
                 int indexOfAfterOperator = indexOfOperator + "operator".Length + 1;
 
                 parenthesis = line.IndexOf('(', indexOfAfterOperator);
 
                 // Only a parameterless conversion is renamed; for example "operator int()" becomes
                 // "int toInt()".
-                if (ParameterUtility.getInnerParenthesesText(line, parenthesis).Length == 0)
+                if (Parentheses.Inner(line, parenthesis).Trim().Length == 0)
                 {
                     string returnType = line.Substring(indexOfAfterOperator, parenthesis - indexOfAfterOperator);
 
                     string method = getFunctionOperatorMethodName(returnType);
 
-                    line = ParseUtility.substringReplace(line, indexOfOperator, parenthesis - indexOfOperator, returnType + " " + method);
+                    line = LineTools.ReplaceAt(line, indexOfOperator, parenthesis - indexOfOperator, returnType + " " + method);
                 }
             }
             else
             {
                 string method = getFunctionOperatorMethodName(oper);
 
-                method = GeneralUtility.applyNamingConvention(method, ConversionOptions.Instance.methodNamingConvention());
+                method = OperatorConversion.PythonMethodName(oper, method);
 
                 // Only the exact "operator <symbol>" spelling, with one space, is replaced; other
                 // spacing leaves the line unchanged apart from the def and self added below.
@@ -196,17 +196,17 @@ namespace CPlusToPythonConverter
             if (parenthesis > -1)
             {
                 // An empty list gets "self", otherwise "self, ", so no trailing comma is left.
-                if (ParseUtility.getNextNonWhitespaceChar(line, parenthesis + 1) == ')')
+                if (LineTools.NextNonSpaceChar(line, parenthesis + 1) == ')')
                     line = line.Insert(parenthesis + 1, "self");
                 else
                     line = line.Insert(parenthesis + 1, "self, ");
             }
 
-            line = ParseUtility.getLeadingWhitespace(line) + "def " + line.TrimStart();
+            line = LineTools.GetIndent(line) + "def " + line.TrimStart();
 
             line = line + ":";
 
-            ConvertedLines.markOperatorMethod(lines, lineIndex);
+            ControlFlowConversion.RemoveOpeningBrace(lines, lineIndex);
         }
 
         public static string getFunctionOperatorMethodName(OperatorType oper)
@@ -309,7 +309,22 @@ namespace CPlusToPythonConverter
         /// </summary>
         public static string getFunctionOperatorMethodName(string returnType)
         {
-            return "to" + CaseUtility.capitalizeFirstLetter(ParseUtility.normalizeTypeName(returnType));
+            return "to" + capitalizedTypeName(returnType);
+        }
+
+        /// <summary>
+        /// The type name as one capitalized word for a method name: "unsigned int" gives
+        /// "UnsignedInt" and "std::string" gives "String".
+        /// </summary>
+        private static string capitalizedTypeName(string typeName)
+        {
+            string name = "";
+            foreach (string part in System.Text.RegularExpressions.Regex.Split(typeName.Replace("std::", "").Replace("const ", ""), @"[^A-Za-z0-9_]+"))
+            {
+                if (part.Length > 0)
+                    name += char.ToUpperInvariant(part[0]) + part.Substring(1);
+            }
+            return name;
         }
     }
 }

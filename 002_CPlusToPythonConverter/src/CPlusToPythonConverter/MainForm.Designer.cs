@@ -4,7 +4,11 @@ namespace CPlusToPythonConverter
     {
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.MenuStrip menuStrip;
+        private System.Windows.Forms.ToolStripMenuItem mnuConvert;
+        private System.Windows.Forms.ToolStripMenuItem mnuCancel;
         private System.Windows.Forms.ToolStripMenuItem mnuSamples;
+        private System.Windows.Forms.ToolStripMenuItem mnuOptions;
+        private System.Windows.Forms.ToolStripMenuItem mnuMiscOptions;
         private System.Windows.Forms.SplitContainer splitContainer;
         private System.Windows.Forms.Label lblSource;
         private System.Windows.Forms.Label lblResult;
@@ -25,7 +29,11 @@ namespace CPlusToPythonConverter
         private void InitializeComponent()
         {
             menuStrip = new System.Windows.Forms.MenuStrip();
+            mnuConvert = new System.Windows.Forms.ToolStripMenuItem();
+            mnuCancel = new System.Windows.Forms.ToolStripMenuItem();
             mnuSamples = new System.Windows.Forms.ToolStripMenuItem();
+            mnuOptions = new System.Windows.Forms.ToolStripMenuItem();
+            mnuMiscOptions = new System.Windows.Forms.ToolStripMenuItem();
             splitContainer = new System.Windows.Forms.SplitContainer();
             lblSource = new System.Windows.Forms.Label();
             lblResult = new System.Windows.Forms.Label();
@@ -39,15 +47,40 @@ namespace CPlusToPythonConverter
             // 
             // menuStrip
             // 
-            menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { mnuSamples });
+            menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { mnuConvert, mnuCancel, mnuSamples, mnuOptions });
             menuStrip.Location = new System.Drawing.Point(0, 0);
             menuStrip.Name = "menuStrip";
             menuStrip.Size = new System.Drawing.Size(984, 24);
+            // 
+            // mnuConvert
+            // 
+            mnuConvert.Name = "mnuConvert";
+            mnuConvert.Text = "&Convert";
+            mnuConvert.Click += new System.EventHandler(mnuConvert_Click);
+            // 
+            // mnuCancel
+            // 
+            mnuCancel.Enabled = false;
+            mnuCancel.Name = "mnuCancel";
+            mnuCancel.Text = "C&ancel";
+            mnuCancel.Click += new System.EventHandler(mnuCancel_Click);
             // 
             // mnuSamples
             // 
             mnuSamples.Name = "mnuSamples";
             mnuSamples.Text = "&Samples";
+            // 
+            // mnuOptions
+            // 
+            mnuOptions.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { mnuMiscOptions });
+            mnuOptions.Name = "mnuOptions";
+            mnuOptions.Text = "&Options";
+            // 
+            // mnuMiscOptions
+            // 
+            mnuMiscOptions.Name = "mnuMiscOptions";
+            mnuMiscOptions.Text = "&Miscellaneous Options...";
+            mnuMiscOptions.Click += new System.EventHandler(mnuMiscOptions_Click);
             // 
             // splitContainer
             // 

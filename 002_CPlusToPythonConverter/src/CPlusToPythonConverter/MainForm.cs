@@ -23,6 +23,7 @@ namespace CPlusToPythonConverter
         {
             InitializeComponent();
             Instance = this;
+            SampleRunner.AddSampleMenus();
         }
 
         public string SourceText
@@ -60,7 +61,50 @@ namespace CPlusToPythonConverter
         {
             ToolStripMenuItem item = new ToolStripMenuItem(caption);
             item.Tag = tag;
+            item.Click += mnuSample_Click;
             return item;
+        }
+
+        private void mnuSample_Click(object sender, EventArgs e)
+        {
+            RunConversion(() => SampleRunner.LoadSample(true, (string)((ToolStripMenuItem)sender).Tag));
+        }
+
+        private void mnuConvert_Click(object sender, EventArgs e)
+        {
+            RunConversion(() => SetResult(ConversionEngine.Convert(SourceText, false, "", "")));
+        }
+
+        private void mnuCancel_Click(object sender, EventArgs e)
+        {
+            App.CancelRequested = true;
+        }
+
+        /// <summary>
+        /// Only Cancel is available while a conversion runs.
+        /// </summary>
+        private void RunConversion(Action conversion)
+        {
+            mnuConvert.Enabled = mnuSamples.Enabled = mnuOptions.Enabled = false;
+            mnuCancel.Enabled = true;
+
+            try
+            {
+                conversion();
+            }
+            finally
+            {
+                mnuConvert.Enabled = mnuSamples.Enabled = mnuOptions.Enabled = true;
+                mnuCancel.Enabled = false;
+            }
+        }
+
+        private void mnuMiscOptions_Click(object sender, EventArgs e)
+        {
+            using (frmMiscOptions dialog = new frmMiscOptions())
+            {
+                dialog.ShowDialog(this);
+            }
         }
     }
 }

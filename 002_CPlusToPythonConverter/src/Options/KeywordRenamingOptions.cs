@@ -4,7 +4,7 @@ namespace Options
 {
     /// <summary>
     /// Holds the prefix-or-suffix renaming rule for identifiers that clash with target-language
-    /// keywords. Both values persist through TorbeLio settings.
+    /// keywords. Both values persist through DorbevoSettings.
     /// </summary>
     internal static class KeywordRenamingOptions
     {
@@ -71,13 +71,13 @@ namespace Options
         /// </summary>
         public static string KeywordRenamingToken
         {
-            get => TorbeLio.GetSetting(KeywordRenamingTokenSetting, DefaultKeywordRenamingToken);
+            get => DorbevoSettings.GetString(KeywordRenamingTokenSetting, DefaultKeywordRenamingToken);
             set
             {
                 string token = value;
                 if (token.Length == 0)
                     token = DefaultKeywordRenamingToken;
-                TorbeLio.SaveSetting(KeywordRenamingTokenSetting, token);
+                DorbevoSettings.SetString(KeywordRenamingTokenSetting, token);
             }
         }
 
@@ -86,8 +86,8 @@ namespace Options
         /// </summary>
         public static bool UseKeywordRenamingSuffix
         {
-            get => TorbeLio.GetBoolSetting(KeywordRenamingSuffixSetting, true);
-            set => TorbeLio.SaveBoolSetting(KeywordRenamingSuffixSetting, value);
+            get => DorbevoSettings.GetBoolean(KeywordRenamingSuffixSetting, true);
+            set => DorbevoSettings.SetBoolean(KeywordRenamingSuffixSetting, value);
         }
     }
 }

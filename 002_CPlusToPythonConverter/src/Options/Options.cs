@@ -154,13 +154,13 @@ namespace Options
                         newFileExtensions = ".h;" + newFileExtensions;
                     if (!include_hpp)
                         newFileExtensions = ".hpp;" + newFileExtensions;
-                    // If every entry was skipped, the list is empty here and the result ends with
-                    // ".h;", leaving a trailing ';' and so an empty last item in
-                    // FileExtensionList.
+                    // If every entry was skipped, the list is empty here; the TrimEnd below drops
+                    // the ';' that would otherwise end the result.
                     if (!include_c)
                         newFileExtensions = ".c;" + newFileExtensions;
                     if (!include_cpp)
                         newFileExtensions = ".cpp;" + newFileExtensions;
+                    newFileExtensions = newFileExtensions.TrimEnd(';');
                 }
                 DorbevoSettings.SetString(FileExtensionsKey, newFileExtensions);
             }
@@ -172,7 +172,7 @@ namespace Options
         public static string[] FileExtensionList { get { return FileExtensions.Split(';'); } }
     }
 
-    public static class PythonOptions
+    public static partial class PythonOptions
     {
         private const string UnderscoresForPrivateKey = "underscores_for_private";
         /// <summary>
@@ -180,9 +180,6 @@ namespace Options
         /// is enforced, and zero or a negative value is saved as given.
         /// </summary>
         public static int UnderscoresForPrivate { get { return DorbevoSettings.GetInteger(UnderscoresForPrivateKey, 1); } set { DorbevoSettings.SetInteger(UnderscoresForPrivateKey, value); } }
-
-        private const string WalrusOperatorKey = "use_walrus_operator";
-        public static bool UseWalrusOperator { get { return DorbevoSettings.GetBoolean(WalrusOperatorKey, false); } set { DorbevoSettings.SetBoolean(WalrusOperatorKey, value); } }
 
         private const string AllCapsConstantsKey = "all_caps_constants";
         public static bool AllCapsConstants { get { return DorbevoSettings.GetBoolean(AllCapsConstantsKey, true); } set { DorbevoSettings.SetBoolean(AllCapsConstantsKey, value); } }
@@ -231,7 +228,7 @@ public enum ConversionNote { InvalidSyntax, AssignmentsWithinExpressionsNotConve
     NoConceptOfPrivateInheritance, NoConceptOfProtectedInheritance, TargetLanguageDoesNotAllowBitFields, ConstVolatileMethodsNotAvailable, ConstMethodsNotAvailable, VolatileMethodsNotAvailable,
     AnonymousNamespace, BlockLambda, DllImportAPIDeclaration, CoutBoolAlpha, CoutNoBoolAlpha, FormatSpecifierZeroPaddingWithMinimumWidth, FormatSpecifierCannotBeConverted, LockGuardBlock,
     NoGotosOrLabels, OperatorCannotBeConverted, NoEquivalentToVolatileVariables, CommentedDeclspecSpecificMethod, CallsToPostIncrementAndPostIncrementInControlStatements,
-    StaticLocalVariableMoved, StaticLocalVariable, DefineConstantDefinedInDifferentWays, NoEquivalentToSizeOf, NoPreprocessor, DecompositionDeclaration, NoEquivalentToNamespaceAliases, NoEquivalentToDesignatedInitializers
+    StaticLocalVariableMoved, StaticLocalVariable, DefineConstantDefinedInDifferentWays, NoEquivalentToSizeOf, NoPreprocessor, DecompositionDeclaration, NoEquivalentToNamespaceAliases, NoEquivalentToDesignatedInitializers, AttributesNotConverted, UnconvertedConstruct
 }
 
 internal enum MemberCategory { None, Fields, Methods, Properties }
@@ -253,7 +250,7 @@ public enum CommentType { Note, Warning, ToDo }
 
 internal enum CodeLocation { SampleLocation, FileLocation }
 
-internal enum BlockType { UnknownBlock, ExceptBlock, NamespaceBlock, ClassBlock, EnumBlock, InterfaceBlock, MethodBlock, IfBlock, ElseIfBlock, ElseBlock, SwitchBlock, DoWhileBlock, WhileBlock, ForBlock, TryBlock, CatchBlock }
+internal enum BlockType { UnknownBlock, ExceptBlock, NamespaceBlock, ClassBlock, EnumBlock, InterfaceBlock, MethodBlock, IfBlock, ElseIfBlock, ElseBlock, SwitchBlock, DoWhileBlock, WhileBlock, ForBlock, TryBlock, CatchBlock, StructureBlock, UnionBlock }
 
 internal enum StatementType { Other, APIDeclaration, FunctionPointer, DeclspecProperty, NamespaceAlias, NamespaceStatement, AbstractMethodHeader, MethodHeader, MethodHeaderDeclaration, ClassHeader, StructureHeader, EnumHeader, FieldDeclaration, AccessRedeclaration, UnionHeader }
 

@@ -5,14 +5,14 @@ namespace Options
     /// <summary>
     /// Stored Python output formatting options and the line rewrites that depend on them.
     /// </summary>
-    public static class PythonOptions
+    public static partial class PythonOptions
     {
         private const string BinaryOperatorSpacesKey = "ensure_spaces_around_binary_operators";
-        public static bool EnsureSpacesAroundBinaryOperators { get { return _g3304._g3267(BinaryOperatorSpacesKey, true); } set { _g3304._g3273(BinaryOperatorSpacesKey, value); } }
+        public static bool EnsureSpacesAroundBinaryOperators { get { return DorbevoSettings.GetBoolean(BinaryOperatorSpacesKey, true); } set { DorbevoSettings.SetBoolean(BinaryOperatorSpacesKey, value); } }
 
 
         private const string SpaceAfterCommentTokenKey = "use_space_after_comment_token";
-        public static bool UseSpaceAfterCommentToken { get { return _g3304._g3267(SpaceAfterCommentTokenKey, false); } set { _g3304._g3273(SpaceAfterCommentTokenKey, value); } }
+        public static bool UseSpaceAfterCommentToken { get { return DorbevoSettings.GetBoolean(SpaceAfterCommentTokenKey, false); } set { DorbevoSettings.SetBoolean(SpaceAfterCommentTokenKey, value); } }
         /// <summary>
         /// Inserts a space after the first "#" found when the option is on, unless the line already
         /// contains "# ". For example "x = 1 #note" becomes "x = 1 # note".
@@ -21,8 +21,8 @@ namespace Options
         {
             if (UseSpaceAfterCommentToken)
             {
-                int idx = _g2769._g2780(line, "#");
-                if (idx > -1 && !Copyright_Dorbevo_Software_Solutions_g2791.Copyright_Dorbevo_Software_Solutions_g2821(line, 0, "# ", true, true, true))
+                int idx = TextTools.IndexOf(line, "#");
+                if (idx > -1 && !LineTools.HasAt(line, 0, "# ", true, true, true))
                     return line.Insert(idx + "#".Length, " ");
             }
             return line;
@@ -30,16 +30,16 @@ namespace Options
 
 
         private const string MatchCaseKey = "use_match_case";
-        public static bool UseMatchCase { get { return _g3304._g3267(MatchCaseKey, false); } set { _g3304._g3273(MatchCaseKey, value); } }
+        public static bool UseMatchCase { get { return DorbevoSettings.GetBoolean(MatchCaseKey, false); } set { DorbevoSettings.SetBoolean(MatchCaseKey, value); } }
 
         private const string TypeHintsKey = "include_type_hints";
-        public static bool IncludeTypeHints { get { return _g3304._g3267(TypeHintsKey, false); } set { _g3304._g3273(TypeHintsKey, value); } }
+        public static bool IncludeTypeHints { get { return DorbevoSettings.GetBoolean(TypeHintsKey, false); } set { DorbevoSettings.SetBoolean(TypeHintsKey, value); } }
 
         private const string OuterOptionalTypeHintsKey = "limit_optional_type_hints_to_outer_level";
-        public static bool LimitOptionalTypeHintsToOuterLevel { get { return _g3304._g3267(OuterOptionalTypeHintsKey, true); } set { _g3304._g3273(OuterOptionalTypeHintsKey, value); } }
+        public static bool LimitOptionalTypeHintsToOuterLevel { get { return DorbevoSettings.GetBoolean(OuterOptionalTypeHintsKey, true); } set { DorbevoSettings.SetBoolean(OuterOptionalTypeHintsKey, value); } }
 
         private const string WalrusOperatorKey = "use_walrus_operator";
-        public static bool UseWalrusOperator { get { return _g3304._g3267(WalrusOperatorKey, true); } set { _g3304._g3273(WalrusOperatorKey, value); } }
+        public static bool UseWalrusOperator { get { return DorbevoSettings.GetBoolean(WalrusOperatorKey, true); } set { DorbevoSettings.SetBoolean(WalrusOperatorKey, value); } }
 
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Options
                 return;
             if (EnsureSpacesAroundBinaryOperators)
             {
-                if (_g2769._g2775(line.TrimStart(), "def "))
+                if (TextTools.StartsWith(line.TrimStart(), "def "))
                     return;
 
                 EnsureSpacesAroundOperator(ref line, "*"); EnsureSpacesAroundOperator(ref line, "&"); EnsureSpacesAroundOperator(ref line, "^");
@@ -73,9 +73,9 @@ namespace Options
             int idx = -1;
             // A match at index 0 ends the loop, so a line that starts with the operator is never
             // padded, and line[idx - 1] below is always valid.
-            while (idx < line.Length - 1 && (idx = Copyright_Dorbevo_Software_Solutions_g2791._g2844(line, op, idx + 1, false, true)) > 0)
+            while (idx < line.Length - 1 && (idx = LineTools.IndexOfCode(line, op, idx + 1, false, true)) > 0)
             {
-                if (App._g73) return;
+                if (App.CancelRequested) return;
 
                 int tokenLen = op.Length;
 
@@ -88,7 +88,7 @@ namespace Options
                 {
                     // Skips the second character of a compound token such as "==", "++", "**",
                     // "<<", ">>" or "->", so it is not split apart.
-                    if (_g2969._g3057(line[idx - 1]))
+                    if (IsOperatorCharacter(line[idx - 1]))
                     {
                         switch (op)
                         {
@@ -103,11 +103,12 @@ namespace Options
                         }
                     }
 
-                    if (_g2969._g3057(line[idx + tokenLen]))
+                    if (IsOperatorCharacter(line[idx + tokenLen]))
                     {
                         // Skips the first character of a longer operator such as "+=", "++", "->"
-                        // or ">>", so the longer operator is handled as a whole.
-                        if (line[idx + tokenLen] == '=' || (App.Copyright_Dorbevo_Software_Solutions_g41 && op == "<=" && line[idx + tokenLen] == '>') || ((App._g42 || App._g43) && op == ">>" && line[idx + tokenLen] == '>') || (op == "-" && line[idx + tokenLen] == '>'))
+                        // or ">>", so the longer operator is handled as a whole. "<=" followed by '>'
+                        // is C++'s three-way comparison "<=>"; C++ has no ">>>" operator.
+                        if (line[idx + tokenLen] == '=' || (op == "<=" && line[idx + tokenLen] == '>') || (op == "-" && line[idx + tokenLen] == '>'))
                             continue;
 
                         switch (op)
@@ -121,18 +122,18 @@ namespace Options
                         }
                     }
 
-                    char chr = Copyright_Dorbevo_Software_Solutions_g2791._g2860(line, idx + tokenLen);
+                    char chr = LineTools.NextNonSpaceChar(line, idx + tokenLen);
                     // An operator directly before a closing bracket or comma is left as is.
                     if (chr == ')' || chr == ']' || chr == '}' || chr == ',')
                         continue;
 
-                    chr = Copyright_Dorbevo_Software_Solutions_g2791._g2862(line, idx - 1);
+                    chr = LineTools.PreviousNonSpaceChar(line, idx - 1);
                     // An operator after an opening bracket, a comma or a dot is treated as unary
                     // or part of a name, and is not padded.
                     if (chr == '(' || chr == '[' || chr == '{' || chr == ',' || chr == '.')
                         continue;
 
-                    if (!_g2969._g3057(chr))
+                    if (!IsOperatorCharacter(chr))
                     {
                         // Sign inside a float literal, as in 1e-5, must stay unpadded.
                         if ((op == "-" || op == "+") && (chr == 'e' || chr == 'E') && char.IsDigit(line[idx + 1]))
@@ -144,17 +145,17 @@ namespace Options
                             continue;
 
                         // An operator right after "return" is unary, as in "return -1".
-                        if (_g2293._g2300(leading, -1) == "return")
+                        if (IdentifierTools.LastWord(leading, -1) == "return")
                             continue;
 
                         // A "<" or ">" that belongs to a matched angle pair is a generic bracket,
                         // not a comparison, so it is skipped.
                         if (op == "<" || op == "<<")
                         {
-                            if (_g298._g328(line, idx) > -1)
+                            if (Parentheses.FindClosing(line, idx) > -1)
                                 continue;
                         }
-                        else if ((op == ">" || op == ">>") && _g298.Copyright_Dorbevo_Software_Solutions_g311(line, idx) > -1)
+                        else if ((op == ">" || op == ">>") && Parentheses.FindOpening(line, idx) > -1)
                             continue;
 
 
@@ -170,6 +171,15 @@ namespace Options
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// True for the characters that operators are made of, so a neighbouring one means the
+        /// operator found is part of a longer token or follows another operator (making it unary).
+        /// </summary>
+        private static bool IsOperatorCharacter(char character)
+        {
+            return "+-*/%=<>!&|^~:?".IndexOf(character) > -1;
         }
     }
 }

@@ -1,0 +1,507 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Text.RegularExpressions;
+
+/// <summary>
+/// Expression-level rewrites of one statement: embedded increments, comparisons, member access,
+/// address-of and dereference, and console output. It also holds the literal-aware scanning
+/// helpers that the other statement converters share.
+/// </summary>
+internal static class ExpressionConversion
+{
+	/// <summary>
+	/// Python name of the method that replaces operator().
+	/// </summary>
+	public const string CallOperatorName = "__call__";
+
+	private const string Identifier = @"[A-Za-z_]\w*";
+
+	/// <summary>
+	/// A variable reference that an increment can apply to: a name, optionally followed by member
+	/// access and subscripts, such as p.count or values[i].
+	/// </summary>
+	private const string Target = Identifier + @"(?:\s*(?:\.|->)\s*" + Identifier + @"|\[[^\[\]]*\])*";
+
+	/// <summary>
+	/// Words after which '&amp;' and '*' are unary operators, not binary ones.
+	/// </summary>
+	private static readonly HashSet<string> OperandKeywords = new HashSet<string> { "return", "if", "elif", "while", "not", "and", "or", "in", "else", "case", "throw", "raise", "yield" };
+
+	/// <summary>
+	/// Splits embedded increments and decrements off an assignment or call statement: "x = y++"
+	/// becomes "x = y" followed by a queued "y += 1", and "x = ++y" writes "y += 1" first. The tail
+	/// line of a do-while keeps them inside its condition through assignment expressions.
+	/// </summary>
+	public static void ConvertAssignments(ref string line, StringBuilder output, List<string> lines, int lineIndex, bool isLocalDeclaration, bool closesDoWhile, ref int originalIndex, out bool handled)
+	{
+		handled = false;
+		string statement = line.Trim();
+		if (statement.IndexOf("++", StringComparison.Ordinal) < 0 && statement.IndexOf("--", StringComparison.Ordinal) < 0)
+		{
+			return;
+		}
+		if (closesDoWhile)
+		{
+			line = ConvertIncrementsToExpressions(line);
+			return;
+		}
+		if (Regex.IsMatch(statement, @"^(if|elif|while|for|return|else|def|class|switch)\b") || statement.EndsWith(":"))
+		{
+			return;
+		}
+		string indent = LineTools.GetIndent(line);
+		List<string> before = new List<string>();
+		List<string> after = new List<string>();
+		string code = statement.TrimEnd(';').TrimEnd();
+		string converted = ReplaceInCode(code, @"(?<![\w\]\)+-])(\+\+|--)\s*(" + Target + ")|(" + Target + @")\s*(\+\+|--)(?![\w(\[])", delegate (Match m)
+		{
+			if (m.Groups[2].Success)
+			{
+				before.Add(m.Groups[2].Value + (m.Groups[1].Value == "++" ? " += 1" : " -= 1"));
+				return m.Groups[2].Value;
+			}
+			after.Add(m.Groups[3].Value + (m.Groups[4].Value == "++" ? " += 1" : " -= 1"));
+			return m.Groups[3].Value;
+		});
+		if (before.Count + after.Count == 0)
+		{
+			return;
+		}
+		// A statement that was only the increment itself ("i++") keeps its converted form.
+		if (Regex.IsMatch(converted.Trim(), "^" + Target + "$"))
+		{
+			line = indent + (before.Count > 0 ? before[0] : after[0]);
+			return;
+		}
+		foreach (string increment in before)
+		{
+			output.Append((output.Length > 0 ? "\r\n" : "") + indent + increment);
+		}
+		line = indent + converted;
+		for (int i = after.Count - 1; i >= 0; i--)
+		{
+			lines.Insert(lineIndex + 1, indent + after[i] + ";");
+		}
+	}
+
+	/// <summary>
+	/// Rewrites string comparisons through strcmp or compare into plain comparison operators, for
+	/// example "strcmp(a, b) == 0" becomes "a == b" and "s.compare(t) &lt; 0" becomes "s &lt; t".
+	/// </summary>
+	public static void ConvertComparisons(ref string line)
+	{
+		int position = 0;
+		Match call;
+		while ((call = Regex.Match(line.Substring(position), @"\b(?:std::)?(strcmp|strncmp|wcscmp)\s*\(")).Success)
+		{
+			int start = position + call.Index;
+			int open = start + call.Length - 1;
+			int close = MatchingBracket(line, open);
+			string[] arguments = close > -1 ? SplitTopLevel(line.Substring(open + 1, close - open - 1), ',') : new string[0];
+			Match comparison = close > -1 ? Regex.Match(line.Substring(close + 1), @"^\s*(==|!=|<=|>=|<|>)\s*0\b") : Match.Empty;
+			if (!comparison.Success || arguments.Length < 2 || !IsCode(line, start))
+			{
+				position = open + 1;
+				continue;
+			}
+			string left = arguments[0].Trim();
+			string right = arguments[1].Trim();
+			if (call.Groups[1].Value == "strncmp" && arguments.Length == 3)
+			{
+				left = left + "[:" + arguments[2].Trim() + "]";
+				right = right + "[:" + arguments[2].Trim() + "]";
+			}
+			string replacement = left + " " + comparison.Groups[1].Value + " " + right;
+			line = line.Substring(0, start) + replacement + line.Substring(close + 1 + comparison.Length);
+			position = start + replacement.Length;
+		}
+		line = ReplaceInCode(line, @"(" + Target + @")\s*\.\s*compare\s*\(([^()]*)\)\s*(==|!=|<=|>=|<|>)\s*0\b", "$1 $3 $2");
+	}
+
+	/// <summary>
+	/// Scope and pointer member access in Python form: "Color::Red" becomes "Color.Red", "p-&gt;x"
+	/// becomes "p.x", and the std qualifier and a leading global "::" are dropped.
+	/// </summary>
+	public static void ConvertMemberAccess(ref string line)
+	{
+		if (line.IndexOf("::", StringComparison.Ordinal) < 0 && line.IndexOf("->", StringComparison.Ordinal) < 0)
+		{
+			return;
+		}
+		line = ReplaceInCode(line, @"\bstd\s*::\s*", "");
+		line = ReplaceInCode(line, @"(?<![\w)\]>])::\s*(?=[A-Za-z_~])", "");
+		line = ReplaceInCode(line, @"\s*::\s*", ".");
+		line = ReplaceInCode(line, @"\s*->\s*(?=[A-Za-z_~])", ".");
+	}
+
+	/// <summary>
+	/// Drops the unary address-of operator, since Python passes object references: "f(&amp;x)"
+	/// becomes "f(x)". Binary '&amp;' and '&amp;&amp;' are left alone.
+	/// </summary>
+	public static void ConvertAddressOf(ref string line)
+	{
+		RemoveUnaryOperator(ref line, '&');
+	}
+
+	/// <summary>
+	/// Drops the unary dereference operator, for example "*p = 5" becomes "p = 5" and "(*it).x"
+	/// becomes "(it).x". Multiplication is left alone.
+	/// </summary>
+	public static void ConvertDereference(ref string line)
+	{
+		RemoveUnaryOperator(ref line, '*');
+	}
+
+	/// <summary>
+	/// Converts a "cout &lt;&lt; a &lt;&lt; b &lt;&lt; endl" statement (also cerr and clog) into a
+	/// print call. Returns true when the statement prints nothing, such as "cout &lt;&lt; flush",
+	/// so the caller drops the line.
+	/// </summary>
+	public static bool ConvertOutput(ref string line, StringBuilder output)
+	{
+		string indent = LineTools.GetIndent(line);
+		Match stream = Regex.Match(line.Trim(), @"^(?:std\s*(?:::|\.)\s*)?(cout|cerr|clog|wcout|wcerr)\s*<<");
+		if (!stream.Success)
+		{
+			return false;
+		}
+		string chain = line.Trim().Substring(stream.Length).TrimEnd(';').Trim();
+		List<string> items = new List<string>();
+		bool endsWithNewline = false;
+		bool fixedNotation = false;
+		string precision = "";
+		string width = "";
+		string[] parts = SplitTopLevel(chain, "<<");
+		for (int i = 0; i < parts.Length; i++)
+		{
+			string item = parts[i].Trim();
+			string plain = Regex.Replace(item, @"^std\s*(?:::|\.)\s*", "");
+			bool isLast = i == parts.Length - 1;
+			if (plain == "endl" || item == "'\\n'" || item == "\"\\n\"")
+			{
+				if (isLast)
+				{
+					endsWithNewline = true;
+				}
+				else
+				{
+					items.Add("\"\\n\"");
+				}
+				continue;
+			}
+			if (plain == "flush" || plain == "ends" || plain == "left" || plain == "right" || plain == "boolalpha" || plain == "noboolalpha")
+			{
+				continue;
+			}
+			if (plain == "fixed")
+			{
+				fixedNotation = true;
+				continue;
+			}
+			Match manipulator = Regex.Match(plain, @"^(setprecision|setw)\s*\((.*)\)$");
+			if (manipulator.Success)
+			{
+				if (manipulator.Groups[1].Value == "setw")
+				{
+					width = manipulator.Groups[2].Value.Trim();
+				}
+				else
+				{
+					precision = manipulator.Groups[2].Value.Trim();
+				}
+				continue;
+			}
+			if (isLast && item.Length > 3 && item.StartsWith("\"") && item.EndsWith("\\n\"") && !item.EndsWith("\\\\n\""))
+			{
+				item = item.Substring(0, item.Length - 3) + "\"";
+				endsWithNewline = true;
+				if (item == "\"\"")
+				{
+					continue;
+				}
+			}
+			if (precision.Length > 0 && !item.StartsWith("\"") && !item.StartsWith("'"))
+			{
+				item = "format(" + item + ", \"." + precision + (fixedNotation ? "f" : "g") + "\")";
+			}
+			if (width.Length > 0)
+			{
+				item = "str(" + item + ").rjust(" + width + ")";
+				width = "";
+			}
+			items.Add(item);
+		}
+		if (items.Count == 0 && !endsWithNewline)
+		{
+			return true;
+		}
+		List<string> arguments = new List<string>(items);
+		if (items.Count > 1)
+		{
+			arguments.Add("sep=\"\"");
+		}
+		if (!endsWithNewline)
+		{
+			arguments.Add("end=\"\"");
+		}
+		if (stream.Groups[1].Value != "cout" && stream.Groups[1].Value != "wcout")
+		{
+			arguments.Add("file=__import__(\"sys\").stderr");
+		}
+		line = indent + "print(" + string.Join(", ", arguments.ToArray()) + ")";
+		return false;
+	}
+
+	/// <summary>
+	/// Turns increments inside an expression into assignment expressions: "++i" becomes
+	/// "(i := i + 1)" and "i++" becomes "(i := i + 1) - 1", which keeps the value the C++ operator
+	/// yields. Only plain names can be assigned this way.
+	/// </summary>
+	internal static string ConvertIncrementsToExpressions(string code)
+	{
+		code = ReplaceInCode(code, @"(?<![\w\]\)+-])(\+\+|--)\s*(" + Identifier + @")\b(?!\s*[.\[(])", delegate (Match m)
+		{
+			string op = m.Groups[1].Value == "++" ? "+" : "-";
+			return "(" + m.Groups[2].Value + " := " + m.Groups[2].Value + " " + op + " 1)";
+		});
+		return ReplaceInCode(code, @"(?<![\w.])(" + Identifier + @")\s*(\+\+|--)(?![\w(\[])", delegate (Match m)
+		{
+			bool increment = m.Groups[2].Value == "++";
+			return "(" + m.Groups[1].Value + " := " + m.Groups[1].Value + (increment ? " + 1) - 1" : " - 1) + 1");
+		});
+	}
+
+	/// <summary>
+	/// Marks the characters of a line that are code rather than the inside of a string or
+	/// character literal, or a trailing // comment.
+	/// </summary>
+	internal static bool[] CodeMask(string line)
+	{
+		bool[] mask;
+		Scan(line, out mask);
+		return mask;
+	}
+
+	/// <summary>
+	/// Index of the // that starts a trailing comment, or -1.
+	/// </summary>
+	internal static int CommentStart(string line)
+	{
+		bool[] mask;
+		return Scan(line, out mask);
+	}
+
+	private static int Scan(string line, out bool[] mask)
+	{
+		mask = new bool[line.Length];
+		int i = 0;
+		while (i < line.Length)
+		{
+			char c = line[i];
+			// A quote inside a number is a C++14 digit separator, not a character literal.
+			if (c == '"' || (c == '\'' && !IsDigitSeparator(line, i)))
+			{
+				int end = i + 1;
+				while (end < line.Length && line[end] != c)
+				{
+					if (line[end] == '\\')
+					{
+						end++;
+					}
+					end++;
+				}
+				i = end + 1;
+				continue;
+			}
+			if (c == '/' && i + 1 < line.Length && line[i + 1] == '/')
+			{
+				return i;
+			}
+			mask[i] = true;
+			i++;
+		}
+		return -1;
+	}
+
+	private static bool IsDigitSeparator(string line, int index)
+	{
+		if (index == 0 || index + 1 >= line.Length || !Uri.IsHexDigit(line[index + 1]))
+		{
+			return false;
+		}
+		int start = index;
+		while (start > 0 && (Uri.IsHexDigit(line[start - 1]) || line[start - 1] == '\'' || line[start - 1] == 'x' || line[start - 1] == 'X'))
+		{
+			start--;
+		}
+		return start < index && char.IsDigit(line[start]) && (start == 0 || !(char.IsLetterOrDigit(line[start - 1]) || line[start - 1] == '_'));
+	}
+
+	internal static bool IsCode(string line, int index)
+	{
+		return index >= 0 && index < line.Length && CodeMask(line)[index];
+	}
+
+	/// <summary>
+	/// Regex.Replace that only replaces matches which start in code, never inside a literal.
+	/// </summary>
+	internal static string ReplaceInCode(string line, string pattern, MatchEvaluator evaluator)
+	{
+		bool[] mask = CodeMask(line);
+		return Regex.Replace(line, pattern, delegate (Match m)
+		{
+			if (m.Index < mask.Length && mask[m.Index])
+			{
+				return evaluator(m);
+			}
+			return m.Value;
+		});
+	}
+
+	internal static string ReplaceInCode(string line, string pattern, string replacement)
+	{
+		return ReplaceInCode(line, pattern, delegate (Match m)
+		{
+			return m.Result(replacement);
+		});
+	}
+
+	/// <summary>
+	/// Index of the bracket that closes the one at open ('(', '[' or '{'), skipping literals;
+	/// -1 when it is not closed on the line.
+	/// </summary>
+	internal static int MatchingBracket(string text, int open)
+	{
+		if (open < 0 || open >= text.Length)
+		{
+			return -1;
+		}
+		bool[] mask = CodeMask(text);
+		int depth = 0;
+		for (int i = open; i < text.Length; i++)
+		{
+			if (!mask[i])
+			{
+				continue;
+			}
+			char c = text[i];
+			if (c == '(' || c == '[' || c == '{')
+			{
+				depth++;
+			}
+			else if (c == ')' || c == ']' || c == '}')
+			{
+				depth--;
+				if (depth == 0)
+				{
+					return i;
+				}
+			}
+		}
+		return -1;
+	}
+
+	/// <summary>
+	/// Splits on a separator that is outside brackets and literals.
+	/// </summary>
+	internal static string[] SplitTopLevel(string text, string separator)
+	{
+		List<string> parts = new List<string>();
+		bool[] mask = CodeMask(text);
+		int depth = 0;
+		int start = 0;
+		for (int i = 0; i < text.Length; i++)
+		{
+			if (!mask[i])
+			{
+				continue;
+			}
+			char c = text[i];
+			if (c == '(' || c == '[' || c == '{')
+			{
+				depth++;
+			}
+			else if (c == ')' || c == ']' || c == '}')
+			{
+				depth--;
+			}
+			else if (depth == 0 && string.CompareOrdinal(text, i, separator, 0, separator.Length) == 0)
+			{
+				parts.Add(text.Substring(start, i - start));
+				i += separator.Length - 1;
+				start = i + 1;
+			}
+		}
+		parts.Add(text.Substring(start));
+		return parts.ToArray();
+	}
+
+	internal static string[] SplitTopLevel(string text, char separator)
+	{
+		return SplitTopLevel(text, separator.ToString());
+	}
+
+	/// <summary>
+	/// Removes every unary use of '&amp;' or '*'. The operator is unary when nothing, an opening
+	/// bracket, a comma, another operator or a keyword such as return comes before it.
+	/// </summary>
+	private static void RemoveUnaryOperator(ref string line, char op)
+	{
+		if (line.IndexOf(op) < 0)
+		{
+			return;
+		}
+		bool[] mask = CodeMask(line);
+		StringBuilder result = new StringBuilder(line.Length);
+		for (int i = 0; i < line.Length; i++)
+		{
+			if (line[i] == op && mask[i] && IsUnary(line, i, op))
+			{
+				continue;
+			}
+			result.Append(line[i]);
+		}
+		line = result.ToString();
+	}
+
+	private static bool IsUnary(string line, int index, char op)
+	{
+		char next = index + 1 < line.Length ? line[index + 1] : '\0';
+		char previous = index > 0 ? line[index - 1] : '\0';
+		// "&&", "&=", "*=" and a doubled '&' are binary or logical operators.
+		if (next == '=' || (op == '&' && (next == '&' || previous == '&')))
+		{
+			return false;
+		}
+		int operand = index + 1;
+		while (operand < line.Length && (line[operand] == ' ' || line[operand] == op))
+		{
+			operand++;
+		}
+		if (operand >= line.Length || !(char.IsLetter(line[operand]) || line[operand] == '_' || line[operand] == '(' || line[operand] == ':'))
+		{
+			return false;
+		}
+		int before = index - 1;
+		while (before >= 0 && char.IsWhiteSpace(line[before]))
+		{
+			before--;
+		}
+		if (before < 0)
+		{
+			return true;
+		}
+		char last = line[before];
+		if (char.IsLetterOrDigit(last) || last == '_')
+		{
+			int wordStart = before;
+			while (wordStart > 0 && (char.IsLetterOrDigit(line[wordStart - 1]) || line[wordStart - 1] == '_'))
+			{
+				wordStart--;
+			}
+			return OperandKeywords.Contains(line.Substring(wordStart, before - wordStart + 1));
+		}
+		return last != ')' && last != ']' && last != '"' && last != '\'';
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// What a braced initializer initializes.
+/// </summary>
+internal enum InitializerKind
+{
+	ArrayType
+}

@@ -1,0 +1,110 @@
+/// <summary>
+/// Rewrites uses of variables of standard-library types that are not member calls (those are
+/// in the types' MemberReplacement tables): copies of containers, string parsing functions and
+/// type names.
+/// </summary>
+internal static class LibraryUsageConverter
+{
+	/// <summary>
+	/// "a = {1, 2};" for an array becomes "a = [1, 2];".
+	/// </summary>
+	public static bool TryConvertArrayAssignment(ref string code, string expression, int startIndex, int endIndex)
+	{
+		int equals = endIndex;
+		while (equals < code.Length && code[equals] == ' ')
+			equals++;
+		if (equals + 1 >= code.Length || code[equals] != '=' || code[equals + 1] == '=')
+			return false;
+		int open = equals + 1;
+		while (open < code.Length && code[open] == ' ')
+			open++;
+		if (open >= code.Length || code[open] != '{')
+			return false;
+		int close = code.LastIndexOf('}');
+		if (close < open)
+			return false;
+		code = code.Substring(0, open) + "[" + code.Substring(open + 1, close - open - 1) + "]" + code.Substring(close + 1);
+		return true;
+	}
+
+	/// <summary>
+	/// Members of an "object" value that Python spells as functions or operators.
+	/// </summary>
+	public static void ConvertObjectUsage(ref string code, string expression, ref int startIndex, ref int endIndex)
+	{
+		if (LineTools.HasAt(code, endIndex, ".ToString()", false, false, true))
+			code = code.Substring(0, startIndex) + "str(" + expression + ")" + code.Substring(endIndex + ".ToString()".Length);
+	}
+
+	/// <summary>
+	/// A vector copied by assignment ("w = v;") is copied in Python too: "w = list(v);".
+	/// </summary>
+	public static void ConvertVectorUsage(ref string code, string expression, string templateArguments, ref int startIndex, ref int endIndex)
+	{
+		CopyOnAssignment(ref code, "list", ref startIndex, ref endIndex);
+	}
+
+	/// <summary>
+	/// A map copied by assignment ("n = m;") becomes "n = dict(m);".
+	/// </summary>
+	public static void ConvertMapUsage(ref string code, string expression, ref int startIndex, ref int endIndex)
+	{
+		CopyOnAssignment(ref code, "dict", ref startIndex, ref endIndex);
+	}
+
+	/// <summary>
+	/// A pair copied by assignment becomes "q = list(p);", the form pairs take in the output.
+	/// </summary>
+	public static void ConvertPairUsage(ref string code, string expression, string templateArguments, ref int startIndex, ref int endIndex)
+	{
+		CopyOnAssignment(ref code, "list", ref startIndex, ref endIndex);
+	}
+
+	/// <summary>
+	/// String parsing through the C++ library: "stoi(s)" becomes "int(s)", "stod(s)" and "stof(s)"
+	/// become "float(s)".
+	/// </summary>
+	public static void ConvertStringUsage(ref string code, string expression, ref int startIndex, ref int endIndex)
+	{
+		foreach (string function in new string[] { "std::stoi(", "stoi(", "std::stol(", "stol(", "std::stod(", "stod(", "std::stof(", "stof(" })
+		{
+			int callStart = startIndex - function.Length;
+			if (callStart >= 0 && string.CompareOrdinal(code, callStart, function, 0, function.Length) == 0 && LineTools.NextNonSpaceChar(code, endIndex) == ')')
+			{
+				string pythonFunction = function.Contains("stod") || function.Contains("stof") ? "float(" : "int(";
+				code = code.Substring(0, callStart) + pythonFunction + code.Substring(startIndex);
+				int shift = pythonFunction.Length - function.Length;
+				startIndex += shift;
+				endIndex += shift;
+				return;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The name of a type_info: "t.name()" becomes "t.__name__".
+	/// </summary>
+	public static void ConvertTypeInfoUsage(ref string code, string expression, ref int startIndex, ref int endIndex)
+	{
+		if (LineTools.HasAt(code, endIndex, ".name()", false, false, true))
+			code = code.Substring(0, endIndex) + ".__name__" + code.Substring(endIndex + ".name()".Length);
+	}
+
+	/// <summary>
+	/// Wraps the use in a copying call when it is the whole right side of an assignment.
+	/// </summary>
+	private static void CopyOnAssignment(ref string code, string copyFunction, ref int startIndex, ref int endIndex)
+	{
+		int before = startIndex - 1;
+		while (before >= 0 && code[before] == ' ')
+			before--;
+		if (before < 1 || code[before] != '=' || "=!<>+-*/%&|^".IndexOf(code[before - 1]) > -1)
+			return;
+		char after = LineTools.NextNonSpaceChar(code, endIndex);
+		if (after != ';' && after != '\0' && after != ' ')
+			return;
+		code = code.Substring(0, startIndex) + copyFunction + "(" + code.Substring(startIndex, endIndex - startIndex) + ")" + code.Substring(endIndex);
+		startIndex += copyFunction.Length + 1;
+		endIndex += copyFunction.Length + 1;
+	}
+}

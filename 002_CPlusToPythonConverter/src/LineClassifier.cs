@@ -1,0 +1,1236 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Tells ConversionPasses what kind of C++ line it is looking at: declarations, headers, block
+/// lines and the constructs that are commented out or dropped. The members only read the line;
+/// the few that change the source list say so.
+/// </summary>
+internal static class LineClassifier
+{
+	/// <summary>
+	/// Name of the method that replaces a copy assignment operator ("a = b" on objects becomes
+	/// "a.copy_from(b)").
+	/// </summary>
+	public static string CopyFromName
+	{
+		get
+		{
+			return "copy_from";
+		}
+	}
+
+	private static readonly string[] UnsupportedDeclarationWords = { "concept", "module", "requires", "co_await", "co_yield", "co_return" };
+
+	private static readonly string[] TypeKeywords = { "class", "struct", "union" };
+
+	private static readonly string[] AccessWords = { "public", "private", "protected", "internal" };
+
+	private static readonly string[] NonTypeWords = { "return", "else", "case", "throw", "delete", "new", "sizeof", "co_return", "goto", "using", "typedef" };
+
+	/// <summary>
+	/// C++20 concepts, requires-clauses, modules and coroutine statements, which have no Python
+	/// counterpart and are commented out.
+	/// </summary>
+	public static bool IsUnsupportedDeclaration(string line)
+	{
+		string code = line.Trim();
+		if (StartsWithWord(code, "export"))
+		{
+			code = code.Substring("export".Length).TrimStart();
+			if (StartsWithWord(code, "module") || StartsWithWord(code, "import"))
+			{
+				return true;
+			}
+		}
+		foreach (string word in UnsupportedDeclarationWords)
+		{
+			// The keyword must be followed by a name, a clause or the end of the statement, so a
+			// variable of the same name ("module = 1;", "module.x") is not taken for it.
+			char next = NextCodeChar(code, word.Length);
+			if (StartsWithWord(code, word) && (IsIdentifierChar(next) || next == '(' || next == ';' || next == ':' || next == '<' || next == '\0'))
+			{
+				return true;
+			}
+		}
+		// "import <iostream>;" or "import std;" is a module import; "import = 1;" is not.
+		if (StartsWithWord(code, "import") && code.EndsWith(";") && NextCodeChar(code, "import".Length) != '=')
+		{
+			return true;
+		}
+		if (StartsWithTemplate(code))
+		{
+			int close = FindClosing(code, code.IndexOf('<'));
+			if (close > -1 && StartsWithWord(code.Substring(close + 1).Trim(), "concept"))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// True for a line that holds only a template header such as "template &lt;typename T&gt;".
+	/// A header followed by its declaration on the same line is left to the declaration, which
+	/// drops the template prefix itself.
+	/// </summary>
+	public static bool IsTemplateHeader(string line)
+	{
+		string code = line.Trim();
+		if (!StartsWithTemplate(code))
+		{
+			return false;
+		}
+		int close = FindClosing(code, code.IndexOf('<'));
+		return close == -1 || code.Substring(close + 1).Trim().Length == 0;
+	}
+
+	/// <summary>
+	/// Splits a template header into its text, the names of its parameters and whatever follows
+	/// the closing bracket. Defaults, parameter packs and constraints are noted.
+	/// </summary>
+	public static void ParseTemplateHeader(string line, out string templateText, out List<string> parameters, out string declaration)
+	{
+		string code = line.Trim();
+		parameters = new List<string>();
+		templateText = code;
+		declaration = "";
+		int open = code.IndexOf('<');
+		if (open == -1)
+		{
+			return;
+		}
+		int close = FindClosing(code, open);
+		if (close == -1)
+		{
+			return;
+		}
+		templateText = code.Substring(0, close + 1);
+		declaration = code.Substring(close + 1).Trim();
+		if (StartsWithWord(declaration, "requires"))
+		{
+			Notes.Add(ConversionNote.ConstraintsNotConverted);
+		}
+		foreach (string part in SplitTopLevel(code.Substring(open + 1, close - open - 1), ','))
+		{
+			string parameter = part.Trim();
+			if (parameter.Length == 0)
+			{
+				continue;
+			}
+			int equals = IndexOfCode(parameter, "=", 0);
+			if (equals > -1)
+			{
+				Notes.Add(ConversionNote.CPlusTemplateSpecifiersContainingDefaultsCannotBeConverted);
+				parameter = parameter.Substring(0, equals).Trim();
+			}
+			if (parameter.Contains("..."))
+			{
+				Notes.Add(ConversionNote.NoEquivalentToVariadicTemplates);
+				parameter = parameter.Replace("...", " ").Trim();
+			}
+			string name = LastIdentifier(parameter);
+			if (name.Length > 0 && name != "typename" && name != "class")
+			{
+				parameters.Add(name);
+			}
+		}
+	}
+
+	public static bool IsUsingDirective(string line)
+	{
+		return StartsWithWord(line.Trim(), "using");
+	}
+
+	/// <summary>
+	/// Lines that leave nothing in Python: forward declarations of types, friend declarations
+	/// and one-line typedefs (their names are replaced where they are used).
+	/// </summary>
+	public static bool IsIgnorable(string line)
+	{
+		string code = line.Trim();
+		if (!code.EndsWith(";") || code.IndexOf('{') > -1)
+		{
+			return false;
+		}
+		if (StartsWithWord(code, "typedef") || StartsWithWord(code, "friend"))
+		{
+			return true;
+		}
+		if (StartsWithTemplate(code))
+		{
+			int close = FindClosing(code, code.IndexOf('<'));
+			if (close == -1)
+			{
+				return false;
+			}
+			code = code.Substring(close + 1).Trim();
+		}
+		string keyword = FirstIdentifier(code);
+		if (keyword == "enum")
+		{
+			// "enum class Color;" or "enum Color : int;" declares an enum without its values.
+			string rest = code.Substring(keyword.Length).Trim().TrimEnd(';').Trim();
+			if (StartsWithWord(rest, "class") || StartsWithWord(rest, "struct"))
+			{
+				rest = rest.Substring(rest.IndexOf(' ') + 1).Trim();
+			}
+			int colon = rest.IndexOf(':');
+			if (colon > -1)
+			{
+				rest = rest.Substring(0, colon).Trim();
+			}
+			return IsIdentifier(rest);
+		}
+		if (Array.IndexOf(TypeKeywords, keyword) > -1)
+		{
+			// "class Shape;" but not "struct Point origin;".
+			return IsIdentifier(code.Substring(keyword.Length).Trim().TrimEnd(';').Trim());
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// An access label such as "public:" (Qt's "public slots:" too). access receives the keyword
+	/// without the colon, or "" when the line is no access label.
+	/// </summary>
+	public static bool IsAccessSpecifier(string line, out string access)
+	{
+		access = "";
+		string code = line.Trim();
+		if (!code.EndsWith(":") || code.EndsWith("::"))
+		{
+			return false;
+		}
+		string label = code.TrimEnd(':').Trim();
+		foreach (string word in AccessWords)
+		{
+			if (label == word || (StartsWithWord(label, word) && IsIdentifier(label.Substring(word.Length).Trim())))
+			{
+				access = word;
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// A declaration of a function pointer such as "int (*operation)(int, int);" or
+	/// "void (*callback)(int) = handler;". Calls through a pointer, "(*fp)(1)", do not count.
+	/// </summary>
+	public static bool IsFunctionPointer(string line)
+	{
+		string code = line.Trim();
+		int nameStart;
+		int nameEnd;
+		if (!FindFunctionPointerName(code, out nameStart, out nameEnd))
+		{
+			return false;
+		}
+		string typeText = code.Substring(0, code.LastIndexOf('(', nameStart)).Trim();
+		if (typeText.Length == 0 || Array.IndexOf(NonTypeWords, FirstIdentifier(typeText)) > -1)
+		{
+			return false;
+		}
+		foreach (char c in typeText)
+		{
+			if (!IsIdentifierChar(c) && " :<>,*&".IndexOf(c) == -1)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Classifies a line outside method bodies: namespaces, type headers, method headers,
+	/// prototypes and fields. Anything else is Other. A type header whose body stands on the same
+	/// line ("struct Point { int x; int y; };") has that body moved to lines of its own after it,
+	/// so the members are read one by one; the header line keeps the text up to the brace.
+	/// </summary>
+	public static LineType Classify(string line, bool isMethodStart, string className, List<string> lines, int lineIndex, bool hasLastTypeName, string attributes)
+	{
+		string code = line.Trim();
+		if (code.Length == 0)
+		{
+			return LineType.Other;
+		}
+		if (code.Contains("dllimport") || attributes.Contains("DllImport"))
+		{
+			return LineType.APIDeclaration;
+		}
+		if (RemoveSpaces(code).Contains("__declspec(property("))
+		{
+			return LineType.DeclspecProperty;
+		}
+		string declaration = code;
+		if (StartsWithWord(declaration, "inline") && declaration.Contains("namespace"))
+		{
+			declaration = declaration.Substring("inline".Length).Trim();
+		}
+		if (StartsWithWord(declaration, "namespace"))
+		{
+			return IndexOfCode(declaration, "=", 0) > -1 ? LineType.NamespaceAlias : LineType.NamespaceStatement;
+		}
+		if (StartsWithWord(declaration, "typedef"))
+		{
+			declaration = declaration.Substring("typedef".Length).Trim();
+		}
+		string firstWord = FirstIdentifier(declaration);
+		bool hasBody = isMethodStart || declaration.IndexOf('{') > -1 || NextCodeLineStartsWithBrace(lines, lineIndex);
+		int bodyBrace = IndexOfCode(declaration, "{", 0);
+		string head = bodyBrace > -1 ? declaration.Substring(0, bodyBrace) : declaration;
+		// "struct Point origin = {0, 0};" declares a variable, not a type.
+		hasBody = hasBody && IndexOfCode(head, "=", 0) == -1;
+		if (firstWord == "enum" && hasBody)
+		{
+			MoveBodyToOwnLines(lines, lineIndex, true);
+			return LineType.EnumHeader;
+		}
+		if (Array.IndexOf(TypeKeywords, firstWord) > -1 && hasBody && IndexOfCode(head, "(", 0) == -1)
+		{
+			MoveBodyToOwnLines(lines, lineIndex, false);
+			if (firstWord == "union")
+			{
+				return LineType.UnionHeader;
+			}
+			return firstWord == "struct" ? LineType.StructureHeader : LineType.ClassHeader;
+		}
+		// "Base::member;" re-declares the access of an inherited member.
+		if (code.EndsWith(";") && IsQualifiedName(code.TrimEnd(';').Trim()))
+		{
+			return LineType.AccessRedeclaration;
+		}
+		if (hasLastTypeName && IsDeclaratorList(code))
+		{
+			return LineType.FieldDeclaration;
+		}
+		int parenthesis = IndexOfCode(code, "(", 0);
+		int equals = IndexOfCode(code, "=", 0);
+		bool isOperator = IndexOfWordInCode(code, "operator") > -1;
+		if (parenthesis > -1 && (isOperator || equals == -1 || equals > parenthesis))
+		{
+			if (RemoveSpaces(code).EndsWith("=0;") || RemoveSpaces(code).EndsWith("=0"))
+			{
+				return LineType.AbstractMethodHeader;
+			}
+			if (isMethodStart || NextCodeLineStartsWithBrace(lines, lineIndex) || IsMethodHeaderText(code, className))
+			{
+				if (isMethodStart || !code.EndsWith(";"))
+				{
+					return LineType.MethodHeader;
+				}
+				return LineType.MethodHeaderDeclaration;
+			}
+			return LineType.FieldDeclaration;
+		}
+		if (code.EndsWith(";") && IsFieldText(code))
+		{
+			return LineType.FieldDeclaration;
+		}
+		return LineType.Other;
+	}
+
+	/// <summary>
+	/// Name of the namespace a "namespace" line opens: "" for an anonymous namespace; a nested
+	/// name keeps its "::".
+	/// </summary>
+	public static string GetNamespaceName(string line)
+	{
+		string code = line.Trim();
+		if (StartsWithWord(code, "inline"))
+		{
+			Notes.Add(ConversionNote.InlineNamespaces);
+			code = code.Substring("inline".Length).Trim();
+		}
+		if (!StartsWithWord(code, "namespace"))
+		{
+			return "";
+		}
+		code = code.Substring("namespace".Length);
+		int brace = code.IndexOf('{');
+		if (brace > -1)
+		{
+			code = code.Substring(0, brace);
+		}
+		return code.Replace(" ", "").Replace("\t", "");
+	}
+
+	/// <summary>
+	/// Rewrites lines[lineIndex] so that the header of an if, else if, while or switch stands on
+	/// its own line: a condition spread over several lines is joined, and a body or brace on the
+	/// same line is moved to lines of its own (with braces). restart asks the caller to read the
+	/// line again.
+	/// </summary>
+	public static void SplitSingleLineBlock(string line, List<string> lines, int lineIndex, BlockKind kind, out bool restart)
+	{
+		restart = false;
+		string source = lines[lineIndex];
+		string comment = "";
+		int commentStart = IndexOfCode(source, "//", 0);
+		if (commentStart > -1)
+		{
+			comment = " " + source.Substring(commentStart);
+			source = source.Substring(0, commentStart);
+		}
+		string indent = source.Substring(0, source.Length - source.TrimStart().Length);
+		string code = source.Trim();
+		int open = IndexOfCode(code, "(", 0);
+		if (open == -1)
+		{
+			return;
+		}
+		int close = FindClosing(code, open);
+		// A condition that goes on over the next lines is joined into this one first.
+		if (close == -1)
+		{
+			int next = lineIndex + 1;
+			while (close == -1 && next < lines.Count && next <= lineIndex + 20)
+			{
+				string nextCode = lines[next];
+				int nextComment = IndexOfCode(nextCode, "//", 0);
+				if (nextComment > -1)
+				{
+					nextCode = nextCode.Substring(0, nextComment);
+				}
+				code = code + " " + nextCode.Trim();
+				lines.RemoveAt(next);
+				close = FindClosing(code, open);
+			}
+			lines[lineIndex] = indent + code + comment;
+			restart = true;
+			return;
+		}
+		string header = code.Substring(0, close + 1);
+		string rest = code.Substring(close + 1).Trim();
+		// A lone brace after the condition is left to the brace handling of the caller, except
+		// after a switch, whose header is not written and whose brace must stand alone.
+		if (rest.Length == 0 || rest == "{" && kind != BlockKind.SwitchBlock || rest == ";" && kind == BlockKind.WhileBlock)
+		{
+			return;
+		}
+		List<string> newLines = new List<string>();
+		newLines.Add(indent + header + comment);
+		string bodyIndent = indent + OutputFormat.IndentUnit;
+		string after = "";
+		if (rest[0] == '{')
+		{
+			int braceClose = FindClosing(rest, 0);
+			newLines.Add(indent + "{");
+			if (braceClose == -1)
+			{
+				// "if (x) { a = 1;" keeps the rest of the body on the following lines.
+				AddStatements(newLines, rest.Substring(1), bodyIndent);
+			}
+			else
+			{
+				AddStatements(newLines, rest.Substring(1, braceClose - 1), bodyIndent);
+				newLines.Add(indent + "}");
+				after = rest.Substring(braceClose + 1).Trim();
+			}
+		}
+		else
+		{
+			int end = EndOfStatement(rest);
+			newLines.Add(indent + "{");
+			newLines.Add(bodyIndent + rest.Substring(0, end + 1).Trim());
+			newLines.Add(indent + "}");
+			after = rest.Substring(end + 1).Trim();
+		}
+		// "if (a) x = 1; else x = 2;" keeps its else branch, on its own lines as well.
+		if (StartsWithWord(after, "else") && !StartsWithWord(after.Substring(4).Trim(), "if"))
+		{
+			string elseBody = after.Substring(4).Trim();
+			newLines.Add(indent + "else");
+			if (elseBody.Length > 0)
+			{
+				if (elseBody[0] == '{')
+				{
+					newLines.Add(indent + "{");
+					int braceClose = FindClosing(elseBody, 0);
+					AddStatements(newLines, braceClose == -1 ? elseBody.Substring(1) : elseBody.Substring(1, braceClose - 1), bodyIndent);
+					if (braceClose > -1)
+					{
+						newLines.Add(indent + "}");
+					}
+				}
+				else
+				{
+					newLines.Add(indent + "{");
+					newLines.Add(bodyIndent + elseBody);
+					newLines.Add(indent + "}");
+				}
+			}
+		}
+		else if (after.Length > 0 && after != ";")
+		{
+			newLines.Add(indent + after);
+		}
+		lines.RemoveAt(lineIndex);
+		lines.InsertRange(lineIndex, newLines);
+		restart = true;
+	}
+
+	/// <summary>
+	/// A jump statement that shares its line with more code ("break; }" or "return x; y = 1;"),
+	/// which has to be split before the jump can be converted.
+	/// </summary>
+	public static bool IsSpecialJump(string line)
+	{
+		string code = line.Trim();
+		if (!StartsWithWord(code, "break") && !StartsWithWord(code, "continue") && !StartsWithWord(code, "return"))
+		{
+			return false;
+		}
+		int end = EndOfStatement(code);
+		return end > -1 && end < code.Length - 1 && code.Substring(end + 1).Trim().Length > 0;
+	}
+
+	/// <summary>
+	/// Queues notes for constructs on the line that the conversion leaves as they are.
+	/// </summary>
+	public static void CheckLine(string line)
+	{
+		if (IndexOfWordInCode(line, "decltype") > -1)
+		{
+			Notes.Add(ConversionNote.NoEquivalentToDecltype);
+		}
+		if (IndexOfCode(line, "<=>", 0) > -1)
+		{
+			Notes.Add(ConversionNote.SpaceshipOperator);
+		}
+		if (IndexOfWordInCode(line, "alignof") > -1)
+		{
+			Notes.Add(ConversionNote.AlignOf);
+		}
+		if (IndexOfWordInCode(line, "typeid") > -1)
+		{
+			Notes.Add(ConversionNote.ClassicTypeId);
+		}
+		string code = RemoveSpaces(line);
+		if (code.StartsWith("ifconstexpr"))
+		{
+			Notes.Add(ConversionNote.IfConstexpr);
+		}
+		if (code.StartsWith("ifconsteval") || code.StartsWith("if!consteval"))
+		{
+			Notes.Add(ConversionNote.IfConsteval);
+		}
+		if (line.Contains("[["))
+		{
+			Notes.Add(ConversionNote.CPlus11AttributesIgnored);
+		}
+		if (line.Contains("\\?"))
+		{
+			Notes.Add(ConversionNote.NoEscapingQuestionMark);
+		}
+	}
+
+	/// <summary>
+	/// Line kinds whose text must not go through the type-name conversion: headers of types and
+	/// namespaces and the lines that are commented out.
+	/// </summary>
+	public static bool SkipsTypeConversion(LineType lineType)
+	{
+		switch (lineType)
+		{
+		case LineType.APIDeclaration:
+		case LineType.DeclspecProperty:
+		case LineType.NamespaceAlias:
+		case LineType.NamespaceStatement:
+		case LineType.ClassHeader:
+		case LineType.StructureHeader:
+		case LineType.UnionHeader:
+		case LineType.EnumHeader:
+		case LineType.AccessRedeclaration:
+			return true;
+		default:
+			return false;
+		}
+	}
+
+	/// <summary>
+	/// Method headers that are commented out as they are: the memory operators, user-defined
+	/// literals, pointer-to-member access and naked functions.
+	/// </summary>
+	public static bool IsUnsupportedMethod(string line)
+	{
+		string code = RemoveSpaces(line);
+		return code.Contains("operatornew") || code.Contains("operatordelete") || code.Contains("operator\"\"") || code.Contains("operator->*") || code.Contains("__declspec(naked)");
+	}
+
+	/// <summary>
+	/// An out-of-class line such as "void Shape::draw();" that only declares a method: it ends
+	/// with ';' and no body follows.
+	/// </summary>
+	public static bool IsMethodDeclarationOnly(string line, List<string> lines, int lineIndex)
+	{
+		string code = line.Trim();
+		return code.EndsWith(";") && code.IndexOf('{') == -1 && !NextCodeLineStartsWithBrace(lines, lineIndex);
+	}
+
+	/// <summary>
+	/// Name of the method a header declares, without class qualifier. Operators come back as
+	/// "operator" + space + symbol, for example "operator =" or "operator ()".
+	/// </summary>
+	public static string GetMethodName(string line)
+	{
+		string code = line.Trim();
+		int operatorIndex = IndexOfWordInCode(code, "operator");
+		if (operatorIndex > -1)
+		{
+			string symbol = code.Substring(operatorIndex + "operator".Length).TrimStart();
+			if (symbol.StartsWith("()"))
+			{
+				return "operator ()";
+			}
+			int parenthesis = symbol.IndexOf('(');
+			if (parenthesis > -1)
+			{
+				symbol = symbol.Substring(0, parenthesis);
+			}
+			return "operator " + symbol.Replace(" ", "");
+		}
+		int open = IndexOfCode(code, "(", 0);
+		if (open == -1)
+		{
+			return "";
+		}
+		int end = open - 1;
+		while (end >= 0 && char.IsWhiteSpace(code[end]))
+		{
+			end--;
+		}
+		int start = end;
+		while (start >= 0 && IsIdentifierChar(code[start]))
+		{
+			start--;
+		}
+		string name = code.Substring(start + 1, end - start);
+		if (start >= 0 && code[start] == '~')
+		{
+			name = "~" + name;
+		}
+		return name;
+	}
+
+	/// <summary>
+	/// Name declared by a function-pointer declaration, "operation" in "int (*operation)(int)".
+	/// </summary>
+	public static bool GetFunctionPointerName(string line, out string name)
+	{
+		int nameStart;
+		int nameEnd;
+		if (FindFunctionPointerName(line, out nameStart, out nameEnd))
+		{
+			name = line.Substring(nameStart, nameEnd - nameStart);
+			return true;
+		}
+		name = "";
+		return false;
+	}
+
+	/// <summary>
+	/// The header declares the indexer operator[], which becomes a pair of get/set methods.
+	/// </summary>
+	public static bool IsOperator(string line)
+	{
+		return RemoveSpaces(line).Contains("operator[]");
+	}
+
+	/// <summary>
+	/// Splits a class, struct or union header. isNested is set inside another class; hasModifiers
+	/// when something (__declspec, alignas, an attribute) stands between the keyword and the name.
+	/// </summary>
+	public static void ParseTypeHeader(string line, LineType lineType, out bool isNested, out bool hasModifiers, out string typeKeyword, out string typeName)
+	{
+		isNested = TypeScope.Current.ClassDepth > 0;
+		hasModifiers = false;
+		typeName = "";
+		string code = line.Trim();
+		if (StartsWithWord(code, "typedef"))
+		{
+			code = code.Substring("typedef".Length).Trim();
+		}
+		typeKeyword = lineType == LineType.UnionHeader ? "union" : (lineType == LineType.StructureHeader ? "struct" : "class");
+		int keywordIndex = IndexOfWordInCode(code, typeKeyword);
+		if (keywordIndex == -1)
+		{
+			return;
+		}
+		string rest = code.Substring(keywordIndex + typeKeyword.Length);
+		int end = rest.Length;
+		foreach (char stop in new[] { '{', ':', ';' })
+		{
+			int index = IndexOfCode(rest, stop.ToString(), 0);
+			// "::" inside a qualified name does not end the name part.
+			while (stop == ':' && index > -1 && index + 1 < rest.Length && rest[index + 1] == ':')
+			{
+				index = IndexOfCode(rest, ":", index + 2);
+			}
+			if (index > -1 && index < end)
+			{
+				end = index;
+			}
+		}
+		List<string> words = new List<string>();
+		string namePart = rest.Substring(0, end);
+		int position = 0;
+		while (position < namePart.Length)
+		{
+			char c = namePart[position];
+			if (IsIdentifierChar(c))
+			{
+				int start = position;
+				while (position < namePart.Length && (IsIdentifierChar(namePart[position]) || namePart[position] == ':'))
+				{
+					position++;
+				}
+				words.Add(namePart.Substring(start, position - start));
+			}
+			else if (c == '(' || c == '[' || c == '<')
+			{
+				int close = FindClosing(namePart, position);
+				hasModifiers = true;
+				position = close == -1 ? namePart.Length : close + 1;
+			}
+			else
+			{
+				position++;
+			}
+		}
+		// The name is the last word that is not a trailing specifier.
+		for (int i = words.Count - 1; i >= 0; i--)
+		{
+			if (words[i] != "final" && words[i] != "sealed" && words[i] != "abstract")
+			{
+				typeName = words[i];
+				if (i > 0)
+				{
+					hasModifiers = true;
+				}
+				break;
+			}
+		}
+		if (typeName.Contains("::"))
+		{
+			typeName = typeName.Substring(typeName.LastIndexOf("::") + 2);
+		}
+	}
+
+	/// <summary>
+	/// Drops the bases that are template type parameters ("class Box : public T"), which a
+	/// Python class cannot inherit from.
+	/// </summary>
+	public static void RemoveTemplateBases(List<BaseClass> bases, List<string> templateParameters)
+	{
+		if (templateParameters == null)
+		{
+			return;
+		}
+		for (int i = bases.Count - 1; i >= 0; i--)
+		{
+			if (templateParameters.Contains(bases[i].PythonName))
+			{
+				Notes.Add(ConversionNote.ClassCannotInheritFromTypeParameter);
+				bases.RemoveAt(i);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Recognises lines that only shape blocks: "{", "}" (also "};" and "} name;"), "else",
+	/// "try", "do", and "break;", which ConvertBlockLine drops when it ends a case directly inside
+	/// a switch (the isSwitchBrace slot). Inside an enum only the braces count.
+	/// </summary>
+	public static void ClassifyBlockLine(string line, bool inEnum, out bool isBlockLine, out bool isTry, out bool isElse, out bool isDo, out bool isSwitchBrace, out bool isOpeningBrace, out bool isClosingBrace)
+	{
+		string code = line.Trim();
+		isOpeningBrace = code == "{";
+		isClosingBrace = code.StartsWith("}") && (code.Length == 1 || IsDeclaratorList(code.Substring(1).Trim()) || code.Substring(1).Trim() == ";");
+		isTry = !inEnum && (code == "try" || code == "__try");
+		isElse = !inEnum && code == "else";
+		isDo = !inEnum && code == "do";
+		isSwitchBrace = !inEnum && RemoveSpaces(code) == "break;";
+		isBlockLine = isOpeningBrace || isClosingBrace || isTry || isElse || isDo || isSwitchBrace;
+	}
+
+	/// <summary>
+	/// Moves the "{ ... }" of a type header in lines[lineIndex] to lines of its own: the brace,
+	/// one line per member (for an enum, the enumerators on one line), and the closing brace with
+	/// what follows it ("} origin;").
+	/// </summary>
+	private static void MoveBodyToOwnLines(List<string> lines, int lineIndex, bool isEnum)
+	{
+		if (lines == null || lineIndex < 0 || lineIndex >= lines.Count)
+		{
+			return;
+		}
+		string source = lines[lineIndex];
+		string comment = "";
+		int commentStart = IndexOfCode(source, "//", 0);
+		if (commentStart > -1)
+		{
+			comment = " " + source.Substring(commentStart);
+			source = source.Substring(0, commentStart);
+		}
+		int open = IndexOfCode(source, "{", 0);
+		if (open == -1 || source.Substring(open + 1).Trim().Length == 0)
+		{
+			return;
+		}
+		string indent = source.Substring(0, source.Length - source.TrimStart().Length);
+		string memberIndent = indent + OutputFormat.IndentUnit;
+		List<string> newLines = new List<string>();
+		newLines.Add(source.Substring(0, open).TrimEnd() + comment);
+		newLines.Add(indent + "{");
+		int close = FindClosing(source, open);
+		string body = close == -1 ? source.Substring(open + 1) : source.Substring(open + 1, close - open - 1);
+		if (isEnum)
+		{
+			if (body.Trim().Length > 0)
+			{
+				newLines.Add(memberIndent + body.Trim());
+			}
+		}
+		else
+		{
+			// Access labels ("public:") stand on lines of their own.
+			string rest = body.Trim();
+			while (rest.Length > 0)
+			{
+				string word = FirstIdentifier(rest);
+				if (Array.IndexOf(AccessWords, word) > -1 && NextCodeChar(rest, word.Length) == ':' && !rest.Substring(word.Length).TrimStart().StartsWith("::"))
+				{
+					newLines.Add(indent + word + ":");
+					rest = rest.Substring(rest.IndexOf(':') + 1).Trim();
+					continue;
+				}
+				int end = EndOfStatement(rest);
+				newLines.Add(memberIndent + rest.Substring(0, end + 1).Trim());
+				rest = rest.Substring(end + 1).Trim();
+			}
+		}
+		if (close > -1)
+		{
+			newLines.Add(indent + "}" + source.Substring(close + 1).TrimEnd());
+		}
+		lines.RemoveAt(lineIndex);
+		lines.InsertRange(lineIndex, newLines);
+	}
+
+	private static bool FindFunctionPointerName(string code, out int nameStart, out int nameEnd)
+	{
+		nameStart = -1;
+		nameEnd = -1;
+		int position = 0;
+		while ((position = IndexOfCode(code, "(", position)) > -1)
+		{
+			int star = position + 1;
+			while (star < code.Length && char.IsWhiteSpace(code[star]))
+			{
+				star++;
+			}
+			if (star < code.Length && code[star] == '*')
+			{
+				int start = star + 1;
+				while (start < code.Length && char.IsWhiteSpace(code[start]))
+				{
+					start++;
+				}
+				int end = start;
+				while (end < code.Length && IsIdentifierChar(code[end]))
+				{
+					end++;
+				}
+				int close = FindClosing(code, position);
+				if (end > start && close > -1 && NextCodeChar(code, close + 1) == '(' && code.Substring(end, close - end).Trim().Length == 0)
+				{
+					nameStart = start;
+					nameEnd = end;
+					return true;
+				}
+			}
+			position++;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Header text that declares a method rather than constructing a variable: an empty or
+	/// "void" list, or parameters that each have a type and a name, or the class's own name.
+	/// </summary>
+	private static bool IsMethodHeaderText(string code, string className)
+	{
+		string name = GetMethodName(code);
+		if (name.StartsWith("~") || name.StartsWith("operator") || (className.Length > 0 && name == className))
+		{
+			return true;
+		}
+		int open = IndexOfCode(code, "(", 0);
+		int close = FindClosing(code, open);
+		if (close == -1)
+		{
+			return true;
+		}
+		string parameters = code.Substring(open + 1, close - open - 1).Trim();
+		if (parameters.Length == 0 || parameters == "void")
+		{
+			return true;
+		}
+		foreach (string part in SplitTopLevel(parameters, ','))
+		{
+			string parameter = part.Trim();
+			if (parameter.Length == 0 || parameter == "...")
+			{
+				continue;
+			}
+			char first = parameter[0];
+			if (char.IsDigit(first) || first == '"' || first == '\'' || first == '-' || first == '(' || first == '&' || first == '{')
+			{
+				return false;
+			}
+			// "int a", "const Point& p", "int" and "std::string" read as parameters.
+			if (!IsIdentifier(parameter.Replace("::", "")) && IndexOfCode(parameter, " ", 0) == -1 && parameter.IndexOfAny(new[] { '*', '&', '<' }) == -1)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// "int x;", "static const int N = 10;", "Point p{1, 2};": a type followed by a name.
+	/// </summary>
+	private static bool IsFieldText(string code)
+	{
+		string text = code.TrimEnd(';').Trim();
+		int end = IndexOfCode(text, "=", 0);
+		int brace = IndexOfCode(text, "{", 0);
+		if (brace > -1 && (end == -1 || brace < end))
+		{
+			end = brace;
+		}
+		if (end > -1)
+		{
+			text = text.Substring(0, end).Trim();
+		}
+		int bracket = IndexOfCode(text, "[", 0);
+		if (bracket > -1)
+		{
+			text = text.Substring(0, bracket).Trim();
+		}
+		int lastSpace = text.LastIndexOfAny(new[] { ' ', '*', '&', '>' });
+		return lastSpace > 0 && IsIdentifier(text.Substring(lastSpace + 1).Trim()) && Array.IndexOf(NonTypeWords, FirstIdentifier(text)) == -1;
+	}
+
+	/// <summary>
+	/// "p1, p2;" or "origin = {0, 0};": declarators that follow a closing type brace.
+	/// </summary>
+	private static bool IsDeclaratorList(string code)
+	{
+		string text = code.TrimEnd(';').Trim();
+		if (text.Length == 0 || !code.EndsWith(";"))
+		{
+			return false;
+		}
+		foreach (string part in SplitTopLevel(text, ','))
+		{
+			string declarator = part.Trim().TrimStart('*', '&').Trim();
+			int equals = IndexOfCode(declarator, "=", 0);
+			if (equals > -1)
+			{
+				declarator = declarator.Substring(0, equals).Trim();
+			}
+			int bracket = declarator.IndexOf('[');
+			if (bracket > -1)
+			{
+				declarator = declarator.Substring(0, bracket).Trim();
+			}
+			if (!IsIdentifier(declarator))
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	private static bool IsQualifiedName(string text)
+	{
+		int separator = text.IndexOf("::");
+		return separator > 0 && IsIdentifier(text.Replace("::", "")) && text.IndexOf(' ') == -1;
+	}
+
+	private static bool NextCodeLineStartsWithBrace(List<string> lines, int lineIndex)
+	{
+		if (lines == null)
+		{
+			return false;
+		}
+		for (int i = lineIndex + 1; i < lines.Count; i++)
+		{
+			string next = lines[i].Trim();
+			if (next.Length == 0 || next.StartsWith("//") || next == "ignore")
+			{
+				continue;
+			}
+			return next.StartsWith("{");
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Adds the statements of body as lines; an empty body gets a lone ';', which the main pass
+	/// turns into "pass".
+	/// </summary>
+	private static void AddStatements(List<string> target, string body, string indent)
+	{
+		string rest = body.Trim();
+		if (rest.Length == 0)
+		{
+			target.Add(indent + ";");
+		}
+		while (rest.Length > 0)
+		{
+			int end = EndOfStatement(rest);
+			target.Add(indent + rest.Substring(0, end + 1).Trim());
+			rest = rest.Substring(end + 1).Trim();
+		}
+	}
+
+	/// <summary>
+	/// Index of the ';' that ends the first statement of text (outside brackets and literals),
+	/// or the last index when there is none. A braced block counts as one statement.
+	/// </summary>
+	private static int EndOfStatement(string text)
+	{
+		int depth = 0;
+		for (int i = 0; i < text.Length; i++)
+		{
+			char c = text[i];
+			if (c == '"' || c == '\'')
+			{
+				i = SkipLiteral(text, i);
+				continue;
+			}
+			if (c == '(' || c == '[' || c == '{')
+			{
+				depth++;
+			}
+			else if (c == ')' || c == ']' || c == '}')
+			{
+				depth--;
+				if (depth == 0 && c == '}')
+				{
+					return i;
+				}
+			}
+			else if (c == ';' && depth == 0)
+			{
+				return i;
+			}
+		}
+		return text.Length - 1;
+	}
+
+	private static bool StartsWithTemplate(string code)
+	{
+		return StartsWithWord(code, "template") && NextCodeChar(code, "template".Length) == '<';
+	}
+
+	private static bool StartsWithWord(string text, string word)
+	{
+		return text.StartsWith(word, StringComparison.Ordinal) && (text.Length == word.Length || !IsIdentifierChar(text[word.Length]));
+	}
+
+	private static char NextCodeChar(string text, int start)
+	{
+		for (int i = start; i < text.Length; i++)
+		{
+			if (!char.IsWhiteSpace(text[i]))
+			{
+				return text[i];
+			}
+		}
+		return '\0';
+	}
+
+	private static string FirstIdentifier(string text)
+	{
+		int end = 0;
+		while (end < text.Length && IsIdentifierChar(text[end]))
+		{
+			end++;
+		}
+		return text.Substring(0, end);
+	}
+
+	private static string LastIdentifier(string text)
+	{
+		int end = text.Length - 1;
+		while (end >= 0 && !IsIdentifierChar(text[end]))
+		{
+			end--;
+		}
+		int start = end;
+		while (start >= 0 && IsIdentifierChar(text[start]))
+		{
+			start--;
+		}
+		return end < 0 ? "" : text.Substring(start + 1, end - start);
+	}
+
+	private static bool IsIdentifier(string text)
+	{
+		if (text.Length == 0 || char.IsDigit(text[0]))
+		{
+			return false;
+		}
+		foreach (char c in text)
+		{
+			if (!IsIdentifierChar(c))
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	private static bool IsIdentifierChar(char c)
+	{
+		return char.IsLetterOrDigit(c) || c == '_';
+	}
+
+	private static string RemoveSpaces(string text)
+	{
+		return text.Replace(" ", "").Replace("\t", "");
+	}
+
+	/// <summary>
+	/// IndexOf that skips string and char literals.
+	/// </summary>
+	private static int IndexOfCode(string text, string value, int start)
+	{
+		for (int i = Math.Max(start, 0); i < text.Length; i++)
+		{
+			char c = text[i];
+			if (c == '"' || c == '\'')
+			{
+				i = SkipLiteral(text, i);
+				continue;
+			}
+			if (string.CompareOrdinal(text, i, value, 0, value.Length) == 0)
+			{
+				return i;
+			}
+		}
+		return -1;
+	}
+
+	private static int IndexOfWordInCode(string text, string word)
+	{
+		int index = -1;
+		while ((index = IndexOfCode(text, word, index + 1)) > -1)
+		{
+			bool startsWord = index == 0 || !IsIdentifierChar(text[index - 1]);
+			bool endsWord = index + word.Length >= text.Length || !IsIdentifierChar(text[index + word.Length]);
+			if (startsWord && endsWord)
+			{
+				return index;
+			}
+		}
+		return -1;
+	}
+
+	/// <summary>
+	/// Index of the last character of the string or char literal that starts at start.
+	/// </summary>
+	private static int SkipLiteral(string text, int start)
+	{
+		char quote = text[start];
+		// A digit separator (1'000) is no char literal.
+		if (quote == '\'' && start > 0 && char.IsLetterOrDigit(text[start - 1]))
+		{
+			return start;
+		}
+		for (int i = start + 1; i < text.Length; i++)
+		{
+			if (text[i] == '\\')
+			{
+				i++;
+			}
+			else if (text[i] == quote)
+			{
+				return i;
+			}
+		}
+		return text.Length - 1;
+	}
+
+	/// <summary>
+	/// Index of the bracket that closes the one at open ('(', '[', '{' or '&lt;'), or -1.
+	/// </summary>
+	private static int FindClosing(string text, int open)
+	{
+		if (open < 0 || open >= text.Length)
+		{
+			return -1;
+		}
+		char opening = text[open];
+		char closing = opening == '(' ? ')' : opening == '[' ? ']' : opening == '{' ? '}' : '>';
+		int depth = 0;
+		for (int i = open; i < text.Length; i++)
+		{
+			char c = text[i];
+			if (c == '"' || c == '\'')
+			{
+				i = SkipLiteral(text, i);
+				continue;
+			}
+			if (c == opening)
+			{
+				depth++;
+			}
+			else if (c == closing)
+			{
+				depth--;
+				if (depth == 0)
+				{
+					return i;
+				}
+			}
+		}
+		return -1;
+	}
+
+	private static List<string> SplitTopLevel(string text, char separator)
+	{
+		List<string> parts = new List<string>();
+		int depth = 0;
+		int start = 0;
+		for (int i = 0; i < text.Length; i++)
+		{
+			char c = text[i];
+			if (c == '"' || c == '\'')
+			{
+				i = SkipLiteral(text, i);
+				continue;
+			}
+			if (c == '(' || c == '[' || c == '{' || c == '<')
+			{
+				depth++;
+			}
+			else if (c == ')' || c == ']' || c == '}' || c == '>')
+			{
+				depth--;
+			}
+			else if (c == separator && depth == 0)
+			{
+				parts.Add(text.Substring(start, i - start));
+				start = i + 1;
+			}
+		}
+		parts.Add(text.Substring(start));
+		return parts;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Options for reading a type out of a line (Tokens.GetTypeBefore and GetTypeAfter).
+/// </summary>
+internal enum TokenOptions
+{
+	None
+}

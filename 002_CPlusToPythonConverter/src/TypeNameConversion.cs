@@ -1,0 +1,103 @@
+using System;
+using System.Text.RegularExpressions;
+
+/// <summary>
+/// Converts the C++ expressions that are built on type names into Python ones: functional casts
+/// and string/number conversions ("std::to_string(x)" becomes "str(x)", "stoi(s)" becomes
+/// "int(s)"), and container size tests ("v.size()" becomes "len(v)").
+/// </summary>
+internal static class TypeNameConversion
+{
+	private const string Receiver = @"[A-Za-z_]\w*(?:\s*(?:\.|->|::)\s*[A-Za-z_]\w*|\[[^\[\]]*\])*";
+
+	/// <summary>
+	/// Converts the type-name expressions of a statement, a method header or a field. In a method
+	/// header only the default values are touched. Inside the enum enumName, references to its
+	/// own members lose the enum qualifier, because the Python class is not defined yet while its
+	/// body runs; the same holds for the namespace class namespaceName.
+	/// </summary>
+	public static void Convert(ref string line, bool isMethodHeader, string namespaceName, string enumName)
+	{
+		if (enumName.Length > 0)
+		{
+			line = ExpressionConversion.ReplaceInCode(line, @"\b" + Regex.Escape(enumName) + @"\s*(?:::|\.)\s*(?=[A-Za-z_])", "");
+		}
+		if (!isMethodHeader)
+		{
+			ConvertExceptionTypes(ref line);
+		}
+		int open = line.IndexOf('(');
+		if (open < 0)
+		{
+			return;
+		}
+		if (isMethodHeader)
+		{
+			// The method name and return type stay as they are; only the parameter list, where
+			// default values are, is converted.
+			string parameters = line.Substring(open + 1);
+			ConvertConversionCalls(ref parameters);
+			line = line.Substring(0, open + 1) + parameters;
+			return;
+		}
+		ConvertConversionCalls(ref line);
+		// Functional casts: "double(x)" is a float conversion, the integer types an int one.
+		line = ExpressionConversion.ReplaceInCode(line, @"(?<![\w.>:])(?:double|float)\s*\((?!\s*\*)", "float(");
+		line = ExpressionConversion.ReplaceInCode(line, @"(?<![\w.>:])(?:long|short|size_t|unsigned|int64_t|int32_t|uint64_t|uint32_t)\s*\((?!\s*\*)", "int(");
+		line = ExpressionConversion.ReplaceInCode(line, @"(" + Receiver + @")\s*(?:\.|->)\s*(?:size|length)\s*\(\s*\)", delegate (Match m)
+		{
+			return "len(" + Regex.Replace(m.Groups[1].Value, @"\s*(?:->|::)\s*", ".") + ")";
+		});
+		line = ExpressionConversion.ReplaceInCode(line, @"(" + Receiver + @")\s*(?:\.|->)\s*what\s*\(\s*\)", delegate (Match m)
+		{
+			return "str(" + Regex.Replace(m.Groups[1].Value, @"\s*(?:->|::)\s*", ".") + ")";
+		});
+		line = ExpressionConversion.ReplaceInCode(line, @"(" + Receiver + @")\s*(?:\.|->)\s*empty\s*\(\s*\)", delegate (Match m)
+		{
+			return "(len(" + Regex.Replace(m.Groups[1].Value, @"\s*(?:->|::)\s*", ".") + ") == 0)";
+		});
+		if (namespaceName.Length > 0)
+		{
+			line = ExpressionConversion.ReplaceInCode(line, @"(?<![\w.])" + Regex.Escape(namespaceName) + @"\s*::\s*(?=[A-Za-z_])", namespaceName + ".");
+		}
+	}
+
+	/// <summary>
+	/// String and number conversion functions as Python conversions.
+	/// </summary>
+	private static void ConvertConversionCalls(ref string text)
+	{
+		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?to_w?string\s*\(", "str(");
+		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?(?:stoi|stol|stoll|stoul|stoull|atoi|atol|atoll)\s*\(", "int(");
+		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?(?:stof|stod|stold|atof)\s*\(", "float(");
+		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?w?string\s*\(", "str(");
+	}
+
+	/// <summary>
+	/// The standard exception classes as the Python exceptions that mean the same:
+	/// runtime_error becomes RuntimeError, out_of_range IndexError, invalid_argument ValueError,
+	/// and std::exception (or exception after catch or throw) Exception.
+	/// </summary>
+	private static void ConvertExceptionTypes(ref string text)
+	{
+		if (text.IndexOf("_error", StringComparison.Ordinal) < 0 && text.IndexOf("exception", StringComparison.Ordinal) < 0 && text.IndexOf("invalid_argument", StringComparison.Ordinal) < 0 && text.IndexOf("out_of_range", StringComparison.Ordinal) < 0 && text.IndexOf("bad_", StringComparison.Ordinal) < 0)
+		{
+			return;
+		}
+		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.])(?:std\s*::\s*)?(runtime_error|logic_error|invalid_argument|out_of_range|overflow_error|underflow_error|domain_error|length_error|range_error|bad_alloc|bad_cast)\b", delegate (Match m)
+		{
+			switch (m.Groups[1].Value)
+			{
+			case "runtime_error": return "RuntimeError";
+			case "out_of_range": return "IndexError";
+			case "overflow_error": return "OverflowError";
+			case "underflow_error": return "ArithmeticError";
+			case "bad_alloc": return "MemoryError";
+			case "bad_cast": return "TypeError";
+			}
+			return "ValueError";
+		});
+		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.])std\s*::\s*exception\b", "Exception");
+		text = ExpressionConversion.ReplaceInCode(text, @"\b(except|throw|raise|catch)(\s*\(?\s*(?:const\s+)?)exception\b", "$1$2Exception");
+	}
+}

@@ -1,0 +1,168 @@
+/// <summary>
+/// Rewrites single uses of a variable whose C++ meaning differs in Python: pointer-style access to
+/// arrays and strings, character arithmetic, copies of class values and the overloaded "*" and
+/// "-&gt;" of a class (converted to its "indirection" and "dereference" methods).
+/// </summary>
+internal static class VariableUsageConverter
+{
+	private const string IndirectionMethod = "indirection";
+	private const string DereferenceMethod = "dereference";
+
+	/// <summary>
+	/// Whether the '*' or '&amp;' at index is unary: it starts the code or follows an operator, an
+	/// opening bracket, a comma or "return".
+	/// </summary>
+	public static bool IsUnaryAt(string code, int index)
+	{
+		int before = index - 1;
+		while (before >= 0 && code[before] == ' ')
+			before--;
+		if (before < 0)
+			return true;
+		char previous = code[before];
+		if (char.IsLetterOrDigit(previous) || previous == '_')
+			return IdentifierTools.WordBefore(code, before) == Keywords.Return;
+		return previous != ')' && previous != ']';
+	}
+
+	/// <summary>
+	/// The index of the ']' that closes the '[' at open, or -1.
+	/// </summary>
+	public static int FindClosingBracket(string code, int open)
+	{
+		int depth = 0;
+		for (int i = open; i < code.Length; i++)
+		{
+			if (code[i] == '[' || code[i] == '(')
+				depth++;
+			else if (code[i] == ']' || code[i] == ')')
+			{
+				depth--;
+				if (depth == 0)
+					return code[i] == ']' ? i : -1;
+			}
+		}
+		return -1;
+	}
+
+	/// <summary>
+	/// Pointer-style element access to an array or string: "*(a + i)" becomes "a[i]" and "*a"
+	/// becomes "a[0]".
+	/// </summary>
+	public static void ConvertIndexableUsage(ref string code, string expression, ref int startIndex, ref int endIndex)
+	{
+		if (startIndex >= 2 && code[startIndex - 1] == '(' && code[startIndex - 2] == '*' && IsUnaryAt(code, startIndex - 2))
+		{
+			int close = Parentheses.FindClosing(code, startIndex - 1);
+			string rest = close == -1 ? "" : code.Substring(endIndex, close - endIndex).Trim();
+			if (rest.StartsWith("+"))
+			{
+				string index = rest.Substring(1).Trim();
+				code = code.Substring(0, startIndex - 2) + expression + "[" + index + "]" + code.Substring(close + 1);
+				startIndex -= 2;
+				endIndex = startIndex + expression.Length;
+			}
+		}
+		else if (startIndex >= 1 && code[startIndex - 1] == '*' && IsUnaryAt(code, startIndex - 1))
+		{
+			code = code.Substring(0, startIndex - 1) + expression + "[0]" + code.Substring(endIndex);
+			startIndex--;
+			endIndex = startIndex + expression.Length;
+		}
+	}
+
+	/// <summary>
+	/// A character used in arithmetic ("c - 'a'", "c + 1") is a one-letter string in Python, so
+	/// its code is taken with ord().
+	/// </summary>
+	public static void ConvertPrimitiveUsage(ref string code, string classType, ref int startIndex, ref int endIndex)
+	{
+		if (LibraryTypes.GetPrimitiveType(classType) != PrimitiveType.Char)
+			return;
+		char next = LineTools.NextNonSpaceChar(code, endIndex);
+		int operatorIndex = code.IndexOf(next, endIndex);
+		bool isArithmetic = (next == '+' || next == '-') && operatorIndex + 1 < code.Length && code[operatorIndex + 1] != next && code[operatorIndex + 1] != '=';
+		if (!isArithmetic)
+			return;
+		code = code.Substring(0, startIndex) + "ord(" + code.Substring(startIndex, endIndex - startIndex) + ")" + code.Substring(endIndex);
+		startIndex += "ord(".Length;
+		endIndex += "ord(".Length;
+	}
+
+	/// <summary>
+	/// A struct assigned by value ("a = b;") is shared, not copied, in Python; the line gets the
+	/// copy-constructor note so the reader can check it.
+	/// </summary>
+	public static void ConvertStructUsage(ref string code, int endIndex)
+	{
+		string statement = code.Trim();
+		int equals = statement.IndexOf('=');
+		if (equals > 0 && statement[equals - 1] != '=' && statement[equals - 1] != '!' && LineTools.NextNonSpaceChar(code, endIndex) == ';' && !statement.Substring(equals + 1).Contains("("))
+			Notes.Add(ConversionNote.CopyConstructor);
+	}
+
+	/// <summary>
+	/// "a = b;" for a class value becomes "a = new T(b);" so that a copy is made.
+	/// </summary>
+	public static void AddCopyConstructorCall(ref string output, string variableName, TypeCategory category, bool isPointer, string classType, string templateArguments, bool isClassReference)
+	{
+		if (isPointer && !isClassReference || category != TypeCategory.ClassicUserDefinedType)
+			return;
+		int equals = output.IndexOf('=', output.IndexOf(variableName, System.StringComparison.Ordinal) + variableName.Length);
+		if (equals == -1)
+			return;
+		string value = output.Substring(equals + 1).Trim().TrimEnd(';').Trim();
+		if (value.Length == 0 || !StatementHelper.IsAssignable(value) || LineTools.HasAt(value, 0, "new", false, false, true))
+			return;
+		output = output.Substring(0, equals + 1) + " new " + classType + templateArguments + "(" + value + ");";
+	}
+
+	/// <summary>
+	/// Reading a C string through the C library: "strlen(s)" becomes "len(s)".
+	/// </summary>
+	public static void ConvertStringLikeRead(ref string code, string expression, int startIndex, int endIndex)
+	{
+		string call = "strlen(";
+		int callStart = startIndex - call.Length;
+		if (callStart >= 0 && code.Substring(callStart, call.Length) == call && LineTools.NextNonSpaceChar(code, endIndex) == ')')
+			code = code.Substring(0, callStart) + "len(" + code.Substring(startIndex);
+	}
+
+	/// <summary>
+	/// The first character of a C string read as "*s" becomes "s[0]".
+	/// </summary>
+	public static void ConvertStringLikeAccess(ref string code, ref int startIndex, ref int endIndex)
+	{
+		if (startIndex >= 1 && code[startIndex - 1] == '*' && IsUnaryAt(code, startIndex - 1))
+		{
+			code = code.Substring(0, startIndex - 1) + code.Substring(startIndex, endIndex - startIndex) + "[0]" + code.Substring(endIndex);
+			startIndex--;
+			endIndex--;
+		}
+	}
+
+	/// <summary>
+	/// "*obj" on a class that overloads unary "*" becomes "obj.indirection()".
+	/// </summary>
+	public static void ConvertIndirectionOperator(ref string output, string variableName, string classType, string returnType, bool isPointer, ref int startIndex, ref int endIndex)
+	{
+		if (startIndex < 1 || output[startIndex - 1] != '*' || !IsUnaryAt(output, startIndex - 1))
+			return;
+		string call = variableName + "." + IndirectionMethod + "()";
+		output = output.Substring(0, startIndex - 1) + call + output.Substring(endIndex);
+		startIndex--;
+		endIndex = startIndex + call.Length;
+	}
+
+	/// <summary>
+	/// "obj-&gt;member" on a class that overloads "-&gt;" becomes "obj.dereference().member".
+	/// </summary>
+	public static void ConvertDereferenceOperator(ref string output, string classType, string returnType, int endIndex)
+	{
+		int arrow = endIndex;
+		while (arrow < output.Length && output[arrow] == ' ')
+			arrow++;
+		if (arrow + 1 < output.Length && output[arrow] == '-' && output[arrow + 1] == '>')
+			output = output.Substring(0, endIndex) + "." + DereferenceMethod + "()." + output.Substring(arrow + 2).TrimStart();
+	}
+}
