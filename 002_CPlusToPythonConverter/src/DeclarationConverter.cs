@@ -2145,7 +2145,7 @@ internal static class DeclarationConverter
 					bool isProtected = !isPublic && accessModifier == "protected";
 					bool isVirtual = LineTools.IndexOfWord(line, Keywords.Virtual, 0, true) > -1;
 					bool isStatic = LineTools.IndexOfWord(line, Keywords.Static, 0, true) > -1;
-					MemberRegistry.Current.AddMethod(methodName, className, isPublic, isProtected, isGlobalFunction, parameterCount, requiredParameterCount, parameterInfos, returnsString, returnTypeName, returnTemplateArguments, returnArraySuffix, hasReturnVariable, isDeclspecProperty, returnsPointer, returnsReference, returnCategory, false, false, null, declarationSuffix, isVirtual, isPrototype, isStatic);
+					MemberRegistry.Current.AddMethod(methodName, className, isStatic, methodName == className, isGlobalFunction, requiredParameterCount, parameterCount, parameterInfos, hasVariableArguments, returnTypeName, returnTemplateArguments + returnArraySuffix, declarationSuffix, isVirtual, false, false, false, returnCategory, false, false, null, "", false, false, false);
 				}
 			}
 		}

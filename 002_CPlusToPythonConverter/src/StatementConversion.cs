@@ -1321,6 +1321,16 @@ internal static class StatementConversion
 		{
 			lines[lineIndex] = line;
 		}
+		// An empty body on lines of its own ("{" then "}") gets a lone ';' as well.
+		int bodyOpen = NextCodeLineIndex(lines, lineIndex);
+		if (bodyOpen > -1 && lines[bodyOpen].Trim() == "{" && !code.EndsWith(";"))
+		{
+			int bodyClose = NextCodeLineIndex(lines, bodyOpen);
+			if (bodyClose > -1 && lines[bodyClose].Trim().StartsWith("}"))
+			{
+				lines.Insert(bodyOpen + 1, GetIndent(lines[bodyOpen]) + OutputFormat.IndentUnit + ";");
+			}
+		}
 		if (lineType == LineType.MethodHeader || lineType == LineType.MethodHeaderDeclaration)
 		{
 			int nextCode = NextCodeLineIndex(lines, lineIndex);

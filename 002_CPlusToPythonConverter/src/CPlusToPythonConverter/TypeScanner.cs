@@ -196,8 +196,11 @@ namespace CPlusToPythonConverter
             if (methodName.Length == 0 || (isGlobal && methodName == "main"))
                 return;
 
+            // The conversion may insert lines, such as constructor initializers, so it works on a
+            // copy and the scan goes on over the source as it is.
             string header = line;
             int index = lineIndex;
+            lines = new List<string>(lines);
             bool hasVariableArguments, returnsPointer;
             MethodSignature signature;
             bool isConstructor = methodName == className || methodName == "~" + className;
