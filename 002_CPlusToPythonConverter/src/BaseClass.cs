@@ -27,13 +27,13 @@ internal sealed class BaseClass
 
 	/// <summary>
 	/// The name written in the Python class header: Python has no templates, so the template
-	/// arguments are dropped.
+	/// arguments are dropped, and a standard exception is the Python one.
 	/// </summary>
 	public string PythonName
 	{
 		get
 		{
-			return QualifiedName;
+			return TypeNameConversion.ExceptionBaseName(QualifiedName);
 		}
 	}
 

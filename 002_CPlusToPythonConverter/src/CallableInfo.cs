@@ -47,7 +47,7 @@ internal abstract class CallableInfo
 	private readonly bool isGlobal;
 	private readonly bool hasDataType;
 
-	protected CallableInfo(string name, bool isGlobal, bool isStatic, bool isConst, string className, string typeKey, bool hasDataType, bool isConstructor, bool isProperty, int maximumArgumentCount, int minimumArgumentCount, List<ParameterInfo> parameters)
+	protected CallableInfo(string name, bool isGlobal, bool isStatic, bool isConst, string className, string typeKey, bool hasDataType, bool isConstructor, bool isProperty, int minimumArgumentCount, int maximumArgumentCount, List<ParameterInfo> parameters)
 	{
 		Name = name;
 		this.isGlobal = isGlobal;

@@ -1663,6 +1663,15 @@ internal static class ConversionPasses
 			if (isFunctionPointer)
 			{
 				StatementConversion.ConvertFunctionPointerHeader(ref line, lines, ref originalIndex, state.InCodeBlock, false, false, state.CurrentAccess);
+				string pointerName;
+				if (isLocalFunctionPointer && LineClassifier.GetFunctionPointerName(line, out pointerName))
+				{
+					// A local function-pointer variable needs no delegate class in Python: it is
+					// re-read as "name = value;" (nullptr when it has no value).
+					string pointerValue = StatementConversion.FunctionPointerInitialValue(line);
+					insertedLines.Add(LineTools.GetIndent(line) + pointerName + " = " + (pointerValue.Length > 0 ? pointerValue : "nullptr") + ";");
+					return;
+				}
 			}
 			string functionPointerName;
 			if (LineClassifier.IsFunctionPointer(line) && LineClassifier.GetFunctionPointerName(line, out functionPointerName))
@@ -1895,7 +1904,16 @@ internal static class ConversionPasses
 				ClassDefinition constructor = MemberRegistry.Current.Constructor;
 				if (className.Length > 0)
 				{
-					if (constructor != null && constructor.Count > 1)
+					// Constructors told apart by their argument counts get an __init__ that
+					// dispatches on the count; the others keep the note.
+					string initName = "", dispatcher = "";
+					bool dispatched = constructor != null && constructor.Count > 1 && MemberRegistry.Current.TryGetConstructorDispatch(LineTools.GetIndent(line), OutputFormat.IndentUnit, out initName, out dispatcher);
+					if (dispatched)
+					{
+						output.Append(dispatcher);
+						line = LineTools.ReplaceWords(line, className, initName, false, true);
+					}
+					if (constructor != null && constructor.Count > 1 && !dispatched)
 					{
 						Notes.Add(ConversionNote.MultipleConstructors);
 					}
@@ -1909,9 +1927,10 @@ internal static class ConversionPasses
 				{
 					int insertIndex = CodeTools.NextNonEmptyLine(lines, lineIndex + 1);
 					string indent = LineTools.GetIndent(line);
-					// One constructor gets the field initializers inline. With several
-					// constructors, each calls a shared initializer method instead.
-					if (constructor.Count == 1)
+					// Each constructor gets the field initializers inline: the fields are
+					// only known once their declarations were converted, after the class
+					// header, so a shared initializer method is not written there.
+					if (constructor.Count >= 1)
 					{
 						constructor.InsertInitializers(lines, ref insertIndex, indent);
 					}
@@ -2154,6 +2173,10 @@ internal static class ConversionPasses
 			}
 			line += "):";
 		}
+		else if (StatementConversion.IsExceptionType(typeName, lines))
+		{
+			line += "(Exception):";
+		}
 		else
 		{
 			line += ":";
@@ -2166,6 +2189,10 @@ internal static class ConversionPasses
 			state.TemplateDeclaration = "";
 		}
 		ControlFlowConversion.RemoveOpeningBrace(lines, lineIndex);
+		if (lineType == LineType.ClassHeader || lineType == LineType.StructureHeader)
+		{
+			StatementConversion.HoistFieldDeclarations(lines, lineIndex, typeName, lineType == LineType.StructureHeader);
+		}
 		ClassDefinition constructor = MemberRegistry.Current.Constructor;
 		if (constructor != null && constructor.HasFieldInitializers)
 		{
@@ -2259,6 +2286,27 @@ internal static class ConversionPasses
 		}
 		if (isClosingBrace)
 		{
+			// A class with instance fields and no constructor gets a default one, written before
+			// its closing brace, which is then read again after it; its header puts the fields in
+			// and calls the base classes' constructors, as the implicit C++ one does.
+			ClassDefinition fieldsOwner = MemberRegistry.Current.CurrentClass;
+			if (state.Blocks.Count > 0 && (state.Blocks.Peek().Type == BlockType.ClassBlock || state.Blocks.Peek().Type == BlockType.StructureBlock) && fieldsOwner != null && fieldsOwner.Count == 0 && fieldsOwner.HasFieldInitializers)
+			{
+				fieldsOwner.IncrementReferenceCount();
+				string indent = LineTools.GetIndent(line) + OutputFormat.IndentUnit;
+				int insertIndex = lineIndex;
+				List<string> baseInitializers = new List<string>();
+				foreach (BaseClass baseClass in TypeScope.Current.MemberNames ?? new List<BaseClass>())
+				{
+					baseInitializers.Add(baseClass.QualifiedName.Replace(".", "::") + baseClass.TemplateArguments + "()");
+				}
+				lines.Insert(++insertIndex, indent + TypeScope.Current.CurrentClassName() + "()" + (baseInitializers.Count > 0 ? " : " + string.Join(", ", baseInitializers) : ""));
+				lines.Insert(++insertIndex, indent + "{");
+				lines.Insert(++insertIndex, indent + "}");
+				lines.Insert(++insertIndex, lines[lineIndex]);
+				handled = true;
+				return;
+			}
 			if (state.Blocks.Count > 0)
 			{
 				if (splitStatement)

@@ -1550,6 +1550,8 @@ internal static class DeclarationConverter
 		}
 
 		bool returnsReference = false;
+		// The header as written: its modifiers (static, virtual) are removed below.
+		string headerAsWritten = line;
 
 		DeclarationHelper.RemoveCallingConventions(ref line);
 
@@ -2143,8 +2145,8 @@ internal static class DeclarationConverter
 
 					bool isPublic = accessModifier == Keywords.Public;
 					bool isProtected = !isPublic && accessModifier == "protected";
-					bool isVirtual = LineTools.IndexOfWord(line, Keywords.Virtual, 0, true) > -1;
-					bool isStatic = LineTools.IndexOfWord(line, Keywords.Static, 0, true) > -1;
+					bool isVirtual = LineTools.IndexOfWord(headerAsWritten, Keywords.Virtual, 0, true) > -1;
+					bool isStatic = LineTools.IndexOfWord(headerAsWritten, Keywords.Static, 0, true) > -1;
 					MemberRegistry.Current.AddMethod(methodName, className, isStatic, methodName == className, isGlobalFunction, requiredParameterCount, parameterCount, parameterInfos, hasVariableArguments, returnTypeName, returnTemplateArguments + returnArraySuffix, declarationSuffix, isVirtual, false, false, false, returnCategory, false, false, null, "", false, false, false);
 				}
 			}
@@ -2628,6 +2630,15 @@ internal static class DeclarationConverter
 					}
 				}
 
+				// A map is walked by its items, so an auto element is the map's pair type.
+				string pairArguments;
+				string items = TypeAnalyzer.GetMapItems(collection, out pairArguments);
+				if (hasAuto && pairArguments.Length > 0 && declaration.IndexOf('[') < 0)
+				{
+					declaration = "std::pair" + pairArguments + declaration.Substring("auto".Length);
+					hasAuto = false;
+				}
+
 				if (hasAuto)
 				{
 					// With auto, the first element is used as an initializer so that
@@ -2647,7 +2658,7 @@ internal static class DeclarationConverter
 					ConvertLocalVariable(ref declarationStatement, lines, lineIndex, ref currentLineIndex, false, context, out loopVariable, out typeHint);
 				}
 
-				line = LineTools.GetIndent(line) + "for " + loopVariable + " in " + collection + ":";
+				line = LineTools.GetIndent(line) + "for " + loopVariable + " in " + items + ":";
 				return;
 			}
 		}

@@ -442,7 +442,7 @@ internal static class DeclarationHelper
 			next++;
 		}
 		RemoveCallingConventions(ref declaration);
-		declaration = Regex.Replace(declaration, @"\(\s*[*&^]\s*(\w+)\s*\)\s*\(", "$1(");
+		declaration = Regex.Replace(declaration, @"\(\s*[*&^]\s*(\w+)\s*\)\s*\(", " $1(");
 		StringHelper.CollapseSpaces(ref declaration);
 	}
 

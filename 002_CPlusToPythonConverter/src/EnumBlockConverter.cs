@@ -11,6 +11,7 @@ internal sealed class EnumConversion
         public EnumConversion Clone => (EnumConversion)MemberwiseClone();
 
         private string _enumName = "";
+        private string _enumKey = "";
         /// <summary>
         /// Starts at "-1" so the first unvalued item gets the next number after it; Reset restores
         /// this before each new enum.
@@ -40,6 +41,12 @@ internal sealed class EnumConversion
                 MemberRegistry.Current.MakeUniqueName(ref _enumName);
                 Notes.Add(ConversionNote.EnumsMustBeNamed);
             }
+
+            // The items are recorded under the enum's key, so that their uses are renamed and
+            // qualified like the items; those of a plain enum are also named without the enum.
+            _enumKey = TypeScope.Current.CurrentTypePath.Length > 0 ? TypeScope.Current.CurrentTypePath + "." + _enumName : _enumName;
+            if (!System.Text.RegularExpressions.Regex.IsMatch(inputCode, @"\benum\s+(?:class|struct)\b"))
+                MemberRegistry.Current.AddUnscopedEnum(_enumKey);
 
             inputCode = LineTools.GetIndent(inputCode) + "class " + _enumName + "(Enum):";
 			// Pushes an enum block marker so the following lines are recognised as inside this
@@ -102,6 +109,7 @@ internal sealed class EnumConversion
                         output.Append(Environment.NewLine + indent + Comments.Marker + linePrefix);
 
                     string firstItem = IdentifierTools.FirstWord(currentItem, 0);
+                    MemberRegistry.Current.AddEnumMember(firstItem, _enumName, _enumKey);
                     if (TryRename(firstItem, Options.Python.ConvertEnumItemsToAllCaps ? firstItem.ToUpper() : "", out string convertedType))
                         currentItem = LineTools.ReplaceWords(currentItem, firstItem, convertedType, false, true);
                     // A renamed item can be longer or shorter, so the '=' is looked up again.

@@ -146,10 +146,15 @@ internal static class ExpressionConversion
 
 	/// <summary>
 	/// Drops the unary dereference operator, for example "*p = 5" becomes "p = 5" and "(*it).x"
-	/// becomes "(it).x". Multiplication is left alone.
+	/// becomes "(it).x". Multiplication is left alone, and so is the star of a converted
+	/// header's variable-arguments parameter ("def f(n, *args):").
 	/// </summary>
 	public static void ConvertDereference(ref string line)
 	{
+		if (line.TrimStart().StartsWith("def "))
+		{
+			return;
+		}
 		RemoveUnaryOperator(ref line, '*');
 	}
 

@@ -564,6 +564,17 @@ internal sealed class MethodEntry : CallableInfo
 				code = code.Insert(nameStart, prefix + ".");
 				nameStart += (prefix + ".").Length;
 			}
+			// "Base::f(x)" inside a class calls that class's version on this object: in Python
+			// the method is taken from the class and self is passed, "Base.f(self, x)".
+			else if (qualifier.Length > 0 && !IsStatic && !IsGlobalFunction && !IsNamespaceFunction && TypeScope.Current.ClassDepth > 0 &&
+				(qualifier.Replace("::", ".") == ClassName || ClassQualifiedName.EndsWith("." + qualifier.Replace("::", "."))))
+			{
+				int selfParen = code.IndexOf('(', nameStart);
+				if (selfParen > -1)
+				{
+					code = code.Insert(selfParen + 1, LineTools.NextNonSpaceChar(code, selfParen + 1) == ')' ? "self" : "self, ");
+				}
+			}
 		}
 
 		// Explicit template arguments have no meaning in Python and are removed, but only when
@@ -627,10 +638,11 @@ internal sealed class MethodEntry : CallableInfo
 
         VariableEntry variable;
         // A copy call is added only for a non-pointer parameter whose argument is a known
-        // variable; constructors, the init method and the mangled-name postfix are excluded, and
-        // so are positions listed for this function in skippedArguments.
+        // variable of a class type (not an array, pointer or basic value); constructors, the init
+        // method and the mangled-name postfix are excluded, and so are positions listed for this
+        // function in skippedArguments.
         if (Options.Current.AddCopyConstructorCalls && !IsConstructor && !Parameters[index].IsPointer &&
-            MemberRegistry.Current.TryGetVariable(argument, out variable) &&
+            MemberRegistry.Current.TryGetVariable(argument, out variable) && variable.TypeInfo.IsNonArrayClassType &&
             variable.TypeInfo.ClassType != Name && Name != OutputFormat.InitializerMethodName && !TextTools.EndsWithText(Name, "DorbevoNameManglePostfix"))
         {
             if (skippedArguments == null || !skippedArguments.ContainsKey(Name) || !skippedArguments[Name].Contains(index))

@@ -9,8 +9,7 @@ using System.Collections.Generic;
 internal static class LineClassifier
 {
 	/// <summary>
-	/// Name of the method that replaces a copy assignment operator ("a = b" on objects becomes
-	/// "a.copy_from(b)").
+	/// Name of the method that a copy assignment operator, operator=, becomes.
 	/// </summary>
 	public static string CopyFromName
 	{
@@ -25,6 +24,10 @@ internal static class LineClassifier
 	private static readonly string[] TypeKeywords = { "class", "struct", "union" };
 
 	private static readonly string[] AccessWords = { "public", "private", "protected", "internal" };
+
+	private static readonly string[] JumpWords = { "break", "continue", "return", "throw" };
+
+	private static readonly string[] ExitFunctions = { "exit", "_Exit", "quick_exit", "abort" };
 
 	private static readonly string[] NonTypeWords = { "return", "else", "case", "throw", "delete", "new", "sizeof", "co_return", "goto", "using", "typedef" };
 
@@ -472,18 +475,53 @@ internal static class LineClassifier
 	}
 
 	/// <summary>
-	/// A jump statement that shares its line with more code ("break; }" or "return x; y = 1;"),
-	/// which has to be split before the jump can be converted.
+	/// Jumps that need more than the statement conversion: a break, continue, return or throw
+	/// that shares its line with other statements ("x++; break;", "return x; }"), which has to be
+	/// split, and the jumps with another Python form: exit(), _Exit(), quick_exit(), abort() and
+	/// the rethrow "throw;". A jump without its ';' is already converted and does not count.
 	/// </summary>
 	public static bool IsSpecialJump(string line)
 	{
 		string code = line.Trim();
-		if (!StartsWithWord(code, "break") && !StartsWithWord(code, "continue") && !StartsWithWord(code, "return"))
+		List<string> statements = new List<string>();
+		string rest = code;
+		while (rest.Length > 0)
 		{
+			int end = EndOfStatement(rest);
+			statements.Add(rest.Substring(0, end + 1).Trim());
+			rest = rest.Substring(end + 1).Trim();
+		}
+		if (statements.Count > 1)
+		{
+			foreach (string statement in statements)
+			{
+				foreach (string jump in JumpWords)
+				{
+					if (StartsWithWord(statement, jump) && statement.EndsWith(";"))
+					{
+						return true;
+					}
+				}
+			}
 			return false;
 		}
-		int end = EndOfStatement(code);
-		return end > -1 && end < code.Length - 1 && code.Substring(end + 1).Trim().Length > 0;
+		string compact = RemoveSpaces(code);
+		if (compact == "throw;")
+		{
+			return true;
+		}
+		if (compact.StartsWith("std::"))
+		{
+			compact = compact.Substring(5);
+		}
+		foreach (string exit in ExitFunctions)
+		{
+			if (compact.StartsWith(exit + "(") && compact.EndsWith(");"))
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	/// <summary>
@@ -516,7 +554,8 @@ internal static class LineClassifier
 		{
 			Notes.Add(ConversionNote.IfConsteval);
 		}
-		if (line.Contains("[["))
+		// "[[name]]" or "[[a, ns::b(x)]]", not a nested list such as "[[1, 2], [3, 4]]".
+		if (System.Text.RegularExpressions.Regex.IsMatch(line, @"\[\[\s*[A-Za-z_][\w:]*\s*(\([^\]]*\))?\s*(,\s*[A-Za-z_][\w:]*\s*(\([^\]]*\))?\s*)*\]\]"))
 		{
 			Notes.Add(ConversionNote.CPlus11AttributesIgnored);
 		}
@@ -884,6 +923,22 @@ internal static class LineClassifier
 			if (parameter.Length == 0 || parameter == "...")
 			{
 				continue;
+			}
+			// A default value may be any expression; the declaration before it may not.
+			int equals = IndexOfCode(parameter, "=", 0);
+			if (equals > 0)
+			{
+				parameter = parameter.Substring(0, equals).Trim();
+			}
+			int nameStart;
+			int nameEnd;
+			if (FindFunctionPointerName(parameter, out nameStart, out nameEnd))
+			{
+				continue;
+			}
+			if (parameter.IndexOfAny(new[] { '+', '-', '/', '%', '(', '"', '\'', '!', '|', '^', '?' }) > -1)
+			{
+				return false;
 			}
 			char first = parameter[0];
 			if (char.IsDigit(first) || first == '"' || first == '\'' || first == '-' || first == '(' || first == '&' || first == '{')

@@ -4,7 +4,9 @@ using System.Collections.Generic;
 /// How a use of a member of a library type is written in Python: "{0}" stands for the object
 /// and "{1}" for the arguments of the call, so vector's "push_back" is "{0}.append({1})" and
 /// string's "length" is "len({0})". A member without parentheses ("first" of a pair) has
-/// IsField set.
+/// IsField set. A "find" compared with the container's end() ("m.find(k) == m.end()") is a
+/// membership test: "{2}" stands for "not " where the comparison is "==". "{3}" is a pair
+/// argument as its key and value: "k, v" for "make_pair(k, v)", "{k, v}" or "(k, v)".
 /// </summary>
 internal sealed class MemberReplacement
 {
@@ -66,18 +68,24 @@ internal sealed class MemberReplacement
 				replacements.Add(Call("back", "{0}[-1]"));
 				replacements.Add(Call("front", "{0}[0]"));
 				replacements.Add(Call("at", "{0}[{1}]"));
+				replacements.Add(Call("insert", "{0}.insert({1})"));
+				replacements.Add(Call("erase", "del {0}[{1}]"));
 				break;
 			case StlContainerKind.STLMap:
 			case StlContainerKind.STLUnorderedMap:
 				replacements.Add(Call("count", "(1 if {1} in {0} else 0)"));
 				replacements.Add(Call("at", "{0}[{1}]"));
 				replacements.Add(Call("erase", "{0}.pop({1})"));
+				replacements.Add(Call("find", "{1} {2}in {0}"));
+				// insert adds a key-value pair only when the key is not there yet.
+				replacements.Add(Call("insert", "{0}.setdefault({3})"));
 				break;
 			case StlContainerKind.STLSet:
 			case StlContainerKind.STLUnorderedSet:
 				replacements.Add(Call("insert", "{0}.add({1})"));
 				replacements.Add(Call("count", "(1 if {1} in {0} else 0)"));
 				replacements.Add(Call("erase", "{0}.discard({1})"));
+				replacements.Add(Call("find", "{1} {2}in {0}"));
 				break;
 			case StlContainerKind.STLStack:
 				replacements.Add(Call("push", "{0}.append({1})"));

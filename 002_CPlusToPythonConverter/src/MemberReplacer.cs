@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Rewrites a member use that follows a variable ("v.push_back(x)", "p.first") with the member's
@@ -43,14 +44,42 @@ internal static class MemberReplacer
 				if (closeParen == -1)
 					return false;
 				arguments = code.Substring(openParen + 1, closeParen - openParen - 1).Trim();
+				// Iterator positions of the object itself are indexes: "v.begin() + i" is "i",
+				// "v.begin()" is "0" and "v.end()" is "len(v)".
+				string self = Regex.Escape(expression) + @"\s*\.\s*";
+				arguments = Regex.Replace(arguments, self + @"begin\s*\(\s*\)\s*\+\s*", "");
+				arguments = Regex.Replace(arguments, self + @"begin\s*\(\s*\)", "0");
+				arguments = Regex.Replace(arguments, self + @"end\s*\(\s*\)", "len(" + expression + ")");
 				useEnd = closeParen + 1;
 			}
-			string replacementText = string.Format(candidate.Pattern, expression, arguments);
+			string negation = "";
+			if (candidate.Pattern.Contains("{2}"))
+			{
+				// Only "x.find(k) == x.end()" and "!=" have a Python form (a membership test).
+				Match comparison = Regex.Match(code.Substring(useEnd), @"^\s*([=!])=\s*" + Regex.Escape(expression) + @"\s*(\.|->)\s*end\s*\(\s*\)");
+				if (!comparison.Success)
+					return false;
+				negation = comparison.Groups[1].Value == "=" ? "not " : "";
+				useEnd += comparison.Length;
+			}
+			string replacementText = string.Format(candidate.Pattern, expression, arguments, negation, PairItems(arguments));
 			code = code.Substring(0, startIndex) + replacementText + code.Substring(useEnd);
 			endIndex = startIndex + replacementText.Length;
 			replacement = candidate;
 			return true;
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// A pair argument as "key, value": the items of "make_pair(k, v)", "pair&lt;K, V&gt;(k, v)",
+	/// "{k, v}" or "(k, v)", else "p[0], p[1]" for a pair object p.
+	/// </summary>
+	private static string PairItems(string argument)
+	{
+		Match pair = Regex.Match(argument, @"^(?:(?:std\s*::\s*)?(?:make_pair|pair\s*<.*>)\s*)?[({](.*)[)}]$");
+		if (pair.Success && LineTools.SplitOutsideBrackets(pair.Groups[1].Value, ',', false).Length == 2)
+			return pair.Groups[1].Value.Trim();
+		return argument + "[0], " + argument + "[1]";
 	}
 }

@@ -14,7 +14,9 @@ internal static class ReferenceFinder
 	/// </summary>
 	private static readonly HashSet<string> wordsBeforeUse = new HashSet<string>
 	{
-		"return", "case", "delete", "throw", "else", "do", "new", "sizeof", "co_return", "co_yield", "and", "or", "not"
+		"return", "case", "delete", "throw", "else", "do", "new", "sizeof", "co_return", "co_yield", "and", "or", "not",
+		// The Python keywords a converted condition or loop header already starts with.
+		"if", "elif", "while", "in", "is", "assert", "yield", "await"
 	};
 
 	/// <summary>

@@ -326,11 +326,11 @@ internal static class StatementConversion
 	}
 
 	/// <summary>
-	/// Strips qualifiers, calling conventions and the "std::" prefix, none of which mean anything
-	/// in Python, and a template prefix that shares its line with the declaration. Inside code
-	/// blocks the remaining "::" becomes ".", so Color::Red reads Color.Red; headers outside keep
-	/// it, because out-of-class definitions are recognised by it. Outside, the definition of a
-	/// static data member becomes an assignment to the class attribute.
+	/// Strips qualifiers, calling conventions, the "std::" prefix and a leading global "::", none
+	/// of which mean anything in Python, and a template prefix that shares its line with the
+	/// declaration. Other "::" stay (declarations are recognised by them; the member access
+	/// conversion turns them into "." later). Outside code blocks the definition of a static
+	/// data member becomes an assignment to the class attribute.
 	/// </summary>
 	public static void RemoveQualifiers(ref string line, bool inCodeBlock)
 	{
@@ -374,11 +374,7 @@ internal static class StatementConversion
 				code = RemoveWord(code, qualifier);
 			}
 		}
-		if (inCodeBlock)
-		{
-			code = ReplaceInCode(code, "::", ".");
-		}
-		else
+		if (!inCodeBlock)
 		{
 			code = ConvertStaticMemberDefinition(code);
 		}
@@ -421,17 +417,29 @@ internal static class StatementConversion
 	}
 
 	/// <summary>
-	/// Statements with a fixed conversion, written at once (true): static_assert and inline
-	/// assembly are commented out with a note, a lock guard too (Python code here has no mutex),
-	/// and a structured binding "auto [a, b] = pair;" becomes "a, b = pair".
+	/// Statements with a fixed conversion, written at once (true): static_assert becomes a
+	/// run-time assert (or a comment when its condition is about types or sizes), inline assembly
+	/// and a lock guard are commented out with a note, and a structured binding
+	/// "auto [a, b] = pair;" becomes "a, b = pair".
 	/// </summary>
 	public static bool ConvertSpecialStatement(ref string line, bool inCodeBlock, List<string> lines, int lineIndex)
 	{
 		string code = line.Trim();
 		if (StartsWithWord(code, "static_assert") || StartsWithWord(code, "_Static_assert"))
 		{
+			int open = code.IndexOf('(');
+			int close = open > -1 ? FindClosing(code, open) : -1;
+			List<string> arguments = close > -1 ? SplitTopLevel(code.Substring(open + 1, close - open - 1), ',') : null;
+			string condition = arguments != null ? arguments[0].Trim() : "";
+			// A condition on types or sizes has no run-time value in Python; it stays a comment.
+			if (condition.Length == 0 || IndexOfWord(condition, "sizeof", 0) > -1 || IndexOfWord(condition, "alignof", 0) > -1 || IndexOfWord(condition, "decltype", 0) > -1 || IndexOfCode(condition, "::", 0) > -1 || IndexOfCode(condition, "<", 0) > -1 && IndexOfCode(condition, ">", 0) > -1)
+			{
+				Notes.Add(ConversionNote.UnconvertedConstruct);
+				line = Comments.CommentOut(line);
+				return true;
+			}
 			Notes.Add(ConversionNote.StaticAssert);
-			line = Comments.CommentOut(line);
+			line = GetIndent(line) + "assert " + condition + (arguments.Count > 1 ? ", " + arguments[1].Trim() : "");
 			return true;
 		}
 		if (StartsWithWord(code, "asm") || StartsWithWord(code, "__asm") || StartsWithWord(code, "_asm"))
@@ -816,8 +824,9 @@ internal static class StatementConversion
 	/// <summary>
 	/// For a method with C variable arguments ("...", which the parameter conversion names
 	/// LegacyParamArray): the "va_list ap;" line becomes an iterator over those arguments and is
-	/// written at once (only once per method); va_arg(ap, T) takes the next value; va_start and
-	/// va_end lines become empty.
+	/// written at once (only once per method); "va_start(ap, last)" (re)starts that iterator, as a
+	/// va_list declaration usually reaches here already converted to "ap = None"; va_arg(ap, T)
+	/// takes the next value; va_end lines become empty.
 	/// </summary>
 	public static void WritePendingInitializers(ref string line, StringBuilder output, ref bool alreadyWritten, out bool writeNow)
 	{
@@ -837,7 +846,10 @@ internal static class StatementConversion
 		}
 		if (StartsWithWord(code, "va_start") || StartsWithWord(code, "va_end"))
 		{
-			line = "";
+			int open = code.IndexOf('(');
+			int comma = open > -1 ? IndexOfCode(code, ",", open) : -1;
+			string name = comma > -1 ? code.Substring(open + 1, comma - open - 1).Trim() : "";
+			line = StartsWithWord(code, "va_start") && IsIdentifier(name) ? indent + name + " = iter(" + VariableArgumentsName + ")" : "";
 			writeNow = true;
 			return;
 		}
@@ -907,14 +919,33 @@ internal static class StatementConversion
 		{
 			return;
 		}
-		// At class level (a field declaration) there is no self.
+		// At class level there is no self: outside a code block, or on the declaration of one of
+		// the members themselves (a converted initializer may have run in a code block since).
 		if (!lineInCodeBlock)
 		{
 			return;
 		}
 		if (isDeclaration)
 		{
-			localNames.Add(DeclaredName(line));
+			string declared = DeclaredName(line);
+			if (instanceMembers.Contains(declared) || staticMembers.Contains(declared))
+			{
+				return;
+			}
+			localNames.Add(declared);
+		}
+		// The variable of a converted for loop ("for i in range(...):") is a local as well.
+		string code = line.Trim();
+		int inKeyword = IndexOfWord(code, "in", 0);
+		if (StartsWithWord(code, "for") && inKeyword > -1)
+		{
+			foreach (string name in code.Substring(3, inKeyword - 3).Split(','))
+			{
+				if (IsIdentifier(name.Trim()))
+				{
+					localNames.Add(name.Trim());
+				}
+			}
 		}
 		if (isStatic || instanceMembers.Count == 0)
 		{
@@ -1313,9 +1344,13 @@ internal static class StatementConversion
 			}
 			lines.InsertRange(lineIndex + 1, bodyLines);
 		}
-		code = NormalizeSpaces(code);
-		code = code.Replace(" (", "(").Replace("( ", "(").Replace(" )", ")");
-		code = NormalizeOperatorName(code);
+		// A function pointer keeps its spacing; "int (*f)(int)" is recognised by it.
+		if (lineType != LineType.FunctionPointer)
+		{
+			code = NormalizeSpaces(code);
+			code = code.Replace(" (", "(").Replace("( ", "(").Replace(" )", ")");
+			code = NormalizeOperatorName(code);
+		}
 		line = indent + code;
 		if (brace > -1 || lines[lineIndex].Trim() != code && FindClosing(lines[lineIndex], lines[lineIndex].IndexOf('(')) == -1)
 		{
@@ -1390,6 +1425,12 @@ internal static class StatementConversion
 		isDeclaration = false;
 		wrapInConditional = false;
 		string code = line.Trim();
+		// A function-pointer declaration ends with ';' but is no prototype.
+		if (lineType == LineType.FunctionPointer)
+		{
+			LineClassifier.GetFunctionPointerName(code, out methodName);
+			return;
+		}
 		methodName = LineClassifier.GetMethodName(code);
 		if (methodName.Contains("::"))
 		{
@@ -1522,6 +1563,36 @@ internal static class StatementConversion
 	}
 
 	/// <summary>
+	/// The value a function-pointer variable starts with, "add" in "int (*op)(int) = add;", or ""
+	/// when the declaration has none (the '=' is the first one outside parentheses).
+	/// </summary>
+	public static string FunctionPointerInitialValue(string line)
+	{
+		int depth = 0;
+		for (int i = 0; i < line.Length; i++)
+		{
+			char c = line[i];
+			if (c == '"' || c == '\'')
+			{
+				i = SkipLiteral(line, i);
+			}
+			else if (c == '(')
+			{
+				depth++;
+			}
+			else if (c == ')')
+			{
+				depth--;
+			}
+			else if (c == '=' && depth == 0)
+			{
+				return line.Substring(i + 1).Trim().TrimEnd(';').Trim();
+			}
+		}
+		return "";
+	}
+
+	/// <summary>
 	/// Reads a method header: name, prototype, abstract (pure virtual), constructor, const and
 	/// virtual, and whether a parameter is a non-const reference. A destructor becomes __del__, and
 	/// a class qualifier left on an out-of-class definition is removed.
@@ -1530,6 +1601,18 @@ internal static class StatementConversion
 	{
 		string indent = GetIndent(line);
 		string code = line.Trim();
+		isConst = false;
+		isVirtual = false;
+		hasByRefParameters = false;
+		// A function-pointer declaration only names its pointer.
+		if (lineType == LineType.FunctionPointer)
+		{
+			LineClassifier.GetFunctionPointerName(code, out methodName);
+			isPrototype = false;
+			isAbstract = false;
+			isConstructor = false;
+			return;
+		}
 		methodName = LineClassifier.GetMethodName(code);
 		string qualifier = "";
 		int nameIndex = IndexOfCode(code, "(", 0);
@@ -1562,7 +1645,6 @@ internal static class StatementConversion
 		string afterParameters = close > -1 ? code.Substring(close + 1) : "";
 		isConst = IndexOfWord(afterParameters, "const", 0) > -1;
 		isVirtual = IndexOfWord(code, "virtual", 0) > -1 || IndexOfWord(afterParameters, "override", 0) > -1;
-		hasByRefParameters = false;
 		if (close > -1)
 		{
 			foreach (string part in SplitTopLevel(code.Substring(open + 1, close - open - 1), ','))
@@ -1741,6 +1823,119 @@ internal static class StatementConversion
 			code = NormalizeSpaces(code);
 		}
 		line = indent + code.Trim();
+	}
+
+	/// <summary>
+	/// A constructor gets the initializers of the fields converted before its header, so the
+	/// one-line instance field declarations of the class body whose header is at headerIndex are
+	/// moved in front of its first other member, each behind its access specifier, and the
+	/// default access is restored after them. Nothing moves when the fields already come first
+	/// or when the body has preprocessor lines.
+	/// </summary>
+	public static void HoistFieldDeclarations(List<string> lines, int headerIndex, string className, bool isStruct)
+	{
+		int open = CodeTools.NextNonEmptyLine(lines, headerIndex + 1);
+		if (open < 0 || lines[open].Trim() != "{")
+		{
+			return;
+		}
+		string access = isStruct ? "public" : "private";
+		List<int> fields = new List<int>();
+		List<string> accesses = new List<string>();
+		bool memberSeen = false;
+		bool needsMove = false;
+		int depth = 1;
+		for (int i = open + 1; i < lines.Count && depth > 0; i++)
+		{
+			string code = lines[i];
+			string comment;
+			Comments.Split(ref code, out comment);
+			code = code.Trim();
+			string specifier;
+			if (code.StartsWith("#"))
+			{
+				return;
+			}
+			if (depth == 1 && code.Length > 0)
+			{
+				if (LineClassifier.IsAccessSpecifier(code, out specifier))
+				{
+					access = specifier;
+				}
+				else if (code.EndsWith(";") && code.IndexOfAny(new[] { '{', '}' }) < 0 && !System.Text.RegularExpressions.Regex.IsMatch(code, @"^(static|typedef|using|friend|enum|class|struct|template)\b") && LineClassifier.Classify(code, false, className, lines, i, false, "") == LineType.FieldDeclaration)
+				{
+					fields.Add(i);
+					accesses.Add(access);
+					needsMove |= memberSeen;
+				}
+				else if (code != "}")
+				{
+					memberSeen = true;
+				}
+			}
+			depth += Count(lines[i], '{') - Count(lines[i], '}');
+		}
+		if (!needsMove)
+		{
+			return;
+		}
+		string indent = GetIndent(lines[fields[0]]);
+		List<string> moved = new List<string>();
+		for (int f = 0; f < fields.Count; f++)
+		{
+			moved.Add(indent + accesses[f] + ":");
+			moved.Add(lines[fields[f]]);
+		}
+		moved.Add(indent + (isStruct ? "public" : "private") + ":");
+		for (int f = fields.Count - 1; f >= 0; f--)
+		{
+			lines.RemoveAt(fields[f]);
+		}
+		lines.InsertRange(open + 1, moved);
+	}
+
+	private static int Count(string line, char c)
+	{
+		int count = 0;
+		for (int index = LineTools.IndexOfCode(line, c.ToString(), 0, true, true); index > -1; index = LineTools.IndexOfCode(line, c.ToString(), index + 1, true, true))
+		{
+			count++;
+		}
+		return count;
+	}
+
+	/// <summary>
+	/// Whether a type is thrown or caught in lines ("throw T(...)", "catch (const T&amp; e)", or their
+	/// converted forms), itself or through a class derived from it. Python raises and catches
+	/// only classes derived from BaseException, so such a class without bases gets Exception.
+	/// </summary>
+	public static bool IsExceptionType(string typeName, List<string> lines)
+	{
+		return IsExceptionType(typeName, lines, new HashSet<string>());
+	}
+
+	private static bool IsExceptionType(string typeName, List<string> lines, HashSet<string> seen)
+	{
+		if (typeName.Length == 0 || !seen.Add(typeName))
+		{
+			return false;
+		}
+		string name = System.Text.RegularExpressions.Regex.Escape(typeName);
+		System.Text.RegularExpressions.Regex use = new System.Text.RegularExpressions.Regex(@"\b(?:(?:throw|raise)\s+(?:new\s+)?|(?:catch|except)\s*\(?\s*(?:const\s+)?)(?:\w+\s*(?:::|\.)\s*)*" + name + @"\b(?!\s*(?:::|\.))");
+		System.Text.RegularExpressions.Regex derived = new System.Text.RegularExpressions.Regex(@"\b(?:class|struct)\s+(\w+)[^;{(:]*:(?!:)[^;{]*\b" + name + @"\b");
+		foreach (string line in lines)
+		{
+			if (use.IsMatch(line))
+			{
+				return true;
+			}
+			System.Text.RegularExpressions.Match match = derived.Match(line);
+			if (match.Success && IsExceptionType(match.Groups[1].Value, lines, seen))
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	/// <summary>

@@ -32,6 +32,11 @@ internal abstract class SymbolTableBase
 	private HashSet<string> uniqueNames = new HashSet<string>();
 
 	/// <summary>
+	/// The keys of the plain enums, whose items C++ code names without the enum's name.
+	/// </summary>
+	private HashSet<string> unscopedEnums = new HashSet<string>();
+
+	/// <summary>
 	/// Set once any class overloads "-&gt;" or unary "*". Only then does the main pass run its
 	/// early member pass, which rewrites uses of such operators before the statement is converted.
 	/// </summary>
@@ -210,6 +215,39 @@ internal abstract class SymbolTableBase
 		string typeKey = innerType.Replace("::", ".");
 		if (!types.ContainsKey(typeKey))
 			types.Add(typeKey, new ClassDefinition(name, typeKey, category, TypeKind.ClassType, null, templateParameters));
+	}
+
+	public void AddUnscopedEnum(string typeKey)
+	{
+		unscopedEnums.Add(typeKey);
+	}
+
+	/// <summary>
+	/// Writes the uses of the enum items recorded by AddEnumMember in Python form, with the item's
+	/// new name: "Color::Red" or "Color.Red" becomes "Color.RED", and an item of a plain enum
+	/// named alone ("Red") or after its enclosing type ("Outer::Red") gets its enum's key in front
+	/// too, unless a local hides it. Inside the enum enumName (whose class is not defined yet) its
+	/// own items are only renamed.
+	/// </summary>
+	public void QualifyEnumMembers(ref string code, string enumName)
+	{
+		foreach (List<VariableEntry> entries in FieldsByName.Values)
+			foreach (VariableEntry item in entries)
+			{
+				if (item.TypeInfo.Category != TypeCategory.EnumType || item.TypeInfo.ClassType != item.OwnerScope || code.IndexOf(item.Identifier, StringComparison.Ordinal) < 0)
+					continue;
+				string name = item.RenamedName.Length > 0 ? item.RenamedName : item.Identifier;
+				string word = System.Text.RegularExpressions.Regex.Escape(item.Identifier);
+				code = ExpressionConversion.ReplaceInCode(code, @"\b" + System.Text.RegularExpressions.Regex.Escape(item.OwnerClassName) + @"\s*(?:::|\.)\s*" + word + @"\b", item.OwnerClassName + "." + name);
+				if (!unscopedEnums.Contains(item.OwnerScope))
+					continue;
+				if (!IsLocalName(item.Identifier))
+					code = ExpressionConversion.ReplaceInCode(code, @"(?<![\w.]|::|->)" + word + @"\b(?!\s*(?:\(|::))", item.OwnerClassName == enumName ? name : item.OwnerScope + "." + name);
+				// "Outer::Red" names an item of a plain enum of the class or namespace Outer.
+				string[] path = item.OwnerScope.Split('.');
+				if (path.Length > 1)
+					code = ExpressionConversion.ReplaceInCode(code, @"\b" + System.Text.RegularExpressions.Regex.Escape(path[path.Length - 2]) + @"\s*(?:::|\.)\s*" + word + @"\b", path[path.Length - 2] + "." + item.OwnerClassName + "." + name);
+			}
 	}
 
 	public bool IsLocalName(string name)
@@ -431,6 +469,42 @@ internal abstract class SymbolTableBase
 	}
 
 	/// <summary>
+	/// Python allows one __init__. When the constructors of the current class take argument
+	/// counts that do not overlap, the one whose header is being converted becomes "_init_N"
+	/// (N its place in the class), and the first one also gets dispatcher: the lines of an
+	/// "__init__(self, *args)" that passes the arguments to the constructor taking that many.
+	/// </summary>
+	public bool TryGetConstructorDispatch(string indent, string indentUnit, out string initName, out string dispatcher)
+	{
+		initName = "";
+		dispatcher = "";
+		List<MethodEntry> methods;
+		if (TypeScope.Current.ClassDepth == 0 || !MethodsByType.TryGetValue(TypeScope.Current.CurrentTypePath, out methods))
+			return false;
+		List<MethodEntry> constructors = methods.FindAll(m => m.IsConstructor && m.IsEnabled);
+		string line = App.CurrentLine.Trim();
+		int index = constructors.FindIndex(m => m.SourceLine == line);
+		if (constructors.Count < 2 || index < 0)
+			return false;
+		for (int i = 0; i < constructors.Count; i++)
+			for (int j = i + 1; j < constructors.Count; j++)
+				if (constructors[i].MinimumArgumentCount <= constructors[j].MaximumArgumentCount && constructors[j].MinimumArgumentCount <= constructors[i].MaximumArgumentCount)
+					return false;
+		initName = "_init_" + (index + 1);
+		if (index > 0)
+			return true;
+		dispatcher = "\r\n" + indent + "def __init__(self, *args):";
+		for (int i = 0; i < constructors.Count; i++)
+		{
+			MethodEntry c = constructors[i];
+			string test = c.MinimumArgumentCount == c.MaximumArgumentCount ? "len(args) == " + c.MinimumArgumentCount : c.MaximumArgumentCount == int.MaxValue ? "len(args) >= " + c.MinimumArgumentCount : c.MinimumArgumentCount + " <= len(args) <= " + c.MaximumArgumentCount;
+			dispatcher += "\r\n" + indent + indentUnit + (i == 0 ? "if " : "elif ") + test + ":\r\n" + indent + indentUnit + indentUnit + "self._init_" + (i + 1) + "(*args)";
+		}
+		dispatcher += "\r\n";
+		return true;
+	}
+
+	/// <summary>
 	/// The key under which members outside any class are filed.
 	/// </summary>
 	private static string GlobalTypeKey
@@ -488,6 +562,7 @@ internal abstract class SymbolTableBase
 		properties.Clear();
 		traits.Clear();
 		uniqueNames.Clear();
+		unscopedEnums.Clear();
 		HasProperties = false;
 		TypeScope.Current = new TypeScope();
 	}

@@ -529,9 +529,38 @@ internal static class TypeAnalyzer
 		if (plainCondition && plainStep)
 		{
 			isSpecialLoop = true;
+			// A map iterator is recorded as a pair: "it->first" is "it[0]".
+			string pairArguments;
+			collection = GetMapItems(collection, out pairArguments);
+			if (pairArguments.Length > 0)
+			{
+				MemberRegistry.Current.AddLocal(iterator, "std::pair", depth, false, false, TypeCategory.None, false, pairArguments, "", false, false);
+			}
 			specialLoopText = LineTools.GetIndent(line) + "for " + iterator + " in " + (isReverse ? "reversed(" + collection + ")" : collection) + ":";
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// A loop over a map variable walks its key-value pairs, in key order for std::map: gives
+	/// "sorted(m.items())" or "m.items()" and the map's template arguments, which are those of
+	/// its pairs. Any other collection is given back as it is, with pairArguments empty.
+	/// </summary>
+	public static string GetMapItems(string collection, out string pairArguments)
+	{
+		pairArguments = "";
+		VariableEntry variable;
+		if (!MemberRegistry.Current.TryGetVariable(collection.Trim(), out variable))
+		{
+			return collection;
+		}
+		StlContainerKind kind = LibraryTypes.GetContainerKind(variable.TypeInfo.ClassType);
+		if (kind != StlContainerKind.STLMap && kind != StlContainerKind.STLUnorderedMap)
+		{
+			return collection;
+		}
+		pairArguments = variable.TypeInfo.TemplateArguments;
+		return kind == StlContainerKind.STLMap ? "sorted(" + collection + ".items())" : collection + ".items()";
 	}
 
 	/// <summary>

@@ -22,6 +22,7 @@ internal static class TypeNameConversion
 		{
 			line = ExpressionConversion.ReplaceInCode(line, @"\b" + Regex.Escape(enumName) + @"\s*(?:::|\.)\s*(?=[A-Za-z_])", "");
 		}
+		MemberRegistry.Current.QualifyEnumMembers(ref line, enumName);
 		if (!isMethodHeader)
 		{
 			ConvertExceptionTypes(ref line);
@@ -71,6 +72,19 @@ internal static class TypeNameConversion
 		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?(?:stoi|stol|stoll|stoul|stoull|atoi|atol|atoll)\s*\(", "int(");
 		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?(?:stof|stod|stold|atof)\s*\(", "float(");
 		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?w?string\s*\(", "str(");
+		// A pair is a tuple: "make_pair(a, b)" and "pair<K, V>(a, b)" are "(a, b)".
+		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?(?:make_pair|pair\s*<[^;()]*?>)\s*\(", "(");
+	}
+
+	/// <summary>
+	/// A base class written as a standard exception ("runtime_error", "exception", its "std::"
+	/// already removed) as the Python exception; any other name as it is.
+	/// </summary>
+	public static string ExceptionBaseName(string name)
+	{
+		string text = "std::" + name;
+		ConvertExceptionTypes(ref text);
+		return text.StartsWith("std::") ? name : text;
 	}
 
 	/// <summary>

@@ -99,9 +99,10 @@ sealed class MemberRegistry : SymbolTableBase
 			MethodsByType[typeKey].Add(method);
 		}
 		
-		// Only instance, non-constructor methods are indexed by name. With an alias, the alias
+		// Non-constructor methods are indexed by name, static ones too: a "Type.f(" call outside
+		// the class is found by it and takes the renamed static name. With an alias, the alias
 		// entry is indexed instead of the method itself and is also added to the type's list.
-		if (!isStatic && !isConstructor) {
+		if (!isConstructor) {
 			MethodEntry aliasMethod;
 			List<MethodEntry> aliasList;
 			if (aliasName.Length > 0) {

@@ -196,6 +196,12 @@ namespace CPlusToPythonConverter
             if (methodName.Length == 0 || (isGlobal && methodName == "main"))
                 return;
 
+            // "Type::name(...)" outside the class defines a member that its declaration in the
+            // class has recorded; recorded again as a free function, a constructor would be
+            // taken for an overload ("Type2").
+            if (isGlobal && System.Text.RegularExpressions.Regex.IsMatch(line, @"::\s*~?" + System.Text.RegularExpressions.Regex.Escape(methodName.TrimStart('~')) + @"\s*\("))
+                return;
+
             // The conversion may insert lines, such as constructor initializers, so it works on a
             // copy and the scan goes on over the source as it is.
             string header = line;
@@ -205,6 +211,9 @@ namespace CPlusToPythonConverter
             MethodSignature signature;
             bool isConstructor = methodName == className || methodName == "~" + className;
 
+            // A method keeps the line it was recorded from (MethodEntry.SourceLine), by which the
+            // main pass finds the header it is converting.
+            App.CurrentLine = line;
             DeclarationConverter.ConvertMethodHeader(ref header, state, lines, ref index, null, methodName, out hasVariableArguments, className, TypeScope.Current.MemberNames, lineType != LineType.MethodHeader, isGlobal, "", out returnsPointer, isConstructor, new List<string>(), true, lineType, access, !isGlobal, out signature, "");
 
             if (isGlobal && recordGlobals)
