@@ -406,6 +406,13 @@ internal static class LineClassifier
 		}
 		string header = code.Substring(0, close + 1);
 		string rest = code.Substring(close + 1).Trim();
+		// The case labels of a switch body stand on lines of their own, apart from their
+		// statements ("case 1: x = 1; break;").
+		if (kind == BlockKind.SwitchBlock && rest.Length == 0 && SplitCaseLines(lines, lineIndex))
+		{
+			restart = true;
+			return;
+		}
 		// A lone brace after the condition is left to the brace handling of the caller, except
 		// after a switch, whose header is not written and whose brace must stand alone.
 		if (rest.Length == 0 || rest == "{" && kind != BlockKind.SwitchBlock || rest == ";" && kind == BlockKind.WhileBlock)
@@ -1032,6 +1039,108 @@ internal static class LineClassifier
 			return next.StartsWith("{");
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// In the body of the switch whose header is lines[switchIndex], puts the statements that
+	/// follow a case or default label on the same line onto lines of their own (a braced block
+	/// as "{", its statements, "}"). True when a line was split.
+	/// </summary>
+	private static bool SplitCaseLines(List<string> lines, int switchIndex)
+	{
+		int open = switchIndex + 1;
+		while (open < lines.Count && (lines[open].Trim().Length == 0 || lines[open].Trim().StartsWith("//")))
+		{
+			open++;
+		}
+		if (open >= lines.Count || lines[open].Trim() != "{")
+		{
+			return false;
+		}
+		bool changed = false;
+		int depth = 1;
+		for (int i = open + 1; i < lines.Count && depth > 0; i++)
+		{
+			string source = lines[i];
+			int commentStart = IndexOfCode(source, "//", 0);
+			string code = (commentStart > -1 ? source.Substring(0, commentStart) : source).Trim();
+			int labelEnd = depth == 1 ? CaseLabelEnd(code) : -1;
+			if (labelEnd > -1 && code.Substring(labelEnd + 1).Trim().Length > 0)
+			{
+				string indent = source.Substring(0, source.Length - source.TrimStart().Length);
+				string bodyIndent = indent + OutputFormat.IndentUnit;
+				List<string> newLines = new List<string>();
+				newLines.Add(indent + code.Substring(0, labelEnd + 1) + (commentStart > -1 ? " " + source.Substring(commentStart).Trim() : ""));
+				string rest = code.Substring(labelEnd + 1).Trim();
+				// A further label on the same line stays on the next line, which is split in turn.
+				while (rest.Length > 0 && CaseLabelEnd(rest) == -1)
+				{
+					int end = EndOfStatement(rest);
+					string statement = rest.Substring(0, end + 1).Trim();
+					if (statement.StartsWith("{") && FindClosing(statement, 0) == statement.Length - 1)
+					{
+						newLines.Add(bodyIndent + "{");
+						AddStatements(newLines, statement.Substring(1, statement.Length - 2), bodyIndent + OutputFormat.IndentUnit);
+						newLines.Add(bodyIndent + "}");
+					}
+					else
+					{
+						newLines.Add(bodyIndent + statement);
+					}
+					rest = rest.Substring(end + 1).Trim();
+				}
+				if (rest.Length > 0)
+				{
+					newLines.Add(indent + rest);
+				}
+				lines.RemoveAt(i);
+				lines.InsertRange(i, newLines);
+				changed = true;
+				code = code.Substring(0, labelEnd + 1);
+			}
+			foreach (char c in code)
+			{
+				if (c == '{')
+				{
+					depth++;
+				}
+				else if (c == '}')
+				{
+					depth--;
+				}
+			}
+		}
+		return changed;
+	}
+
+	/// <summary>
+	/// Index of the ':' that ends a "case X:" or "default:" label at the start of code, or -1.
+	/// </summary>
+	private static int CaseLabelEnd(string code)
+	{
+		if (!StartsWithWord(code, "case") && !StartsWithWord(code, "default"))
+		{
+			return -1;
+		}
+		for (int i = 4; i < code.Length; i++)
+		{
+			char c = code[i];
+			if (c == '"' || c == '\'')
+			{
+				i = SkipLiteral(code, i);
+				continue;
+			}
+			if (c == ':')
+			{
+				if (i + 1 < code.Length && code[i + 1] == ':')
+				{
+					i++;
+					continue;
+				}
+				return i;
+			}
+		}
+		return -1;
 	}
 
 	/// <summary>

@@ -484,6 +484,16 @@ internal abstract class SymbolTableBase
 		List<MethodEntry> constructors = methods.FindAll(m => m.IsConstructor && m.IsEnabled);
 		string line = App.CurrentLine.Trim();
 		int index = constructors.FindIndex(m => m.SourceLine == line);
+		// A definition outside the class is found by its parameter counts instead.
+		int open = line.IndexOf('(');
+		int close = open > -1 ? Parentheses.FindClosing(line, open) : -1;
+		if (index < 0 && close > open)
+		{
+			string parameterList = line.Substring(open + 1, close - open - 1).Trim();
+			string[] parameters = parameterList.Length == 0 || parameterList == "void" ? new string[0] : LineTools.SplitOutsideBrackets(parameterList, ',', true);
+			int required = Array.FindAll(parameters, p => p.IndexOf('=') < 0).Length;
+			index = constructors.FindIndex(m => m.MinimumArgumentCount == required && m.MaximumArgumentCount == parameters.Length);
+		}
 		if (constructors.Count < 2 || index < 0)
 			return false;
 		for (int i = 0; i < constructors.Count; i++)
