@@ -30,8 +30,18 @@ internal static class CallMatcher
 		if (separatorStart > -1)
 		{
 			int start = separatorStart;
-			while (start > 0 && (char.IsLetterOrDigit(code[start - 1]) || code[start - 1] == '_' || code[start - 1] == ':' || code[start - 1] == '.'))
-				start--;
+			// The object may be an indexed or called expression ("v[i]->f()", "g(x).f()"), whose
+			// brackets belong to the qualifier.
+			while (start > 0)
+			{
+				char c = code[start - 1];
+				if (char.IsLetterOrDigit(c) || c == '_' || c == ':' || c == '.')
+					start--;
+				else if ((c == ']' || c == ')') && Parentheses.FindOpening(code, start - 1) > -1)
+					start = Parentheses.FindOpening(code, start - 1);
+				else
+					break;
+			}
 			qualifier = code.Substring(start, separatorStart - start);
 			if (qualifier.Length > 0)
 				qualifierStart = start;

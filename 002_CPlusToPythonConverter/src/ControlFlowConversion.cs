@@ -93,6 +93,9 @@ internal static class ControlFlowConversion
 			}
 		}
 		string text = line.Trim();
+		// Lines written straight to the global-code buffer get its extra indent unit, which the
+		// loop line itself receives when it is written.
+		string extra = GlobalScope.IsGlobalOutput(output) && TypeScope.Current.OuterClassName.Length == 0 ? OutputFormat.IndentUnit : "";
 		Match header = Regex.Match(text, @"^for\s*\(");
 		if (!header.Success)
 		{
@@ -118,7 +121,7 @@ internal static class ControlFlowConversion
 			{
 				foreach (string convertedLine in ConvertedLines(statement))
 				{
-					output.Append((output.Length > 0 ? "\r\n" : "") + indent + convertedLine);
+					output.Append((output.Length > 0 ? "\r\n" : "") + extra + indent + convertedLine);
 				}
 			}
 		}
@@ -129,7 +132,7 @@ internal static class ControlFlowConversion
 			{
 				foreach (string convertedLine in ConvertedLines(statement))
 				{
-					condition += "\r\n" + indent + OutputFormat.IndentUnit + convertedLine;
+					condition += "\r\n" + extra + indent + OutputFormat.IndentUnit + convertedLine;
 				}
 			}
 		}
@@ -259,6 +262,41 @@ internal static class ControlFlowConversion
 	public static void ConvertContinue(ref string line)
 	{
 		ConvertJump(ref line, "continue");
+	}
+
+	/// <summary>
+	/// A "continue" in a for loop that became a while loop first runs the loop's increment (kept
+	/// on the block by ConvertWhileCondition), written at the continue's indent; later lines of a
+	/// line written to the global-code buffer get its extra indent unit here.
+	/// </summary>
+	public static void AddLoopIncrement(ref string line, Stack<Block> blocks, StringBuilder output)
+	{
+		if (line.Trim() != "continue")
+		{
+			return;
+		}
+		foreach (Block block in blocks)
+		{
+			if (block.Type == BlockType.ForBlock || block.Type == BlockType.DoWhileBlock)
+			{
+				return;
+			}
+			if (block.Type == BlockType.WhileBlock)
+			{
+				string indent = LineTools.GetIndent(line);
+				string extra = GlobalScope.IsGlobalOutput(output) && TypeScope.Current.OuterClassName.Length == 0 ? OutputFormat.IndentUnit : "";
+				string text = "";
+				foreach (string statement in block.Leading_Whitespace.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					text += (text.Length == 0 ? indent : "\r\n" + extra + indent) + statement.Trim();
+				}
+				if (text.Length > 0)
+				{
+					line = text + "\r\n" + extra + line;
+				}
+				return;
+			}
+		}
 	}
 
 	/// <summary>
@@ -857,6 +895,9 @@ internal static class ControlFlowConversion
 	private static void RemoveCaseBreaks(List<string> lines, int start)
 	{
 		int depth = 0;
+		// A body written as a bare braced block ("case 3: { ...; break; }") ends with breaks one
+		// level in; bodyDepth is that level while the block is open.
+		int bodyDepth = 0;
 		bool hasStatement = false;
 		for (int i = start; i < lines.Count; i++)
 		{
@@ -873,7 +914,12 @@ internal static class ControlFlowConversion
 			{
 				return;
 			}
-			if (depth == 0 && Regex.IsMatch(code, @"^break\s*;$"))
+			if (depth == 0 && !hasStatement && code == "{")
+			{
+				depth = bodyDepth = 1;
+				continue;
+			}
+			if (depth == bodyDepth && Regex.IsMatch(code, @"^break\s*;$"))
 			{
 				lines[i] = hasStatement ? "ignore" : LineTools.GetIndent(lines[i]) + ";";
 				hasStatement = true;
@@ -899,6 +945,7 @@ internal static class ControlFlowConversion
 			{
 				return;
 			}
+			bodyDepth = Math.Min(bodyDepth, depth);
 			hasStatement = true;
 		}
 	}

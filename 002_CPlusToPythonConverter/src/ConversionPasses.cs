@@ -815,6 +815,12 @@ internal static class ConversionPasses
 					Notes.Add(ConversionNote.MethodFormatNotRecognized);
 					return LineAction.Write;
 				}
+				// A static data member defined outside its class, which RemoveQualifiers made
+				// "Type.member = value;", is converted as an ordinary statement.
+				if (System.Text.RegularExpressions.Regex.IsMatch(line, @"^\s*\w+(\.\w+)+\s*=[^=]"))
+				{
+					break;
+				}
 				Notes.Add(ConversionNote.StatementNotRecognized);
 				return LineAction.Write;
 			}
@@ -991,6 +997,7 @@ internal static class ConversionPasses
 									CodeTools.ParseType(exceptionDeclaration.Substring(0, lastSpace).TrimEnd('&', '*', ' '), out typeName, out typeModifiers, out originalType);
 									MemberRegistry.Current.AddLocal(variableName, typeName, state.Blocks.Count, false, false, TypeCategory.ClassicUserDefinedType, false, originalType, originalType, false, false);
 									line = LineTools.GetIndent(line) + "except " + typeName + " as " + variableName + ":";
+									StatementConversion.CatchThrownValue(ref line, typeName, variableName, lines, lineIndex);
 									if (App.IsTypeScan)
 									{
 										TypeCollector.Add(typeName);
@@ -999,6 +1006,7 @@ internal static class ConversionPasses
 								else
 								{
 									line = LineTools.GetIndent(line) + "except " + exceptionDeclaration + ":";
+									StatementConversion.CatchThrownValue(ref line, exceptionDeclaration, null, lines, lineIndex);
 									if (App.IsTypeScan)
 									{
 										TypeCollector.Add(exceptionDeclaration);
@@ -1089,6 +1097,7 @@ internal static class ConversionPasses
 			ExpressionConversion.ConvertComparisons(ref line);
 			DeclarationConverter.ConvertCastMemberAccess(ref line);
 			ControlFlowConversion.ConvertContinue(ref line);
+			ControlFlowConversion.AddLoopIncrement(ref line, state.Blocks, output);
 			DeclarationConverter.ConvertStaticCasts(ref line);
 			DeclarationConverter.ConvertDynamicCasts(ref line);
 			LineClassifier.CheckLine(line);
@@ -1112,6 +1121,10 @@ internal static class ConversionPasses
 		if (lineType == LineType.Other || lineType == LineType.MethodHeader || lineType == LineType.FieldDeclaration)
 		{
 			TypeNameConversion.Convert(ref line, lineType == LineType.MethodHeader, state.NamespaceName, "");
+			if (state.InCodeBlock && lineType == LineType.Other)
+			{
+				TypeNameConversion.QualifyNestedTypes(ref line);
+			}
 		}
 		// A return value is converted only when the enclosing method set a ReturnConversion; after
 		// a successful conversion the line is rebuilt with its semicolon.
@@ -1357,6 +1370,7 @@ internal static class ConversionPasses
 											TypeCollector.Add(exceptionType);
 										}
 									}
+									StatementConversion.WrapThrownValue(ref line);
 								}
 								line = LineTools.ReplaceWords(line, "true", "True", true, true);
 								line = LineTools.ReplaceWords(line, "false", "False", true, true);
@@ -2300,7 +2314,8 @@ internal static class ConversionPasses
 				{
 					baseInitializers.Add(baseClass.QualifiedName.Replace(".", "::") + baseClass.TemplateArguments + "()");
 				}
-				lines.Insert(++insertIndex, indent + TypeScope.Current.CurrentClassName() + "()" + (baseInitializers.Count > 0 ? " : " + string.Join(", ", baseInitializers) : ""));
+				string aggregateHeader = baseInitializers.Count == 0 ? StatementConversion.AggregateConstructorHeader(TypeScope.Current.CurrentClassName(), fieldsOwner) : "";
+				lines.Insert(++insertIndex, indent + (aggregateHeader.Length > 0 ? aggregateHeader : TypeScope.Current.CurrentClassName() + "()" + (baseInitializers.Count > 0 ? " : " + string.Join(", ", baseInitializers) : "")));
 				lines.Insert(++insertIndex, indent + "{");
 				lines.Insert(++insertIndex, indent + "}");
 				lines.Insert(++insertIndex, lines[lineIndex]);

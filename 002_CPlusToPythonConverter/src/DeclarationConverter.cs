@@ -1922,6 +1922,10 @@ internal static class DeclarationConverter
 									{
 										lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + memberName + " = " + memberValue + ";");
 									}
+									else if (MemberRegistry.Current.IsPointerMember(memberName))
+									{
+										lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + memberName + " = " + memberValue + ";");
+									}
 									else if (memberClassName.Length > 0 && MemberRegistry.Current.IsClassType(memberClassName))
 									{
 										lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + memberName + " = " + "new " + memberClassName + memberTemplateArguments + "(" + memberValue + ");");

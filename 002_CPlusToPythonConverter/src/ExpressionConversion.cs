@@ -159,6 +159,55 @@ internal static class ExpressionConversion
 	}
 
 	/// <summary>
+	/// Whether a printed item is a floating-point value: a literal, a variable or field, or a call
+	/// of a function or method declared to return float or double. C++ streams write these with
+	/// six significant digits and no trailing ".0" (as "%g" does), so 7.0 prints "7".
+	/// </summary>
+	private static bool IsFloatingValue(string item)
+	{
+		string text = item.Trim();
+		if (TypeNames.GetExpressionType(text, false) == "double")
+		{
+			return true;
+		}
+		string type = "";
+		VariableEntry variable;
+		Match name = Regex.Match(text, @"^(?:(?:this|self)\s*(?:->|\.)\s*)?(\w+)$");
+		Match call = Regex.Match(text, @"^(?:(\w+)\s*(?:->|\.)\s*)?(\w+\s*\()");
+		if (name.Success && MemberRegistry.Current.TryGetVariable(name.Groups[1].Value, out variable) && !variable.TypeInfo.IsPointer && variable.TypeInfo.ArraySuffix.Length == 0)
+		{
+			type = variable.TypeInfo.ClassType;
+		}
+		else if (call.Success && MatchingBracket(text, call.Length - 1) == text.Length - 1)
+		{
+			string callText = text.Substring(call.Groups[2].Index);
+			MethodEntry method = null;
+			if (call.Groups[1].Length > 0 && call.Groups[1].Value != "this" && call.Groups[1].Value != "self")
+			{
+				if (MemberRegistry.Current.TryGetVariable(call.Groups[1].Value, out variable))
+				{
+					method = MemberRegistry.Current.FindMethod(variable.TypeInfo.ClassType, callText);
+				}
+			}
+			else
+			{
+				method = MemberRegistry.Current.FindMethod(TypeScope.Current.CurrentClassName(), callText) ?? MemberRegistry.Current.FindMethod("Globals", callText);
+			}
+			if (method != null && method.DataType != null && !method.DataType.IsPointer)
+			{
+				type = method.ReturnType;
+			}
+			else if (method != null)
+			{
+				// A method recorded without its data type still has its header line.
+				Match header = Regex.Match(method.SourceLine, @"^(?:(?:static|inline|virtual|constexpr|extern)\s+)*((?:long\s+)?\w+)\s+(?:\w+\s*::\s*)*" + Regex.Escape(method.Name) + @"\s*\(");
+				type = header.Groups[1].Value;
+			}
+		}
+		return Regex.IsMatch(type.Trim(), @"^(float|double|long\s+double)$");
+	}
+
+	/// <summary>
 	/// Converts a "cout &lt;&lt; a &lt;&lt; b &lt;&lt; endl" statement (also cerr and clog) into a
 	/// print call. Returns true when the statement prints nothing, such as "cout &lt;&lt; flush",
 	/// so the caller drops the line.
@@ -229,6 +278,10 @@ internal static class ExpressionConversion
 			if (precision.Length > 0 && !item.StartsWith("\"") && !item.StartsWith("'"))
 			{
 				item = "format(" + item + ", \"." + precision + (fixedNotation ? "f" : "g") + "\")";
+			}
+			else if (IsFloatingValue(item))
+			{
+				item = "format(" + item + ", \"" + (fixedNotation ? ".6f" : "g") + "\")";
 			}
 			if (width.Length > 0)
 			{

@@ -6,7 +6,8 @@ using System.Collections.Generic;
 /// string's "length" is "len({0})". A member without parentheses ("first" of a pair) has
 /// IsField set. A "find" compared with the container's end() ("m.find(k) == m.end()") is a
 /// membership test: "{2}" stands for "not " where the comparison is "==". "{3}" is a pair
-/// argument as its key and value: "k, v" for "make_pair(k, v)", "{k, v}" or "(k, v)".
+/// argument as its key and value: "k, v" for "make_pair(k, v)", "{k, v}" or "(k, v)". "{4}" is
+/// the slice of a "substr(pos, n)" call: "pos:pos + n", or "pos:" without a length.
 /// </summary>
 internal sealed class MemberReplacement
 {
@@ -53,6 +54,7 @@ internal sealed class MemberReplacement
 			replacements.Add(Call("push_back", "{0} += {1}"));
 			replacements.Add(Call("append", "{0} += {1}"));
 			replacements.Add(Call("at", "{0}[{1}]"));
+			replacements.Add(Call("substr", "{0}[{4}]"));
 			return replacements;
 		}
 		switch (kind)

@@ -62,13 +62,25 @@ internal static class MemberReplacer
 				negation = comparison.Groups[1].Value == "=" ? "not " : "";
 				useEnd += comparison.Length;
 			}
-			string replacementText = string.Format(candidate.Pattern, expression, arguments, negation, PairItems(arguments));
+			string replacementText = string.Format(candidate.Pattern, expression, arguments, negation, PairItems(arguments), Slice(arguments));
 			code = code.Substring(0, startIndex) + replacementText + code.Substring(useEnd);
 			endIndex = startIndex + replacementText.Length;
 			replacement = candidate;
 			return true;
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// The arguments "pos, n" of substr as the slice "pos:pos + n"; "pos" alone gives "pos:".
+	/// </summary>
+	private static string Slice(string arguments)
+	{
+		string[] parts = LineTools.SplitOutsideBrackets(arguments, ',', false);
+		string start = parts[0].Trim().Length > 0 ? parts[0].Trim() : "0";
+		if (parts.Length < 2)
+			return start + ":";
+		return start + ":" + (start == "0" ? "" : start + " + ") + parts[1].Trim();
 	}
 
 	/// <summary>

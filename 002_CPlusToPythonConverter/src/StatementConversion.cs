@@ -1939,6 +1939,79 @@ internal static class StatementConversion
 	}
 
 	/// <summary>
+	/// C++ throws values of any type; Python raises only BaseException objects. A thrown literal,
+	/// string or number construction (C++ or already Python: "str(...)"), or variable of a fundamental or string type ("raise 5;") is wrapped:
+	/// "raise Exception(5);". CatchThrownValue takes the value back out.
+	/// </summary>
+	public static void WrapThrownValue(ref string line)
+	{
+		System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(line, @"^(\s*raise\s+)(.+?)\s*;?\s*$");
+		if (!match.Success)
+		{
+			return;
+		}
+		string value = match.Groups[2].Value;
+		System.Text.RegularExpressions.Match call = System.Text.RegularExpressions.Regex.Match(value, @"^([\w:]+)\s*[({]");
+		VariableEntry variable;
+		if (TypeNames.GetExpressionType(value, false).Length > 0 || (call.Success && (TypeNames.IsPrimitive(call.Groups[1].Value) || System.Text.RegularExpressions.Regex.IsMatch(call.Groups[1].Value, "^(str|float|bool)$"))) || (IsIdentifier(value) && MemberRegistry.Current.TryGetVariable(value, out variable) && TypeNames.IsPrimitive(variable.TypeInfo.ClassType)))
+		{
+			line = match.Groups[1].Value + "Exception(" + value + ");";
+		}
+	}
+
+	/// <summary>
+	/// A catch of a fundamental or string type ("except int as e:") catches the Exception that
+	/// WrapThrownValue made, and its body starts by taking the value out of it.
+	/// </summary>
+	public static void CatchThrownValue(ref string line, string typeName, string variableName, List<string> lines, int lineIndex)
+	{
+		if (!TypeNames.IsPrimitive(typeName))
+		{
+			return;
+		}
+		line = LineTools.GetIndent(line) + "except Exception" + (variableName != null ? " as " + variableName : "") + ":";
+		ControlFlowConversion.RemoveOpeningBrace(lines, lineIndex);
+		int brace = lines.FindIndex(lineIndex + 1, l => l.Trim() == "{");
+		if (variableName != null && brace > -1)
+		{
+			lines.Insert(brace + 1, LineTools.GetIndent(lines[brace]) + OutputFormat.IndentUnit + variableName + " = " + variableName + ".args[0];");
+		}
+	}
+
+	/// <summary>
+	/// The constructor written for a class without one, when all its instance fields are of
+	/// fundamental or string types with literal initial values: "Point(int x = 0, int y = 0) :
+	/// x(x), y(y)", so that aggregate initialization ("Point p = {1, 2};", "Point{1, 2}") can
+	/// pass the field values in order. "" for other classes, which get "Name()".
+	/// </summary>
+	public static string AggregateConstructorHeader(string className, ClassDefinition owner)
+	{
+		List<string> parameters = new List<string>();
+		List<string> initializers = new List<string>();
+		foreach (string field in owner.InstanceFields)
+		{
+			System.Text.RegularExpressions.Match initializer = System.Text.RegularExpressions.Regex.Match(field, @"^this\.(\w+) = (-?\d+(?:\.\d*)?|""""|True|False);");
+			string type;
+			string templateArguments;
+			string arraySuffix;
+			if (!initializer.Success)
+			{
+				return "";
+			}
+			string name = initializer.Groups[1].Value;
+			MemberRegistry.Current.GetMemberType(name, out type, out templateArguments, out arraySuffix);
+			if (!TypeNames.IsPrimitive(type) || templateArguments.Length > 0 || arraySuffix.Length > 0 || MemberRegistry.Current.IsPointerMember(name))
+			{
+				return "";
+			}
+			string value = initializer.Groups[2].Value == "True" ? "true" : initializer.Groups[2].Value == "False" ? "false" : initializer.Groups[2].Value;
+			parameters.Add(type + " " + name + " = " + value);
+			initializers.Add(name + "(" + name + ")");
+		}
+		return className + "(" + string.Join(", ", parameters) + ") : " + string.Join(", ", initializers);
+	}
+
+	/// <summary>
 	/// Parses the base clause ": public A, protected B" into bases (a struct inherits publicly by
 	/// default) and removes it from the header; info keeps the clause as written. Private and
 	/// protected inheritance and several bases are noted.

@@ -121,6 +121,18 @@ internal abstract class SymbolTableBase
 		return null;
 	}
 
+	/// <summary>
+	/// The dotted path ("Outer.Inner", "ns.Vec") of the type that an unqualified name reaches
+	/// from the current class or namespace, when it is nested in an enclosing one; "" otherwise.
+	/// </summary>
+	public string NestedTypePath(string name)
+	{
+		for (string path = TypeScope.Current.CurrentTypePath; path.Length > 0; path = path.LastIndexOf('.') < 0 ? "" : path.Substring(0, path.LastIndexOf('.')))
+			if (types.ContainsKey(path + "." + name))
+				return path + "." + name;
+		return "";
+	}
+
 	public ClassDefinition GetClass(string typeName)
 	{
 		return FindType(typeName);
@@ -172,7 +184,8 @@ internal abstract class SymbolTableBase
 	{
 		ClassDefinition type = FindType(typeName);
 		List<MethodEntry> methods;
-		if (type == null || !MethodsByType.TryGetValue(type.QualifiedName, out methods))
+		// "Globals" (free functions) is a key of its own, not a class.
+		if ((type == null || !MethodsByType.TryGetValue(type.QualifiedName, out methods)) && !MethodsByType.TryGetValue(typeName, out methods))
 			return null;
 		int openParen = call.IndexOf('(');
 		string name = (openParen > -1 ? call.Substring(0, openParen) : call).Trim();
@@ -336,6 +349,16 @@ internal abstract class SymbolTableBase
 		string name = memberName.StartsWith(ThisKeyword + ".") ? memberName.Substring(ThisKeyword.Length + 1) : memberName;
 		ClassDefinition type = CurrentType;
 		return type != null && primitiveTypes.Contains(type.GetMemberType(name));
+	}
+
+	/// <summary>
+	/// Whether a field of the current class ("x" or "this.x") is a pointer or reference: its
+	/// initializer is the value it refers to, not arguments for constructing an object.
+	/// </summary>
+	public bool IsPointerMember(string memberName)
+	{
+		VariableEntry field = FindCurrentField(memberName);
+		return field != null && field.TypeInfo.IsPointer;
 	}
 
 	private VariableEntry FindCurrentField(string memberName)

@@ -635,6 +635,13 @@ internal static class TypeAnalyzer
 			}
 			return variableName + " = {" + string.Join(", ", entries) + "}";
 		}
+		// "T x = {a, b}" for a class or struct is its aggregate or list initialization, built like
+		// "T x{a, b}"; "T x = {}" is default construction.
+		if (MemberRegistry.Current.IsClassType(name) || MemberRegistry.Current.IsStructType(name))
+		{
+			string arguments = Parentheses.Inner(value, 0).Trim();
+			return arguments.Length == 0 ? variableName : variableName + "(" + arguments + ")";
+		}
 		return declarator;
 	}
 

@@ -26,6 +26,7 @@ internal static class TypeNameConversion
 		if (!isMethodHeader)
 		{
 			ConvertExceptionTypes(ref line);
+			RemoveClassTemplateArguments(ref line);
 		}
 		int open = line.IndexOf('(');
 		if (open < 0)
@@ -47,20 +48,67 @@ internal static class TypeNameConversion
 		line = ExpressionConversion.ReplaceInCode(line, @"(?<![\w.>:])(?:long|short|size_t|unsigned|int64_t|int32_t|uint64_t|uint32_t)\s*\((?!\s*\*)", "int(");
 		line = ExpressionConversion.ReplaceInCode(line, @"(" + Receiver + @")\s*(?:\.|->)\s*(?:size|length)\s*\(\s*\)", delegate (Match m)
 		{
-			return "len(" + Regex.Replace(m.Groups[1].Value, @"\s*(?:->|::)\s*", ".") + ")";
+			return IsOwnMethod(m) ? m.Value : "len(" + Regex.Replace(m.Groups[1].Value, @"\s*(?:->|::)\s*", ".") + ")";
 		});
 		line = ExpressionConversion.ReplaceInCode(line, @"(" + Receiver + @")\s*(?:\.|->)\s*what\s*\(\s*\)", delegate (Match m)
 		{
-			return "str(" + Regex.Replace(m.Groups[1].Value, @"\s*(?:->|::)\s*", ".") + ")";
+			return IsOwnMethod(m) ? m.Value : "str(" + Regex.Replace(m.Groups[1].Value, @"\s*(?:->|::)\s*", ".") + ")";
 		});
 		line = ExpressionConversion.ReplaceInCode(line, @"(" + Receiver + @")\s*(?:\.|->)\s*empty\s*\(\s*\)", delegate (Match m)
 		{
-			return "(len(" + Regex.Replace(m.Groups[1].Value, @"\s*(?:->|::)\s*", ".") + ") == 0)";
+			return IsOwnMethod(m) ? m.Value : "(len(" + Regex.Replace(m.Groups[1].Value, @"\s*(?:->|::)\s*", ".") + ") == 0)";
 		});
 		if (namespaceName.Length > 0)
 		{
 			line = ExpressionConversion.ReplaceInCode(line, @"(?<![\w.])" + Regex.Escape(namespaceName) + @"\s*::\s*(?=[A-Za-z_])", namespaceName + ".");
 		}
+	}
+
+	/// <summary>
+	/// A Python class takes no template arguments: "Box&lt;int&gt;(4)" and "Box&lt;int&gt;::f()" on a
+	/// class of the file become "Box(4)" and "Box::f()".
+	/// </summary>
+	public static void RemoveClassTemplateArguments(ref string line)
+	{
+		bool[] mask = ExpressionConversion.CodeMask(line);
+		for (Match m = Regex.Match(line, @"(?<![\w.])([A-Za-z_]\w*)\s*<"); m.Success; m = m.NextMatch())
+		{
+			int close = Parentheses.FindClosing(line, m.Index + m.Length - 1);
+			if (mask[m.Index] && close > -1 && Regex.IsMatch(line.Substring(close + 1), @"^\s*(\(|\{|::|\.)") && MemberRegistry.Current.GetClass(m.Groups[1].Value) != null)
+			{
+				line = line.Remove(m.Index + m.Groups[1].Length, close + 1 - m.Index - m.Groups[1].Length);
+				RemoveClassTemplateArguments(ref line);
+				return;
+			}
+		}
+	}
+
+	/// <summary>
+	/// In a method body a type nested in a class or namespace is reached through its enclosing
+	/// Python classes: "return Vec(x, y);" inside geo::Vec becomes "return geo.Vec(x, y);".
+	/// </summary>
+	public static void QualifyNestedTypes(ref string line)
+	{
+		if (TypeScope.Current.CurrentTypePath.Length == 0)
+		{
+			return;
+		}
+		line = ExpressionConversion.ReplaceInCode(line, @"(?<![\w.]|::|->)\b[A-Za-z_]\w*\b(?!\s*=[^=])", delegate (Match m)
+		{
+			string path = MemberRegistry.Current.IsLocalName(m.Value) ? "" : MemberRegistry.Current.NestedTypePath(m.Value);
+			return path.Length > 0 ? path : m.Value;
+		});
+	}
+
+	/// <summary>
+	/// Whether the matched "x.f()" calls a method of x's own class (a user "Stack" with its own
+	/// empty() or size()), which is left as a call.
+	/// </summary>
+	private static bool IsOwnMethod(Match m)
+	{
+		VariableEntry variable;
+		string method = Regex.Match(m.Value, @"(\w+)\s*\(\s*\)$").Groups[1].Value;
+		return MemberRegistry.Current.TryGetVariable(m.Groups[1].Value.Trim(), out variable) && MemberRegistry.Current.FindMethod(variable.TypeInfo.ClassType, method + "()") != null;
 	}
 
 	/// <summary>

@@ -102,7 +102,8 @@ internal static class VariableUsageConverter
 	}
 
 	/// <summary>
-	/// "a = b;" for a class value becomes "a = new T(b);" so that a copy is made.
+	/// "a = b;" for a class value becomes "a = new T(b);" so that a copy is made; a class with its
+	/// own copy assignment operator is assigned through it: "a.copy_from(b);".
 	/// </summary>
 	public static void AddCopyConstructorCall(ref string output, string variableName, TypeCategory category, bool isPointer, string classType, string templateArguments, bool isClassReference)
 	{
@@ -114,7 +115,10 @@ internal static class VariableUsageConverter
 		string value = output.Substring(equals + 1).Trim().TrimEnd(';').Trim();
 		if (value.Length == 0 || !StatementHelper.IsAssignable(value) || LineTools.HasAt(value, 0, "new", false, false, true))
 			return;
-		output = output.Substring(0, equals + 1) + " new " + classType + templateArguments + "(" + value + ");";
+		if (MemberRegistry.Current.FindMethod(classType, Keywords.Operator + " =(" + value + ")") != null)
+			output = output.Substring(0, equals).TrimEnd() + "." + LineClassifier.CopyFromName + "(" + value + ");";
+		else
+			output = output.Substring(0, equals + 1) + " new " + classType + templateArguments + "(" + value + ");";
 	}
 
 	/// <summary>

@@ -409,9 +409,9 @@ sealed class MemberRegistry : SymbolTableBase
 			FieldsByType[typeKey].Add(field);
 		}
 		
-		// Static fields and constructor parameters are not indexed by name, so
-		// ConvertFieldAccesses never rewrites a dotted access to them.
-		if (!isStatic && !isConstructorParameter) {
+		// Constructor parameters are not indexed by name, so ConvertFieldAccesses never rewrites a
+		// dotted access to them; a static field is, for its "Type.name" uses outside the class.
+		if (!isConstructorParameter) {
 			List<VariableEntry> namedFields;
 			if (FieldsByName.TryGetValue(name, out namedFields))
 				namedFields.Add(field);

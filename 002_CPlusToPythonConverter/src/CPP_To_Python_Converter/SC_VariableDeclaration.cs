@@ -285,8 +285,9 @@ private void ConvertReference (ref string statement, string qualifier, bool poin
             {
             // With no written qualifier, a static member is prefixed with its class name inside a
             // class or the global-code output, and so is a member of Globals written into the
-            // global-code output. For example, "count" becomes "Owner.count".
-            if (IsStatic && (TypeScope.Current.ClassDepth > 0 || GlobalScope.IsGlobalOutput (output)) || 
+            // global-code output. For example, "count" becomes "Owner.count". A static field's own
+            // declaration in the class body (outside any method) stays unqualified.
+            if (IsStatic && (TypeScope.Current.ClassDepth > 0 && (state == null || state.InCodeBlock) || GlobalScope.IsGlobalOutput (output)) || 
                 (GlobalScope.IsGlobalOutput (output) && OwnerClassName == "Globals"))
                 {
                 qualifier = OwnerClassName ;

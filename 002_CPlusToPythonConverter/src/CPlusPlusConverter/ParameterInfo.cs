@@ -821,7 +821,8 @@ using System.Windows.Forms;
         /// </summary>
         private static void UpdateMemberFunctionDeclarationUsage(ref string output, CastInfo var, string varName, bool isClassReference, bool isCasting, ref int varOutputDataIndex, ref int varOutputDataLength)
         {
-            output = output.Replace(varName + "=", varName + " =");
+            // Only the variable itself, in code: "s=" in a string literal or "abs=" stay as written.
+            output = LineTools.ReplaceWords(output, varName + "=", varName + " =", true, true);
 
             if (var.IsArrayVariable)
             {
