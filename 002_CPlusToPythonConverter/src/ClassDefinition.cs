@@ -136,10 +136,10 @@ internal sealed class ClassDefinition : TypeDefinition
 
 	public void AddOperatorMethod(string declaration)
 	{
-		OperatorKind fmpOp = (OperatorKind)OperatorConversion.Classify(declaration);
+		OperatorType fmpOp = OperatorConversion.Classify(declaration);
 		// Operators that are not converted are dropped, except that assignment is still recorded
 		// as a flag.
-		if (fmpOp == OperatorKind.OpNotConverted)
+		if (fmpOp == OperatorType.OpNotConverted)
 		{
 			if (declaration.Replace(" ", "").IndexOf("operator=") > -1)
 			{
@@ -148,22 +148,22 @@ internal sealed class ClassDefinition : TypeDefinition
 		}
 		else
 		{
-			if (fmpOp == OperatorKind.OpFunctorMethod)
+			if (fmpOp == OperatorType.OpFunctorMethod)
 			{
 				this.HasFunctorMethod = true;
 			}
-			else if (fmpOp == OperatorKind.OpLogicalNot)
+			else if (fmpOp == OperatorType.OpLogicalNot)
 			{
 				this.HasLogicalNotOperator = true;
 			}
-			else if (fmpOp == OperatorKind.OpIndirection)
+			else if (fmpOp == OperatorType.OpIndirection)
 			{
 				this.HasIndirectionOperator = true;
 				// Indirection and dereference operators are also reported to the file's type
 				// registry so calls returning this type can be handled.
 				MemberRegistry.Current.RegisterPointerOperator();
 			}
-			else if (fmpOp == OperatorKind.OpDereference)
+			else if (fmpOp == OperatorType.OpDereference)
 			{
 				this.HasDereferenceOperator = true;
 				MemberRegistry.Current.RegisterPointerOperator();
@@ -171,7 +171,7 @@ internal sealed class ClassDefinition : TypeDefinition
 
 			OperatorMethod operatorMethod;
 
-			if (fmpOp == OperatorKind.OpExplicitCast)
+			if (fmpOp == OperatorType.OpExplicitCast)
 			{
 				string castTo = GetCastType(declaration);
 
@@ -201,7 +201,7 @@ internal sealed class ClassDefinition : TypeDefinition
 
 			this._operatorMethods.Add(operatorMethod);
 
-			if (fmpOp == OperatorKind.OpLessThan)
+			if (fmpOp == OperatorType.OpLessThan)
 			{
 				this._hasLessThanOperator = true;
 			}

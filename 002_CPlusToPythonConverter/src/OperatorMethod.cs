@@ -5,10 +5,10 @@
 /// </summary>
 internal sealed class OperatorMethod
 {
-	public OperatorKind Kind { get; private set; }
+	public OperatorType Kind { get; private set; }
 	public string ReturnType { get; private set; }
 
-	public OperatorMethod(OperatorKind kind)
+	public OperatorMethod(OperatorType kind)
 	{
 		Kind = kind;
 		ReturnType = "";
@@ -16,7 +16,7 @@ internal sealed class OperatorMethod
 
 	public OperatorMethod(string castType)
 	{
-		Kind = OperatorKind.OpExplicitCast;
+		Kind = OperatorType.OpExplicitCast;
 		ReturnType = castType;
 	}
 }

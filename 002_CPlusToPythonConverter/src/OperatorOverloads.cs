@@ -15,7 +15,7 @@ internal static class OperatorOverloads
 		isClassReference = isPointer && startIndex >= 1 && code[startIndex - 1] == '*' && VariableUsageConverter.IsUnaryAt(code, startIndex - 1);
 		foreach (OperatorMethod method in operators)
 		{
-			if (method.Kind != OperatorKind.OpExplicitCast || method.ReturnType.Length == 0)
+			if (method.Kind != OperatorType.OpExplicitCast || method.ReturnType.Length == 0)
 				continue;
 			string cast = "(" + method.ReturnType + ")";
 			int castStart = startIndex - cast.Length;

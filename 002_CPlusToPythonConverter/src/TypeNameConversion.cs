@@ -89,6 +89,7 @@ internal static class TypeNameConversion
 	/// </summary>
 	public static void QualifyNestedTypes(ref string line)
 	{
+		System.Console.Error.WriteLine("QNT [" + line + "] " + TypeScope.Current.CurrentTypePath + " " + MemberRegistry.Current.NestedTypePath("Tone") + " " + MemberRegistry.Current.NestedTypePath("Info"));
 		if (TypeScope.Current.CurrentTypePath.Length == 0)
 		{
 			return;

@@ -932,7 +932,7 @@ using System.Windows.Forms;
                 // Only the first indirection overload is applied.
                 foreach (OperatorMethod param in operators)
                 {
-                    if (param.Kind == OperatorKind.OpIndirection)
+                    if (param.Kind == OperatorType.OpIndirection)
                     {
                         VariableUsageConverter.ConvertIndirectionOperator(ref output, varName, classType, param.ReturnType, false, ref varOutputDataIndex, ref varOutputDataLength);
                         return;
@@ -947,7 +947,7 @@ using System.Windows.Forms;
             {
                 foreach (OperatorMethod param in operators)
                 {
-                    if (param.Kind == OperatorKind.OpDereference)
+                    if (param.Kind == OperatorType.OpDereference)
                     {
                         VariableUsageConverter.ConvertDereferenceOperator(ref output, classType, param.ReturnType, varOutputDataLength);
                         return;

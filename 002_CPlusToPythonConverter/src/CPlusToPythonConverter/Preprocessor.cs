@@ -194,7 +194,10 @@ namespace CPlusToPythonConverter
             return CodeTools.IsLocalDeclaration(trimmed, out isDataMemberPointer, out isRValueReference);
         }
 
-        private static int CountInCode(string line, char c)
+        /// <summary>
+        /// How often c stands in the code of the line, outside literals and comments.
+        /// </summary>
+        public static int CountInCode(string line, char c)
         {
             int count = 0;
             int index = -1;

@@ -38,7 +38,7 @@ namespace CPlusToPythonConverter
                         return false;
                 }
 
-                depth += CountInCode(line, '{') - CountInCode(line, '}');
+                depth += Preprocessor.CountInCode(line, '{') - Preprocessor.CountInCode(line, '}');
                 previousCode = line;
             }
 
@@ -125,8 +125,8 @@ namespace CPlusToPythonConverter
                     }
                 }
 
-                int opened = CountInCode(line, '{');
-                int closed = CountInCode(line, '}');
+                int opened = Preprocessor.CountInCode(line, '{');
+                int closed = Preprocessor.CountInCode(line, '}');
 
                 for (int o = 0; o < opened; o++)
                 {
@@ -261,17 +261,6 @@ namespace CPlusToPythonConverter
         {
             string word = IdentifierTools.FirstWord(header.Trim().TrimStart('}').Trim(), 0);
             return Array.IndexOf(ControlKeywords, word) > -1 || header.Trim().Length == 0;
-        }
-
-        private static int CountInCode(string line, char c)
-        {
-            int count = 0;
-            int index = -1;
-
-            while ((index = LineTools.IndexOfCode(line, c.ToString(), index + 1, true, true)) > -1)
-                count++;
-
-            return count;
         }
     }
 }
