@@ -79,7 +79,7 @@ internal static class ArrayConversion
 			{
 				continue;
 			}
-			int close = ExpressionConversion.MatchingBracket(line, open);
+			int close = Parentheses.FindClosing(line, open);
 			if (close < 0)
 			{
 				continue;
@@ -117,7 +117,7 @@ internal static class ArrayConversion
 			{
 				int start = position + call.Index;
 				int open = start + call.Length - 1;
-				int close = ExpressionConversion.MatchingBracket(line, open);
+				int close = Parentheses.FindClosing(line, open);
 				if (close < 0 || !ExpressionConversion.IsCode(line, start))
 				{
 					position = open + 1;

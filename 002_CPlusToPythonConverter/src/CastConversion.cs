@@ -29,7 +29,7 @@ internal static class CastConversion
 				position = typeStart;
 				continue;
 			}
-			int close = ExpressionConversion.MatchingBracket(line, open);
+			int close = Parentheses.FindClosing(line, open);
 			if (close < 0)
 			{
 				position = typeStart;
@@ -59,7 +59,7 @@ internal static class CastConversion
 
 	private static string Converted(string type, string operand, bool isNamedCast)
 	{
-		if (operand.StartsWith("(") && ExpressionConversion.MatchingBracket(operand, 0) == operand.Length - 1)
+		if (operand.StartsWith("(") && Parentheses.FindClosing(operand, 0) == operand.Length - 1)
 		{
 			operand = operand.Substring(1, operand.Length - 2).Trim();
 		}
@@ -146,7 +146,7 @@ internal static class CastConversion
 		}
 		if (i < line.Length && line[i] == '(')
 		{
-			int close = ExpressionConversion.MatchingBracket(line, i);
+			int close = Parentheses.FindClosing(line, i);
 			if (close < 0)
 			{
 				return start;
@@ -162,25 +162,6 @@ internal static class CastConversion
 			}
 			i += name.Length;
 		}
-		while (i < line.Length)
-		{
-			if (line[i] == '(' || line[i] == '[')
-			{
-				int close = ExpressionConversion.MatchingBracket(line, i);
-				if (close < 0)
-				{
-					break;
-				}
-				i = close + 1;
-				continue;
-			}
-			Match member = Regex.Match(line.Substring(i), @"^(\.|->)[A-Za-z_]\w*");
-			if (!member.Success)
-			{
-				break;
-			}
-			i += member.Length;
-		}
-		return i;
+		return ExpressionConversion.PostfixEnd(line, i);
 	}
 }

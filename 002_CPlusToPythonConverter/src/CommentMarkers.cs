@@ -18,15 +18,11 @@ internal static class Comments
 		{
 			return;
 		}
-		int[] kinds = LineTools.CharacterKinds(line);
-		for (int i = 0; i + 1 < line.Length; i++)
+		int i = LineTools.IndexOfLineComment(line);
+		if (i > -1)
 		{
-			if (kinds[i] == LineTools.CommentCharacter && line[i] == '/' && line[i + 1] == '/' && (i == 0 || kinds[i - 1] != LineTools.CommentCharacter))
-			{
-				comment = line.Substring(i + Marker.Length);
-				line = line.Substring(0, i).TrimEnd();
-				return;
-			}
+			comment = line.Substring(i + Marker.Length);
+			line = line.Substring(0, i).TrimEnd();
 		}
 	}
 

@@ -30,7 +30,7 @@ internal static class ControlFlowConversion
 			return;
 		}
 		int open = header.Length - 1;
-		int close = ExpressionConversion.MatchingBracket(text, open);
+		int close = Parentheses.FindClosing(text, open);
 		if (close < 0)
 		{
 			return;
@@ -102,7 +102,7 @@ internal static class ControlFlowConversion
 			return;
 		}
 		int open = header.Length - 1;
-		int close = ExpressionConversion.MatchingBracket(text, open);
+		int close = Parentheses.FindClosing(text, open);
 		if (close < 0)
 		{
 			return;
@@ -313,7 +313,7 @@ internal static class ControlFlowConversion
 			return;
 		}
 		string value = text.Substring(keyword.Length).TrimEnd(';').Trim();
-		if (value.StartsWith("(") && ExpressionConversion.MatchingBracket(value, 0) == value.Length - 1 && value.IndexOf(',') < 0)
+		if (value.StartsWith("(") && Parentheses.FindClosing(value, 0) == value.Length - 1 && value.IndexOf(',') < 0)
 		{
 			value = value.Substring(1, value.Length - 2).Trim();
 		}
@@ -420,7 +420,7 @@ internal static class ControlFlowConversion
 				Match tail = Regex.Match(source, @"\bwhile\s*\(");
 				if (tail.Success)
 				{
-					int close = ExpressionConversion.MatchingBracket(source, tail.Index + tail.Length - 1);
+					int close = Parentheses.FindClosing(source, tail.Index + tail.Length - 1);
 					if (close > -1)
 					{
 						string rest = source.Substring(close + 1).Trim();
@@ -605,7 +605,7 @@ internal static class ControlFlowConversion
 		}
 		if (line[i] == '(')
 		{
-			int close = ExpressionConversion.MatchingBracket(line, i);
+			int close = Parentheses.FindClosing(line, i);
 			if (close < 0)
 			{
 				return start;
@@ -623,31 +623,7 @@ internal static class ControlFlowConversion
 		{
 			return start;
 		}
-		while (i < line.Length)
-		{
-			if (line[i] == '(' || line[i] == '[')
-			{
-				int close = ExpressionConversion.MatchingBracket(line, i);
-				if (close < 0)
-				{
-					break;
-				}
-				i = close + 1;
-			}
-			else if (line[i] == '.' && i + 1 < line.Length && (char.IsLetter(line[i + 1]) || line[i + 1] == '_'))
-			{
-				i++;
-				while (i < line.Length && (char.IsLetterOrDigit(line[i]) || line[i] == '_'))
-				{
-					i++;
-				}
-			}
-			else
-			{
-				break;
-			}
-		}
-		return i;
+		return ExpressionConversion.PostfixEnd(line, i);
 	}
 
 	private static void ConvertJump(ref string line, string keyword)
@@ -736,7 +712,7 @@ internal static class ControlFlowConversion
 		}
 		if (open >= 0 && condition[open] == '(')
 		{
-			int close = ExpressionConversion.MatchingBracket(condition, open);
+			int close = Parentheses.FindClosing(condition, open);
 			if (close < 0)
 			{
 				return false;
@@ -874,7 +850,7 @@ internal static class ControlFlowConversion
 						{
 							return null;
 						}
-						int close = ExpressionConversion.MatchingBracket(header, keyword.Index + keyword.Length - 1);
+						int close = Parentheses.FindClosing(header, keyword.Index + keyword.Length - 1);
 						return close < 0 ? null : header.Substring(keyword.Index + keyword.Length, close - keyword.Index - keyword.Length).Trim();
 					}
 				}

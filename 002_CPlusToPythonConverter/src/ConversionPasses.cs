@@ -521,7 +521,13 @@ internal static class ConversionPasses
 			return LineAction.Skip;
 		}
 		DeclarationConverter.ConvertLambdas(ref line, lines, lineIndex, state, mainOutput);
+		bool hadCode = line.Trim().Length > 0;
 		StatementConversion.RemoveQualifiers(ref line, state.InCodeBlock);
+		// A static member definition without an initializer leaves nothing to write.
+		if (hadCode && line.Trim().Length == 0)
+		{
+			return LineAction.Skip;
+		}
 		bool isMethodStart = BraceTools.IsMethodStart(line, lines, lineIndex);
 		bool isFunctionPointer;
 		if (isMethodStart)

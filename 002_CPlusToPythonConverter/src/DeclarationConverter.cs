@@ -106,7 +106,7 @@ internal static class DeclarationConverter
 				bool isProtected = accessModifier == "protected";
 				// A string field is recorded with an array size of 0, because its brackets
 				// describe characters rather than elements.
-				MemberRegistry.Current.AddField(fieldName, isPublic, isProtected, className, type, isStaticField, isReference, isPointerArray, fieldEntryType, isStringValue | isCharPointer, templateArguments, arrayBrackets, isStringValue ? 0 : arraySize, isSharedField, false, false, null);
+				MemberRegistry.Current.AddField(fieldName, isStatic, false, className, type, false, isReference, isPointerArray, fieldEntryType, isStringValue | isCharPointer, templateArguments, arrayBrackets, isStringValue ? 0 : arraySize, isSharedField, false, false, null);
 
 				ClassDefinition classEntry = MemberRegistry.Current.CurrentClass;
 				if (classEntry != null)
@@ -1462,6 +1462,7 @@ internal static class DeclarationConverter
 						{
 							parameters[x] = LineTools.ReplaceWords(parameters[x], parameterName, variableEntry.RenamedName, false, true);
 							parameterName = variableEntry.RenamedName;
+							parameterNames[x] = parameterName;
 						}
 					}
 				}
@@ -2691,7 +2692,8 @@ internal static class DeclarationConverter
 			return;
 		}
 
-		line = LineTools.GetIndent(line) + "for " + loopVariableName + " in range(" + initialValue + ", " + limitExpression;
+		bool isCharLoop = LibraryTypes.GetPrimitiveType(elementType) == PrimitiveType.Char;
+		line = LineTools.GetIndent(line) + "for " + loopVariableName + " in " + (isCharLoop ? "map(chr, range(" : "range(") + initialValue + ", " + limitExpression;
 
 		// The step is added only when it differs from +1, since range() already defaults to a step
 		// of 1.
@@ -2700,7 +2702,7 @@ internal static class DeclarationConverter
 			line = line + ", " + stepExpression;
 		}
 
-		line = line + "):";
+		line = line + (isCharLoop ? ")):" : "):");
 	}
 
 	public static void ConvertPreprocessorLine(ref string line)
@@ -3280,26 +3282,15 @@ internal static class DeclarationConverter
 		List<string> operands = new List<string>();
 		int start = 0;
 		int depth = 0;
-		char quote = '\0';
+		int[] kinds = LineTools.CharacterKinds(chain);
 		for (int i = 0; i < chain.Length; i++)
 		{
 			char c = chain[i];
-			if (quote != '\0')
+			if (kinds[i] != LineTools.CodeCharacter)
 			{
-				if (c == '\\')
-				{
-					i++;
-				}
-				else if (c == quote)
-				{
-					quote = '\0';
-				}
+				continue;
 			}
-			else if (c == '"' || c == '\'')
-			{
-				quote = c;
-			}
-			else if (c == '(' || c == '[' || c == '{')
+			if (c == '(' || c == '[' || c == '{')
 			{
 				depth++;
 			}

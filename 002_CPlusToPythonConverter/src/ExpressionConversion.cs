@@ -97,7 +97,7 @@ internal static class ExpressionConversion
 		{
 			int start = position + call.Index;
 			int open = start + call.Length - 1;
-			int close = MatchingBracket(line, open);
+			int close = Parentheses.FindClosing(line, open);
 			string[] arguments = close > -1 ? SplitTopLevel(line.Substring(open + 1, close - open - 1), ',') : new string[0];
 			Match comparison = close > -1 ? Regex.Match(line.Substring(close + 1), @"^\s*(==|!=|<=|>=|<|>)\s*0\b") : Match.Empty;
 			if (!comparison.Success || arguments.Length < 2 || !IsCode(line, start))
@@ -178,7 +178,7 @@ internal static class ExpressionConversion
 		{
 			type = variable.TypeInfo.ClassType;
 		}
-		else if (call.Success && MatchingBracket(text, call.Length - 1) == text.Length - 1)
+		else if (call.Success && Parentheses.FindClosing(text, call.Length - 1) == text.Length - 1)
 		{
 			string callText = text.Substring(call.Groups[2].Index);
 			MethodEntry method = null;
@@ -426,38 +426,31 @@ internal static class ExpressionConversion
 	}
 
 	/// <summary>
-	/// Index of the bracket that closes the one at open ('(', '[' or '{'), skipping literals;
-	/// -1 when it is not closed on the line.
+	/// End of the calls, subscripts and member accesses (".name", "-&gt;name") that follow an
+	/// operand from i on.
 	/// </summary>
-	internal static int MatchingBracket(string text, int open)
+	internal static int PostfixEnd(string line, int i)
 	{
-		if (open < 0 || open >= text.Length)
+		while (i < line.Length)
 		{
-			return -1;
-		}
-		bool[] mask = CodeMask(text);
-		int depth = 0;
-		for (int i = open; i < text.Length; i++)
-		{
-			if (!mask[i])
+			if (line[i] == '(' || line[i] == '[')
 			{
+				int close = Parentheses.FindClosing(line, i);
+				if (close < 0)
+				{
+					break;
+				}
+				i = close + 1;
 				continue;
 			}
-			char c = text[i];
-			if (c == '(' || c == '[' || c == '{')
+			Match member = Regex.Match(line.Substring(i), @"^(\.|->)[A-Za-z_]\w*");
+			if (!member.Success)
 			{
-				depth++;
+				break;
 			}
-			else if (c == ')' || c == ']' || c == '}')
-			{
-				depth--;
-				if (depth == 0)
-				{
-					return i;
-				}
-			}
+			i += member.Length;
 		}
-		return -1;
+		return i;
 	}
 
 	/// <summary>

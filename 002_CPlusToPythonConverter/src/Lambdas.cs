@@ -22,7 +22,7 @@ internal static class Lambdas
 		int index = start - 1;
 		while ((index = line.IndexOf('[', index + 1)) > -1)
 		{
-			if (IsInLiteral(line, index) || (index + 1 < line.Length && line[index + 1] == '['))
+			if (LineTools.CharacterKinds(line)[index] == LineTools.LiteralCharacter || (index + 1 < line.Length && line[index + 1] == '['))
 			{
 				index++;
 				continue;
@@ -207,30 +207,5 @@ internal static class Lambdas
 			body = "None";
 		}
 		line = line.Substring(0, open) + body + line.Substring(close + 1);
-	}
-
-	private static bool IsInLiteral(string line, int index)
-	{
-		char quote = '\0';
-		for (int i = 0; i < index; i++)
-		{
-			char c = line[i];
-			if (quote != '\0')
-			{
-				if (c == '\\')
-				{
-					i++;
-				}
-				else if (c == quote)
-				{
-					quote = '\0';
-				}
-			}
-			else if (c == '"' || c == '\'')
-			{
-				quote = c;
-			}
-		}
-		return quote != '\0';
 	}
 }

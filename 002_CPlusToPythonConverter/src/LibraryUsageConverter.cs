@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+
 /// <summary>
 /// Rewrites uses of variables of standard-library types that are not member calls (those are
 /// in the types' MemberReplacement tables): copies of containers, string parsing functions and
@@ -88,6 +90,62 @@ internal static class LibraryUsageConverter
 	{
 		if (LineTools.HasAt(code, endIndex, ".name()", false, false, true))
 			code = code.Substring(0, endIndex) + ".__name__" + code.Substring(endIndex + ".name()".Length);
+	}
+
+	/// <summary>
+	/// An &lt;algorithm&gt; call over the whole container, "sort(v.begin(), v.end())", in its Python
+	/// form: "v.sort()" ("reverse = True" with a greater&lt;T&gt;() comparator), "v.reverse()",
+	/// "*max_element(...)" and "*min_element(...)" give "max(v)" and "min(v)", "count(..., x)"
+	/// gives "v.count(x)", "accumulate(..., init)" "sum(v, init)" and "find(..., x) != v.end()"
+	/// "x in v". A string, immutable in Python, is sorted or reversed by assigning it anew.
+	/// startIndex and endIndex then span the last use of the container in the new text.
+	/// </summary>
+	public static bool TryConvertAlgorithmCall(ref string code, string expression, bool isString, ref int startIndex, ref int endIndex)
+	{
+		Match call = Regex.Match(code.Substring(0, startIndex), @"(?:(\*)\s*)?(?<![\w.])(?:std\s*::\s*)?(sort|reverse|max_element|min_element|count|find|accumulate)\s*\(\s*$");
+		if (!call.Success)
+			return false;
+		int open = code.LastIndexOf('(', startIndex - 1);
+		int close = Parentheses.FindClosing(code, open);
+		if (close == -1)
+			return false;
+		string[] arguments = LineTools.SplitOutsideBrackets(code.Substring(open + 1, close - open - 1), ',', false);
+		string self = Regex.Escape(expression) + @"\s*(?:\.|->)\s*";
+		if (arguments.Length < 2 || arguments.Length > 3 || !Regex.IsMatch(arguments[0].Trim(), "^" + self + @"begin\s*\(\s*\)$") || !Regex.IsMatch(arguments[1].Trim(), "^" + self + @"end\s*\(\s*\)$"))
+			return false;
+		string extra = arguments.Length == 3 ? arguments[2].Trim() : null;
+		bool isDereferenced = call.Groups[1].Success && VariableUsageConverter.IsUnaryAt(code, call.Groups[1].Index);
+		int start = isDereferenced ? call.Groups[1].Index : call.Index + call.Value.Length - call.Value.TrimStart('*', ' ').Length;
+		int end = close + 1;
+		string name = call.Groups[2].Value;
+		string replacement = null;
+		if (name == "sort" && extra == null)
+			replacement = isString ? expression + " = \"\".join(sorted(" + expression + "))" : expression + ".sort()";
+		else if (name == "sort" && !isString && Regex.IsMatch(extra, @"^(?:std\s*::\s*)?greater\s*<.*>\s*\(\s*\)$"))
+			replacement = expression + ".sort(reverse = True)";
+		else if (name == "reverse" && extra == null)
+			replacement = isString ? expression + " = " + expression + "[::-1]" : expression + ".reverse()";
+		else if ((name == "max_element" || name == "min_element") && extra == null && isDereferenced)
+			replacement = name.Substring(0, 3) + "(" + expression + ")";
+		else if (name == "count" && extra != null)
+			replacement = expression + ".count(" + extra + ")";
+		else if (name == "accumulate" && extra != null)
+			replacement = "sum(" + expression + ", " + extra + ")";
+		else if (name == "find" && extra != null)
+		{
+			Match comparison = Regex.Match(code.Substring(end), @"^\s*([=!])=\s*" + self + @"end\s*\(\s*\)");
+			if (comparison.Success)
+			{
+				replacement = extra + (comparison.Groups[1].Value == "=" ? " not in " : " in ") + expression;
+				end += comparison.Length;
+			}
+		}
+		if (replacement == null)
+			return false;
+		code = code.Substring(0, start) + replacement + code.Substring(end);
+		startIndex = start + replacement.LastIndexOf(expression, System.StringComparison.Ordinal);
+		endIndex = startIndex + expression.Length;
+		return true;
 	}
 
 	/// <summary>

@@ -50,20 +50,20 @@ internal static class LineClassifier
 		{
 			// The keyword must be followed by a name, a clause or the end of the statement, so a
 			// variable of the same name ("module = 1;", "module.x") is not taken for it.
-			char next = NextCodeChar(code, word.Length);
-			if (StartsWithWord(code, word) && (IsIdentifierChar(next) || next == '(' || next == ';' || next == ':' || next == '<' || next == '\0'))
+			char next = LineTools.NextNonSpaceChar(code, word.Length);
+			if (StartsWithWord(code, word) && (LineTools.IsWordCharacter(next) || next == '(' || next == ';' || next == ':' || next == '<' || next == '\0'))
 			{
 				return true;
 			}
 		}
 		// "import <iostream>;" or "import std;" is a module import; "import = 1;" is not.
-		if (StartsWithWord(code, "import") && code.EndsWith(";") && NextCodeChar(code, "import".Length) != '=')
+		if (StartsWithWord(code, "import") && code.EndsWith(";") && LineTools.NextNonSpaceChar(code, "import".Length) != '=')
 		{
 			return true;
 		}
 		if (StartsWithTemplate(code))
 		{
-			int close = FindClosing(code, code.IndexOf('<'));
+			int close = Parentheses.FindClosing(code, code.IndexOf('<'));
 			if (close > -1 && StartsWithWord(code.Substring(close + 1).Trim(), "concept"))
 			{
 				return true;
@@ -84,7 +84,7 @@ internal static class LineClassifier
 		{
 			return false;
 		}
-		int close = FindClosing(code, code.IndexOf('<'));
+		int close = Parentheses.FindClosing(code, code.IndexOf('<'));
 		return close == -1 || code.Substring(close + 1).Trim().Length == 0;
 	}
 
@@ -103,7 +103,7 @@ internal static class LineClassifier
 		{
 			return;
 		}
-		int close = FindClosing(code, open);
+		int close = Parentheses.FindClosing(code, open);
 		if (close == -1)
 		{
 			return;
@@ -114,14 +114,14 @@ internal static class LineClassifier
 		{
 			Notes.Add(ConversionNote.ConstraintsNotConverted);
 		}
-		foreach (string part in SplitTopLevel(code.Substring(open + 1, close - open - 1), ','))
+		foreach (string part in LineTools.SplitOutsideBrackets(code.Substring(open + 1, close - open - 1), ',', true))
 		{
 			string parameter = part.Trim();
 			if (parameter.Length == 0)
 			{
 				continue;
 			}
-			int equals = IndexOfCode(parameter, "=", 0);
+			int equals = LineTools.IndexOfCode(parameter, "=", 0, true, true);
 			if (equals > -1)
 			{
 				Notes.Add(ConversionNote.CPlusTemplateSpecifiersContainingDefaultsCannotBeConverted);
@@ -132,7 +132,7 @@ internal static class LineClassifier
 				Notes.Add(ConversionNote.NoEquivalentToVariadicTemplates);
 				parameter = parameter.Replace("...", " ").Trim();
 			}
-			string name = LastIdentifier(parameter);
+			string name = IdentifierTools.LastWord(parameter, -1);
 			if (name.Length > 0 && name != "typename" && name != "class")
 			{
 				parameters.Add(name);
@@ -162,14 +162,14 @@ internal static class LineClassifier
 		}
 		if (StartsWithTemplate(code))
 		{
-			int close = FindClosing(code, code.IndexOf('<'));
+			int close = Parentheses.FindClosing(code, code.IndexOf('<'));
 			if (close == -1)
 			{
 				return false;
 			}
 			code = code.Substring(close + 1).Trim();
 		}
-		string keyword = FirstIdentifier(code);
+		string keyword = IdentifierTools.FirstWord(code, 0);
 		if (keyword == "enum")
 		{
 			// "enum class Color;" or "enum Color : int;" declares an enum without its values.
@@ -183,12 +183,12 @@ internal static class LineClassifier
 			{
 				rest = rest.Substring(0, colon).Trim();
 			}
-			return IsIdentifier(rest);
+			return Options.IdentifierValidator.IsValidIdentifier(rest);
 		}
 		if (Array.IndexOf(TypeKeywords, keyword) > -1)
 		{
 			// "class Shape;" but not "struct Point origin;".
-			return IsIdentifier(code.Substring(keyword.Length).Trim().TrimEnd(';').Trim());
+			return Options.IdentifierValidator.IsValidIdentifier(code.Substring(keyword.Length).Trim().TrimEnd(';').Trim());
 		}
 		return false;
 	}
@@ -208,7 +208,7 @@ internal static class LineClassifier
 		string label = code.TrimEnd(':').Trim();
 		foreach (string word in AccessWords)
 		{
-			if (label == word || (StartsWithWord(label, word) && IsIdentifier(label.Substring(word.Length).Trim())))
+			if (label == word || (StartsWithWord(label, word) && Options.IdentifierValidator.IsValidIdentifier(label.Substring(word.Length).Trim())))
 			{
 				access = word;
 				return true;
@@ -231,13 +231,13 @@ internal static class LineClassifier
 			return false;
 		}
 		string typeText = code.Substring(0, code.LastIndexOf('(', nameStart)).Trim();
-		if (typeText.Length == 0 || Array.IndexOf(NonTypeWords, FirstIdentifier(typeText)) > -1)
+		if (typeText.Length == 0 || Array.IndexOf(NonTypeWords, IdentifierTools.FirstWord(typeText, 0)) > -1)
 		{
 			return false;
 		}
 		foreach (char c in typeText)
 		{
-			if (!IsIdentifierChar(c) && " :<>,*&".IndexOf(c) == -1)
+			if (!LineTools.IsWordCharacter(c) && " :<>,*&".IndexOf(c) == -1)
 			{
 				return false;
 			}
@@ -262,7 +262,7 @@ internal static class LineClassifier
 		{
 			return LineType.APIDeclaration;
 		}
-		if (RemoveSpaces(code).Contains("__declspec(property("))
+		if (TextTools.RemoveSpaces(code).Contains("__declspec(property("))
 		{
 			return LineType.DeclspecProperty;
 		}
@@ -273,24 +273,24 @@ internal static class LineClassifier
 		}
 		if (StartsWithWord(declaration, "namespace"))
 		{
-			return IndexOfCode(declaration, "=", 0) > -1 ? LineType.NamespaceAlias : LineType.NamespaceStatement;
+			return LineTools.IndexOfCode(declaration, "=", 0, true, true) > -1 ? LineType.NamespaceAlias : LineType.NamespaceStatement;
 		}
 		if (StartsWithWord(declaration, "typedef"))
 		{
 			declaration = declaration.Substring("typedef".Length).Trim();
 		}
-		string firstWord = FirstIdentifier(declaration);
+		string firstWord = IdentifierTools.FirstWord(declaration, 0);
 		bool hasBody = isMethodStart || declaration.IndexOf('{') > -1 || NextCodeLineStartsWithBrace(lines, lineIndex);
-		int bodyBrace = IndexOfCode(declaration, "{", 0);
+		int bodyBrace = LineTools.IndexOfCode(declaration, "{", 0, true, true);
 		string head = bodyBrace > -1 ? declaration.Substring(0, bodyBrace) : declaration;
 		// "struct Point origin = {0, 0};" declares a variable, not a type.
-		hasBody = hasBody && IndexOfCode(head, "=", 0) == -1;
+		hasBody = hasBody && LineTools.IndexOfCode(head, "=", 0, true, true) == -1;
 		if (firstWord == "enum" && hasBody)
 		{
 			MoveBodyToOwnLines(lines, lineIndex, true);
 			return LineType.EnumHeader;
 		}
-		if (Array.IndexOf(TypeKeywords, firstWord) > -1 && hasBody && IndexOfCode(head, "(", 0) == -1)
+		if (Array.IndexOf(TypeKeywords, firstWord) > -1 && hasBody && LineTools.IndexOfCode(head, "(", 0, true, true) == -1)
 		{
 			MoveBodyToOwnLines(lines, lineIndex, false);
 			if (firstWord == "union")
@@ -308,12 +308,12 @@ internal static class LineClassifier
 		{
 			return LineType.FieldDeclaration;
 		}
-		int parenthesis = IndexOfCode(code, "(", 0);
-		int equals = IndexOfCode(code, "=", 0);
-		bool isOperator = IndexOfWordInCode(code, "operator") > -1;
+		int parenthesis = LineTools.IndexOfCode(code, "(", 0, true, true);
+		int equals = LineTools.IndexOfCode(code, "=", 0, true, true);
+		bool isOperator = LineTools.IndexOfWord(code, "operator", 0, true) > -1;
 		if (parenthesis > -1 && (isOperator || equals == -1 || equals > parenthesis))
 		{
-			if (RemoveSpaces(code).EndsWith("=0;") || RemoveSpaces(code).EndsWith("=0"))
+			if (TextTools.RemoveSpaces(code).EndsWith("=0;") || TextTools.RemoveSpaces(code).EndsWith("=0"))
 			{
 				return LineType.AbstractMethodHeader;
 			}
@@ -370,7 +370,7 @@ internal static class LineClassifier
 		restart = false;
 		string source = lines[lineIndex];
 		string comment = "";
-		int commentStart = IndexOfCode(source, "//", 0);
+		int commentStart = LineTools.IndexOfLineComment(source);
 		if (commentStart > -1)
 		{
 			comment = " " + source.Substring(commentStart);
@@ -378,12 +378,12 @@ internal static class LineClassifier
 		}
 		string indent = source.Substring(0, source.Length - source.TrimStart().Length);
 		string code = source.Trim();
-		int open = IndexOfCode(code, "(", 0);
+		int open = LineTools.IndexOfCode(code, "(", 0, true, true);
 		if (open == -1)
 		{
 			return;
 		}
-		int close = FindClosing(code, open);
+		int close = Parentheses.FindClosing(code, open);
 		// A condition that goes on over the next lines is joined into this one first.
 		if (close == -1)
 		{
@@ -391,14 +391,14 @@ internal static class LineClassifier
 			while (close == -1 && next < lines.Count && next <= lineIndex + 20)
 			{
 				string nextCode = lines[next];
-				int nextComment = IndexOfCode(nextCode, "//", 0);
+				int nextComment = LineTools.IndexOfLineComment(nextCode);
 				if (nextComment > -1)
 				{
 					nextCode = nextCode.Substring(0, nextComment);
 				}
 				code = code + " " + nextCode.Trim();
 				lines.RemoveAt(next);
-				close = FindClosing(code, open);
+				close = Parentheses.FindClosing(code, open);
 			}
 			lines[lineIndex] = indent + code + comment;
 			restart = true;
@@ -425,7 +425,7 @@ internal static class LineClassifier
 		string after = "";
 		if (rest[0] == '{')
 		{
-			int braceClose = FindClosing(rest, 0);
+			int braceClose = Parentheses.FindClosing(rest, 0);
 			newLines.Add(indent + "{");
 			if (braceClose == -1)
 			{
@@ -457,7 +457,7 @@ internal static class LineClassifier
 				if (elseBody[0] == '{')
 				{
 					newLines.Add(indent + "{");
-					int braceClose = FindClosing(elseBody, 0);
+					int braceClose = Parentheses.FindClosing(elseBody, 0);
 					AddStatements(newLines, braceClose == -1 ? elseBody.Substring(1) : elseBody.Substring(1, braceClose - 1), bodyIndent);
 					if (braceClose > -1)
 					{
@@ -512,7 +512,7 @@ internal static class LineClassifier
 			}
 			return false;
 		}
-		string compact = RemoveSpaces(code);
+		string compact = TextTools.RemoveSpaces(code);
 		if (compact == "throw;")
 		{
 			return true;
@@ -536,23 +536,23 @@ internal static class LineClassifier
 	/// </summary>
 	public static void CheckLine(string line)
 	{
-		if (IndexOfWordInCode(line, "decltype") > -1)
+		if (LineTools.IndexOfWord(line, "decltype", 0, true) > -1)
 		{
 			Notes.Add(ConversionNote.NoEquivalentToDecltype);
 		}
-		if (IndexOfCode(line, "<=>", 0) > -1)
+		if (LineTools.IndexOfCode(line, "<=>", 0, true, true) > -1)
 		{
 			Notes.Add(ConversionNote.SpaceshipOperator);
 		}
-		if (IndexOfWordInCode(line, "alignof") > -1)
+		if (LineTools.IndexOfWord(line, "alignof", 0, true) > -1)
 		{
 			Notes.Add(ConversionNote.AlignOf);
 		}
-		if (IndexOfWordInCode(line, "typeid") > -1)
+		if (LineTools.IndexOfWord(line, "typeid", 0, true) > -1)
 		{
 			Notes.Add(ConversionNote.ClassicTypeId);
 		}
-		string code = RemoveSpaces(line);
+		string code = TextTools.RemoveSpaces(line);
 		if (code.StartsWith("ifconstexpr"))
 		{
 			Notes.Add(ConversionNote.IfConstexpr);
@@ -601,7 +601,7 @@ internal static class LineClassifier
 	/// </summary>
 	public static bool IsUnsupportedMethod(string line)
 	{
-		string code = RemoveSpaces(line);
+		string code = TextTools.RemoveSpaces(line);
 		return code.Contains("operatornew") || code.Contains("operatordelete") || code.Contains("operator\"\"") || code.Contains("operator->*") || code.Contains("__declspec(naked)");
 	}
 
@@ -622,7 +622,7 @@ internal static class LineClassifier
 	public static string GetMethodName(string line)
 	{
 		string code = line.Trim();
-		int operatorIndex = IndexOfWordInCode(code, "operator");
+		int operatorIndex = LineTools.IndexOfWord(code, "operator", 0, true);
 		if (operatorIndex > -1)
 		{
 			string symbol = code.Substring(operatorIndex + "operator".Length).TrimStart();
@@ -637,7 +637,7 @@ internal static class LineClassifier
 			}
 			return "operator " + symbol.Replace(" ", "");
 		}
-		int open = IndexOfCode(code, "(", 0);
+		int open = LineTools.IndexOfCode(code, "(", 0, true, true);
 		if (open == -1)
 		{
 			return "";
@@ -648,7 +648,7 @@ internal static class LineClassifier
 			end--;
 		}
 		int start = end;
-		while (start >= 0 && IsIdentifierChar(code[start]))
+		while (start >= 0 && LineTools.IsWordCharacter(code[start]))
 		{
 			start--;
 		}
@@ -681,7 +681,7 @@ internal static class LineClassifier
 	/// </summary>
 	public static bool IsOperator(string line)
 	{
-		return RemoveSpaces(line).Contains("operator[]");
+		return TextTools.RemoveSpaces(line).Contains("operator[]");
 	}
 
 	/// <summary>
@@ -699,7 +699,7 @@ internal static class LineClassifier
 			code = code.Substring("typedef".Length).Trim();
 		}
 		typeKeyword = lineType == LineType.UnionHeader ? "union" : (lineType == LineType.StructureHeader ? "struct" : "class");
-		int keywordIndex = IndexOfWordInCode(code, typeKeyword);
+		int keywordIndex = LineTools.IndexOfWord(code, typeKeyword, 0, true);
 		if (keywordIndex == -1)
 		{
 			return;
@@ -708,11 +708,11 @@ internal static class LineClassifier
 		int end = rest.Length;
 		foreach (char stop in new[] { '{', ':', ';' })
 		{
-			int index = IndexOfCode(rest, stop.ToString(), 0);
+			int index = LineTools.IndexOfCode(rest, stop.ToString(), 0, true, true);
 			// "::" inside a qualified name does not end the name part.
 			while (stop == ':' && index > -1 && index + 1 < rest.Length && rest[index + 1] == ':')
 			{
-				index = IndexOfCode(rest, ":", index + 2);
+				index = LineTools.IndexOfCode(rest, ":", index + 2, true, true);
 			}
 			if (index > -1 && index < end)
 			{
@@ -725,10 +725,10 @@ internal static class LineClassifier
 		while (position < namePart.Length)
 		{
 			char c = namePart[position];
-			if (IsIdentifierChar(c))
+			if (LineTools.IsWordCharacter(c))
 			{
 				int start = position;
-				while (position < namePart.Length && (IsIdentifierChar(namePart[position]) || namePart[position] == ':'))
+				while (position < namePart.Length && (LineTools.IsWordCharacter(namePart[position]) || namePart[position] == ':'))
 				{
 					position++;
 				}
@@ -736,7 +736,7 @@ internal static class LineClassifier
 			}
 			else if (c == '(' || c == '[' || c == '<')
 			{
-				int close = FindClosing(namePart, position);
+				int close = Parentheses.FindClosing(namePart, position);
 				hasModifiers = true;
 				position = close == -1 ? namePart.Length : close + 1;
 			}
@@ -797,7 +797,7 @@ internal static class LineClassifier
 		isTry = !inEnum && (code == "try" || code == "__try");
 		isElse = !inEnum && code == "else";
 		isDo = !inEnum && code == "do";
-		isSwitchBrace = !inEnum && RemoveSpaces(code) == "break;";
+		isSwitchBrace = !inEnum && TextTools.RemoveSpaces(code) == "break;";
 		isBlockLine = isOpeningBrace || isClosingBrace || isTry || isElse || isDo || isSwitchBrace;
 	}
 
@@ -814,13 +814,13 @@ internal static class LineClassifier
 		}
 		string source = lines[lineIndex];
 		string comment = "";
-		int commentStart = IndexOfCode(source, "//", 0);
+		int commentStart = LineTools.IndexOfLineComment(source);
 		if (commentStart > -1)
 		{
 			comment = " " + source.Substring(commentStart);
 			source = source.Substring(0, commentStart);
 		}
-		int open = IndexOfCode(source, "{", 0);
+		int open = LineTools.IndexOfCode(source, "{", 0, true, true);
 		if (open == -1 || source.Substring(open + 1).Trim().Length == 0)
 		{
 			return;
@@ -830,7 +830,7 @@ internal static class LineClassifier
 		List<string> newLines = new List<string>();
 		newLines.Add(source.Substring(0, open).TrimEnd() + comment);
 		newLines.Add(indent + "{");
-		int close = FindClosing(source, open);
+		int close = Parentheses.FindClosing(source, open);
 		string body = close == -1 ? source.Substring(open + 1) : source.Substring(open + 1, close - open - 1);
 		if (isEnum)
 		{
@@ -845,8 +845,8 @@ internal static class LineClassifier
 			string rest = body.Trim();
 			while (rest.Length > 0)
 			{
-				string word = FirstIdentifier(rest);
-				if (Array.IndexOf(AccessWords, word) > -1 && NextCodeChar(rest, word.Length) == ':' && !rest.Substring(word.Length).TrimStart().StartsWith("::"))
+				string word = IdentifierTools.FirstWord(rest, 0);
+				if (Array.IndexOf(AccessWords, word) > -1 && LineTools.NextNonSpaceChar(rest, word.Length) == ':' && !rest.Substring(word.Length).TrimStart().StartsWith("::"))
 				{
 					newLines.Add(indent + word + ":");
 					rest = rest.Substring(rest.IndexOf(':') + 1).Trim();
@@ -870,7 +870,7 @@ internal static class LineClassifier
 		nameStart = -1;
 		nameEnd = -1;
 		int position = 0;
-		while ((position = IndexOfCode(code, "(", position)) > -1)
+		while ((position = LineTools.IndexOfCode(code, "(", position, true, true)) > -1)
 		{
 			int star = position + 1;
 			while (star < code.Length && char.IsWhiteSpace(code[star]))
@@ -885,12 +885,12 @@ internal static class LineClassifier
 					start++;
 				}
 				int end = start;
-				while (end < code.Length && IsIdentifierChar(code[end]))
+				while (end < code.Length && LineTools.IsWordCharacter(code[end]))
 				{
 					end++;
 				}
-				int close = FindClosing(code, position);
-				if (end > start && close > -1 && NextCodeChar(code, close + 1) == '(' && code.Substring(end, close - end).Trim().Length == 0)
+				int close = Parentheses.FindClosing(code, position);
+				if (end > start && close > -1 && LineTools.NextNonSpaceChar(code, close + 1) == '(' && code.Substring(end, close - end).Trim().Length == 0)
 				{
 					nameStart = start;
 					nameEnd = end;
@@ -913,8 +913,8 @@ internal static class LineClassifier
 		{
 			return true;
 		}
-		int open = IndexOfCode(code, "(", 0);
-		int close = FindClosing(code, open);
+		int open = LineTools.IndexOfCode(code, "(", 0, true, true);
+		int close = Parentheses.FindClosing(code, open);
 		if (close == -1)
 		{
 			return true;
@@ -924,7 +924,7 @@ internal static class LineClassifier
 		{
 			return true;
 		}
-		foreach (string part in SplitTopLevel(parameters, ','))
+		foreach (string part in LineTools.SplitOutsideBrackets(parameters, ',', true))
 		{
 			string parameter = part.Trim();
 			if (parameter.Length == 0 || parameter == "...")
@@ -932,7 +932,7 @@ internal static class LineClassifier
 				continue;
 			}
 			// A default value may be any expression; the declaration before it may not.
-			int equals = IndexOfCode(parameter, "=", 0);
+			int equals = LineTools.IndexOfCode(parameter, "=", 0, true, true);
 			if (equals > 0)
 			{
 				parameter = parameter.Substring(0, equals).Trim();
@@ -953,7 +953,7 @@ internal static class LineClassifier
 				return false;
 			}
 			// "int a", "const Point& p", "int" and "std::string" read as parameters.
-			if (!IsIdentifier(parameter.Replace("::", "")) && IndexOfCode(parameter, " ", 0) == -1 && parameter.IndexOfAny(new[] { '*', '&', '<' }) == -1)
+			if (!Options.IdentifierValidator.IsValidIdentifier(parameter.Replace("::", "")) && LineTools.IndexOfCode(parameter, " ", 0, true, true) == -1 && parameter.IndexOfAny(new[] { '*', '&', '<' }) == -1)
 			{
 				return false;
 			}
@@ -967,8 +967,8 @@ internal static class LineClassifier
 	private static bool IsFieldText(string code)
 	{
 		string text = code.TrimEnd(';').Trim();
-		int end = IndexOfCode(text, "=", 0);
-		int brace = IndexOfCode(text, "{", 0);
+		int end = LineTools.IndexOfCode(text, "=", 0, true, true);
+		int brace = LineTools.IndexOfCode(text, "{", 0, true, true);
 		if (brace > -1 && (end == -1 || brace < end))
 		{
 			end = brace;
@@ -977,13 +977,13 @@ internal static class LineClassifier
 		{
 			text = text.Substring(0, end).Trim();
 		}
-		int bracket = IndexOfCode(text, "[", 0);
+		int bracket = LineTools.IndexOfCode(text, "[", 0, true, true);
 		if (bracket > -1)
 		{
 			text = text.Substring(0, bracket).Trim();
 		}
 		int lastSpace = text.LastIndexOfAny(new[] { ' ', '*', '&', '>' });
-		return lastSpace > 0 && IsIdentifier(text.Substring(lastSpace + 1).Trim()) && Array.IndexOf(NonTypeWords, FirstIdentifier(text)) == -1;
+		return lastSpace > 0 && Options.IdentifierValidator.IsValidIdentifier(text.Substring(lastSpace + 1).Trim()) && Array.IndexOf(NonTypeWords, IdentifierTools.FirstWord(text, 0)) == -1;
 	}
 
 	/// <summary>
@@ -996,10 +996,10 @@ internal static class LineClassifier
 		{
 			return false;
 		}
-		foreach (string part in SplitTopLevel(text, ','))
+		foreach (string part in LineTools.SplitOutsideBrackets(text, ',', true))
 		{
 			string declarator = part.Trim().TrimStart('*', '&').Trim();
-			int equals = IndexOfCode(declarator, "=", 0);
+			int equals = LineTools.IndexOfCode(declarator, "=", 0, true, true);
 			if (equals > -1)
 			{
 				declarator = declarator.Substring(0, equals).Trim();
@@ -1009,7 +1009,7 @@ internal static class LineClassifier
 			{
 				declarator = declarator.Substring(0, bracket).Trim();
 			}
-			if (!IsIdentifier(declarator))
+			if (!Options.IdentifierValidator.IsValidIdentifier(declarator))
 			{
 				return false;
 			}
@@ -1020,7 +1020,7 @@ internal static class LineClassifier
 	private static bool IsQualifiedName(string text)
 	{
 		int separator = text.IndexOf("::");
-		return separator > 0 && IsIdentifier(text.Replace("::", "")) && text.IndexOf(' ') == -1;
+		return separator > 0 && Options.IdentifierValidator.IsValidIdentifier(text.Replace("::", "")) && text.IndexOf(' ') == -1;
 	}
 
 	private static bool NextCodeLineStartsWithBrace(List<string> lines, int lineIndex)
@@ -1062,7 +1062,7 @@ internal static class LineClassifier
 		for (int i = open + 1; i < lines.Count && depth > 0; i++)
 		{
 			string source = lines[i];
-			int commentStart = IndexOfCode(source, "//", 0);
+			int commentStart = LineTools.IndexOfLineComment(source);
 			string code = (commentStart > -1 ? source.Substring(0, commentStart) : source).Trim();
 			int labelEnd = depth == 1 ? CaseLabelEnd(code) : -1;
 			if (labelEnd > -1 && code.Substring(labelEnd + 1).Trim().Length > 0)
@@ -1077,7 +1077,7 @@ internal static class LineClassifier
 				{
 					int end = EndOfStatement(rest);
 					string statement = rest.Substring(0, end + 1).Trim();
-					if (statement.StartsWith("{") && FindClosing(statement, 0) == statement.Length - 1)
+					if (statement.StartsWith("{") && Parentheses.FindClosing(statement, 0) == statement.Length - 1)
 					{
 						newLines.Add(bodyIndent + "{");
 						AddStatements(newLines, statement.Substring(1, statement.Length - 2), bodyIndent + OutputFormat.IndentUnit);
@@ -1098,17 +1098,7 @@ internal static class LineClassifier
 				changed = true;
 				code = code.Substring(0, labelEnd + 1);
 			}
-			foreach (char c in code)
-			{
-				if (c == '{')
-				{
-					depth++;
-				}
-				else if (c == '}')
-				{
-					depth--;
-				}
-			}
+			depth += StringHelper.CountChar(code, '{') - StringHelper.CountChar(code, '}');
 		}
 		return changed;
 	}
@@ -1166,7 +1156,7 @@ internal static class LineClassifier
 	/// Index of the ';' that ends the first statement of text (outside brackets and literals),
 	/// or the last index when there is none. A braced block counts as one statement.
 	/// </summary>
-	private static int EndOfStatement(string text)
+	internal static int EndOfStatement(string text)
 	{
 		int depth = 0;
 		for (int i = 0; i < text.Length; i++)
@@ -1199,117 +1189,18 @@ internal static class LineClassifier
 
 	private static bool StartsWithTemplate(string code)
 	{
-		return StartsWithWord(code, "template") && NextCodeChar(code, "template".Length) == '<';
+		return StartsWithWord(code, "template") && LineTools.NextNonSpaceChar(code, "template".Length) == '<';
 	}
 
-	private static bool StartsWithWord(string text, string word)
+	internal static bool StartsWithWord(string text, string word)
 	{
-		return text.StartsWith(word, StringComparison.Ordinal) && (text.Length == word.Length || !IsIdentifierChar(text[word.Length]));
-	}
-
-	private static char NextCodeChar(string text, int start)
-	{
-		for (int i = start; i < text.Length; i++)
-		{
-			if (!char.IsWhiteSpace(text[i]))
-			{
-				return text[i];
-			}
-		}
-		return '\0';
-	}
-
-	private static string FirstIdentifier(string text)
-	{
-		int end = 0;
-		while (end < text.Length && IsIdentifierChar(text[end]))
-		{
-			end++;
-		}
-		return text.Substring(0, end);
-	}
-
-	private static string LastIdentifier(string text)
-	{
-		int end = text.Length - 1;
-		while (end >= 0 && !IsIdentifierChar(text[end]))
-		{
-			end--;
-		}
-		int start = end;
-		while (start >= 0 && IsIdentifierChar(text[start]))
-		{
-			start--;
-		}
-		return end < 0 ? "" : text.Substring(start + 1, end - start);
-	}
-
-	private static bool IsIdentifier(string text)
-	{
-		if (text.Length == 0 || char.IsDigit(text[0]))
-		{
-			return false;
-		}
-		foreach (char c in text)
-		{
-			if (!IsIdentifierChar(c))
-			{
-				return false;
-			}
-		}
-		return true;
-	}
-
-	private static bool IsIdentifierChar(char c)
-	{
-		return char.IsLetterOrDigit(c) || c == '_';
-	}
-
-	private static string RemoveSpaces(string text)
-	{
-		return text.Replace(" ", "").Replace("\t", "");
-	}
-
-	/// <summary>
-	/// IndexOf that skips string and char literals.
-	/// </summary>
-	private static int IndexOfCode(string text, string value, int start)
-	{
-		for (int i = Math.Max(start, 0); i < text.Length; i++)
-		{
-			char c = text[i];
-			if (c == '"' || c == '\'')
-			{
-				i = SkipLiteral(text, i);
-				continue;
-			}
-			if (string.CompareOrdinal(text, i, value, 0, value.Length) == 0)
-			{
-				return i;
-			}
-		}
-		return -1;
-	}
-
-	private static int IndexOfWordInCode(string text, string word)
-	{
-		int index = -1;
-		while ((index = IndexOfCode(text, word, index + 1)) > -1)
-		{
-			bool startsWord = index == 0 || !IsIdentifierChar(text[index - 1]);
-			bool endsWord = index + word.Length >= text.Length || !IsIdentifierChar(text[index + word.Length]);
-			if (startsWord && endsWord)
-			{
-				return index;
-			}
-		}
-		return -1;
+		return LineTools.HasAt(text, 0, word, false, false, true);
 	}
 
 	/// <summary>
 	/// Index of the last character of the string or char literal that starts at start.
 	/// </summary>
-	private static int SkipLiteral(string text, int start)
+	internal static int SkipLiteral(string text, int start)
 	{
 		char quote = text[start];
 		// A digit separator (1'000) is no char literal.
@@ -1329,72 +1220,5 @@ internal static class LineClassifier
 			}
 		}
 		return text.Length - 1;
-	}
-
-	/// <summary>
-	/// Index of the bracket that closes the one at open ('(', '[', '{' or '&lt;'), or -1.
-	/// </summary>
-	private static int FindClosing(string text, int open)
-	{
-		if (open < 0 || open >= text.Length)
-		{
-			return -1;
-		}
-		char opening = text[open];
-		char closing = opening == '(' ? ')' : opening == '[' ? ']' : opening == '{' ? '}' : '>';
-		int depth = 0;
-		for (int i = open; i < text.Length; i++)
-		{
-			char c = text[i];
-			if (c == '"' || c == '\'')
-			{
-				i = SkipLiteral(text, i);
-				continue;
-			}
-			if (c == opening)
-			{
-				depth++;
-			}
-			else if (c == closing)
-			{
-				depth--;
-				if (depth == 0)
-				{
-					return i;
-				}
-			}
-		}
-		return -1;
-	}
-
-	private static List<string> SplitTopLevel(string text, char separator)
-	{
-		List<string> parts = new List<string>();
-		int depth = 0;
-		int start = 0;
-		for (int i = 0; i < text.Length; i++)
-		{
-			char c = text[i];
-			if (c == '"' || c == '\'')
-			{
-				i = SkipLiteral(text, i);
-				continue;
-			}
-			if (c == '(' || c == '[' || c == '{' || c == '<')
-			{
-				depth++;
-			}
-			else if (c == ')' || c == ']' || c == '}' || c == '>')
-			{
-				depth--;
-			}
-			else if (c == separator && depth == 0)
-			{
-				parts.Add(text.Substring(start, i - start));
-				start = i + 1;
-			}
-		}
-		parts.Add(text.Substring(start));
-		return parts;
 	}
 }

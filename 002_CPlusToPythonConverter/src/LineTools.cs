@@ -352,6 +352,22 @@ internal static class LineTools
 		return kinds;
 	}
 
+	/// <summary>
+	/// Index of the "//" that begins a line comment outside literals, or -1.
+	/// </summary>
+	internal static int IndexOfLineComment(string text)
+	{
+		int[] kinds = CharacterKinds(text);
+		for (int i = 0; i + 1 < text.Length; i++)
+		{
+			if (kinds[i] == CommentCharacter && text[i] == '/' && text[i + 1] == '/' && (i == 0 || kinds[i - 1] != CommentCharacter))
+			{
+				return i;
+			}
+		}
+		return -1;
+	}
+
 	internal static bool IsWordCharacter(char c)
 	{
 		return char.IsLetterOrDigit(c) || c == '_';

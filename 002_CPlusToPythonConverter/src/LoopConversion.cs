@@ -231,7 +231,7 @@ internal static class LoopConversion
 			// "for (...) sum += i;" gets its body on lines of its own, as the loop header is
 			// rebuilt without it.
 			string bodyIndent = indent + OutputFormat.IndentUnit;
-			string body = rest.StartsWith("{") && ExpressionConversion.MatchingBracket(rest, 0) == rest.Length - 1 ? rest.Substring(1, rest.Length - 2).Trim() : rest;
+			string body = rest.StartsWith("{") && Parentheses.FindClosing(rest, 0) == rest.Length - 1 ? rest.Substring(1, rest.Length - 2).Trim() : rest;
 			lines[headerIndex] = indent + text.Substring(0, headerEnd).TrimEnd() + (header.Length > code.Length ? " " + header.Substring(code.Length).Trim() : "");
 			lines.Insert(headerIndex + 1, indent + "}");
 			lines.Insert(headerIndex + 1, bodyIndent + body);
@@ -263,7 +263,7 @@ internal static class LoopConversion
 				lines[bodyStart] = bodyIndent + bodyText.Substring(1).TrimStart();
 				lines.Insert(bodyStart, bodyIndent + "{");
 			}
-			return SplitClosingLine(lines, ClosingBrace(lines, bodyStart));
+			return SplitClosingLine(lines, BraceTools.FindClosingBrace(lines, bodyStart));
 		}
 		// A single statement without braces gets them, one level in from the header.
 		int end = StatementEnd(lines, bodyStart);
@@ -285,7 +285,7 @@ internal static class LoopConversion
 		Match header = HeaderWithCondition.Match(text);
 		if (header.Success)
 		{
-			int close = ExpressionConversion.MatchingBracket(text, header.Length - 1);
+			int close = Parentheses.FindClosing(text, header.Length - 1);
 			return close < 0 ? -1 : close + 1;
 		}
 		Match keyword = Regex.Match(text, @"^(do|else|try)\b");
@@ -308,7 +308,7 @@ internal static class LoopConversion
 				string code = ControlFlowConversion.CodePart(lines[i]).TrimEnd();
 				if (lines[i] != "ignore" && (code.EndsWith(";") || code.EndsWith("}")))
 				{
-					return text.StartsWith("{") ? ClosingBrace(lines, start) : i;
+					return text.StartsWith("{") ? BraceTools.FindClosingBrace(lines, start) : i;
 				}
 			}
 			return -1;
@@ -318,7 +318,7 @@ internal static class LoopConversion
 		int end;
 		if (rest.Length > 0 && rest != "{")
 		{
-			end = rest.EndsWith("{") ? ClosingBrace(lines, start) : (rest.EndsWith(";") || rest.EndsWith("}") ? start : StatementEnd(lines, start));
+			end = rest.EndsWith("{") ? BraceTools.FindClosingBrace(lines, start) : (rest.EndsWith(";") || rest.EndsWith("}") ? start : StatementEnd(lines, start));
 			if (!rest.EndsWith("{") && !rest.EndsWith(";") && !rest.EndsWith("}"))
 			{
 				return -1;
@@ -326,7 +326,7 @@ internal static class LoopConversion
 		}
 		else if (rest == "{")
 		{
-			end = ClosingBrace(lines, start);
+			end = BraceTools.FindClosingBrace(lines, start);
 		}
 		else
 		{
@@ -335,7 +335,7 @@ internal static class LoopConversion
 			{
 				return -1;
 			}
-			end = ControlFlowConversion.CodePart(lines[body]).Trim().StartsWith("{") ? ClosingBrace(lines, body) : StatementEnd(lines, body);
+			end = ControlFlowConversion.CodePart(lines[body]).Trim().StartsWith("{") ? BraceTools.FindClosingBrace(lines, body) : StatementEnd(lines, body);
 		}
 		if (end < 0)
 		{
@@ -355,45 +355,6 @@ internal static class LoopConversion
 			return StatementEnd(lines, next);
 		}
 		return end;
-	}
-
-	/// <summary>
-	/// Index of the line holding the brace that closes the first '{' at or after line start.
-	/// </summary>
-	private static int ClosingBrace(List<string> lines, int start)
-	{
-		int depth = 0;
-		bool opened = false;
-		for (int i = start; i < lines.Count; i++)
-		{
-			if (lines[i] == "ignore")
-			{
-				continue;
-			}
-			string code = ControlFlowConversion.CodePart(lines[i]);
-			bool[] mask = ExpressionConversion.CodeMask(code);
-			for (int j = 0; j < code.Length; j++)
-			{
-				if (!mask[j])
-				{
-					continue;
-				}
-				if (code[j] == '{')
-				{
-					depth++;
-					opened = true;
-				}
-				else if (code[j] == '}')
-				{
-					depth--;
-					if (opened && depth == 0)
-					{
-						return i;
-					}
-				}
-			}
-		}
-		return -1;
 	}
 
 	/// <summary>

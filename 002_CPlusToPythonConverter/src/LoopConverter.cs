@@ -82,6 +82,12 @@ internal static class LoopConverter
 			return;
 		}
 
+		// A char loop counts the character codes; the caller maps them back with chr().
+		if (LibraryTypes.GetPrimitiveType(elementType) == PrimitiveType.Char)
+		{
+			limit = "ord(" + limit + ")";
+			initialValue = "ord(" + initialValue + ")";
+		}
 		if (step > 0 && (comparison == "<" || comparison == "!=") || step < 0 && (comparison == ">" || comparison == "!="))
 		{
 			limitExpression = limit;

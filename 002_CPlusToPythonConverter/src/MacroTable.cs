@@ -199,47 +199,20 @@ internal class MacroTable
 	private static bool ReadArguments(string text, int open, out List<string> arguments, out int close)
 	{
 		arguments = new List<string>();
-		close = -1;
-		int depth = 0;
-		int start = open + 1;
-		for (int i = open; i < text.Length; i++)
+		close = Parentheses.FindClosing(text, open);
+		if (close == -1)
 		{
-			char c = text[i];
-			if (c == '"' || c == '\'')
+			return false;
+		}
+		string[] parts = LineTools.SplitOutsideBrackets(Parentheses.Inner(text, open, close), ',', false);
+		if (parts.Length > 1 || parts[0].Trim().Length > 0)
+		{
+			foreach (string part in parts)
 			{
-				int end = i + 1;
-				while (end < text.Length && text[end] != c)
-				{
-					end += text[end] == '\\' ? 2 : 1;
-				}
-				i = end;
-				continue;
-			}
-			if (c == '(' || c == '[' || c == '{')
-			{
-				depth++;
-			}
-			else if (c == ')' || c == ']' || c == '}')
-			{
-				depth--;
-				if (depth == 0)
-				{
-					string last = text.Substring(start, i - start).Trim();
-					if (last.Length > 0 || arguments.Count > 0)
-					{
-						arguments.Add(last);
-					}
-					close = i;
-					return true;
-				}
-			}
-			else if (c == ',' && depth == 1)
-			{
-				arguments.Add(text.Substring(start, i - start).Trim());
-				start = i + 1;
+				arguments.Add(part.Trim());
 			}
 		}
-		return false;
+		return true;
 	}
 
 	/// <summary>

@@ -40,6 +40,10 @@ internal static class ReferenceFinder
 		string owner = qualifier.Replace("::", ".").Replace("->", ".");
 		if (owner.Length == 0)
 		{
+			// "len(" is the built-in a conversion wrote (s.length() gives "len(s)"), not a call
+			// through a local named len.
+			if (Options.Renames.IsBuiltin(identifier) && LineTools.NextNonSpaceChar(statement, identifierEnd) == '(')
+				return false;
 			if (scope == Scope.Local)
 				return true;
 			// A local or a parameter of the same name hides the field or the global.
@@ -51,7 +55,8 @@ internal static class ReferenceFinder
 		}
 		if (scope == Scope.Local)
 			return false;
-		if (owner == "this")
+		// "self." is what QualifyMembers put in front of a member used without "this->".
+		if (owner == "this" || owner == "self")
 			return scope == Scope.ClassLevel && !isStatic;
 		return isStatic && (owner == ownerClassName || ownerScope == owner || ownerScope.EndsWith("." + owner));
 	}

@@ -114,7 +114,7 @@ internal class ReturnValueConverter
 		{
 			return items;
 		}
-		foreach (string item in SplitTopLevel(text))
+		foreach (string item in LineTools.SplitOutsideBrackets(text, ',', false))
 		{
 			if (item.Trim().Length > 0)
 			{
@@ -122,43 +122,5 @@ internal class ReturnValueConverter
 			}
 		}
 		return items;
-	}
-
-	/// <summary>
-	/// Splits text at the commas that stand outside brackets and literals.
-	/// </summary>
-	private static List<string> SplitTopLevel(string text)
-	{
-		List<string> parts = new List<string>();
-		int depth = 0;
-		int start = 0;
-		for (int i = 0; i < text.Length; i++)
-		{
-			char c = text[i];
-			if (c == '"' || c == '\'')
-			{
-				int end = i + 1;
-				while (end < text.Length && text[end] != c)
-				{
-					end += text[end] == '\\' ? 2 : 1;
-				}
-				i = end;
-			}
-			else if (c == '(' || c == '[' || c == '{')
-			{
-				depth++;
-			}
-			else if (c == ')' || c == ']' || c == '}')
-			{
-				depth--;
-			}
-			else if (c == ',' && depth == 0)
-			{
-				parts.Add(text.Substring(start, i - start));
-				start = i + 1;
-			}
-		}
-		parts.Add(text.Substring(start));
-		return parts;
 	}
 }

@@ -288,26 +288,11 @@ internal static class SourcePreparation
 
 	private static int CommentStart(string line)
 	{
-		char quote = '\0';
+		int[] kinds = LineTools.CharacterKinds(line);
 		for (int i = 0; i < line.Length; i++)
 		{
 			char c = line[i];
-			if (quote != '\0')
-			{
-				if (c == '\\')
-				{
-					i++;
-				}
-				else if (c == quote)
-				{
-					quote = '\0';
-				}
-			}
-			else if (c == '"' || c == '\'')
-			{
-				quote = c;
-			}
-			else if ((c == '/' && i + 1 < line.Length && line[i + 1] == '/') || c == '#')
+			if (kinds[i] != LineTools.LiteralCharacter && ((c == '/' && i + 1 < line.Length && line[i + 1] == '/') || c == '#'))
 			{
 				// '#' only starts a comment in text that was already converted to Python.
 				if (c == '#' && line.Substring(0, i).Trim().Length == 0)

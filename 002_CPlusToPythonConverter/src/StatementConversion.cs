@@ -69,14 +69,14 @@ internal static class StatementConversion
 			return;
 		}
 		string directive = "#" + code.Substring(1).TrimStart();
-		int commentStart = IndexOfCode(directive, "//", 0);
+		int commentStart = LineTools.IndexOfLineComment(directive);
 		if (commentStart > -1)
 		{
 			directive = directive.Substring(0, commentStart).TrimEnd();
 		}
-		if (StartsWithWord(directive, "#if") || StartsWithWord(directive, "#ifdef") || StartsWithWord(directive, "#ifndef"))
+		if (LineClassifier.StartsWithWord(directive, "#if") || LineClassifier.StartsWithWord(directive, "#ifdef") || LineClassifier.StartsWithWord(directive, "#ifndef"))
 		{
-			string condition = StartsWithWord(directive, "#if") ? directive.Substring(3).Trim() : "";
+			string condition = LineClassifier.StartsWithWord(directive, "#if") ? directive.Substring(3).Trim() : "";
 			if (inactive)
 			{
 				conditionalStack.Push(InactiveRegion);
@@ -96,7 +96,7 @@ internal static class StatementConversion
 				conditionalStack.Push(directive);
 			}
 		}
-		else if (StartsWithWord(directive, "#else") || StartsWithWord(directive, "#elif"))
+		else if (LineClassifier.StartsWithWord(directive, "#else") || LineClassifier.StartsWithWord(directive, "#elif"))
 		{
 			if (conditionalStack.Count == 0)
 			{
@@ -107,7 +107,7 @@ internal static class StatementConversion
 			if (top == InactiveRegion && !outerInactive)
 			{
 				// An #elif after "#if 0" starts a real condition; it becomes the region's #if.
-				if (StartsWithWord(directive, "#elif"))
+				if (LineClassifier.StartsWithWord(directive, "#elif"))
 				{
 					conditionalStack.Push("#if" + directive.Substring(5));
 					skip = false;
@@ -125,7 +125,7 @@ internal static class StatementConversion
 			}
 			skip = top == InactiveRegion || top == ActiveRegion || top == ActiveElseOfInactiveRegion || top == InactiveElseOfActiveRegion || outerInactive;
 		}
-		else if (StartsWithWord(directive, "#endif"))
+		else if (LineClassifier.StartsWithWord(directive, "#endif"))
 		{
 			if (conditionalStack.Count == 0)
 			{
@@ -212,7 +212,7 @@ internal static class StatementConversion
 		writeNow = false;
 		proceed = true;
 		string code = line.Trim();
-		string compact = RemoveSpaces(code);
+		string compact = TextTools.RemoveSpaces(code);
 		if (compact.StartsWith("#include<") || compact.StartsWith("#include\""))
 		{
 			if (compact.StartsWith("#include\""))
@@ -252,33 +252,33 @@ internal static class StatementConversion
 		handled = false;
 		string code = line.Trim().TrimEnd(';').Trim();
 		string rest = code.Substring("using".Length).Trim();
-		if (StartsWithWord(rest, "enum"))
+		if (LineClassifier.StartsWithWord(rest, "enum"))
 		{
 			Notes.Add(ConversionNote.UsingEnum);
 			line = Comments.CommentOut(line);
 			return;
 		}
-		if (StartsWithWord(rest, "namespace"))
+		if (LineClassifier.StartsWithWord(rest, "namespace"))
 		{
 			handled = true;
 			return;
 		}
-		int equals = IndexOfCode(rest, "=", 0);
+		int equals = LineTools.IndexOfCode(rest, "=", 0, true, true);
 		if (equals > -1)
 		{
 			string alias = rest.Substring(0, equals).Trim();
 			string target = rest.Substring(equals + 1).Trim();
-			if (StartsWithWord(target, "typename"))
+			if (LineClassifier.StartsWithWord(target, "typename"))
 			{
 				target = target.Substring("typename".Length).Trim();
 			}
-			if (!IsIdentifier(alias))
+			if (!Options.IdentifierValidator.IsValidIdentifier(alias))
 			{
 				return;
 			}
 			for (int i = lineIndex + 1; i < lines.Count; i++)
 			{
-				lines[i] = ReplaceWordInCode(lines[i], alias, target);
+				lines[i] = LineTools.ReplaceWords(lines[i], alias, target, true, true);
 			}
 			handled = true;
 			return;
@@ -321,7 +321,7 @@ internal static class StatementConversion
 			return;
 		}
 		Notes.Add(ConversionNote.AttributesNotConverted);
-		line = GetIndent(line) + attributes.Trim();
+		line = LineTools.GetIndent(line) + attributes.Trim();
 		attributes = "";
 	}
 
@@ -334,11 +334,11 @@ internal static class StatementConversion
 	/// </summary>
 	public static void RemoveQualifiers(ref string line, bool inCodeBlock)
 	{
-		string indent = GetIndent(line);
+		string indent = LineTools.GetIndent(line);
 		string code = line.Trim();
-		if (StartsWithWord(code, "template") && NextCodeChar(code, "template".Length) == '<')
+		if (LineClassifier.StartsWithWord(code, "template") && LineTools.NextNonSpaceChar(code, "template".Length) == '<')
 		{
-			int close = FindClosing(code, code.IndexOf('<'));
+			int close = Parentheses.FindClosing(code, code.IndexOf('<'));
 			if (close > -1 && code.Substring(close + 1).Trim().Length > 0)
 			{
 				code = code.Substring(close + 1).Trim();
@@ -353,7 +353,7 @@ internal static class StatementConversion
 		code = ReplaceInCode(code, " ::", " ");
 		foreach (string convention in CallingConventions)
 		{
-			if (IndexOfWord(code, convention, 0) > -1)
+			if (LineTools.IndexOfWord(code, convention, 0, true) > -1)
 			{
 				Notes.Add(CallingConventionNote(convention));
 				code = RemoveWord(code, convention);
@@ -361,7 +361,7 @@ internal static class StatementConversion
 		}
 		foreach (string qualifier in QualifierWords)
 		{
-			if (IndexOfWord(code, qualifier, 0) > -1)
+			if (LineTools.IndexOfWord(code, qualifier, 0, true) > -1)
 			{
 				if (qualifier == "register")
 				{
@@ -387,7 +387,7 @@ internal static class StatementConversion
 	/// </summary>
 	public static bool SkipMethodHeader(ref string line, List<string> lines, int lineIndex)
 	{
-		string compact = RemoveSpaces(line);
+		string compact = TextTools.RemoveSpaces(line);
 		if (compact.EndsWith("=delete;") || compact.EndsWith("=delete"))
 		{
 			Notes.Add(ConversionNote.NoEquivalentToEqualsDelete);
@@ -400,7 +400,7 @@ internal static class StatementConversion
 			line = Comments.CommentOut(line);
 			return true;
 		}
-		if (StartsWithWord(line.Trim(), "friend"))
+		if (LineClassifier.StartsWithWord(line.Trim(), "friend"))
 		{
 			Notes.Add(ConversionNote.TargetLanguageHasNoConceptOfFriendFunction);
 			if (line.IndexOf('{') > -1 || NextCodeLineIndex(lines, lineIndex) > -1 && lines[NextCodeLineIndex(lines, lineIndex)].Trim().StartsWith("{"))
@@ -425,30 +425,30 @@ internal static class StatementConversion
 	public static bool ConvertSpecialStatement(ref string line, bool inCodeBlock, List<string> lines, int lineIndex)
 	{
 		string code = line.Trim();
-		if (StartsWithWord(code, "static_assert") || StartsWithWord(code, "_Static_assert"))
+		if (LineClassifier.StartsWithWord(code, "static_assert") || LineClassifier.StartsWithWord(code, "_Static_assert"))
 		{
 			int open = code.IndexOf('(');
-			int close = open > -1 ? FindClosing(code, open) : -1;
-			List<string> arguments = close > -1 ? SplitTopLevel(code.Substring(open + 1, close - open - 1), ',') : null;
+			int close = open > -1 ? Parentheses.FindClosing(code, open) : -1;
+			string[] arguments = close > -1 ? LineTools.SplitOutsideBrackets(code.Substring(open + 1, close - open - 1), ',', true) : null;
 			string condition = arguments != null ? arguments[0].Trim() : "";
 			// A condition on types or sizes has no run-time value in Python; it stays a comment.
-			if (condition.Length == 0 || IndexOfWord(condition, "sizeof", 0) > -1 || IndexOfWord(condition, "alignof", 0) > -1 || IndexOfWord(condition, "decltype", 0) > -1 || IndexOfCode(condition, "::", 0) > -1 || IndexOfCode(condition, "<", 0) > -1 && IndexOfCode(condition, ">", 0) > -1)
+			if (condition.Length == 0 || LineTools.IndexOfWord(condition, "sizeof", 0, true) > -1 || LineTools.IndexOfWord(condition, "alignof", 0, true) > -1 || LineTools.IndexOfWord(condition, "decltype", 0, true) > -1 || LineTools.IndexOfCode(condition, "::", 0, true, true) > -1 || LineTools.IndexOfCode(condition, "<", 0, true, true) > -1 && LineTools.IndexOfCode(condition, ">", 0, true, true) > -1)
 			{
 				Notes.Add(ConversionNote.UnconvertedConstruct);
 				line = Comments.CommentOut(line);
 				return true;
 			}
 			Notes.Add(ConversionNote.StaticAssert);
-			line = GetIndent(line) + "assert " + condition + (arguments.Count > 1 ? ", " + arguments[1].Trim() : "");
+			line = LineTools.GetIndent(line) + "assert " + condition + (arguments.Length > 1 ? ", " + arguments[1].Trim() : "");
 			return true;
 		}
-		if (StartsWithWord(code, "asm") || StartsWithWord(code, "__asm") || StartsWithWord(code, "_asm"))
+		if (LineClassifier.StartsWithWord(code, "asm") || LineClassifier.StartsWithWord(code, "__asm") || LineClassifier.StartsWithWord(code, "_asm"))
 		{
 			Notes.Add(ConversionNote.TargetLanguageDoesNotAllowEmbeddedAssemblyInstructions);
 			line = Comments.CommentOut(line);
 			return true;
 		}
-		if (StartsWithWord(code, "lock_guard") || StartsWithWord(code, "scoped_lock") || StartsWithWord(code, "unique_lock"))
+		if (LineClassifier.StartsWithWord(code, "lock_guard") || LineClassifier.StartsWithWord(code, "scoped_lock") || LineClassifier.StartsWithWord(code, "unique_lock"))
 		{
 			Notes.Add(ConversionNote.LockGuardBlock);
 			line = Comments.CommentOut(line);
@@ -457,14 +457,14 @@ internal static class StatementConversion
 		if (inCodeBlock)
 		{
 			string declaration = code;
-			if (StartsWithWord(declaration, "const"))
+			if (LineClassifier.StartsWithWord(declaration, "const"))
 			{
 				declaration = declaration.Substring("const".Length).Trim();
 			}
-			if (StartsWithWord(declaration, "auto"))
+			if (LineClassifier.StartsWithWord(declaration, "auto"))
 			{
 				string rest = declaration.Substring("auto".Length).TrimStart('&', ' ', '\t');
-				int close = rest.StartsWith("[") ? FindClosing(rest, 0) : -1;
+				int close = rest.StartsWith("[") ? Parentheses.FindClosing(rest, 0) : -1;
 				if (close > -1)
 				{
 					Notes.Add(ConversionNote.DecompositionDeclaration);
@@ -478,7 +478,7 @@ internal static class StatementConversion
 					{
 						initializer = initializer.Substring(1, initializer.Length - 2).Trim();
 					}
-					line = GetIndent(line) + names + " = " + initializer;
+					line = LineTools.GetIndent(line) + names + " = " + initializer;
 					return true;
 				}
 			}
@@ -497,9 +497,9 @@ internal static class StatementConversion
 		}
 		foreach (KeyValuePair<string, string> typedef in typedefs)
 		{
-			if (IndexOfWord(line, typedef.Key, 0) > -1)
+			if (LineTools.IndexOfWord(line, typedef.Key, 0, true) > -1)
 			{
-				line = ReplaceWordInCode(line, typedef.Key, typedef.Value);
+				line = LineTools.ReplaceWords(line, typedef.Key, typedef.Value, true, true);
 			}
 		}
 	}
@@ -516,20 +516,20 @@ internal static class StatementConversion
 		foreach (string cast in new[] { "static_cast", "dynamic_cast", "const_cast", "reinterpret_cast" })
 		{
 			int position;
-			while ((position = IndexOfWord(line, cast, 0)) > -1)
+			while ((position = LineTools.IndexOfWord(line, cast, 0, true)) > -1)
 			{
 				int open = IndexOfNonSpace(line, position + cast.Length);
 				if (open == -1 || line[open] != '<')
 				{
 					break;
 				}
-				int close = FindClosing(line, open);
+				int close = Parentheses.FindClosing(line, open);
 				int argumentOpen = close == -1 ? -1 : IndexOfNonSpace(line, close + 1);
 				if (argumentOpen == -1 || line[argumentOpen] != '(')
 				{
 					break;
 				}
-				int argumentClose = FindClosing(line, argumentOpen);
+				int argumentClose = Parentheses.FindClosing(line, argumentOpen);
 				if (argumentClose == -1)
 				{
 					break;
@@ -560,16 +560,16 @@ internal static class StatementConversion
 		}
 		int start = 0;
 		int castOpen;
-		while ((castOpen = IndexOfCode(line, "(", start)) > -1)
+		while ((castOpen = LineTools.IndexOfCode(line, "(", start, true, true)) > -1)
 		{
 			start = castOpen + 1;
-			int castClose = FindClosing(line, castOpen);
+			int castClose = Parentheses.FindClosing(line, castOpen);
 			if (castClose == -1)
 			{
 				break;
 			}
 			string type = NormalizeSpaces(line.Substring(castOpen + 1, castClose - castOpen - 1).Trim());
-			if (!IsBasicType(type) || (castOpen > 0 && IsIdentifierChar(PreviousNonSpace(line, castOpen - 1))))
+			if (!IsBasicType(type) || (castOpen > 0 && LineTools.IsWordCharacter(LineTools.PreviousNonSpaceChar(line, castOpen - 1))))
 			{
 				continue;
 			}
@@ -597,22 +597,22 @@ internal static class StatementConversion
 	{
 		int position;
 		int searchFrom = 0;
-		while ((position = IndexOfWord(line, "new", searchFrom)) > -1)
+		while ((position = LineTools.IndexOfWord(line, "new", searchFrom, true)) > -1)
 		{
 			int typeStart = IndexOfNonSpace(line, position + 3);
-			if (typeStart == -1 || !IsIdentifierChar(line[typeStart]))
+			if (typeStart == -1 || !LineTools.IsWordCharacter(line[typeStart]))
 			{
 				searchFrom = position + 3;
 				continue;
 			}
 			int typeEnd = typeStart;
-			while (typeEnd < line.Length && (IsIdentifierChar(line[typeEnd]) || line[typeEnd] == ':' || line[typeEnd] == '.' || line[typeEnd] == ' ' && IsTypeContinuation(line, typeEnd)))
+			while (typeEnd < line.Length && (LineTools.IsWordCharacter(line[typeEnd]) || line[typeEnd] == ':' || line[typeEnd] == '.' || line[typeEnd] == ' ' && IsTypeContinuation(line, typeEnd)))
 			{
 				typeEnd++;
 			}
 			if (typeEnd < line.Length && line[typeEnd] == '<')
 			{
-				int close = FindClosing(line, typeEnd);
+				int close = Parentheses.FindClosing(line, typeEnd);
 				if (close > -1)
 				{
 					typeEnd = close + 1;
@@ -636,7 +636,7 @@ internal static class StatementConversion
 			int end;
 			if (next > -1 && line[next] == '[')
 			{
-				int close = FindClosing(line, next);
+				int close = Parentheses.FindClosing(line, next);
 				if (close == -1)
 				{
 					break;
@@ -644,9 +644,9 @@ internal static class StatementConversion
 				string size = line.Substring(next + 1, close - next - 1).Trim();
 				end = close;
 				int initializer = IndexOfNonSpace(line, close + 1);
-				if (initializer > -1 && (line[initializer] == '{' || line[initializer] == '(') && FindClosing(line, initializer) > -1)
+				if (initializer > -1 && (line[initializer] == '{' || line[initializer] == '(') && Parentheses.FindClosing(line, initializer) > -1)
 				{
-					int initializerClose = FindClosing(line, initializer);
+					int initializerClose = Parentheses.FindClosing(line, initializer);
 					string values = line.Substring(initializer + 1, initializerClose - initializer - 1).Trim();
 					end = initializerClose;
 					replacement = values.Length == 0 ? "[" + (isPointerArray ? "None" : DefaultValue(type)) + "] * (" + size + ")" : "[" + values + "]";
@@ -658,7 +658,7 @@ internal static class StatementConversion
 			}
 			else if (next > -1 && (line[next] == '(' || line[next] == '{'))
 			{
-				int close = FindClosing(line, next);
+				int close = Parentheses.FindClosing(line, next);
 				if (close == -1)
 				{
 					break;
@@ -684,7 +684,7 @@ internal static class StatementConversion
 	/// </summary>
 	public static bool IsRedundantLine(string line, List<string> lines, int lineIndex)
 	{
-		string compact = RemoveSpaces(line);
+		string compact = TextTools.RemoveSpaces(line);
 		if (compact.Length == 0 || !compact.EndsWith(";"))
 		{
 			return false;
@@ -710,7 +710,7 @@ internal static class StatementConversion
 	/// </summary>
 	public static void ConvertIncrements(ref string line)
 	{
-		string indent = GetIndent(line);
+		string indent = LineTools.GetIndent(line);
 		string code = line.Trim();
 		bool hasSemicolon = code.EndsWith(";");
 		string statement = code.TrimEnd(';').Trim();
@@ -742,9 +742,9 @@ internal static class StatementConversion
 		string[,] alternativeTokens = { { "not_eq", "!=" }, { "bitand", "&" }, { "bitor", "|" }, { "xor_eq", "^=" }, { "xor", "^" }, { "compl", "~" }, { "and_eq", "&=" }, { "or_eq", "|=" } };
 		for (int i = 0; i < alternativeTokens.GetLength(0); i++)
 		{
-			if (IndexOfWord(line, alternativeTokens[i, 0], 0) > -1)
+			if (LineTools.IndexOfWord(line, alternativeTokens[i, 0], 0, true) > -1)
 			{
-				line = ReplaceWordInCode(line, alternativeTokens[i, 0], alternativeTokens[i, 1]);
+				line = LineTools.ReplaceWords(line, alternativeTokens[i, 0], alternativeTokens[i, 1], true, true);
 			}
 		}
 		StringBuilder result = new StringBuilder();
@@ -753,12 +753,12 @@ internal static class StatementConversion
 			char c = line[i];
 			if (c == '"' || (c == '\'' && !(i > 0 && char.IsDigit(line[i - 1]))))
 			{
-				int end = SkipLiteral(line, i);
+				int end = LineClassifier.SkipLiteral(line, i);
 				result.Append(line, i, end - i + 1);
 				i = end;
 				continue;
 			}
-			if (char.IsDigit(c) && (i == 0 || !IsIdentifierChar(line[i - 1]) && line[i - 1] != '.'))
+			if (char.IsDigit(c) && (i == 0 || !LineTools.IsWordCharacter(line[i - 1]) && line[i - 1] != '.'))
 			{
 				int end = i;
 				while (end < line.Length && (char.IsLetterOrDigit(line[end]) || line[end] == '\'' || line[end] == '.' || line[end] == '_'))
@@ -807,7 +807,7 @@ internal static class StatementConversion
 			string condition = line.Substring(start, question - start).Trim();
 			string whenTrue = line.Substring(question + 1, colon - question - 1).Trim();
 			string whenFalse = line.Substring(colon + 1, end - colon - 1).Trim();
-			if (condition.StartsWith("(") && FindClosing(condition, 0) == condition.Length - 1)
+			if (condition.StartsWith("(") && Parentheses.FindClosing(condition, 0) == condition.Length - 1)
 			{
 				condition = condition.Substring(1, condition.Length - 2).Trim();
 			}
@@ -832,11 +832,11 @@ internal static class StatementConversion
 	{
 		writeNow = false;
 		string code = line.Trim();
-		string indent = GetIndent(line);
-		if (StartsWithWord(code, "va_list"))
+		string indent = LineTools.GetIndent(line);
+		if (LineClassifier.StartsWithWord(code, "va_list"))
 		{
 			string name = code.Substring("va_list".Length).Trim().TrimEnd(';').Trim();
-			if (!alreadyWritten && IsIdentifier(name))
+			if (!alreadyWritten && Options.IdentifierValidator.IsValidIdentifier(name))
 			{
 				line = indent + name + " = iter(" + VariableArgumentsName + ")";
 				alreadyWritten = true;
@@ -844,26 +844,26 @@ internal static class StatementConversion
 			}
 			return;
 		}
-		if (StartsWithWord(code, "va_start") || StartsWithWord(code, "va_end"))
+		if (LineClassifier.StartsWithWord(code, "va_start") || LineClassifier.StartsWithWord(code, "va_end"))
 		{
 			int open = code.IndexOf('(');
-			int comma = open > -1 ? IndexOfCode(code, ",", open) : -1;
+			int comma = open > -1 ? LineTools.IndexOfCode(code, ",", open, true, true) : -1;
 			string name = comma > -1 ? code.Substring(open + 1, comma - open - 1).Trim() : "";
-			line = StartsWithWord(code, "va_start") && IsIdentifier(name) ? indent + name + " = iter(" + VariableArgumentsName + ")" : "";
+			line = LineClassifier.StartsWithWord(code, "va_start") && Options.IdentifierValidator.IsValidIdentifier(name) ? indent + name + " = iter(" + VariableArgumentsName + ")" : "";
 			writeNow = true;
 			return;
 		}
 		int position;
-		while ((position = IndexOfWord(line, "va_arg", 0)) > -1)
+		while ((position = LineTools.IndexOfWord(line, "va_arg", 0, true)) > -1)
 		{
 			int open = IndexOfNonSpace(line, position + "va_arg".Length);
-			int close = open > -1 && line[open] == '(' ? FindClosing(line, open) : -1;
+			int close = open > -1 && line[open] == '(' ? Parentheses.FindClosing(line, open) : -1;
 			if (close == -1)
 			{
 				return;
 			}
 			string arguments = line.Substring(open + 1, close - open - 1);
-			int comma = IndexOfCode(arguments, ",", 0);
+			int comma = LineTools.IndexOfCode(arguments, ",", 0, true, true);
 			string list = comma > -1 ? arguments.Substring(0, comma).Trim() : arguments.Trim();
 			line = line.Substring(0, position) + "next(" + list + ")" + line.Substring(close + 1);
 		}
@@ -886,13 +886,13 @@ internal static class StatementConversion
 					result.Append(c);
 					continue;
 				}
-				int end = SkipLiteral(line, i);
+				int end = LineClassifier.SkipLiteral(line, i);
 				string literal = line.Substring(i, end - i + 1).Replace("\\?", "?");
 				// The prefix is the identifier text just written before the quote.
 				string written = result.ToString();
 				foreach (string prefix in new[] { "u8", "L", "u", "U" })
 				{
-					if (written.EndsWith(prefix) && (written.Length == prefix.Length || !IsIdentifierChar(written[written.Length - prefix.Length - 1])))
+					if (written.EndsWith(prefix) && (written.Length == prefix.Length || !LineTools.IsWordCharacter(written[written.Length - prefix.Length - 1])))
 					{
 						result.Length -= prefix.Length;
 						break;
@@ -936,12 +936,12 @@ internal static class StatementConversion
 		}
 		// The variable of a converted for loop ("for i in range(...):") is a local as well.
 		string code = line.Trim();
-		int inKeyword = IndexOfWord(code, "in", 0);
-		if (StartsWithWord(code, "for") && inKeyword > -1)
+		int inKeyword = LineTools.IndexOfWord(code, "in", 0, true);
+		if (LineClassifier.StartsWithWord(code, "for") && inKeyword > -1)
 		{
 			foreach (string name in code.Substring(3, inKeyword - 3).Split(','))
 			{
-				if (IsIdentifier(name.Trim()))
+				if (Options.IdentifierValidator.IsValidIdentifier(name.Trim()))
 				{
 					localNames.Add(name.Trim());
 				}
@@ -964,7 +964,10 @@ internal static class StatementConversion
 		{
 			return;
 		}
-		line = QualifyNames(line, staticMembers, memberClassName, false);
+		// A nested class is reached through its enclosing classes, and the classes that replace
+		// namespaces ("ns.Outer.Inner.count").
+		string typeName = TypeScope.Current.CurrentTypePath;
+		line = QualifyNames(line, staticMembers, typeName.EndsWith("." + memberClassName) ? typeName : memberClassName, false);
 	}
 
 	/// <summary>
@@ -974,11 +977,11 @@ internal static class StatementConversion
 	{
 		line = ReplaceInCode(line, "->", ".");
 		int position = 0;
-		while ((position = IndexOfCode(line, "(*", position)) > -1)
+		while ((position = LineTools.IndexOfCode(line, "(*", position, true, true)) > -1)
 		{
-			int close = FindClosing(line, position);
+			int close = Parentheses.FindClosing(line, position);
 			string inner = close > -1 ? line.Substring(position + 2, close - position - 2).Trim() : "";
-			if (close > -1 && close + 1 < line.Length && line[close + 1] == '.' && IsIdentifier(inner.Replace(".", "")))
+			if (close > -1 && close + 1 < line.Length && line[close + 1] == '.' && Options.IdentifierValidator.IsValidIdentifier(inner.Replace(".", "")))
 			{
 				line = line.Substring(0, position) + inner + line.Substring(close + 1);
 			}
@@ -987,13 +990,13 @@ internal static class StatementConversion
 				position++;
 			}
 		}
-		if (IndexOfWord(line, "nullptr", 0) > -1)
+		if (LineTools.IndexOfWord(line, "nullptr", 0, true) > -1)
 		{
-			line = ReplaceWordInCode(line, "nullptr", "None");
+			line = LineTools.ReplaceWords(line, "nullptr", "None", true, true);
 		}
-		if (IndexOfWord(line, "NULL", 0) > -1)
+		if (LineTools.IndexOfWord(line, "NULL", 0, true) > -1)
 		{
-			line = ReplaceWordInCode(line, "NULL", "None");
+			line = LineTools.ReplaceWords(line, "NULL", "None", true, true);
 		}
 	}
 
@@ -1004,23 +1007,23 @@ internal static class StatementConversion
 	public static void ConvertArrays(ref string line)
 	{
 		int position = 0;
-		while ((position = IndexOfWord(line, "sizeof", position)) > -1)
+		while ((position = LineTools.IndexOfWord(line, "sizeof", position, true)) > -1)
 		{
 			int open = IndexOfNonSpace(line, position + "sizeof".Length);
-			int close = open > -1 && line[open] == '(' ? FindClosing(line, open) : -1;
+			int close = open > -1 && line[open] == '(' ? Parentheses.FindClosing(line, open) : -1;
 			if (close == -1)
 			{
 				break;
 			}
 			string array = line.Substring(open + 1, close - open - 1).Trim();
 			int slash = IndexOfNonSpace(line, close + 1);
-			if (slash > -1 && line[slash] == '/' && IsIdentifier(array))
+			if (slash > -1 && line[slash] == '/' && Options.IdentifierValidator.IsValidIdentifier(array))
 			{
 				int divisor = IndexOfNonSpace(line, slash + 1);
 				if (divisor > -1 && string.CompareOrdinal(line, divisor, "sizeof", 0, 6) == 0)
 				{
 					int divisorOpen = IndexOfNonSpace(line, divisor + 6);
-					int divisorClose = divisorOpen > -1 && line[divisorOpen] == '(' ? FindClosing(line, divisorOpen) : -1;
+					int divisorClose = divisorOpen > -1 && line[divisorOpen] == '(' ? Parentheses.FindClosing(line, divisorOpen) : -1;
 					if (divisorClose > -1)
 					{
 						line = line.Substring(0, position) + "len(" + array + ")" + line.Substring(divisorClose + 1);
@@ -1032,16 +1035,16 @@ internal static class StatementConversion
 			position = close;
 		}
 		position = 0;
-		while ((position = IndexOfWord(line, "size", position)) > -1)
+		while ((position = LineTools.IndexOfWord(line, "size", position, true)) > -1)
 		{
 			bool isQualified = position >= 5 && line.Substring(position - 5, 5) == "std::";
 			bool isMember = position > 0 && line[position - 1] == '.';
 			int open = IndexOfNonSpace(line, position + 4);
-			if (!isMember && open > -1 && line[open] == '(' && (isQualified || position == 0 || !IsIdentifierChar(line[position - 1])))
+			if (!isMember && open > -1 && line[open] == '(' && (isQualified || position == 0 || !LineTools.IsWordCharacter(line[position - 1])))
 			{
-				int close = FindClosing(line, open);
+				int close = Parentheses.FindClosing(line, open);
 				string argument = close > -1 ? line.Substring(open + 1, close - open - 1).Trim() : "";
-				if (argument.Length > 0 && IndexOfCode(argument, ",", 0) == -1)
+				if (argument.Length > 0 && LineTools.IndexOfCode(argument, ",", 0, true, true) == -1)
 				{
 					int start = isQualified ? position - 5 : position;
 					line = line.Substring(0, start) + "len(" + argument + ")" + line.Substring(close + 1);
@@ -1052,17 +1055,17 @@ internal static class StatementConversion
 			position += 4;
 		}
 		string code = line.Trim();
-		if (StartsWithWord(code, "memset") && code.EndsWith(";"))
+		if (LineClassifier.StartsWithWord(code, "memset") && code.EndsWith(";"))
 		{
 			int open = code.IndexOf('(');
-			int close = FindClosing(code, open);
+			int close = Parentheses.FindClosing(code, open);
 			if (close > -1)
 			{
-				List<string> arguments = SplitTopLevel(code.Substring(open + 1, close - open - 1), ',');
-				if (arguments.Count == 3)
+				string[] arguments = LineTools.SplitOutsideBrackets(code.Substring(open + 1, close - open - 1), ',', true);
+				if (arguments.Length == 3)
 				{
 					string array = arguments[0].Trim();
-					line = GetIndent(line) + array + "[:] = [" + arguments[1].Trim() + "] * len(" + array + ")";
+					line = LineTools.GetIndent(line) + array + "[:] = [" + arguments[1].Trim() + "] * len(" + array + ")";
 				}
 			}
 		}
@@ -1080,17 +1083,17 @@ internal static class StatementConversion
 			char c = line[i];
 			if (c == '"')
 			{
-				int end = SkipLiteral(line, i);
+				int end = LineClassifier.SkipLiteral(line, i);
 				result.Append(line, i, end - i + 1);
 				i = end;
 				continue;
 			}
 			if (c == '\'' && !(i > 0 && char.IsLetterOrDigit(line[i - 1])))
 			{
-				int end = SkipLiteral(line, i);
+				int end = LineClassifier.SkipLiteral(line, i);
 				string literal = line.Substring(i, end - i + 1);
-				char before = PreviousNonSpace(line, i - 1);
-				char after = end + 1 < line.Length ? NextCodeChar(line, end + 1) : '\0';
+				char before = LineTools.PreviousNonSpaceChar(line, i - 1);
+				char after = end + 1 < line.Length ? LineTools.NextNonSpaceChar(line, end + 1) : '\0';
 				bool afterIsArithmetic = (after == '+' || after == '-') && !(end + 2 < line.Length && (line[IndexOfNonSpace(line, end + 1) + 1] == '=' || line[IndexOfNonSpace(line, end + 1) + 1] == after));
 				bool beforeIsArithmetic = (before == '+' || before == '-') && IndexOfNonSpace(line, 0) < i && !IsAssignmentOperatorBefore(line, i);
 				if (beforeIsArithmetic || afterIsArithmetic)
@@ -1120,7 +1123,7 @@ internal static class StatementConversion
 	public static void ConvertDelete(ref string line)
 	{
 		string code = line.Trim();
-		if (!StartsWithWord(code, "delete"))
+		if (!LineClassifier.StartsWithWord(code, "delete"))
 		{
 			return;
 		}
@@ -1134,7 +1137,7 @@ internal static class StatementConversion
 		{
 			return;
 		}
-		line = GetIndent(line) + target + " = None";
+		line = LineTools.GetIndent(line) + target + " = None";
 	}
 
 	/// <summary>
@@ -1154,15 +1157,15 @@ internal static class StatementConversion
 			line = line.Replace(valueField + valueField, valueField);
 		}
 		int position = 0;
-		while ((position = IndexOfCode(line, "&", position)) > -1)
+		while ((position = LineTools.IndexOfCode(line, "&", position, true, true)) > -1)
 		{
 			bool isOperator = position + 1 < line.Length && line[position + 1] == '&' || position > 0 && line[position - 1] == '&';
 			int nameEnd = position + 1;
-			while (nameEnd < line.Length && IsIdentifierChar(line[nameEnd]))
+			while (nameEnd < line.Length && LineTools.IsWordCharacter(line[nameEnd]))
 			{
 				nameEnd++;
 			}
-			if (!isOperator && nameEnd > position + 1 && string.CompareOrdinal(line, nameEnd, valueField, 0, valueField.Length) == 0 && !IsIdentifierChar(PreviousNonSpace(line, position - 1)))
+			if (!isOperator && nameEnd > position + 1 && string.CompareOrdinal(line, nameEnd, valueField, 0, valueField.Length) == 0 && !LineTools.IsWordCharacter(LineTools.PreviousNonSpaceChar(line, position - 1)))
 			{
 				line = line.Substring(0, position) + line.Substring(position + 1, nameEnd - position - 1) + line.Substring(nameEnd + valueField.Length);
 			}
@@ -1180,7 +1183,7 @@ internal static class StatementConversion
 	/// </summary>
 	public static void ConvertStreams(ref string line)
 	{
-		string indent = GetIndent(line);
+		string indent = LineTools.GetIndent(line);
 		string code = line.Trim();
 		if (!code.EndsWith(";"))
 		{
@@ -1188,18 +1191,18 @@ internal static class StatementConversion
 		}
 		string statement = code.TrimEnd(';').Trim();
 		string plainStatement = statement.StartsWith("std::") ? statement.Substring(5) : statement;
-		if (StartsWithWord(plainStatement, "getline"))
+		if (LineClassifier.StartsWithWord(plainStatement, "getline"))
 		{
 			int open = plainStatement.IndexOf('(');
-			int close = FindClosing(plainStatement, open);
-			List<string> arguments = close > -1 ? SplitTopLevel(plainStatement.Substring(open + 1, close - open - 1), ',') : null;
-			if (arguments != null && arguments.Count == 2 && Array.IndexOf(InputStreams, StripStd(arguments[0].Trim())) > -1 && close == plainStatement.Length - 1)
+			int close = Parentheses.FindClosing(plainStatement, open);
+			string[] arguments = close > -1 ? LineTools.SplitOutsideBrackets(plainStatement.Substring(open + 1, close - open - 1), ',', true) : null;
+			if (arguments != null && arguments.Length == 2 && Array.IndexOf(InputStreams, StripStd(arguments[0].Trim())) > -1 && close == plainStatement.Length - 1)
 			{
 				line = indent + arguments[1].Trim() + " = input()";
 			}
 			return;
 		}
-		string stream = FirstIdentifier(plainStatement);
+		string stream = IdentifierTools.FirstWord(plainStatement, 0);
 		bool isOutput = Array.IndexOf(OutputStreams, stream) > -1;
 		bool isInput = Array.IndexOf(InputStreams, stream) > -1;
 		if (!isOutput && !isInput)
@@ -1247,7 +1250,7 @@ internal static class StatementConversion
 		{
 			return false;
 		}
-		line = GetIndent(line) + "pass";
+		line = LineTools.GetIndent(line) + "pass";
 		return true;
 	}
 
@@ -1262,7 +1265,7 @@ internal static class StatementConversion
 			char c = line[i];
 			if (c == '"' || c == '\'')
 			{
-				int end = SkipLiteral(line, i);
+				int end = LineClassifier.SkipLiteral(line, i);
 				result.Append(line, i, end - i + 1);
 				i = end;
 				continue;
@@ -1294,17 +1297,17 @@ internal static class StatementConversion
 	/// </summary>
 	public static void AdjustLineType(ref string line, ref LineType lineType, List<string> lines, int lineIndex)
 	{
-		string indent = GetIndent(line);
+		string indent = LineTools.GetIndent(line);
 		string code = line.Trim();
-		int open = IndexOfCode(code, "(", 0);
-		if (open > -1 && FindClosing(code, open) == -1)
+		int open = LineTools.IndexOfCode(code, "(", 0, true, true);
+		if (open > -1 && Parentheses.FindClosing(code, open) == -1)
 		{
 			// The parameter list goes on over the next lines.
 			int next = lineIndex + 1;
-			while (next < lines.Count && next <= lineIndex + 30 && FindClosing(code, open) == -1)
+			while (next < lines.Count && next <= lineIndex + 30 && Parentheses.FindClosing(code, open) == -1)
 			{
 				string nextCode = lines[next];
-				int comment = IndexOfCode(nextCode, "//", 0);
+				int comment = LineTools.IndexOfLineComment(nextCode);
 				if (comment > -1)
 				{
 					nextCode = nextCode.Substring(0, comment);
@@ -1318,7 +1321,7 @@ internal static class StatementConversion
 		{
 			string body = code.Substring(brace);
 			code = code.Substring(0, brace).TrimEnd();
-			int close = FindClosing(body, 0);
+			int close = Parentheses.FindClosing(body, 0);
 			List<string> bodyLines = new List<string>();
 			bodyLines.Add(indent + "{");
 			if (close > -1)
@@ -1332,7 +1335,7 @@ internal static class StatementConversion
 				}
 				while (rest.Length > 0)
 				{
-					int end = EndOfStatement(rest);
+					int end = LineClassifier.EndOfStatement(rest);
 					bodyLines.Add(indent + OutputFormat.IndentUnit + rest.Substring(0, end + 1).Trim());
 					rest = rest.Substring(end + 1).Trim();
 				}
@@ -1352,7 +1355,7 @@ internal static class StatementConversion
 			code = NormalizeOperatorName(code);
 		}
 		line = indent + code;
-		if (brace > -1 || lines[lineIndex].Trim() != code && FindClosing(lines[lineIndex], lines[lineIndex].IndexOf('(')) == -1)
+		if (brace > -1 || lines[lineIndex].Trim() != code && Parentheses.FindClosing(lines[lineIndex], lines[lineIndex].IndexOf('(')) == -1)
 		{
 			lines[lineIndex] = line;
 		}
@@ -1363,7 +1366,7 @@ internal static class StatementConversion
 			int bodyClose = NextCodeLineIndex(lines, bodyOpen);
 			if (bodyClose > -1 && lines[bodyClose].Trim().StartsWith("}"))
 			{
-				lines.Insert(bodyOpen + 1, GetIndent(lines[bodyOpen]) + OutputFormat.IndentUnit + ";");
+				lines.Insert(bodyOpen + 1, LineTools.GetIndent(lines[bodyOpen]) + OutputFormat.IndentUnit + ";");
 			}
 		}
 		if (lineType == LineType.MethodHeader || lineType == LineType.MethodHeaderDeclaration)
@@ -1380,14 +1383,14 @@ internal static class StatementConversion
 	/// </summary>
 	private static string NormalizeOperatorName(string code)
 	{
-		int position = IndexOfWord(code, "operator", 0);
+		int position = LineTools.IndexOfWord(code, "operator", 0, true);
 		int symbolStart = position == -1 ? -1 : IndexOfNonSpace(code, position + "operator".Length);
-		if (symbolStart == -1 || IsIdentifierChar(code[symbolStart]))
+		if (symbolStart == -1 || LineTools.IsWordCharacter(code[symbolStart]))
 		{
 			return code;
 		}
 		string rest = code.Substring(symbolStart);
-		string compact = RemoveSpaces(rest);
+		string compact = TextTools.RemoveSpaces(rest);
 		string symbol;
 		int symbolEnd;
 		if (compact.StartsWith("()") || compact.StartsWith("[]"))
@@ -1402,7 +1405,7 @@ internal static class StatementConversion
 			{
 				return code;
 			}
-			symbol = RemoveSpaces(code.Substring(symbolStart, symbolEnd - symbolStart));
+			symbol = TextTools.RemoveSpaces(code.Substring(symbolStart, symbolEnd - symbolStart));
 		}
 		return code.Substring(0, position) + "operator " + symbol + code.Substring(symbolEnd);
 	}
@@ -1441,7 +1444,7 @@ internal static class StatementConversion
 			ReadClassMembers(className, lines, lineIndex);
 		}
 		localNames.Clear();
-		bool isAbstract = lineType == LineType.AbstractMethodHeader || RemoveSpaces(code).EndsWith("=0;");
+		bool isAbstract = lineType == LineType.AbstractMethodHeader || TextTools.RemoveSpaces(code).EndsWith("=0;");
 		bool isBodyless = code.EndsWith(";") && !isMethodStart && !isAbstract;
 		if (!isBodyless)
 		{
@@ -1464,7 +1467,7 @@ internal static class StatementConversion
 		int bodyOpen = NextCodeLineIndex(lines, definition);
 		string definitionLine = lines[definition];
 		bool braceOnHeader = FindBodyBrace(definitionLine.Trim()) > -1;
-		int bodyClose = braceOnHeader ? FindClosingBraceLine(lines, definition) : FindClosingBraceLine(lines, bodyOpen);
+		int bodyClose = braceOnHeader ? BraceTools.FindClosingBrace(lines, definition) : bodyOpen < 0 ? -1 : BraceTools.FindClosingBrace(lines, bodyOpen);
 		if (bodyClose == -1)
 		{
 			isPrototype = true;
@@ -1472,14 +1475,14 @@ internal static class StatementConversion
 			implementationNotFound = true;
 			return;
 		}
-		string indent = GetIndent(line);
+		string indent = LineTools.GetIndent(line);
 		string directive = EnclosingDirective(lines, definition);
 		if (directive.Length > 0 && !conditionalStack.Contains(directive))
 		{
 			insertedLines.Add(directive);
 			wrapInConditional = true;
 		}
-		string sourceIndent = GetIndent(definitionLine);
+		string sourceIndent = LineTools.GetIndent(definitionLine);
 		for (int i = definition; i <= bodyClose; i++)
 		{
 			string definitionText = lines[i];
@@ -1502,33 +1505,33 @@ internal static class StatementConversion
 	/// </summary>
 	private static string MergeDeclarationIntoDefinition(string declaration, string definition)
 	{
-		if (IndexOfWord(declaration, "static", 0) > -1 && IndexOfWord(definition, "static", 0) == -1)
+		if (LineTools.IndexOfWord(declaration, "static", 0, true) > -1 && LineTools.IndexOfWord(definition, "static", 0, true) == -1)
 		{
 			definition = "static " + definition;
 		}
-		int declarationOpen = IndexOfCode(declaration, "(", 0);
-		int declarationClose = declarationOpen > -1 ? FindClosing(declaration, declarationOpen) : -1;
-		int definitionOpen = IndexOfCode(definition, "(", 0);
-		int definitionClose = definitionOpen > -1 ? FindClosing(definition, definitionOpen) : -1;
-		if (declarationClose == -1 || definitionClose == -1 || IndexOfCode(declaration.Substring(declarationOpen, declarationClose - declarationOpen), "=", 0) == -1)
+		int declarationOpen = LineTools.IndexOfCode(declaration, "(", 0, true, true);
+		int declarationClose = declarationOpen > -1 ? Parentheses.FindClosing(declaration, declarationOpen) : -1;
+		int definitionOpen = LineTools.IndexOfCode(definition, "(", 0, true, true);
+		int definitionClose = definitionOpen > -1 ? Parentheses.FindClosing(definition, definitionOpen) : -1;
+		if (declarationClose == -1 || definitionClose == -1 || LineTools.IndexOfCode(declaration.Substring(declarationOpen, declarationClose - declarationOpen), "=", 0, true, true) == -1)
 		{
 			return definition;
 		}
-		List<string> declared = SplitTopLevel(declaration.Substring(declarationOpen + 1, declarationClose - declarationOpen - 1), ',');
-		List<string> defined = SplitTopLevel(definition.Substring(definitionOpen + 1, definitionClose - definitionOpen - 1), ',');
-		if (declared.Count != defined.Count)
+		string[] declared = LineTools.SplitOutsideBrackets(declaration.Substring(declarationOpen + 1, declarationClose - declarationOpen - 1), ',', true);
+		string[] defined = LineTools.SplitOutsideBrackets(definition.Substring(definitionOpen + 1, definitionClose - definitionOpen - 1), ',', true);
+		if (declared.Length != defined.Length)
 		{
 			return definition;
 		}
-		for (int i = 0; i < declared.Count; i++)
+		for (int i = 0; i < declared.Length; i++)
 		{
-			int equals = IndexOfCode(declared[i], "=", 0);
-			if (equals > -1 && IndexOfCode(defined[i], "=", 0) == -1)
+			int equals = LineTools.IndexOfCode(declared[i], "=", 0, true, true);
+			if (equals > -1 && LineTools.IndexOfCode(defined[i], "=", 0, true, true) == -1)
 			{
 				defined[i] = defined[i].TrimEnd() + " = " + declared[i].Substring(equals + 1).Trim();
 			}
 		}
-		return definition.Substring(0, definitionOpen + 1) + string.Join(",", defined.ToArray()) + definition.Substring(definitionClose);
+		return definition.Substring(0, definitionOpen + 1) + string.Join(",", defined) + definition.Substring(definitionClose);
 	}
 
 	/// <summary>
@@ -1543,10 +1546,10 @@ internal static class StatementConversion
 			line = Comments.CommentOut(line);
 			return;
 		}
-		string indent = GetIndent(line);
+		string indent = LineTools.GetIndent(line);
 		string code = NormalizeSpaces(line.Trim());
 		code = code.Replace("( *", "(*").Replace("(* ", "(*").Replace(" )", ")");
-		int equals = IndexOfCode(code, "=", 0);
+		int equals = LineTools.IndexOfCode(code, "=", 0, true, true);
 		if (equals > -1)
 		{
 			string value = code.Substring(equals + 1).Trim();
@@ -1574,7 +1577,7 @@ internal static class StatementConversion
 			char c = line[i];
 			if (c == '"' || c == '\'')
 			{
-				i = SkipLiteral(line, i);
+				i = LineClassifier.SkipLiteral(line, i);
 			}
 			else if (c == '(')
 			{
@@ -1599,7 +1602,7 @@ internal static class StatementConversion
 	/// </summary>
 	public static void ParseMethodSignature(ref string line, LineType lineType, bool recordParameters, List<string> lines, int lineIndex, string className, out bool isPrototype, out string methodName, out bool isAbstract, out bool isConstructor, bool implementationNotFound, out bool isConst, out bool isVirtual, out bool hasByRefParameters)
 	{
-		string indent = GetIndent(line);
+		string indent = LineTools.GetIndent(line);
 		string code = line.Trim();
 		isConst = false;
 		isVirtual = false;
@@ -1615,7 +1618,7 @@ internal static class StatementConversion
 		}
 		methodName = LineClassifier.GetMethodName(code);
 		string qualifier = "";
-		int nameIndex = IndexOfCode(code, "(", 0);
+		int nameIndex = LineTools.IndexOfCode(code, "(", 0, true, true);
 		if (methodName.Length > 0 && !methodName.StartsWith("operator") && nameIndex > -1)
 		{
 			string beforeParameters = code.Substring(0, nameIndex).TrimEnd();
@@ -1623,7 +1626,7 @@ internal static class StatementConversion
 			if (separator > -1 && beforeParameters.EndsWith(methodName.TrimStart('~')) && separator + 2 >= beforeParameters.Length - methodName.Length)
 			{
 				int qualifierStart = separator;
-				while (qualifierStart > 0 && (IsIdentifierChar(beforeParameters[qualifierStart - 1]) || beforeParameters[qualifierStart - 1] == ':'))
+				while (qualifierStart > 0 && (LineTools.IsWordCharacter(beforeParameters[qualifierStart - 1]) || beforeParameters[qualifierStart - 1] == ':'))
 				{
 					qualifierStart--;
 				}
@@ -1632,40 +1635,40 @@ internal static class StatementConversion
 			}
 		}
 		string ownerName = qualifier.Length > 0 ? LastSegment(qualifier) : className;
-		isAbstract = lineType == LineType.AbstractMethodHeader || RemoveSpaces(code).EndsWith("=0;") || RemoveSpaces(code).EndsWith("=0");
+		isAbstract = lineType == LineType.AbstractMethodHeader || TextTools.RemoveSpaces(code).EndsWith("=0;") || TextTools.RemoveSpaces(code).EndsWith("=0");
 		isConstructor = methodName.Length > 0 && methodName == ownerName;
 		isPrototype = code.EndsWith(";") && !isAbstract && NextCodeLineIndex(lines, lineIndex) > -1 && !lines[NextCodeLineIndex(lines, lineIndex)].Trim().StartsWith("{");
-		int open = IndexOfCode(code, "(", 0);
-		int close = open > -1 ? FindClosing(code, open) : -1;
+		int open = LineTools.IndexOfCode(code, "(", 0, true, true);
+		int close = open > -1 ? Parentheses.FindClosing(code, open) : -1;
 		if (methodName == "operator ()" && close > -1)
 		{
-			open = IndexOfCode(code, "(", close + 1);
-			close = open > -1 ? FindClosing(code, open) : -1;
+			open = LineTools.IndexOfCode(code, "(", close + 1, true, true);
+			close = open > -1 ? Parentheses.FindClosing(code, open) : -1;
 		}
 		string afterParameters = close > -1 ? code.Substring(close + 1) : "";
-		isConst = IndexOfWord(afterParameters, "const", 0) > -1;
-		isVirtual = IndexOfWord(code, "virtual", 0) > -1 || IndexOfWord(afterParameters, "override", 0) > -1;
+		isConst = LineTools.IndexOfWord(afterParameters, "const", 0, true) > -1;
+		isVirtual = LineTools.IndexOfWord(code, "virtual", 0, true) > -1 || LineTools.IndexOfWord(afterParameters, "override", 0, true) > -1;
 		if (close > -1)
 		{
-			foreach (string part in SplitTopLevel(code.Substring(open + 1, close - open - 1), ','))
+			foreach (string part in LineTools.SplitOutsideBrackets(code.Substring(open + 1, close - open - 1), ',', true))
 			{
 				string parameter = part.Trim();
-				int equals = IndexOfCode(parameter, "=", 0);
+				int equals = LineTools.IndexOfCode(parameter, "=", 0, true, true);
 				if (equals > -1)
 				{
 					parameter = parameter.Substring(0, equals).Trim();
 				}
 				if (recordParameters)
 				{
-					string name = LastIdentifier(parameter);
+					string name = IdentifierTools.LastWord(parameter, -1);
 					if (name.Length > 0 && name != parameter)
 					{
 						localNames.Add(name);
 					}
 				}
-				int ampersand = IndexOfCode(parameter, "&", 0);
+				int ampersand = LineTools.IndexOfCode(parameter, "&", 0, true, true);
 				bool isReference = ampersand > -1 && !parameter.Contains("&&");
-				if (isReference && IndexOfWord(parameter, "const", 0) == -1)
+				if (isReference && LineTools.IndexOfWord(parameter, "const", 0, true) == -1)
 				{
 					hasByRefParameters = true;
 				}
@@ -1692,7 +1695,7 @@ internal static class StatementConversion
 			return false;
 		}
 		string header = lines[lineIndex];
-		int commentStart = IndexOfCode(header, "//", 0);
+		int commentStart = LineTools.IndexOfLineComment(header);
 		if (commentStart > -1)
 		{
 			header = header.Substring(0, commentStart);
@@ -1750,20 +1753,20 @@ internal static class StatementConversion
 	public static void RemoveTypeModifiers(ref string line, string typeKeyword, string typeName, out bool hadUnconvertedModifiers)
 	{
 		hadUnconvertedModifiers = false;
-		string indent = GetIndent(line);
+		string indent = LineTools.GetIndent(line);
 		string code = line.Trim();
-		if (StartsWithWord(code, "typedef"))
+		if (LineClassifier.StartsWithWord(code, "typedef"))
 		{
 			code = code.Substring("typedef".Length).Trim();
 		}
-		int keyword = IndexOfWord(code, typeKeyword, 0);
+		int keyword = LineTools.IndexOfWord(code, typeKeyword, 0, true);
 		if (keyword == -1)
 		{
 			line = indent + code;
 			return;
 		}
 		int afterKeyword = keyword + typeKeyword.Length;
-		int nameIndex = typeName.Length > 0 ? IndexOfWord(code, typeName, afterKeyword) : -1;
+		int nameIndex = typeName.Length > 0 ? LineTools.IndexOfWord(code, typeName, afterKeyword, true) : -1;
 		if (nameIndex == -1)
 		{
 			int stop = code.IndexOfAny(new[] { '{', ':', ';' }, afterKeyword);
@@ -1801,19 +1804,19 @@ internal static class StatementConversion
 		{
 			TypeCollector.Add(typeName);
 		}
-		string indent = GetIndent(line);
+		string indent = LineTools.GetIndent(line);
 		string code = line.Trim();
-		int keyword = IndexOfWord(code, typeKeyword, 0);
-		if (keyword > 0 && (hasAccessSpecifier || IsIdentifier(code.Substring(0, keyword).Replace(" ", ""))))
+		int keyword = LineTools.IndexOfWord(code, typeKeyword, 0, true);
+		if (keyword > 0 && (hasAccessSpecifier || Options.IdentifierValidator.IsValidIdentifier(code.Substring(0, keyword).Replace(" ", ""))))
 		{
 			code = code.Substring(keyword);
 		}
-		code = ReplaceWordInCode(code, "ref", "");
-		code = ReplaceWordInCode(code, "value", "");
+		code = LineTools.ReplaceWords(code, "ref", "", true, true);
+		code = LineTools.ReplaceWords(code, "value", "", true, true);
 		// The header ends before its opening brace: a brace at the end is put on a line of its
 		// own by the brace handling of the caller, and a body on the same line was moved to lines
 		// of its own when the header was classified.
-		int brace = IndexOfCode(code, "{", 0);
+		int brace = LineTools.IndexOfCode(code, "{", 0, true, true);
 		if (brace > -1)
 		{
 			code = code.Substring(0, brace).TrimEnd();
@@ -1879,7 +1882,7 @@ internal static class StatementConversion
 		{
 			return;
 		}
-		string indent = GetIndent(lines[fields[0]]);
+		string indent = LineTools.GetIndent(lines[fields[0]]);
 		List<string> moved = new List<string>();
 		for (int f = 0; f < fields.Count; f++)
 		{
@@ -1953,7 +1956,7 @@ internal static class StatementConversion
 		string value = match.Groups[2].Value;
 		System.Text.RegularExpressions.Match call = System.Text.RegularExpressions.Regex.Match(value, @"^([\w:]+)\s*[({]");
 		VariableEntry variable;
-		if (TypeNames.GetExpressionType(value, false).Length > 0 || (call.Success && (TypeNames.IsPrimitive(call.Groups[1].Value) || System.Text.RegularExpressions.Regex.IsMatch(call.Groups[1].Value, "^(str|float|bool)$"))) || (IsIdentifier(value) && MemberRegistry.Current.TryGetVariable(value, out variable) && TypeNames.IsPrimitive(variable.TypeInfo.ClassType)))
+		if (TypeNames.GetExpressionType(value, false).Length > 0 || (call.Success && (TypeNames.IsPrimitive(call.Groups[1].Value) || System.Text.RegularExpressions.Regex.IsMatch(call.Groups[1].Value, "^(str|float|bool)$"))) || (Options.IdentifierValidator.IsValidIdentifier(value) && MemberRegistry.Current.TryGetVariable(value, out variable) && TypeNames.IsPrimitive(variable.TypeInfo.ClassType)))
 		{
 			line = match.Groups[1].Value + "Exception(" + value + ");";
 		}
@@ -2018,10 +2021,10 @@ internal static class StatementConversion
 	/// </summary>
 	public static void ParseBaseClasses(ref string line, bool isStruct, List<BaseClass> bases, out BaseClassInfo info)
 	{
-		int colon = IndexOfCode(line, ":", 0);
+		int colon = LineTools.IndexOfCode(line, ":", 0, true, true);
 		while (colon > -1 && colon + 1 < line.Length && line[colon + 1] == ':')
 		{
-			colon = IndexOfCode(line, ":", colon + 2);
+			colon = LineTools.IndexOfCode(line, ":", colon + 2, true, true);
 		}
 		if (colon == -1)
 		{
@@ -2030,14 +2033,14 @@ internal static class StatementConversion
 		}
 		string clause = line.Substring(colon + 1);
 		string remainder = "";
-		int brace = IndexOfCode(clause, "{", 0);
+		int brace = LineTools.IndexOfCode(clause, "{", 0, true, true);
 		if (brace > -1)
 		{
 			remainder = " " + clause.Substring(brace);
 			clause = clause.Substring(0, brace);
 		}
 		info = new BaseClassInfo(": " + clause.Trim());
-		foreach (string part in SplitTopLevel(clause, ','))
+		foreach (string part in LineTools.SplitOutsideBrackets(clause, ',', true))
 		{
 			string baseText = part.Trim();
 			if (baseText.Length == 0)
@@ -2051,7 +2054,7 @@ internal static class StatementConversion
 				changed = false;
 				foreach (string word in new[] { "public", "private", "protected", "virtual" })
 				{
-					if (StartsWithWord(baseText, word))
+					if (LineClassifier.StartsWithWord(baseText, word))
 					{
 						if (word != "virtual")
 						{
@@ -2095,7 +2098,7 @@ internal static class StatementConversion
 	/// </summary>
 	public static void RemoveFinal(ref string line)
 	{
-		if (IndexOfWord(line, "final", 0) > -1)
+		if (LineTools.IndexOfWord(line, "final", 0, true) > -1)
 		{
 			line = RemoveWord(line, "final");
 		}
@@ -2107,12 +2110,12 @@ internal static class StatementConversion
 	/// </summary>
 	private static string ConvertStaticMemberDefinition(string code)
 	{
-		if (!code.EndsWith(";") || IndexOfCode(code, "(", 0) > -1 && IndexOfCode(code, "(", 0) < Math.Max(IndexOfCode(code, "=", 0), 0))
+		if (!code.EndsWith(";") || LineTools.IndexOfCode(code, "(", 0, true, true) > -1 && LineTools.IndexOfCode(code, "(", 0, true, true) < Math.Max(LineTools.IndexOfCode(code, "=", 0, true, true), 0))
 		{
 			return code;
 		}
-		int equals = IndexOfCode(code, "=", 0);
-		int brace = IndexOfCode(code, "{", 0);
+		int equals = LineTools.IndexOfCode(code, "=", 0, true, true);
+		int brace = LineTools.IndexOfCode(code, "{", 0, true, true);
 		string value;
 		string declaration;
 		if (equals > -1 && (brace == -1 || equals < brace))
@@ -2120,10 +2123,17 @@ internal static class StatementConversion
 			declaration = code.Substring(0, equals).Trim();
 			value = code.Substring(equals + 1).Trim().TrimEnd(';').Trim();
 		}
-		else if (brace > -1 && FindClosing(code, brace) > -1)
+		else if (brace > -1 && Parentheses.FindClosing(code, brace) > -1)
 		{
 			declaration = code.Substring(0, brace).Trim();
-			value = code.Substring(brace + 1, FindClosing(code, brace) - brace - 1).Trim();
+			value = code.Substring(brace + 1, Parentheses.FindClosing(code, brace) - brace - 1).Trim();
+		}
+		else if (equals == -1 && brace == -1)
+		{
+			// Without an initializer ("vector<int> Pool::items;") the class attribute keeps the
+			// default value its declaration gave it, and the line is dropped.
+			declaration = code.TrimEnd(';').Trim();
+			value = "";
 		}
 		else
 		{
@@ -2132,11 +2142,11 @@ internal static class StatementConversion
 		int space = declaration.LastIndexOfAny(new[] { ' ', '*', '&', '>' });
 		string name = declaration.Substring(space + 1);
 		int separator = name.LastIndexOf("::");
-		if (space < 1 || separator < 1 || !IsIdentifier(name.Replace("::", "")) || value.Length == 0)
+		if (space < 1 || separator < 1 || !Options.IdentifierValidator.IsValidIdentifier(name.Replace("::", "")))
 		{
 			return code;
 		}
-		return name.Replace("::", ".") + " = " + value + ";";
+		return value.Length == 0 ? "" : name.Replace("::", ".") + " = " + value + ";";
 	}
 
 	private static bool IsInInactiveRegion(Stack<string> conditionalStack)
@@ -2193,11 +2203,11 @@ internal static class StatementConversion
 	private static void CommentOutBody(ref string line, List<string> lines, int lineIndex)
 	{
 		line = Comments.CommentOut(line);
-		if (line.IndexOf('{') > -1 && CountBraces(lines[lineIndex]) == 0)
+		if (line.IndexOf('{') > -1 && StringHelper.CountChar(lines[lineIndex], '{') == StringHelper.CountChar(lines[lineIndex], '}'))
 		{
 			return;
 		}
-		int close = FindClosingBraceLine(lines, lineIndex);
+		int close = BraceTools.FindClosingBrace(lines, lineIndex);
 		for (int i = lineIndex + 1; i <= close && close > -1; i++)
 		{
 			if (lines[i].Trim().Length > 0 && lines[i] != "ignore")
@@ -2205,67 +2215,6 @@ internal static class StatementConversion
 				lines[i] = Comments.CommentOut(lines[i]);
 			}
 		}
-	}
-
-	/// <summary>
-	/// Index of the line with the brace that closes the first '{' found from start on, or -1.
-	/// </summary>
-	private static int FindClosingBraceLine(List<string> lines, int start)
-	{
-		if (start < 0)
-		{
-			return -1;
-		}
-		int depth = 0;
-		bool opened = false;
-		for (int i = start; i < lines.Count; i++)
-		{
-			string text = lines[i];
-			int comment = IndexOfCode(text, "//", 0);
-			if (comment > -1)
-			{
-				text = text.Substring(0, comment);
-			}
-			for (int j = 0; j < text.Length; j++)
-			{
-				char c = text[j];
-				if (c == '"' || c == '\'')
-				{
-					j = SkipLiteral(text, j);
-				}
-				else if (c == '{')
-				{
-					depth++;
-					opened = true;
-				}
-				else if (c == '}')
-				{
-					depth--;
-					if (opened && depth == 0)
-					{
-						return i;
-					}
-				}
-			}
-		}
-		return -1;
-	}
-
-	private static int CountBraces(string text)
-	{
-		int depth = 0;
-		foreach (char c in text)
-		{
-			if (c == '{')
-			{
-				depth++;
-			}
-			else if (c == '}')
-			{
-				depth--;
-			}
-		}
-		return depth;
 	}
 
 	private static int NextCodeLineIndex(List<string> lines, int lineIndex)
@@ -2291,24 +2240,24 @@ internal static class StatementConversion
 	/// </summary>
 	private static int FindBodyBrace(string code)
 	{
-		int open = IndexOfCode(code, "(", 0);
-		int close = open > -1 ? FindClosing(code, open) : -1;
+		int open = LineTools.IndexOfCode(code, "(", 0, true, true);
+		int close = open > -1 ? Parentheses.FindClosing(code, open) : -1;
 		int from = close > -1 ? close + 1 : 0;
-		int brace = IndexOfCode(code, "{", from);
+		int brace = LineTools.IndexOfCode(code, "{", from, true, true);
 		// An initializer list may hold braces of its own: "Point() : x{0}, y{0} { }".
 		while (brace > -1)
 		{
-			char before = PreviousNonSpace(code, brace - 1);
-			if (!IsIdentifierChar(before) || IsWordBefore(code, brace, "const") || IsWordBefore(code, brace, "override") || IsWordBefore(code, brace, "noexcept") || IsWordBefore(code, brace, "final"))
+			char before = LineTools.PreviousNonSpaceChar(code, brace - 1);
+			if (!LineTools.IsWordCharacter(before) || IsWordBefore(code, brace, "const") || IsWordBefore(code, brace, "override") || IsWordBefore(code, brace, "noexcept") || IsWordBefore(code, brace, "final"))
 			{
 				return brace;
 			}
-			int skip = FindClosing(code, brace);
+			int skip = Parentheses.FindClosing(code, brace);
 			if (skip == -1)
 			{
 				return -1;
 			}
-			brace = IndexOfCode(code, "{", skip + 1);
+			brace = LineTools.IndexOfCode(code, "{", skip + 1, true, true);
 		}
 		return -1;
 	}
@@ -2316,7 +2265,7 @@ internal static class StatementConversion
 	private static bool IsWordBefore(string text, int position, string word)
 	{
 		string before = text.Substring(0, position).TrimEnd();
-		return before.EndsWith(word) && (before.Length == word.Length || !IsIdentifierChar(before[before.Length - word.Length - 1]));
+		return before.EndsWith(word) && (before.Length == word.Length || !LineTools.IsWordCharacter(before[before.Length - word.Length - 1]));
 	}
 
 	/// <summary>
@@ -2368,11 +2317,11 @@ internal static class StatementConversion
 				continue;
 			}
 			text = "#" + text.Substring(1).TrimStart();
-			if (StartsWithWord(text, "#if") || StartsWithWord(text, "#ifdef") || StartsWithWord(text, "#ifndef"))
+			if (LineClassifier.StartsWithWord(text, "#if") || LineClassifier.StartsWithWord(text, "#ifdef") || LineClassifier.StartsWithWord(text, "#ifndef"))
 			{
 				regions.Push(text);
 			}
-			else if (StartsWithWord(text, "#endif") && regions.Count > 0)
+			else if (LineClassifier.StartsWithWord(text, "#endif") && regions.Count > 0)
 			{
 				regions.Pop();
 			}
@@ -2383,7 +2332,7 @@ internal static class StatementConversion
 	private static string RemoveClassQualifier(string code, string className)
 	{
 		int position = code.IndexOf(className + "::", StringComparison.Ordinal);
-		while (position > 0 && (IsIdentifierChar(code[position - 1]) || code[position - 1] == ':'))
+		while (position > 0 && (LineTools.IsWordCharacter(code[position - 1]) || code[position - 1] == ':'))
 		{
 			position = code.IndexOf(className + "::", position + 1, StringComparison.Ordinal);
 		}
@@ -2422,7 +2371,7 @@ internal static class StatementConversion
 		{
 			return;
 		}
-		int bodyClose = FindClosingBraceLine(lines, header);
+		int bodyClose = BraceTools.FindClosingBrace(lines, header);
 		if (bodyClose == -1)
 		{
 			return;
@@ -2432,7 +2381,7 @@ internal static class StatementConversion
 		for (int i = header; i <= bodyClose; i++)
 		{
 			string text = lines[i];
-			int comment = IndexOfCode(text, "//", 0);
+			int comment = LineTools.IndexOfLineComment(text);
 			if (comment > -1)
 			{
 				text = text.Substring(0, comment);
@@ -2456,11 +2405,11 @@ internal static class StatementConversion
 				continue;
 			}
 			string access;
-			if (LineClassifier.IsAccessSpecifier(code, out access) || StartsWithWord(code, "friend") || StartsWithWord(code, "using") || StartsWithWord(code, "typedef"))
+			if (LineClassifier.IsAccessSpecifier(code, out access) || LineClassifier.StartsWithWord(code, "friend") || LineClassifier.StartsWithWord(code, "using") || LineClassifier.StartsWithWord(code, "typedef"))
 			{
 				continue;
 			}
-			bool isStatic = StartsWithWord(code, "static") || code.Contains(" static ");
+			bool isStatic = LineClassifier.StartsWithWord(code, "static") || code.Contains(" static ");
 			foreach (string name in DeclaredNames(code, className))
 			{
 				if (isStatic)
@@ -2473,10 +2422,10 @@ internal static class StatementConversion
 				}
 			}
 		}
-		int colon = IndexOfCode(headerText, ":", 0);
+		int colon = LineTools.IndexOfCode(headerText, ":", 0, true, true);
 		while (colon > -1 && colon + 1 < headerText.Length && headerText[colon + 1] == ':')
 		{
-			colon = IndexOfCode(headerText, ":", colon + 2);
+			colon = LineTools.IndexOfCode(headerText, ":", colon + 2, true, true);
 		}
 		if (colon > -1)
 		{
@@ -2486,9 +2435,9 @@ internal static class StatementConversion
 			{
 				clause = clause.Substring(0, brace);
 			}
-			foreach (string part in SplitTopLevel(clause, ','))
+			foreach (string part in LineTools.SplitOutsideBrackets(clause, ',', true))
 			{
-				string baseName = LastIdentifier(part.Trim().Split('<')[0]);
+				string baseName = IdentifierTools.LastWord(part.Trim().Split('<')[0], -1);
 				if (baseName.Length > 0 && baseName != className)
 				{
 					HashSet<string> ownStatic = new HashSet<string>(staticMembers);
@@ -2514,12 +2463,12 @@ internal static class StatementConversion
 			string code = lines[i].Trim();
 			foreach (string keyword in new[] { "class", "struct" })
 			{
-				int keywordIndex = IndexOfWord(code, keyword, 0);
-				if (keywordIndex == -1 || code.EndsWith(";") || (keywordIndex > 0 && !code.StartsWith("template") && !code.StartsWith("typedef") && !IsIdentifier(code.Substring(0, keywordIndex).Replace(" ", ""))))
+				int keywordIndex = LineTools.IndexOfWord(code, keyword, 0, true);
+				if (keywordIndex == -1 || code.EndsWith(";") || (keywordIndex > 0 && !code.StartsWith("template") && !code.StartsWith("typedef") && !Options.IdentifierValidator.IsValidIdentifier(code.Substring(0, keywordIndex).Replace(" ", ""))))
 				{
 					continue;
 				}
-				int nameIndex = IndexOfWord(code, className, keywordIndex + keyword.Length);
+				int nameIndex = LineTools.IndexOfWord(code, className, keywordIndex + keyword.Length, true);
 				if (nameIndex == -1 || code.Substring(keywordIndex + keyword.Length, nameIndex - keywordIndex - keyword.Length).IndexOfAny(new[] { ':', '{', '(' }) > -1)
 				{
 					continue;
@@ -2541,39 +2490,39 @@ internal static class StatementConversion
 	private static List<string> DeclaredNames(string code, string className)
 	{
 		List<string> names = new List<string>();
-		if (StartsWithWord(code, "class") || StartsWithWord(code, "struct") || StartsWithWord(code, "enum") || StartsWithWord(code, "union"))
+		if (LineClassifier.StartsWithWord(code, "class") || LineClassifier.StartsWithWord(code, "struct") || LineClassifier.StartsWithWord(code, "enum") || LineClassifier.StartsWithWord(code, "union"))
 		{
 			return names;
 		}
-		int open = IndexOfCode(code, "(", 0);
-		int equals = IndexOfCode(code, "=", 0);
-		int brace = IndexOfCode(code, "{", 0);
+		int open = LineTools.IndexOfCode(code, "(", 0, true, true);
+		int equals = LineTools.IndexOfCode(code, "=", 0, true, true);
+		int brace = LineTools.IndexOfCode(code, "{", 0, true, true);
 		if (open > -1 && (equals == -1 || open < equals) && (brace == -1 || open < brace))
 		{
 			string name = LineClassifier.GetMethodName(code);
-			if (name.Length > 0 && name != className && !name.StartsWith("~") && !name.StartsWith("operator") && IsIdentifier(name))
+			if (name.Length > 0 && name != className && !name.StartsWith("~") && !name.StartsWith("operator") && Options.IdentifierValidator.IsValidIdentifier(name))
 			{
 				names.Add(name);
 			}
 			return names;
 		}
 		string declaration = code.TrimEnd(';');
-		List<string> declarators = SplitTopLevel(declaration, ',');
-		for (int i = 0; i < declarators.Count; i++)
+		string[] declarators = LineTools.SplitOutsideBrackets(declaration, ',', true);
+		for (int i = 0; i < declarators.Length; i++)
 		{
 			string declarator = declarators[i].Trim();
-			int stop = IndexOfCode(declarator, "=", 0);
-			int initializer = IndexOfCode(declarator, "{", 0);
+			int stop = LineTools.IndexOfCode(declarator, "=", 0, true, true);
+			int initializer = LineTools.IndexOfCode(declarator, "{", 0, true, true);
 			if (initializer > -1 && (stop == -1 || initializer < stop))
 			{
 				stop = initializer;
 			}
-			int bracket = IndexOfCode(declarator, "[", 0);
+			int bracket = LineTools.IndexOfCode(declarator, "[", 0, true, true);
 			if (bracket > -1 && (stop == -1 || bracket < stop))
 			{
 				stop = bracket;
 			}
-			int colon = IndexOfCode(declarator, ":", 0);
+			int colon = LineTools.IndexOfCode(declarator, ":", 0, true, true);
 			if (colon > -1 && (stop == -1 || colon < stop) && !declarator.Contains("::"))
 			{
 				stop = colon;
@@ -2582,7 +2531,7 @@ internal static class StatementConversion
 			{
 				declarator = declarator.Substring(0, stop).Trim();
 			}
-			string name = LastIdentifier(declarator);
+			string name = IdentifierTools.LastWord(declarator, -1);
 			// The first declarator has its type in front; a name alone there is no declaration.
 			if (name.Length > 0 && (i > 0 || declarator.Length > name.Length))
 			{
@@ -2608,14 +2557,14 @@ internal static class StatementConversion
 	private static string DeclaredName(string line)
 	{
 		string code = line.Trim();
-		int equals = IndexOfCode(code, "=", 0);
+		int equals = LineTools.IndexOfCode(code, "=", 0, true, true);
 		string declared = equals > -1 ? code.Substring(0, equals) : code.TrimEnd(';');
-		int colon = IndexOfCode(declared, ":", 0);
+		int colon = LineTools.IndexOfCode(declared, ":", 0, true, true);
 		if (colon > -1)
 		{
 			declared = declared.Substring(0, colon);
 		}
-		return LastIdentifier(declared);
+		return IdentifierTools.LastWord(declared, -1);
 	}
 
 	private static string QualifyNames(string line, HashSet<string> names, string qualifier, bool isDeclaration)
@@ -2624,7 +2573,7 @@ internal static class StatementConversion
 		int declaredEnd = -1;
 		if (isDeclaration)
 		{
-			int equals = IndexOfCode(line, "=", 0);
+			int equals = LineTools.IndexOfCode(line, "=", 0, true, true);
 			declaredEnd = equals > -1 ? equals : line.Length;
 		}
 		for (int i = 0; i < line.Length; i++)
@@ -2632,23 +2581,23 @@ internal static class StatementConversion
 			char c = line[i];
 			if (c == '"' || c == '\'')
 			{
-				int end = SkipLiteral(line, i);
+				int end = LineClassifier.SkipLiteral(line, i);
 				result.Append(line, i, end - i + 1);
 				i = end;
 				continue;
 			}
-			if (IsIdentifierChar(c) && (i == 0 || !IsIdentifierChar(line[i - 1])))
+			if (LineTools.IsWordCharacter(c) && (i == 0 || !LineTools.IsWordCharacter(line[i - 1])))
 			{
 				int end = i;
-				while (end < line.Length && IsIdentifierChar(line[end]))
+				while (end < line.Length && LineTools.IsWordCharacter(line[end]))
 				{
 					end++;
 				}
 				string word = line.Substring(i, end - i);
-				char before = PreviousNonSpace(line, i - 1);
+				char before = LineTools.PreviousNonSpaceChar(line, i - 1);
 				bool isQualified = before == '.' || (i >= 2 && line.Substring(i - 2, 2) == "->") || (i >= 2 && line.Substring(i - 2, 2) == "::");
 				bool isScopeName = end + 1 < line.Length && line[end] == ':' && line[end + 1] == ':';
-				bool isKeywordArgument = NextCodeChar(line, end) == '=' && before == ',' || NextCodeChar(line, end) == '=' && before == '(' && !isDeclaration;
+				bool isKeywordArgument = LineTools.NextNonSpaceChar(line, end) == '=' && before == ',' || LineTools.NextNonSpaceChar(line, end) == '=' && before == '(' && !isDeclaration;
 				if (names.Contains(word) && !localNames.Contains(word) && !isQualified && !isScopeName && !char.IsDigit(c) && i >= declaredEnd && !isKeywordArgument)
 				{
 					result.Append(qualifier + ".");
@@ -2726,7 +2675,7 @@ internal static class StatementConversion
 	/// </summary>
 	private static bool IsTypeContinuation(string line, int space)
 	{
-		string before = LastIdentifier(line.Substring(0, space));
+		string before = IdentifierTools.LastWord(line.Substring(0, space), -1);
 		return before == "unsigned" || before == "signed" || before == "long" || before == "short";
 	}
 
@@ -2738,12 +2687,12 @@ internal static class StatementConversion
 		}
 		foreach (char c in target)
 		{
-			if (!IsIdentifierChar(c) && ".[]->*:()".IndexOf(c) == -1)
+			if (!LineTools.IsWordCharacter(c) && ".[]->*:()".IndexOf(c) == -1)
 			{
 				return false;
 			}
 		}
-		return IsIdentifierChar(target[0]) || target[0] == '*' || target[0] == '(';
+		return LineTools.IsWordCharacter(target[0]) || target[0] == '*' || target[0] == '(';
 	}
 
 	private static string ReplaceOperator(string line, string symbol, string word)
@@ -2754,7 +2703,7 @@ internal static class StatementConversion
 			char c = line[i];
 			if (c == '"' || c == '\'')
 			{
-				int end = SkipLiteral(line, i);
+				int end = LineClassifier.SkipLiteral(line, i);
 				result.Append(line, i, end - i + 1);
 				i = end;
 				continue;
@@ -2785,7 +2734,7 @@ internal static class StatementConversion
 			char c = line[i];
 			if (c == '"' || c == '\'')
 			{
-				i = SkipLiteral(line, i);
+				i = LineClassifier.SkipLiteral(line, i);
 				continue;
 			}
 			if (c == '?')
@@ -2805,7 +2754,7 @@ internal static class StatementConversion
 			char c = line[i];
 			if (c == '"' || c == '\'')
 			{
-				i = SkipLiteral(line, i);
+				i = LineClassifier.SkipLiteral(line, i);
 				continue;
 			}
 			if (c == '(' || c == '[' || c == '{')
@@ -2888,7 +2837,7 @@ internal static class StatementConversion
 					return i + 1;
 				}
 				// "return c ? a : b", and the else part of a conditional converted before.
-				if (IsIdentifierChar(c) && (i + 1 >= line.Length || !IsIdentifierChar(line[i + 1])) && (IsWordBefore(line, i + 1, "return") || IsWordBefore(line, i + 1, "else") || IsWordBefore(line, i + 1, "if") || IsWordBefore(line, i + 1, "elif") || IsWordBefore(line, i + 1, "while")))
+				if (LineTools.IsWordCharacter(c) && (i + 1 >= line.Length || !LineTools.IsWordCharacter(line[i + 1])) && (IsWordBefore(line, i + 1, "return") || IsWordBefore(line, i + 1, "else") || IsWordBefore(line, i + 1, "if") || IsWordBefore(line, i + 1, "elif") || IsWordBefore(line, i + 1, "while")))
 				{
 					return i + 1;
 				}
@@ -2910,7 +2859,7 @@ internal static class StatementConversion
 			char c = line[i];
 			if (c == '"' || c == '\'')
 			{
-				i = SkipLiteral(line, i);
+				i = LineClassifier.SkipLiteral(line, i);
 				continue;
 			}
 			if (c == '(' || c == '[' || c == '{')
@@ -2960,7 +2909,7 @@ internal static class StatementConversion
 			char c = chain[i];
 			if (c == '"' || c == '\'')
 			{
-				i = SkipLiteral(chain, i);
+				i = LineClassifier.SkipLiteral(chain, i);
 				continue;
 			}
 			if (c == '(' || c == '[' || c == '{')
@@ -3093,16 +3042,6 @@ internal static class StatementConversion
 		return name.StartsWith("std::") ? name.Substring(5).TrimStart() : name;
 	}
 
-	private static string FirstIdentifier(string text)
-	{
-		int end = 0;
-		while (end < text.Length && IsIdentifierChar(text[end]))
-		{
-			end++;
-		}
-		return text.Substring(0, end);
-	}
-
 	private static bool IsAssignmentOperatorBefore(string line, int position)
 	{
 		int i = position - 1;
@@ -3130,7 +3069,7 @@ internal static class StatementConversion
 			end--;
 		}
 		int start = end;
-		while (start >= 0 && (IsIdentifierChar(text[start]) || text[start] == '.' || text[start] == ']' || text[start] == '['))
+		while (start >= 0 && (LineTools.IsWordCharacter(text[start]) || text[start] == '.' || text[start] == ']' || text[start] == '['))
 		{
 			start--;
 		}
@@ -3152,11 +3091,11 @@ internal static class StatementConversion
 		char first = line[start];
 		if (first == '(')
 		{
-			return FindClosing(line, start);
+			return Parentheses.FindClosing(line, start);
 		}
 		if (first == '"' || first == '\'')
 		{
-			return SkipLiteral(line, start);
+			return LineClassifier.SkipLiteral(line, start);
 		}
 		if (first == '-' || first == '+')
 		{
@@ -3167,13 +3106,13 @@ internal static class StatementConversion
 		while (i < line.Length)
 		{
 			char c = line[i];
-			if (IsIdentifierChar(c) || c == '.' && !(i + 1 < line.Length && line[i + 1] == '.'))
+			if (LineTools.IsWordCharacter(c) || c == '.' && !(i + 1 < line.Length && line[i + 1] == '.'))
 			{
 				i++;
 			}
 			else if (c == '(' || c == '[')
 			{
-				int close = FindClosing(line, i);
+				int close = Parentheses.FindClosing(line, i);
 				if (close == -1)
 				{
 					return -1;
@@ -3192,75 +3131,10 @@ internal static class StatementConversion
 		return i - 1;
 	}
 
-	private static int EndOfStatement(string text)
-	{
-		int depth = 0;
-		for (int i = 0; i < text.Length; i++)
-		{
-			char c = text[i];
-			if (c == '"' || c == '\'')
-			{
-				i = SkipLiteral(text, i);
-				continue;
-			}
-			if (c == '(' || c == '[' || c == '{')
-			{
-				depth++;
-			}
-			else if (c == ')' || c == ']' || c == '}')
-			{
-				depth--;
-				if (depth == 0 && c == '}')
-				{
-					return i;
-				}
-			}
-			else if (c == ';' && depth == 0)
-			{
-				return i;
-			}
-		}
-		return text.Length - 1;
-	}
-
-	private static string GetIndent(string line)
-	{
-		return line.Substring(0, line.Length - line.TrimStart().Length);
-	}
-
 	private static string LastSegment(string qualifiedName)
 	{
 		int separator = qualifiedName.LastIndexOf("::");
 		return separator == -1 ? qualifiedName : qualifiedName.Substring(separator + 2);
-	}
-
-	private static bool StartsWithWord(string text, string word)
-	{
-		return text.StartsWith(word, StringComparison.Ordinal) && (text.Length == word.Length || !IsIdentifierChar(text[word.Length]));
-	}
-
-	private static char NextCodeChar(string text, int start)
-	{
-		for (int i = Math.Max(start, 0); i < text.Length; i++)
-		{
-			if (!char.IsWhiteSpace(text[i]))
-			{
-				return text[i];
-			}
-		}
-		return '\0';
-	}
-
-	private static char PreviousNonSpace(string text, int start)
-	{
-		for (int i = Math.Min(start, text.Length - 1); i >= 0; i--)
-		{
-			if (!char.IsWhiteSpace(text[i]))
-			{
-				return text[i];
-			}
-		}
-		return '\0';
 	}
 
 	private static int IndexOfNonSpace(string text, int start)
@@ -3275,47 +3149,6 @@ internal static class StatementConversion
 		return -1;
 	}
 
-	private static string LastIdentifier(string text)
-	{
-		int end = text.Length - 1;
-		while (end >= 0 && !IsIdentifierChar(text[end]))
-		{
-			end--;
-		}
-		int start = end;
-		while (start >= 0 && IsIdentifierChar(text[start]))
-		{
-			start--;
-		}
-		return end < 0 ? "" : text.Substring(start + 1, end - start);
-	}
-
-	private static bool IsIdentifier(string text)
-	{
-		if (text.Length == 0 || char.IsDigit(text[0]))
-		{
-			return false;
-		}
-		foreach (char c in text)
-		{
-			if (!IsIdentifierChar(c))
-			{
-				return false;
-			}
-		}
-		return true;
-	}
-
-	private static bool IsIdentifierChar(char c)
-	{
-		return char.IsLetterOrDigit(c) || c == '_';
-	}
-
-	private static string RemoveSpaces(string text)
-	{
-		return text.Replace(" ", "").Replace("\t", "");
-	}
-
 	private static string NormalizeSpaces(string text)
 	{
 		StringBuilder result = new StringBuilder();
@@ -3324,7 +3157,7 @@ internal static class StatementConversion
 			char c = text[i];
 			if (c == '"' || c == '\'')
 			{
-				int end = SkipLiteral(text, i);
+				int end = LineClassifier.SkipLiteral(text, i);
 				result.Append(text, i, end - i + 1);
 				i = end;
 				continue;
@@ -3342,59 +3175,12 @@ internal static class StatementConversion
 		return result.ToString().Trim();
 	}
 
-	/// <summary>
-	/// IndexOf that skips string and char literals.
-	/// </summary>
-	private static int IndexOfCode(string text, string value, int start)
-	{
-		for (int i = Math.Max(start, 0); i < text.Length; i++)
-		{
-			char c = text[i];
-			if (c == '"' || c == '\'')
-			{
-				i = SkipLiteral(text, i);
-				continue;
-			}
-			if (string.CompareOrdinal(text, i, value, 0, value.Length) == 0)
-			{
-				return i;
-			}
-		}
-		return -1;
-	}
-
-	private static int IndexOfWord(string text, string word, int start)
-	{
-		int index = start - 1;
-		while ((index = IndexOfCode(text, word, index + 1)) > -1)
-		{
-			bool startsWord = index == 0 || !IsIdentifierChar(text[index - 1]);
-			bool endsWord = index + word.Length >= text.Length || !IsIdentifierChar(text[index + word.Length]);
-			if (startsWord && endsWord)
-			{
-				return index;
-			}
-		}
-		return -1;
-	}
-
 	private static string ReplaceInCode(string text, string value, string replacement)
 	{
 		int index = 0;
-		while ((index = IndexOfCode(text, value, index)) > -1)
+		while ((index = LineTools.IndexOfCode(text, value, index, true, true)) > -1)
 		{
 			text = text.Substring(0, index) + replacement + text.Substring(index + value.Length);
-			index += replacement.Length;
-		}
-		return text;
-	}
-
-	private static string ReplaceWordInCode(string text, string word, string replacement)
-	{
-		int index = 0;
-		while ((index = IndexOfWord(text, word, index)) > -1)
-		{
-			text = text.Substring(0, index) + replacement + text.Substring(index + word.Length);
 			index += replacement.Length;
 		}
 		return text;
@@ -3406,7 +3192,7 @@ internal static class StatementConversion
 	private static string RemoveWord(string text, string word)
 	{
 		int index;
-		while ((index = IndexOfWord(text, word, 0)) > -1)
+		while ((index = LineTools.IndexOfWord(text, word, 0, true)) > -1)
 		{
 			int end = index + word.Length;
 			if (end < text.Length && text[end] == ' ')
@@ -3420,96 +3206,5 @@ internal static class StatementConversion
 			text = text.Substring(0, index) + text.Substring(end);
 		}
 		return text;
-	}
-
-	/// <summary>
-	/// Index of the last character of the string or char literal that starts at start.
-	/// </summary>
-	private static int SkipLiteral(string text, int start)
-	{
-		char quote = text[start];
-		if (quote == '\'' && start > 0 && char.IsLetterOrDigit(text[start - 1]))
-		{
-			return start;
-		}
-		for (int i = start + 1; i < text.Length; i++)
-		{
-			if (text[i] == '\\')
-			{
-				i++;
-			}
-			else if (text[i] == quote)
-			{
-				return i;
-			}
-		}
-		return text.Length - 1;
-	}
-
-	/// <summary>
-	/// Index of the bracket that closes the one at open ('(', '[', '{' or '&lt;'), or -1.
-	/// </summary>
-	private static int FindClosing(string text, int open)
-	{
-		if (open < 0 || open >= text.Length)
-		{
-			return -1;
-		}
-		char opening = text[open];
-		char closing = opening == '(' ? ')' : opening == '[' ? ']' : opening == '{' ? '}' : '>';
-		int depth = 0;
-		for (int i = open; i < text.Length; i++)
-		{
-			char c = text[i];
-			if (c == '"' || c == '\'')
-			{
-				i = SkipLiteral(text, i);
-				continue;
-			}
-			if (c == opening)
-			{
-				depth++;
-			}
-			else if (c == closing)
-			{
-				depth--;
-				if (depth == 0)
-				{
-					return i;
-				}
-			}
-		}
-		return -1;
-	}
-
-	private static List<string> SplitTopLevel(string text, char separator)
-	{
-		List<string> parts = new List<string>();
-		int depth = 0;
-		int start = 0;
-		for (int i = 0; i < text.Length; i++)
-		{
-			char c = text[i];
-			if (c == '"' || c == '\'')
-			{
-				i = SkipLiteral(text, i);
-				continue;
-			}
-			if (c == '(' || c == '[' || c == '{' || c == '<')
-			{
-				depth++;
-			}
-			else if (c == ')' || c == ']' || c == '}' || c == '>')
-			{
-				depth--;
-			}
-			else if (c == separator && depth == 0)
-			{
-				parts.Add(text.Substring(start, i - start));
-				start = i + 1;
-			}
-		}
-		parts.Add(text.Substring(start));
-		return parts;
 	}
 }

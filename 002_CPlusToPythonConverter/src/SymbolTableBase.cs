@@ -481,14 +481,46 @@ internal abstract class SymbolTableBase
 		string typeKey = TypeScope.Current.ClassDepth > 0 ? TypeScope.Current.CurrentTypePath : GlobalTypeKey;
 		if (!MethodsByType.TryGetValue(typeKey, out methods))
 			return false;
-		foreach (MethodEntry method in methods)
-			if (method.SourceLine == line && method.ConvertedName.Length > 0)
-			{
-				newName = method.ConvertedName;
-				kind = method.NameConflict == NameConflict.MemberNamedSameAsNestedType ? RenameKind.MemberNamedSameAsNestedType : RenameKind.None;
-				return true;
-			}
+		MethodEntry found = methods.Find(m => m.SourceLine == line && m.ConvertedName.Length > 0) ?? methods.Find(m => m.SourceLine == line);
+		// A definition written outside the class comes here moved into the class body, without
+		// the default values its declaration was recorded with, so it is found by its name and
+		// parameters instead (by their count if no parameter list is the same).
+		string name = LineClassifier.GetMethodName(line);
+		if (found == null && name.Length > 0)
+		{
+			string[] parameters = ParameterTexts(line);
+			List<MethodEntry> candidates = methods.FindAll(m => m.Name == name && !m.IsConstructor && m.IsEnabled && ParameterTexts(m.SourceLine).Length == parameters.Length);
+			found = candidates.Find(m => string.Join(",", ParameterTexts(m.SourceLine)) == string.Join(",", parameters));
+			if (found == null && candidates.Count > 0)
+				found = candidates[0];
+		}
+		if (found != null && found.ConvertedName.Length > 0)
+		{
+			newName = found.ConvertedName;
+			kind = found.NameConflict == NameConflict.MemberNamedSameAsNestedType ? RenameKind.MemberNamedSameAsNestedType : RenameKind.None;
+			return true;
+		}
 		return false;
+	}
+
+	/// <summary>
+	/// The parameters of a header without their default values and spaces: "(int a = 1, T& b)"
+	/// gives "inta" and "T&b".
+	/// </summary>
+	private static string[] ParameterTexts(string header)
+	{
+		int open = header.IndexOf('(');
+		int close = open > -1 ? Parentheses.FindClosing(header, open) : -1;
+		string list = close > open ? header.Substring(open + 1, close - open - 1).Trim() : "";
+		if (list.Length == 0 || list == "void")
+			return new string[0];
+		string[] parameters = LineTools.SplitOutsideBrackets(list, ',', true);
+		for (int i = 0; i < parameters.Length; i++)
+		{
+			int equals = LineTools.IndexOfCode(parameters[i], "=", 0, true, true);
+			parameters[i] = (equals > -1 ? parameters[i].Substring(0, equals) : parameters[i]).Replace(" ", "").Replace("\t", "");
+		}
+		return parameters;
 	}
 
 	/// <summary>

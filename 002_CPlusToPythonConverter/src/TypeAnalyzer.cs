@@ -723,26 +723,15 @@ internal static class TypeAnalyzer
 	private static int IndexOfAssignment(string text)
 	{
 		int depth = 0;
-		char quote = '\0';
+		int[] kinds = LineTools.CharacterKinds(text);
 		for (int i = 0; i < text.Length; i++)
 		{
 			char c = text[i];
-			if (quote != '\0')
+			if (kinds[i] != LineTools.CodeCharacter)
 			{
-				if (c == '\\')
-				{
-					i++;
-				}
-				else if (c == quote)
-				{
-					quote = '\0';
-				}
+				continue;
 			}
-			else if (c == '"' || c == '\'')
-			{
-				quote = c;
-			}
-			else if (c == '(' || c == '[' || c == '{' || c == '<')
+			if (c == '(' || c == '[' || c == '{' || c == '<')
 			{
 				depth++;
 			}

@@ -71,7 +71,7 @@ internal static class TypeNameConversion
 	public static void RemoveClassTemplateArguments(ref string line)
 	{
 		bool[] mask = ExpressionConversion.CodeMask(line);
-		for (Match m = Regex.Match(line, @"(?<![\w.])([A-Za-z_]\w*)\s*<"); m.Success; m = m.NextMatch())
+		for (Match m = Regex.Match(line, @"(?<!\w)([A-Za-z_]\w*)\s*<"); m.Success; m = m.NextMatch())
 		{
 			int close = Parentheses.FindClosing(line, m.Index + m.Length - 1);
 			if (mask[m.Index] && close > -1 && Regex.IsMatch(line.Substring(close + 1), @"^\s*(\(|\{|::|\.)") && MemberRegistry.Current.GetClass(m.Groups[1].Value) != null)
@@ -89,7 +89,6 @@ internal static class TypeNameConversion
 	/// </summary>
 	public static void QualifyNestedTypes(ref string line)
 	{
-		System.Console.Error.WriteLine("QNT [" + line + "] " + TypeScope.Current.CurrentTypePath + " " + MemberRegistry.Current.NestedTypePath("Tone") + " " + MemberRegistry.Current.NestedTypePath("Info"));
 		if (TypeScope.Current.CurrentTypePath.Length == 0)
 		{
 			return;

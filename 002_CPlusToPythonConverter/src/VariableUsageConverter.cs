@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+
 /// <summary>
 /// Rewrites single uses of a variable whose C++ meaning differs in Python: pointer-style access to
 /// arrays and strings, character arithmetic, copies of class values and the overloaded "*" and
@@ -73,20 +75,79 @@ internal static class VariableUsageConverter
 
 	/// <summary>
 	/// A character used in arithmetic ("c - 'a'", "c + 1") is a one-letter string in Python, so
-	/// its code is taken with ord().
+	/// its code is taken with ord(), once: a use already inside ord() is left as it is.
 	/// </summary>
 	public static void ConvertPrimitiveUsage(ref string code, string classType, ref int startIndex, ref int endIndex)
 	{
-		if (LibraryTypes.GetPrimitiveType(classType) != PrimitiveType.Char)
+		if (LibraryTypes.GetPrimitiveType(classType) != PrimitiveType.Char || ConvertCharacterStep(ref code, ref startIndex, ref endIndex))
 			return;
 		char next = LineTools.NextNonSpaceChar(code, endIndex);
 		int operatorIndex = code.IndexOf(next, endIndex);
 		bool isArithmetic = (next == '+' || next == '-') && operatorIndex + 1 < code.Length && code[operatorIndex + 1] != next && code[operatorIndex + 1] != '=';
-		if (!isArithmetic)
+		if (!isArithmetic || Regex.IsMatch(code.Substring(0, startIndex), @"\bord\s*\(?$"))
 			return;
 		code = code.Substring(0, startIndex) + "ord(" + code.Substring(startIndex, endIndex - startIndex) + ")" + code.Substring(endIndex);
 		startIndex += "ord(".Length;
 		endIndex += "ord(".Length;
+	}
+
+	/// <summary>
+	/// A character changed by arithmetic in a statement of its own, "c++", "--c", "c += 2" or
+	/// "c = c + 1", gets a character back through chr(): "c = chr(ord(c) + 1)". The use then
+	/// spans the assigned variable.
+	/// </summary>
+	private static bool ConvertCharacterStep(ref string code, ref int startIndex, ref int endIndex)
+	{
+		string before = code.Substring(0, startIndex);
+		string indent = before.Substring(0, before.Length - before.TrimStart().Length);
+		string prefix = before.Trim();
+		string variable = code.Substring(startIndex, endIndex - startIndex);
+		string statement = code.Substring(endIndex).Trim();
+		bool hasSemicolon = statement.EndsWith(";");
+		string rest = statement.TrimEnd(';').Trim();
+		string value;
+		if ((prefix == "++" || prefix == "--") && rest.Length == 0)
+			value = "ord(" + variable + ") " + prefix[0] + " 1";
+		else if (prefix.Length > 0)
+			return false;
+		else if (rest == "++" || rest == "--")
+			value = "ord(" + variable + ") " + rest[0] + " 1";
+		else if (Regex.IsMatch(rest, @"^[+-]=[^=]"))
+			value = "ord(" + variable + ") " + rest[0] + " " + (rest[0] == '-' && HasArithmetic(rest.Substring(2)) ? "(" + rest.Substring(2).Trim() + ")" : rest.Substring(2).Trim());
+		else if (Regex.IsMatch(rest, @"^=[^=]") && HasArithmetic(rest.Substring(1)))
+			value = rest.Substring(1).Trim();
+		else
+			return false;
+		code = indent + variable + " = chr(" + value + ")" + (hasSemicolon ? ";" : "");
+		startIndex = indent.Length;
+		endIndex = startIndex + variable.Length;
+		return true;
+	}
+
+	/// <summary>
+	/// Whether the expression adds or subtracts outside brackets and literals.
+	/// </summary>
+	private static bool HasArithmetic(string expression)
+	{
+		int depth = 0;
+		for (int i = 0; i < expression.Length; i++)
+		{
+			char c = expression[i];
+			if (c == '"' || c == '\'')
+			{
+				int close = i + 1;
+				while (close < expression.Length && expression[close] != c)
+					close += expression[close] == '\\' ? 2 : 1;
+				i = close;
+			}
+			else if (c == '(' || c == '[')
+				depth++;
+			else if (c == ')' || c == ']')
+				depth--;
+			else if (depth == 0 && (c == '+' || c == '-') && !IsUnaryAt(expression, i))
+				return true;
+		}
+		return false;
 	}
 
 	/// <summary>

@@ -318,19 +318,16 @@ sealed class MemberRegistry : SymbolTableBase
 	{
 		NameConflict conflict = NameConflict.None;
 		
-		// conflict is always None at this point, so no conflict flag affects the lookup.
-		String newName = Options.Renames.GetNewName(name, "", conflict != NameConflict.None);
+		// A local spelled like a Python keyword or a built-in the converted code calls is renamed.
+		String newName = Options.Renames.GetLocalName(name);
 		
-		// newName survives only for constants when uppercase constants are enabled; it falls back
-		// to the upper-cased source name when no rename is configured. In every other case it is
-		// cleared.
+		// Constants are upper-cased when uppercase constants are enabled, from the new name if
+		// there is one and from the source name otherwise.
 		if (isConstant && Options.Naming.UppercaseConstants)
 			if (newName.Length > 0)
 				newName = newName.ToUpper();
 			else
 				newName = name.ToUpper();
-		else
-			newName = "";
 		
 		if (conflict != NameConflict.None)
 			ReportConflict(name, conflict);
@@ -406,6 +403,15 @@ sealed class MemberRegistry : SymbolTableBase
 			if (!FieldsByType.ContainsKey(typeKey))
 				FieldsByType.Add(typeKey, new List<VariableEntry>());
 			
+			// The type scan records static fields ahead of the main pass, which records them again
+			// with their full type; the later record replaces the earlier one.
+			VariableEntry earlier = FieldsByType[typeKey].Find(f => f.Identifier == name);
+			List<VariableEntry> earlierNamed;
+			if (earlier != null) {
+				FieldsByType[typeKey].Remove(earlier);
+				if (FieldsByName.TryGetValue(name, out earlierNamed))
+					earlierNamed.Remove(earlier);
+			}
 			FieldsByType[typeKey].Add(field);
 		}
 		

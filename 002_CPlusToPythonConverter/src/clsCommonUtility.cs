@@ -31,7 +31,7 @@ internal static class clsCommonUtility
         {
             inner = inner.Substring(open + 1, close - open - 1);
         }
-        foreach (string argument in SplitTopLevel(inner))
+        foreach (string argument in LineTools.SplitOutsideBrackets(inner, ',', true))
         {
             if (argument.Trim().Length > 0)
             {
@@ -200,43 +200,5 @@ internal static class clsCommonUtility
         }
 
         return replacement;
-    }
-
-    /// <summary>
-    /// Splits text at the commas that stand outside brackets (angle brackets included) and literals.
-    /// </summary>
-    private static List<string> SplitTopLevel(string text)
-    {
-        List<string> parts = new List<string>();
-        int depth = 0;
-        int start = 0;
-        for (int i = 0; i < text.Length; i++)
-        {
-            char c = text[i];
-            if (c == '"' || c == '\'')
-            {
-                int end = i + 1;
-                while (end < text.Length && text[end] != c)
-                {
-                    end += text[end] == '\\' ? 2 : 1;
-                }
-                i = end;
-            }
-            else if (c == '(' || c == '[' || c == '{' || c == '<')
-            {
-                depth++;
-            }
-            else if (c == ')' || c == ']' || c == '}' || c == '>')
-            {
-                depth--;
-            }
-            else if (c == ',' && depth == 0)
-            {
-                parts.Add(text.Substring(start, i - start));
-                start = i + 1;
-            }
-        }
-        parts.Add(text.Substring(start));
-        return parts;
     }
 }

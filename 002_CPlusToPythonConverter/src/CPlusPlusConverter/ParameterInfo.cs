@@ -743,6 +743,11 @@ using System.Windows.Forms;
                             return;
                         }
 
+                        if (paramInfo.MemberReplacements != null && paramInfo.MemberReplacements.Count > 0 && LibraryUsageConverter.TryConvertAlgorithmCall(ref code, expression, paramInfo.IsStringType, ref startIndex, ref endIndex))
+                        {
+                            return;
+                        }
+
                         MemberReplacement replacement;
                         // A matching member replacement ends the conversion, so the type-specific
                         // steps below do not run on the replaced text.

@@ -90,6 +90,10 @@ namespace CPlusToPythonConverter
                 {
                     bool isMethodStart = BraceTools.IsMethodStart(line, lines, i);
                     LineType lineType = LineClassifier.Classify(line, isMethodStart, className, lines, i, false, "");
+                    // Classify moves a type body written on its header line ("struct P { int x; };")
+                    // to lines of its own; the header is what is left on this line.
+                    line = lines[i].TrimEnd('\r');
+                    trimmed = line.Trim();
 
                     switch (lineType)
                     {
@@ -121,6 +125,8 @@ namespace CPlusToPythonConverter
                         case LineType.Other:
                             if (pass == ScanPass.Members && recordGlobals && atFileScope && !inTypeBody)
                                 RecordGlobalVariable(trimmed);
+                            if (pass == ScanPass.TypesAndStaticMembers && lineType == LineType.FieldDeclaration && inTypeBody && className.Length > 0)
+                                RecordStaticField(line, lines, i, className);
                             break;
                     }
                 }
@@ -234,6 +240,24 @@ namespace CPlusToPythonConverter
 
                 GlobalScope.AddMember(methodName, TypeScope.Current.CurrentNamespace, true, minParameters, maxParameters);
             }
+        }
+
+        /// <summary>
+        /// Records a static data member, so that the methods the main pass converts before it
+        /// reaches the declaration use its renamed name as well.
+        /// </summary>
+        private static void RecordStaticField(string line, List<string> lines, int lineIndex, string className)
+        {
+            string fieldName, type, remainder;
+            bool isStatic, isShared, isConstant, shouldSkip, isVolatile;
+
+            if (!TextTools.EndsWith(line.Trim(), ';') || LineTools.IndexOfWord(line, Keywords.Static, 0, true) == -1)
+                return;
+
+            DeclarationHelper.ParseField(ref line, className, "", lines, lineIndex, out fieldName, out type, out remainder, out isStatic, out isShared, out isConstant, out shouldSkip, out isVolatile);
+
+            if (!shouldSkip && (isStatic || isShared))
+                MemberRegistry.Current.AddField(fieldName, true, false, className, type, false, false, false, MemberRegistry.Current.GetTypeCategory(type), false, "", "", lineIndex, isShared, false, false, null);
         }
 
         private static void RecordGlobalVariable(string trimmed)

@@ -18,6 +18,30 @@ namespace Options
         };
 
         /// <summary>
+        /// Python built-in functions that converted code calls (len(a) for sizeof(a) / sizeof(a[0]),
+        /// ord, int, str, ...): a local spelled like one would hide it in the whole function.
+        /// </summary>
+        private static readonly HashSet<string> PythonBuiltins = new HashSet<string>
+        {
+            "abs", "chr", "dict", "enumerate", "format", "input", "isinstance", "iter", "len", "list", "max", "min", "next", "ord",
+            "print", "range", "reversed", "set", "sorted", "str", "sum", "super"
+        };
+
+        public static bool IsBuiltin(string name)
+        {
+            return PythonBuiltins.Contains(name);
+        }
+
+        /// <summary>
+        /// The new name for a local variable or parameter, or "" when it keeps its own: Python
+        /// keywords and the built-ins above are renamed by the keyword-renaming rule.
+        /// </summary>
+        public static string GetLocalName(string name)
+        {
+            return GetNewName(name, "", PythonBuiltins.Contains(name));
+        }
+
+        /// <summary>
         /// Returns the new name for a declared name, or "" when it keeps its own. A Python keyword, or
         /// a name that conflicts with another, is renamed by the keyword-renaming rule (by default
         /// "lambda" becomes "lambda_Keyword"); otherwise a non-empty adjustedName that differs from
