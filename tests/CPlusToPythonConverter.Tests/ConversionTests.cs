@@ -160,6 +160,24 @@ int main()
     }
 
     [Fact]
+    public void AStatementSnippetConvertsWithoutAFunction()
+    {
+        string python = Convert("int total = 0;\nfor (int i = 0; i < 5; i++)\n    total += i;\nstd::cout << total << std::endl;\n");
+
+        Assert.DoesNotContain("def ", python);
+        Assert.Equal("10\n", TestSupport.RunPython(python));
+    }
+
+    [Fact]
+    public void AnObjectPassedByValueIsCopiedThroughTheHelperCode()
+    {
+        string python = Convert("#include <iostream>\nstruct Point\n{\n    int x;\n};\n\nvoid Grow(Point p)\n{\n    p.x = 100;\n}\n\nint main()\n{\n    Point a;\n    a.x = 1;\n    Grow(a);\n    std::cout << a.x << std::endl;\n    return 0;\n}\n");
+
+        Assert.Contains("import copy", python);
+        Assert.Equal("1\n", TestSupport.RunPython(python));
+    }
+
+    [Fact]
     public void IndentSettingsShapeTheOutput()
     {
         Options.Common.NumberOfSpaces = 2;

@@ -62,6 +62,16 @@ public class OptionsTests
         Assert.Equal(3, Options.Common.NumberOfSpaces);
     }
 
+    [Fact]
+    public void StoredTextKeepsLineBreaksAndEqualSigns()
+    {
+        Options.General.HeaderText = "# a = b\r\n# c\\d";
+        Options.Common.NumberOfSpaces = 5;
+
+        Assert.Equal("# a = b\r\n# c\\d", Options.General.HeaderText);
+        Assert.Equal(5, Options.Common.NumberOfSpaces);
+    }
+
     [Theory]
     [InlineData("", ".cpp;.c;.cc;.cxx;.cppm;.hpp;.h;.hh;.hxx;.inc;.inl")]
     [InlineData("*.cc;*.hh", ".cpp;.c;.hpp;.h;.cc;.hh")]
