@@ -69,7 +69,7 @@ internal static class CastConversion
 			return isNamedCast ? operand : "(" + operand + ")";
 		}
 		plain = Regex.Replace(plain, @"\s+", " ");
-		bool isCharLiteral = Regex.IsMatch(operand, @"^'(\\.|[^'])'$");
+		bool isCharLiteral = Regex.IsMatch(operand, @"^'(\\.|[^'])'$") || TypeNameConversion.IsCharacterCall(operand);
 		switch (plain)
 		{
 		case "float":

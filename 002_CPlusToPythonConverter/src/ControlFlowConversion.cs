@@ -480,8 +480,11 @@ internal static class ControlFlowConversion
 	/// <summary>
 	/// Keeps C++ integer division, which truncates toward zero: "7 / 2" becomes "int(7 / 2)", and
 	/// "a / b" becomes "(int(a / b) if isinstance(a, int) and isinstance(b, int) else a / b)", so
-	/// it truncates only when both values are integers at run time. Operands with calls are left
-	/// alone, so nothing is evaluated twice, and so are floating-point literals.
+	/// it truncates only when both values are integers at run time. The left operand is the whole
+	/// chain of '*' and '%' before the '/', since C++ groups them left to right: in "c * 9 / 5"
+	/// it is "c * 9". Operands of a known declared type need no run-time test, and a
+	/// floating-point literal or variable in either operand keeps the true division. Operands with
+	/// calls are left alone, so nothing is evaluated twice.
 	/// </summary>
 	public static void ConvertIntegerDivision(ref string line)
 	{
@@ -489,18 +492,61 @@ internal static class ControlFlowConversion
 		{
 			return;
 		}
-		line = ExpressionConversion.ReplaceInCode(line, @"(?<![\w.])(\d+)\s*/(?![/=*])\s*(\d+)(?![\w.])", "int($1 / $2)");
-		line = ExpressionConversion.ReplaceInCode(line, @"(?<![*/%]\s*)(?<![\w.\]\)])([A-Za-z_][\w.]*(?:\[[^\[\]()]*\])*|\d+)\s*/(?![/=*])\s*([A-Za-z_][\w.]*(?:\[[^\[\]()]*\])*|\d+)(?![\w.(\[])", delegate (Match m)
+		const string operand = @"(?:[A-Za-z_][\w.]*(?:\[[^\[\]()]*\])*|\d+(?:\.\d*)?(?:[eE][-+]?\d+)?[fFlLuU]*)";
+		line = ExpressionConversion.ReplaceInCode(line, @"(?<![*/%]\s*)(?<![\w.\]\)])(" + operand + @"(?:\s*[*%]\s*" + operand + @")*)\s*/(?![/=*])\s*(" + operand + @")(?![\w.(\[])", delegate (Match m)
 		{
 			string left = m.Groups[1].Value;
 			string right = m.Groups[2].Value;
-			if (char.IsDigit(left[0]) && char.IsDigit(right[0]))
+			List<string> tests = new List<string>();
+			List<string> parts = new List<string>(Regex.Split(left, @"\s*[*%]\s*"));
+			parts.Add(right);
+			foreach (string part in parts)
 			{
-				return m.Value;
+				string kind = DivisionOperandKind(part);
+				if (kind == "float")
+				{
+					return m.Value;
+				}
+				if (kind.Length == 0 && !tests.Contains("isinstance(" + part + ", int)"))
+				{
+					tests.Add("isinstance(" + part + ", int)");
+				}
 			}
-			string test = char.IsDigit(left[0]) ? "isinstance(" + right + ", int)" : char.IsDigit(right[0]) ? "isinstance(" + left + ", int)" : "isinstance(" + left + ", int) and isinstance(" + right + ", int)";
-			return "(int(" + left + " / " + right + ") if " + test + " else " + left + " / " + right + ")";
+			string division = left + " / " + right;
+			return tests.Count == 0 ? "int(" + division + ")" : "(int(" + division + ") if " + string.Join(" and ", tests) + " else " + division + ")";
 		});
+	}
+
+	/// <summary>
+	/// "int" or "float" for a literal or a variable of a known numeric type, "" when unknown.
+	/// </summary>
+	private static string DivisionOperandKind(string operand)
+	{
+		if (char.IsDigit(operand[0]))
+		{
+			return Regex.IsMatch(operand, @"^\d+[lLuU]*$") ? "int" : "float";
+		}
+		VariableEntry variable;
+		string name = Regex.Replace(operand, @"^(?:this|self)\.", "");
+		if (!Regex.IsMatch(name, @"^\w+$") || !MemberRegistry.Current.TryGetVariable(name, out variable) || variable.TypeInfo.IsPointer || variable.TypeInfo.ArraySuffix.Length > 0)
+		{
+			return "";
+		}
+		switch (LibraryTypes.GetPrimitiveType(variable.TypeInfo.ClassType))
+		{
+			case PrimitiveType.Double:
+			case PrimitiveType.Float:
+				return "float";
+			case PrimitiveType.Int:
+			case PrimitiveType.Long:
+			case PrimitiveType.Short:
+			case PrimitiveType.UnsignedInt:
+			case PrimitiveType.UnsignedLong:
+			case PrimitiveType.UnsignedShort:
+				return "int";
+			default:
+				return "";
+		}
 	}
 
 	/// <summary>

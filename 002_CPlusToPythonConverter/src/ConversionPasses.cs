@@ -654,6 +654,11 @@ internal static class ConversionPasses
 				// line gets one indent unit to sit under the namespace class.
 				if (separateGlobalCode && TypeScope.Current.ClassDepth == 0 && TypeScope.Current.NamespaceDepth == 0)
 				{
+					// Directives queued before it stay at top level, where the source had them.
+					if (pendingLines.Count > 0)
+					{
+						StatementConversion.FlushPendingLines(pendingLines, output, GlobalScope.IsGlobalOutput(output), ref pendingIndex);
+					}
 					GlobalScope.SwitchToGlobalOutput(ref output);
 					if (state.NamespaceName.Length > 0 && LineTools.GetIndent(line).Length == 0)
 					{
@@ -671,6 +676,10 @@ internal static class ConversionPasses
 				bool keepInClass;
 				bool writeDirectly;
 				DeclarationConverter.ConvertField(ref line, lines, lineIndex, ref originalIndex, TypeScope.Current.CurrentClassName(), state.LastTypeName, out declarationText, state.CurrentAccess, TypeScope.Current.ClassDepth > 0, state, out fieldTypeName, out keepInClass, out writeDirectly, out _);
+				if (CPlusToPythonConverter.Preprocessor.IsMovedStaticLocal(declarationText))
+				{
+					Notes.Add(ConversionNote.StaticLocalVariableMoved);
+				}
 				// Fields that leave the class are either written at once or, inside a class, held
 				// back; other paths continue with the normal statement rewrites.
 				if (!keepInClass && !GlobalScope.IsGlobalOutput(output))
@@ -858,6 +867,11 @@ internal static class ConversionPasses
 				{
 					Notes.Add(ConversionNote.RValueReference);
 					return LineAction.Write;
+				}
+				// Static locals the preparation could not move out of their function.
+				if (LineClassifier.StartsWithWord(line.TrimStart(), Keywords.Static))
+				{
+					Notes.Add(ConversionNote.StaticLocalVariable);
 				}
 				DeclarationConverter.ConvertLocalVariable(ref line, lines, lineIndex, ref originalIndex, true, state, out declarationText, out _);
 				isLocalDeclaration = true;
@@ -1643,6 +1657,11 @@ internal static class ConversionPasses
 		}
 		if (separateGlobalCode && TypeScope.Current.ClassDepth == 0 && TypeScope.Current.NamespaceDepth == 0 && !isOutOfClassDefinition && !isFunctionPointer && !isMain)
 		{
+			// Directives queued before it stay at top level, where the source had them.
+			if (pendingLines.Count > 0)
+			{
+				StatementConversion.FlushPendingLines(pendingLines, output, GlobalScope.IsGlobalOutput(output), ref pendingIndex);
+			}
 			GlobalScope.SwitchToGlobalOutput(ref output);
 			if (state.NamespaceName.Length > 0 && LineTools.GetIndent(line).Length == 0)
 			{
@@ -2072,7 +2091,7 @@ internal static class ConversionPasses
 			line = line + " " + Comments.Marker + comment;
 			comment = "";
 		}
-		line = LineTools.GetIndent(line) + "//" + line.TrimStart();
+		line = LineTools.GetIndent(line) + "// " + line.TrimStart();
 		Notes.WriteTo(pendingLines);
 		// With in-line replacement the #define line itself is not kept.
 		if (!replacedInLine)

@@ -150,6 +150,8 @@ internal static class DeclarationConverter
 				{
 					MemberRegistry.Current.SetTraits(fieldName, typeTraits);
 				}
+				// A global is recorded as a field of the global-scope class, so that its uses see its type.
+				MemberRegistry.Current.AddField(fieldName, false, false, "", type, true, isReference, isPointerArray, fieldEntryType, isStringValue | isCharPointer, templateArguments, arrayBrackets, isStringValue ? 0 : arraySize, isSharedField, false, false, null);
 
 				if (arrayBrackets.Length > 0 && indexOfEquals > -1)
 				{

@@ -389,6 +389,13 @@ internal static class GlobalScope
                 {
                     return;
                 }
+                // So does a field of the class whose method the line is in.
+                string fieldClass, fieldArguments, fieldSuffix;
+                MemberRegistry.Current.GetMemberType(name, out fieldClass, out fieldArguments, out fieldSuffix);
+                if (TypeScope.Current.CurrentClassName().Length > 0 && fieldClass.Length > 0)
+                {
+                    return;
+                }
 
                 // "&&name" is spaced out first so the following address-of strip does not eat one
                 // ampersand of a logical and.
@@ -410,13 +417,13 @@ internal static class GlobalScope
                 }
                 if (excludedName.Length > 0)
                 {
-                    if (LineTools.IndexOfWord(line, GlobalMembersClassName + "." + name, 0, true) > -1)
+                    if (LineTools.IndexOfWord(line, GlobalMembersClassName + "." + excludedName, 0, true) > -1)
                     {
-                        line = LineTools.ReplaceWords(line, GlobalMembersClassName + "." + name, name, false, true);
+                        line = LineTools.ReplaceWords(line, GlobalMembersClassName + "." + excludedName, excludedName, false, true);
                     }
-                    if (namespaceName.Length > 0 && LineTools.IndexOfWord(line, namespaceName + "." + GlobalMembersClassName + "." + name, 0, true) > -1)
+                    if (namespaceName.Length > 0 && LineTools.IndexOfWord(line, namespaceName + "." + GlobalMembersClassName + "." + excludedName, 0, true) > -1)
                     {
-                        line = LineTools.ReplaceWords(line, namespaceName + "." + GlobalMembersClassName + "." + name, name, false, true);
+                        line = LineTools.ReplaceWords(line, namespaceName + "." + GlobalMembersClassName + "." + excludedName, excludedName, false, true);
                     }
                 }
             }

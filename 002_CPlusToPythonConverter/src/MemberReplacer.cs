@@ -63,6 +63,9 @@ internal static class MemberReplacer
 				useEnd += comparison.Length;
 			}
 			string replacementText = string.Format(candidate.Pattern, expression, arguments, negation, PairItems(arguments), Slice(arguments));
+			// As the whole condition of an if or while, "(1 if k in m else 0)" is the plain "k in m".
+			if (replacementText.StartsWith("(1 if ") && Regex.IsMatch(code.Substring(0, startIndex), @"\b(if|elif|while)\s*\(?\s*$") && Regex.IsMatch(code.Substring(useEnd), @"^\s*\)?\s*:?\s*;?\s*$"))
+				replacementText = replacementText.Substring(6, replacementText.Length - 6 - " else 0)".Length);
 			code = code.Substring(0, startIndex) + replacementText + code.Substring(useEnd);
 			endIndex = startIndex + replacementText.Length;
 			replacement = candidate;

@@ -58,6 +58,9 @@ internal static class ReferenceFinder
 		// "self." is what QualifyMembers put in front of a member used without "this->".
 		if (owner == "this" || owner == "self")
 			return scope == Scope.ClassLevel && !isStatic;
+		// A global reached through the global-scope class ("DorbevoGlobalScope.v") is this variable.
+		if (ownerClassName == "Globals" && owner == GlobalScope.GlobalMembersClassName)
+			return true;
 		return isStatic && (owner == ownerClassName || ownerScope == owner || ownerScope.EndsWith("." + owner));
 	}
 

@@ -2614,7 +2614,7 @@ internal static class StatementConversion
 	private static string ConvertToType(string type, string operand)
 	{
 		string name = NormalizeSpaces(type.Replace("std::", "").Trim());
-		bool isCharLiteral = operand.StartsWith("'") && operand.EndsWith("'");
+		bool isCharLiteral = (operand.StartsWith("'") && operand.EndsWith("'")) || TypeNameConversion.IsCharacterCall(operand);
 		if (Array.IndexOf(NumericTypes, name) > -1)
 		{
 			return isCharLiteral ? "ord(" + operand + ")" : "int(" + operand + ")";

@@ -595,7 +595,7 @@ internal static class TypeAnalyzer
 			if (arguments.Length == 1 && arguments[0].Trim().Length > 0 || arguments.Length == 2)
 			{
 				string element = arguments.Length == 2 ? arguments[1].Trim() : ElementDefault(templateArguments);
-				return variableName + " = [" + element + "] * " + arguments[0].Trim();
+				return variableName + " = " + SizedList(element, arguments[0].Trim());
 			}
 			return declarator;
 		}
@@ -643,6 +643,26 @@ internal static class TypeAnalyzer
 			return arguments.Length == 0 ? variableName : variableName + "(" + arguments + ")";
 		}
 		return declarator;
+	}
+
+	/// <summary>
+	/// "[x] * n" for n copies of x; a list element such as "vector&lt;int&gt;(m, 0)" becomes its own list,
+	/// made anew for each copy: "[[0] * m for _ in range(n)]".
+	/// </summary>
+	private static string SizedList(string element, string count)
+	{
+		Match temporary = Regex.Match(element, @"^(?:std::)?(\w+)\s*<");
+		int close = temporary.Success && Array.IndexOf(ListTypes, temporary.Groups[1].Value) > -1 ? Parentheses.FindClosing(element, temporary.Length - 1) : -1;
+		int open = close > -1 ? element.IndexOf('(', close) : -1;
+		if (open == -1 || element.Substring(close + 1, open - close - 1).Trim().Length > 0 || Parentheses.FindClosing(element, open) != element.Length - 1)
+		{
+			// A default that is itself a list, dict or set must not be shared by the copies.
+			bool mutable = element.StartsWith("[") || element.StartsWith("{") || element == "set()" || element == "dict()";
+			return mutable ? "[" + element + " for _ in range(" + count + ")]" : "[" + element + "] * " + (Regex.IsMatch(count, @"^[\w.]+$") ? count : "(" + count + ")");
+		}
+		string[] arguments = LineTools.SplitOutsideBrackets(Parentheses.Inner(element, open), ',', false);
+		string inner = arguments.Length == 2 ? SizedList(arguments[1].Trim(), arguments[0].Trim()) : arguments[0].Trim().Length > 0 ? SizedList(ElementDefault(element.Substring(temporary.Length - 1, close - temporary.Length + 2)), arguments[0].Trim()) : "[]";
+		return "[" + inner + " for _ in range(" + count + ")]";
 	}
 
 	/// <summary>

@@ -120,8 +120,49 @@ internal static class TypeNameConversion
 		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?(?:stoi|stol|stoll|stoul|stoull|atoi|atol|atoll)\s*\(", "int(");
 		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?(?:stof|stod|stold|atof)\s*\(", "float(");
 		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?w?string\s*\(", "str(");
+		ConvertCharacterCalls(ref text);
 		// A pair is a tuple: "make_pair(a, b)" and "pair<K, V>(a, b)" are "(a, b)".
 		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?(?:make_pair|pair\s*<[^;()]*?>)\s*\(", "(");
+	}
+
+	private const string CharacterCall = @"(?<![\w.>:])(?:std\s*::\s*)?(toupper|tolower|isdigit|isalpha|isalnum|isspace|isupper|islower)\s*\(";
+
+	/// <summary>
+	/// The &lt;cctype&gt; calls on a character as the Python string methods: "toupper(c)" becomes
+	/// "c.upper()", "isdigit(s[i])" becomes "s[i].isdigit()".
+	/// </summary>
+	private static void ConvertCharacterCalls(ref string text)
+	{
+		Match call;
+		int position = 0;
+		while ((call = Regex.Match(text.Substring(position), CharacterCall)).Success)
+		{
+			int start = position + call.Index;
+			int close = Parentheses.FindClosing(text, start + call.Length - 1);
+			if (close < 0 || !ExpressionConversion.IsCode(text, start))
+			{
+				position = start + call.Length;
+				continue;
+			}
+			string argument = text.Substring(start + call.Length, close - start - call.Length).Trim();
+			if (!Regex.IsMatch(argument, @"^(?:[\w.]+(?:\[[^\[\]]*\])*|'(?:\\.|[^'])')$"))
+			{
+				argument = "(" + argument + ")";
+			}
+			string method = call.Groups[1].Value.StartsWith("to") ? call.Groups[1].Value.Substring(2) : call.Groups[1].Value;
+			text = text.Substring(0, start) + argument + "." + method + "()" + text.Substring(close + 1);
+			position = start + 1;
+		}
+	}
+
+	/// <summary>
+	/// Whether a cast operand is a character already, as Python sees it: a toupper or tolower call
+	/// (or its converted "c.upper()"), so a cast to char keeps it without chr().
+	/// </summary>
+	public static bool IsCharacterCall(string operand)
+	{
+		Match call = Regex.Match(operand, @"^(?:std\s*::\s*)?to(?:upper|lower)\s*\(");
+		return (call.Success && Parentheses.FindClosing(operand, call.Length - 1) == operand.Length - 1) || Regex.IsMatch(operand, @"\.(?:upper|lower)\(\)$");
 	}
 
 	/// <summary>

@@ -286,9 +286,9 @@ private void ConvertReference (ref string statement, string qualifier, bool poin
             // With no written qualifier, a static member is prefixed with its class name inside a
             // class or the global-code output, and so is a member of Globals written into the
             // global-code output. For example, "count" becomes "Owner.count". A static field's own
-            // declaration in the class body (outside any method) stays unqualified.
+            // declaration in the class body (outside any method) stays unqualified, and so does a global's.
             if (IsStatic && (TypeScope.Current.ClassDepth > 0 && (state == null || state.InCodeBlock) || GlobalScope.IsGlobalOutput (output)) || 
-                (GlobalScope.IsGlobalOutput (output) && OwnerClassName == "Globals"))
+                (GlobalScope.IsGlobalOutput (output) && OwnerClassName == "Globals" && (state == null || state.InCodeBlock)))
                 {
                 qualifier = OwnerClassName ;
                 string prefix = OwnerClassName + "." ;

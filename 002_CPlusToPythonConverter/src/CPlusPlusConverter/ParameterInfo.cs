@@ -583,7 +583,8 @@ using System.Windows.Forms;
         {
             if (TemplateArguments.Length > 0)
             {
-                IsListType = ClassType == "list";
+                StlContainerKind containerKind = LibraryTypes.GetContainerKind(ClassType);
+                IsListType = ClassType == "list" || containerKind == StlContainerKind.STLVector || containerKind == StlContainerKind.STLDeque;
                 if (IsListType)
                 {
                     string typeArg = TemplateHelper.GetFirstTypeArgument(TemplateArguments);

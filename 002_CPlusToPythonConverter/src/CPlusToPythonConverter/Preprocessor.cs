@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace CPlusToPythonConverter
 {
@@ -35,6 +36,7 @@ namespace CPlusToPythonConverter
 
             List<string> lines = JoinContinuedLines(new List<string>(LineTools.SplitLines(source)));
             lineCount = lines.Count;
+            lines = MoveStaticLocals(lines);
 
             int conditionalDepth = 0;
             int braceDepth = 0;
@@ -206,6 +208,346 @@ namespace CPlusToPythonConverter
                 count++;
 
             return count;
+        }
+
+        /// <summary>
+        /// The names under which MoveStaticLocals moved static locals out of their functions.
+        /// </summary>
+        private static readonly HashSet<string> movedStaticLocals = new HashSet<string>();
+
+        /// <summary>
+        /// Whether name is a static local that was moved in front of its function; the main pass
+        /// gives its declaration the StaticLocalVariableMoved note.
+        /// </summary>
+        public static bool IsMovedStaticLocal(string name)
+        {
+            return movedStaticLocals.Contains(name);
+        }
+
+        /// <summary>
+        /// A brace pair of the source: the header before its '{', where that header starts, the
+        /// line of its '}', and whether it is the body of a function or of a class, struct or union.
+        /// </summary>
+        private class BraceScope
+        {
+            public string Header = "";
+            public int HeaderStart;
+            public int Close = -1;
+            public bool IsFunction;
+            public bool IsType;
+            public BraceScope Parent;
+        }
+
+        private static readonly HashSet<string> ControlWords = new HashSet<string> { "if", "else", "for", "while", "switch", "catch", "do", "try", "return", "namespace", "extern", "enum" };
+
+        private static readonly HashSet<string> BuiltInCallWords = new HashSet<string> { "sizeof", "alignof", "int", "long", "short", "char", "bool", "float", "double", "unsigned", "signed" };
+
+        /// <summary>
+        /// Python has no static locals, so a static local keeps its value between calls only when
+        /// it lives outside the function: its declaration is moved just before the function (in
+        /// a class it becomes a static member, elsewhere a global, which the passes qualify at
+        /// each use). A name used elsewhere in the source gets the function name as a prefix. A
+        /// declaration whose initializer reads parameters or locals, calls a function, uses a
+        /// template parameter of the function or declares several names stays where it is; the
+        /// main pass notes it as a former static local.
+        /// </summary>
+        private static List<string> MoveStaticLocals(List<string> lines)
+        {
+            movedStaticLocals.Clear();
+
+            List<BraceScope> scopeAtLine = ScanBraceScopes(lines);
+            Dictionary<int, List<string>> movedBefore = new Dictionary<int, List<string>>();
+            HashSet<int> movedLines = new HashSet<int>();
+
+            for (int i = 0; i < lines.Count; i++)
+            {
+                string code = CodeText(lines[i]).Trim();
+
+                if (IdentifierTools.FirstWord(code, 0) != "static" || !code.EndsWith(";"))
+                    continue;
+
+                BraceScope function = scopeAtLine[i];
+
+                while (function != null && !function.IsFunction && !function.IsType)
+                    function = function.Parent;
+
+                bool isDataMemberPointer, isRValueReference;
+
+                if (function == null || function.IsType || function.Close < i || !CodeTools.IsLocalDeclaration(code, out isDataMemberPointer, out isRValueReference))
+                    continue;
+
+                string declaration = code.Substring("static".Length, code.Length - "static".Length - 1).Trim();
+                int declaratorEnd = IndexOfTopLevel(declaration, "=({[");
+                string typeAndName = (declaratorEnd > -1 ? declaration.Substring(0, declaratorEnd) : declaration).TrimEnd();
+                string initializer = declaratorEnd > -1 ? declaration.Substring(declaratorEnd) : "";
+                Match nameMatch = Regex.Match(typeAndName, @"[A-Za-z_]\w*$");
+
+                if (!nameMatch.Success || nameMatch.Index == 0 || IndexOfTopLevel(declaration, ",") > -1 || !CanMoveInitializer(initializer, lines, function.HeaderStart, i) || UsesTemplateParameter(function.Header, declaration))
+                    continue;
+
+                string name = nameMatch.Value;
+                string newName = name;
+
+                if (movedStaticLocals.Contains(name) || IsUsedOutside(lines, name, i, function.Close))
+                {
+                    string prefix = FunctionName(function.Header) + "_" + name;
+                    newName = prefix;
+
+                    for (int suffix = 2; movedStaticLocals.Contains(newName) || IsUsedOutside(lines, newName, -1, -1); suffix++)
+                        newName = prefix + suffix;
+
+                    for (int j = i + 1; j <= function.Close; j++)
+                        lines[j] = RenameUses(lines[j], name, newName);
+                }
+
+                movedStaticLocals.Add(newName);
+                movedLines.Add(i);
+
+                int target = function.HeaderStart;
+
+                while (target > 0 && lines[target - 1].Trim().StartsWith("//"))
+                    target--;
+
+                if (!movedBefore.ContainsKey(target))
+                    movedBefore.Add(target, new List<string>());
+
+                movedBefore[target].Add(LineTools.GetIndent(lines[function.HeaderStart]) + "static " + typeAndName.Substring(0, nameMatch.Index) + newName + initializer + ";");
+            }
+
+            if (movedLines.Count == 0)
+                return lines;
+
+            List<string> result = new List<string>();
+
+            for (int i = 0; i < lines.Count; i++)
+            {
+                if (movedBefore.ContainsKey(i))
+                    result.AddRange(movedBefore[i]);
+
+                if (!movedLines.Contains(i))
+                    result.Add(lines[i]);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Follows the braces of the source and returns, for each line, the innermost brace pair
+        /// open at its start.
+        /// </summary>
+        private static List<BraceScope> ScanBraceScopes(List<string> lines)
+        {
+            List<BraceScope> scopeAtLine = new List<BraceScope>();
+            BraceScope current = null;
+
+            for (int i = 0; i < lines.Count; i++)
+            {
+                scopeAtLine.Add(current);
+                string code = CodeText(lines[i]);
+
+                if (code.TrimStart().StartsWith("#"))
+                    continue;
+
+                for (int position = 0; position < code.Length; position++)
+                {
+                    if (code[position] == '{')
+                    {
+                        BraceScope scope = new BraceScope();
+                        scope.Parent = current;
+                        scope.Header = HeaderBefore(lines, i, code.Substring(0, position), out scope.HeaderStart);
+                        string header = Regex.Replace(scope.Header, @"^template\s*<.*?>\s*(?=(class|struct|union)\b)", "");
+                        string firstWord = IdentifierTools.FirstWord(header, 0);
+                        scope.IsType = firstWord == "class" || firstWord == "struct" || firstWord == "union";
+                        scope.IsFunction = !scope.IsType && header.Contains("(") && !ControlWords.Contains(firstWord) && !IsValueBrace(header) && !Regex.IsMatch(header, @"\]\s*(\(|mutable\b|->|$)");
+                        current = scope;
+                    }
+                    else if (code[position] == '}' && current != null)
+                    {
+                        current.Close = i;
+                        current = current.Parent;
+                    }
+                }
+            }
+
+            return scopeAtLine;
+        }
+
+        /// <summary>
+        /// The header of a '{': the code before it on its line after the last ';', '{' or '}',
+        /// together with the lines above it up to one that ends a statement, a block, an access
+        /// section or a case label.
+        /// </summary>
+        private static string HeaderBefore(List<string> lines, int lineIndex, string before, out int headerStart)
+        {
+            headerStart = lineIndex;
+            int end = before.LastIndexOfAny(new char[] { ';', '{', '}' });
+
+            if (end > -1)
+                return before.Substring(end + 1).Trim();
+
+            string header = before.Trim();
+
+            for (int j = lineIndex - 1; j >= 0; j--)
+            {
+                string code = CodeText(lines[j]).Trim();
+
+                if (code.Length == 0 && header.Length == 0)
+                    continue;
+
+                if (code.Length == 0 || code.StartsWith("#") || code.EndsWith(";") || code.EndsWith("{") || code.EndsWith("}") || Regex.IsMatch(code, @"^(public|private|protected|default)\s*:$|^case\b.*:$"))
+                    break;
+
+                header = code + " " + header;
+                headerStart = j;
+            }
+
+            return header.Trim();
+        }
+
+        /// <summary>
+        /// The line with string and character literals blanked out and any comment removed, so
+        /// that the indexes of the code are those of the line.
+        /// </summary>
+        private static string CodeText(string line)
+        {
+            int[] kinds = LineTools.CharacterKinds(line);
+            StringBuilder code = new StringBuilder(line.Length);
+
+            for (int i = 0; i < line.Length; i++)
+            {
+                if (kinds[i] == LineTools.CommentCharacter)
+                    break;
+
+                code.Append(kinds[i] == LineTools.CodeCharacter ? line[i] : ' ');
+            }
+
+            return code.ToString();
+        }
+
+        /// <summary>
+        /// Index of the first of chars in text outside parentheses, brackets, braces and angle
+        /// brackets, or -1.
+        /// </summary>
+        private static int IndexOfTopLevel(string text, string chars)
+        {
+            int depth = 0;
+
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+
+                if (depth == 0 && chars.IndexOf(c) > -1)
+                    return i;
+
+                if (c == '(' || c == '[' || c == '{' || c == '<')
+                    depth++;
+                else if ((c == ')' || c == ']' || c == '}' || c == '>') && depth > 0)
+                    depth--;
+            }
+
+            return -1;
+        }
+
+        /// <summary>
+        /// An initializer can be evaluated ahead of the function when it calls no function and
+        /// reads no name that the function declares before line lineIndex (its parameters and
+        /// earlier locals).
+        /// </summary>
+        private static bool CanMoveInitializer(string initializer, List<string> lines, int headerStart, int lineIndex)
+        {
+            foreach (Match call in Regex.Matches(initializer, @"([A-Za-z_]\w*)\s*\("))
+            {
+                if (!BuiltInCallWords.Contains(call.Groups[1].Value))
+                    return false;
+            }
+
+            StringBuilder functionText = new StringBuilder();
+
+            for (int j = headerStart; j < lineIndex; j++)
+                functionText.Append(CodeText(lines[j])).Append('\n');
+
+            foreach (Match word in Regex.Matches(initializer, @"(?<![\w.:>])[A-Za-z_]\w*"))
+            {
+                // A declaration of the word: a type name (not a statement keyword), '>', '*', '&'
+                // or ']' then the word, then what can follow a declared name.
+                string declared = @"(?:(?<!\w)(?!(?:return|case|else|throw|delete|new|goto)\b)\w+|[>*&\]])(?:\s+|\s*[*&]+\s*)" + word.Value + @"\s*(?:=|;|,|\)|\(|\[|\{|:(?!:))";
+
+                if (Regex.IsMatch(functionText.ToString(), declared))
+                    return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Whether the declaration names a template parameter of the function header.
+        /// </summary>
+        private static bool UsesTemplateParameter(string header, string declaration)
+        {
+            if (!Regex.IsMatch(header, @"^template\s*<"))
+                return false;
+
+            int open = header.IndexOf('<');
+            int close = IndexOfTopLevel(header.Substring(open + 1), ">");
+
+            if (close == -1)
+                return false;
+
+            foreach (string parameter in header.Substring(open + 1, close).Split(','))
+            {
+                Match name = Regex.Match(parameter.Split('=')[0].Trim(), @"[A-Za-z_]\w*$");
+
+                if (name.Success && Regex.IsMatch(declaration, @"\b" + name.Value + @"\b"))
+                    return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Whether word stands in the code of any line outside from..to.
+        /// </summary>
+        private static bool IsUsedOutside(List<string> lines, string word, int from, int to)
+        {
+            for (int j = 0; j < lines.Count; j++)
+            {
+                if ((j < from || j > to) && LineTools.IndexOfWord(lines[j], word, 0, true) > -1)
+                    return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// The last name before the parameter list of a function header, as in "Counter::next".
+        /// </summary>
+        private static string FunctionName(string header)
+        {
+            int parenthesis = IndexOfTopLevel(Regex.Replace(header, @"^template\s*<.*?>", m => new string(' ', m.Length)), "(");
+            MatchCollection words = Regex.Matches(parenthesis > -1 ? header.Substring(0, parenthesis) : header, @"[A-Za-z_]\w*");
+            return words.Count > 0 ? words[words.Count - 1].Value : "function";
+        }
+
+        /// <summary>
+        /// Renames the uses of a name in the code of a line; member accesses (".name", "->name",
+        /// "::name") are other names and stay.
+        /// </summary>
+        private static string RenameUses(string line, string name, string newName)
+        {
+            int index = -1;
+
+            while ((index = LineTools.IndexOfWord(line, name, index + 1, true)) > -1)
+            {
+                string before = line.Substring(0, index).TrimEnd();
+
+                if (before.EndsWith(".") || before.EndsWith("->") || before.EndsWith("::"))
+                    continue;
+
+                line = LineTools.ReplaceAt(line, index, name.Length, newName);
+                index += newName.Length - 1;
+            }
+
+            return line;
         }
     }
 }

@@ -267,10 +267,14 @@ namespace CPlusToPythonConverter
             if (!TextTools.EndsWith(trimmed, ';') || !CodeTools.IsLocalDeclaration(trimmed, out isDataMemberPointer, out isRValueReference))
                 return;
 
+            // The stops are looked for after the type's template arguments ("map<int, long> m;").
             int end = trimmed.Length;
+            int angle = trimmed.IndexOf('<');
+            int first = trimmed.IndexOfAny(new[] { '=', '(', '{' });
+            int from = angle > -1 && (first == -1 || angle < first) ? Math.Max(Parentheses.FindClosing(trimmed, angle), 0) : 0;
             foreach (char stop in new[] { '=', '[', '(', '{', ';', ',' })
             {
-                int index = LineTools.IndexOfCode(trimmed, stop.ToString(), 0, true, true);
+                int index = LineTools.IndexOfCode(trimmed, stop.ToString(), from, true, true);
                 if (index > -1 && index < end)
                     end = index;
             }
