@@ -35,6 +35,8 @@ internal static class ConversionPasses
 
 		public bool UsesRandom;
 
+		public bool BoolAlphaOutput;
+
 		public ReturnValueConverter ReturnConversion;
 
 		public Stack<string> AccessStack = new Stack<string>();
@@ -251,7 +253,7 @@ internal static class ConversionPasses
 				}
 				if (!isFragment)
 				{
-					Notes.Write(output);
+					Notes.Write(output, GlobalScope.IsGlobalOutput(output) && line.Length > 0 && TypeScope.Current.OuterClassName.Length == 0 ? OutputFormat.IndentUnit : "");
 				}
 				// Lines that go to the global-code buffer outside any class get one extra indent
 				// unit, because that buffer is itself nested one level deeper.
@@ -1256,8 +1258,14 @@ internal static class ConversionPasses
 		ExpressionConversion.ConvertDereference(ref line);
 		if (lineType == LineType.Other)
 		{
+			// Streams print bools as 1 and 0 until boolalpha is set; noboolalpha or unsetf clears it.
+			System.Text.RegularExpressions.Match boolAlpha = System.Text.RegularExpressions.Regex.Match(line, @"^\s*(?:std\s*(?:::|\.)\s*)?w?(?:cout|cerr|clog)\b.*\b(no)?boolalpha\b");
+			if (boolAlpha.Success)
+			{
+				state.BoolAlphaOutput = boolAlpha.Groups[1].Length == 0 && !boolAlpha.Value.Contains("unsetf");
+			}
 			StatementConversion.ConvertStreams(ref line);
-			if (ExpressionConversion.ConvertOutput(ref line, output))
+			if (ExpressionConversion.ConvertOutput(ref line, output, state.BoolAlphaOutput))
 			{
 				return LineAction.Skip;
 			}

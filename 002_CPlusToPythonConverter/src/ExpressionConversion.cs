@@ -165,10 +165,19 @@ internal static class ExpressionConversion
 	/// </summary>
 	private static bool IsFloatingValue(string item)
 	{
+		return Regex.IsMatch(DeclaredType(item), @"^(float|double|long\s+double)$");
+	}
+
+	/// <summary>
+	/// The type a printed item is known to have: a literal's type, the declared type of a variable
+	/// or field, or the return type of a function or method call; "" when it is not known.
+	/// </summary>
+	private static string DeclaredType(string item)
+	{
 		string text = item.Trim();
-		if (TypeNames.GetExpressionType(text, false) == "double")
+		if (TypeNames.GetExpressionType(text, false).Length > 0)
 		{
-			return true;
+			return TypeNames.GetExpressionType(text, false);
 		}
 		string type = "";
 		VariableEntry variable;
@@ -204,15 +213,74 @@ internal static class ExpressionConversion
 				type = header.Groups[1].Value;
 			}
 		}
-		return Regex.IsMatch(type.Trim(), @"^(float|double|long\s+double)$");
+		return type.Trim();
+	}
+
+	/// <summary>
+	/// Whether a printed item is a bool, which C++ streams write as 1 or 0 (unless boolalpha is set):
+	/// a bool literal, variable or call, a negation, or a comparison or logical expression in
+	/// parentheses. logical tells that the value is that of an "and"/"or", which Python gives as
+	/// one of the operands.
+	/// </summary>
+	private static bool IsBooleanValue(string item, out bool logical)
+	{
+		string text = item.Trim();
+		logical = false;
+		Match negation = Regex.Match(text, @"^(?:!(?!=)|not\b)\s*(\w+|(?=\())");
+		if (DeclaredType(text) == "bool" || (negation.Success && PostfixEnd(text, negation.Length) == text.Length))
+		{
+			return true;
+		}
+		if (!text.StartsWith("(") || Parentheses.FindClosing(text, 0) != text.Length - 1)
+		{
+			return false;
+		}
+		string inner = text.Substring(1, text.Length - 2).Trim();
+		if (inner.StartsWith("(") && Parentheses.FindClosing(inner, 0) == inner.Length - 1)
+		{
+			return IsBooleanValue(inner, out logical);
+		}
+		// The operators outside nested brackets and literals decide; template arguments such as
+		// "static_cast<int>(" are not comparisons.
+		bool[] mask = CodeMask(inner);
+		StringBuilder flat = new StringBuilder();
+		int depth = 0;
+		for (int i = 0; i < inner.Length; i++)
+		{
+			char c = inner[i];
+			depth -= c == ')' || c == ']' || c == '}' ? 1 : 0;
+			flat.Append(mask[i] && depth == 0 ? c : ' ');
+			depth += c == '(' || c == '[' || c == '{' ? 1 : 0;
+		}
+		string top = Regex.Replace(flat.ToString(), @"<[\w\s:,.*&]*>(?=\s*[({:])", " ");
+		if (Regex.IsMatch(top, @"\?|\b(if|lambda)\b"))
+		{
+			return false;
+		}
+		logical = Regex.IsMatch(top, @"&&|\|\||\b(and|or)\b");
+		return logical || Regex.IsMatch(top, @"==|!=|<=|>=|(?<![<-])<(?![<=])|(?<![>-])>(?![>=])");
+	}
+
+	/// <summary>
+	/// Whether a printed item is a value of a plain enum, which C++ streams write as its number: a
+	/// variable, field or call of the enum's type, or one of its items ("Color.RED").
+	/// </summary>
+	private static bool IsPlainEnumValue(string item)
+	{
+		string text = item.Trim();
+		string type = DeclaredType(text);
+		Console.Error.WriteLine("DBGM [" + text + "] type=" + type + " " + MemberRegistry.Current.IsUnscopedEnum(type) + " " + MemberRegistry.Current.IsUnscopedEnum("Color")+ " " + MemberRegistry.Current.GetTypeCategory("Color") + MemberRegistry.Current.GetTypeCategory("Box") + " " + MemberRegistry.Current.IsClassType("Box"));
+		Match member = Regex.Match(text, @"^(\w+(?:\.\w+)*)\.\w+$");
+		return (type.Length > 0 && MemberRegistry.Current.IsUnscopedEnum(type)) || (member.Success && MemberRegistry.Current.IsUnscopedEnum(member.Groups[1].Value));
 	}
 
 	/// <summary>
 	/// Converts a "cout &lt;&lt; a &lt;&lt; b &lt;&lt; endl" statement (also cerr and clog) into a
 	/// print call. Returns true when the statement prints nothing, such as "cout &lt;&lt; flush",
-	/// so the caller drops the line.
+	/// so the caller drops the line. A bool is printed as 1 or 0 and a plain enum value as its
+	/// number, as C++ streams do; boolAlpha tells that boolalpha is set, so bools are left alone.
 	/// </summary>
-	public static bool ConvertOutput(ref string line, StringBuilder output)
+	public static bool ConvertOutput(ref string line, StringBuilder output, bool boolAlpha = false)
 	{
 		string indent = LineTools.GetIndent(line);
 		Match stream = Regex.Match(line.Trim(), @"^(?:std\s*(?:::|\.)\s*)?(cout|cerr|clog|wcout|wcerr)\s*<<");
@@ -274,6 +342,16 @@ internal static class ExpressionConversion
 				{
 					continue;
 				}
+			}
+			bool logical;
+			if (!boolAlpha && IsBooleanValue(item, out logical))
+			{
+				string value = item.StartsWith("(") && Parentheses.FindClosing(item, 0) == item.Length - 1 ? item.Substring(1, item.Length - 2).Trim() : item;
+				item = logical ? "int(bool(" + value + "))" : "int(" + value + ")";
+			}
+			else if (IsPlainEnumValue(item))
+			{
+				item = item + ".value";
 			}
 			if (precision.Length > 0 && !item.StartsWith("\"") && !item.StartsWith("'"))
 			{

@@ -46,6 +46,15 @@ internal static class Notes
 	}
 
 	/// <summary>
+	/// Write for a line that gets extraIndent in front of its own indentation, as the lines of the
+	/// global-code buffer do.
+	/// </summary>
+	public static void Write(StringBuilder output, string extraIndent)
+	{
+		WriteQueued(output, Comments.Marker, extraIndent);
+	}
+
+	/// <summary>
 	/// Writes the queued notes to the final output as "#" comment lines and empties the queue.
 	/// </summary>
 	public static void WriteFinal(StringBuilder output)
@@ -119,13 +128,13 @@ internal static class Notes
 		}
 	}
 
-	private static void WriteQueued(StringBuilder output, string marker)
+	private static void WriteQueued(StringBuilder output, string marker, string extraIndent = "")
 	{
 		if (QueuedNotes.Count == 0)
 		{
 			return;
 		}
-		string indent = LineTools.GetIndent(App.CurrentLine ?? "");
+		string indent = extraIndent + LineTools.GetIndent(App.CurrentLine ?? "");
 		foreach (ConversionNote note in QueuedNotes)
 		{
 			string noteLine = NoteLine(note, marker);

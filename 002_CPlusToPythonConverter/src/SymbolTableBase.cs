@@ -236,6 +236,15 @@ internal abstract class SymbolTableBase
 	}
 
 	/// <summary>
+	/// Whether typeName names a plain enum (not "enum class"), whose values convert to int.
+	/// </summary>
+	public bool IsUnscopedEnum(string typeName)
+	{
+		ClassDefinition type = FindType(typeName);
+		return type != null && type.Category == TypeCategory.EnumType && unscopedEnums.Contains(type.QualifiedName);
+	}
+
+	/// <summary>
 	/// Writes the uses of the enum items recorded by AddEnumMember in Python form, with the item's
 	/// new name: "Color::Red" or "Color.Red" becomes "Color.RED", and an item of a plain enum
 	/// named alone ("Red") or after its enclosing type ("Outer::Red") gets its enum's key in front

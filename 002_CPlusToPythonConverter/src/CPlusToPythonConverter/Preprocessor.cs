@@ -12,7 +12,8 @@ namespace CPlusToPythonConverter
     {
         /// <summary>
         /// Starts a conversion: with startNewConversion the state left by the previous conversion is
-        /// cleared. Lines continued with a backslash are joined, the #define macros found outside
+        /// cleared. Lines continued with a backslash are joined, static locals are moved out of their
+        /// functions (MoveStaticLocals), the #define macros found outside
         /// any preprocessor conditional go into the symbol table, which the context's filter then
         /// replaces, and hasDeclarations is set when the file declares variables at file scope.
         /// </summary>
@@ -35,6 +36,7 @@ namespace CPlusToPythonConverter
             }
 
             List<string> lines = JoinContinuedLines(new List<string>(LineTools.SplitLines(source)));
+            lines = BlockCommentsToLineComments(lines);
             lineCount = lines.Count;
             lines = MoveStaticLocals(lines);
 
@@ -159,6 +161,110 @@ namespace CPlusToPythonConverter
         }
 
         /// <summary>
+        /// C++ block comments become "//" line comments, which the passes keep and the final pass
+        /// writes as '#'. Each line of a block that spans lines becomes a comment line at the
+        /// indentation of the line that opened it (a leading decorative '*' dropped); a block
+        /// comment within a line is cut out of the code and its text joins the line's trailing
+        /// comment. Lines without block comments stay as they are, and the line count is kept.
+        /// </summary>
+        private static List<string> BlockCommentsToLineComments(List<string> lines)
+        {
+            List<string> result = new List<string>();
+            bool inBlock = false;
+            string blockIndent = "";
+
+            foreach (string line in lines)
+            {
+                string rest = line;
+                List<string> texts = new List<string>();
+
+                if (inBlock)
+                {
+                    int end = rest.IndexOf("*/", StringComparison.Ordinal);
+                    texts.Add(end < 0 ? rest : rest.Substring(0, end));
+
+                    if (end < 0)
+                    {
+                        result.Add(blockIndent + JoinCommentTexts(texts, "").TrimStart());
+                        continue;
+                    }
+
+                    inBlock = false;
+                    rest = rest.Substring(end + 2);
+                }
+                else if (line.IndexOf("/*", StringComparison.Ordinal) < 0)
+                {
+                    result.Add(line);
+                    continue;
+                }
+                else
+                    blockIndent = LineTools.GetIndent(line);
+
+                int[] kinds = LineTools.CharacterKinds(rest);
+                StringBuilder code = new StringBuilder();
+                string lineComment = "";
+                int i = 0;
+
+                while (i < rest.Length)
+                {
+                    bool isCommentStart = kinds[i] == LineTools.CommentCharacter && rest[i] == '/' && i + 1 < rest.Length;
+
+                    if (isCommentStart && rest[i + 1] == '/')
+                    {
+                        lineComment = rest.Substring(i + 2);
+                        break;
+                    }
+
+                    if (isCommentStart && rest[i + 1] == '*')
+                    {
+                        int end = rest.IndexOf("*/", i + 2, StringComparison.Ordinal);
+                        texts.Add(end < 0 ? rest.Substring(i + 2) : rest.Substring(i + 2, end - i - 2));
+                        inBlock = end < 0;
+                        i = end < 0 ? rest.Length : end + 2;
+
+                        // C++ reads the comment as a space; one space is kept between the code around it.
+                        while (i < rest.Length && char.IsWhiteSpace(rest[i]) && (code.Length == 0 || char.IsWhiteSpace(code[code.Length - 1])))
+                            i++;
+
+                        continue;
+                    }
+
+                    code.Append(rest[i]);
+                    i++;
+                }
+
+                // "/*" in a literal only: the line stays.
+                if (texts.Count == 0)
+                {
+                    result.Add(line);
+                    continue;
+                }
+
+                string codeText = code.ToString().Trim();
+                string comment = JoinCommentTexts(texts, lineComment);
+                result.Add(blockIndent + (codeText.Length == 0 ? comment.TrimStart() : codeText + (comment.Length > 3 ? comment : "")));
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// The texts of block comments, each without a leading decorative '*', and then the text
+        /// of a "//" comment, joined into one "//" comment.
+        /// </summary>
+        private static string JoinCommentTexts(List<string> texts, string lineComment)
+        {
+            List<string> parts = new List<string>();
+
+            foreach (string text in texts)
+                parts.Add(Regex.Replace(text.Trim(), @"^\*+(?=\s|$)\s*", ""));
+
+            parts.Add(lineComment.Trim());
+            string joined = string.Join(" ", parts.FindAll(part => part.Length > 0));
+            return " //" + (joined.Length > 0 ? " " + joined : "");
+        }
+
+        /// <summary>
         /// A file-scope statement that declares a variable: it ends with ';' and is not a type,
         /// a prototype, a using directive, a typedef or an extern declaration.
         /// </summary>
@@ -276,13 +382,19 @@ namespace CPlusToPythonConverter
                 if (function == null || function.IsType || function.Close < i || !CodeTools.IsLocalDeclaration(code, out isDataMemberPointer, out isRValueReference))
                     continue;
 
-                string declaration = code.Substring("static".Length, code.Length - "static".Length - 1).Trim();
-                int declaratorEnd = IndexOfTopLevel(declaration, "=({[");
+                // The declaration after "static" without its ';', read in the code (literals
+                // blanked) and taken from the source text at the same indexes.
+                int start = lines[i].IndexOf("static") + "static".Length;
+                start += lines[i].Length - start - lines[i].Substring(start).TrimStart().Length;
+                int length = CodeText(lines[i]).LastIndexOf(';') - start;
+                string declarationCode = CodeText(lines[i]).Substring(start, length);
+                string declaration = lines[i].Substring(start, length);
+                int declaratorEnd = IndexOfTopLevel(declarationCode, "=({[");
                 string typeAndName = (declaratorEnd > -1 ? declaration.Substring(0, declaratorEnd) : declaration).TrimEnd();
-                string initializer = declaratorEnd > -1 ? declaration.Substring(declaratorEnd) : "";
+                string initializer = declaratorEnd > -1 ? declaration.Substring(declaratorEnd).TrimEnd() : "";
                 Match nameMatch = Regex.Match(typeAndName, @"[A-Za-z_]\w*$");
 
-                if (!nameMatch.Success || nameMatch.Index == 0 || IndexOfTopLevel(declaration, ",") > -1 || !CanMoveInitializer(initializer, lines, function.HeaderStart, i) || UsesTemplateParameter(function.Header, declaration))
+                if (!nameMatch.Success || nameMatch.Index == 0 || IndexOfTopLevel(declarationCode, ",") > -1 || !CanMoveInitializer(declaratorEnd > -1 ? declarationCode.Substring(declaratorEnd) : "", lines, function.HeaderStart, i) || UsesTemplateParameter(function.Header, declarationCode))
                     continue;
 
                 string name = nameMatch.Value;
