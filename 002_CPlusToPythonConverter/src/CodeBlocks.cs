@@ -112,6 +112,11 @@ internal static class CodeBlocks
 		line = declaration.Groups[1].Value + "def " + declaration.Groups[2].Value + "(" + string.Join(", ", names) + "):";
 	}
 
+	public static bool IsLocalDef(string line)
+	{
+		return Regex.IsMatch(line, @"^\s*def \w+\([\w, ]*\):$");
+	}
+
 	private static bool FindLine(List<string> lines, string[] texts, int start, bool atLineStart, bool wholeWord, out int foundIndex, bool searchComments, string stopText)
 	{
 		int depth = 0;

@@ -35,6 +35,8 @@ internal static class ConversionPasses
 
 		public bool UsesRandom;
 
+		public bool UsesFunctools;
+
 		public bool BoolAlphaOutput;
 
 		public ReturnValueConverter ReturnConversion;
@@ -304,9 +306,9 @@ internal static class ConversionPasses
 				StatementConversion.FlushPendingLines(pendingLines, output, GlobalScope.IsGlobalOutput(output), ref pendingIndex);
 			}
 			// A single blank line separates the imports from the code. Each Insert at index 0 goes
-			// in front of the previous one, so the final order is enum, random, math, then the
+			// in front of the previous one, so the final order is enum, functools, random, math, then the
 			// blank line.
-			if (state.UsesMath || state.UsesRandom || state.UsesEnum)
+			if (state.UsesMath || state.UsesRandom || state.UsesEnum || state.UsesFunctools)
 			{
 				mainOutput.Insert(0, "\r\n");
 			}
@@ -317,6 +319,10 @@ internal static class ConversionPasses
 			if (state.UsesRandom)
 			{
 				mainOutput.Insert(0, "import random\r\n");
+			}
+			if (state.UsesFunctools)
+			{
+				mainOutput.Insert(0, "import functools\r\n");
 			}
 			if (state.UsesEnum)
 			{
@@ -523,6 +529,11 @@ internal static class ConversionPasses
 			return LineAction.Skip;
 		}
 		DeclarationConverter.ConvertLambdas(ref line, lines, lineIndex, state, mainOutput);
+		// A block lambda became a local "def name(parameters):", which is written as it is.
+		if (CodeBlocks.IsLocalDef(line))
+		{
+			return LineAction.Write;
+		}
 		bool hadCode = line.Trim().Length > 0;
 		StatementConversion.RemoveQualifiers(ref line, state.InCodeBlock);
 		// A static member definition without an initializer leaves nothing to write.
@@ -1290,6 +1301,7 @@ internal static class ConversionPasses
 				// the import.
 				state.UsesMath = LineTools.IndexOfWord(line, "math.", 0, true) > -1;
 			}
+			state.UsesFunctools |= LineTools.IndexOfWord(line, "functools.", 0, true) > -1;
 			// An "if" that is the first statement of a still open else-if whose brace has not been
 			// seen yet is treated as "else" plus a nested if.
 			if (state.Blocks.Count > 0 && state.Blocks.Peek().Type == BlockType.ElseIfBlock && state.Blocks.Peek().Status == BlockStatus.None && TextTools.StartsWith(line.TrimStart(), "if"))

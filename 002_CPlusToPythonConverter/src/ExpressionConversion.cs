@@ -46,10 +46,12 @@ internal static class ExpressionConversion
 			line = ConvertIncrementsToExpressions(line);
 			return;
 		}
-		if (Regex.IsMatch(statement, @"^(if|elif|while|for|return|else|def|class|switch)\b") || statement.EndsWith(":"))
+		if (Regex.IsMatch(statement, @"^(if|elif|while|for|else|def|class|switch)\b") || statement.EndsWith(":"))
 		{
 			return;
 		}
+		// Nothing runs after a return, so there "x++" increments first and yields "(x - 1)".
+		bool isReturn = Regex.IsMatch(statement, @"^return\b");
 		string indent = LineTools.GetIndent(line);
 		List<string> before = new List<string>();
 		List<string> after = new List<string>();
@@ -61,8 +63,8 @@ internal static class ExpressionConversion
 				before.Add(m.Groups[2].Value + (m.Groups[1].Value == "++" ? " += 1" : " -= 1"));
 				return m.Groups[2].Value;
 			}
-			after.Add(m.Groups[3].Value + (m.Groups[4].Value == "++" ? " += 1" : " -= 1"));
-			return m.Groups[3].Value;
+			(isReturn ? before : after).Add(m.Groups[3].Value + (m.Groups[4].Value == "++" ? " += 1" : " -= 1"));
+			return isReturn ? "(" + m.Groups[3].Value + (m.Groups[4].Value == "++" ? " - 1)" : " + 1)") : m.Groups[3].Value;
 		});
 		if (before.Count + after.Count == 0)
 		{
@@ -74,9 +76,28 @@ internal static class ExpressionConversion
 			line = indent + (before.Count > 0 ? before[0] : after[0]);
 			return;
 		}
+		// A return keeps its first increment on this line and queues the others and itself, so that
+		// each gets the whole conversion of a line.
+		if (isReturn)
+		{
+			line = indent + before[0];
+			lines.Insert(lineIndex + 1, indent + converted + ";");
+			for (int i = before.Count - 1; i >= 1; i--)
+			{
+				lines.Insert(lineIndex + 1, indent + before[i] + ";");
+			}
+			return;
+		}
+		// The global-code buffer is nested one level deeper, as MainPass indents the lines it writes there.
+		string outputIndent = GlobalScope.IsGlobalOutput(output) && TypeScope.Current.OuterClassName.Length == 0 ? OutputFormat.IndentUnit : "";
 		foreach (string increment in before)
 		{
-			output.Append((output.Length > 0 ? "\r\n" : "") + indent + increment);
+			// Written straight out, so it takes the member qualification the line gets later ("self.n += 1").
+			string qualified = increment;
+			ConvertMemberAccess(ref qualified);
+			StatementConversion.QualifyMembers(ref qualified, TypeScope.Current.MemberNames, false, "", false);
+			StatementConversion.QualifyStaticMembers(ref qualified, false);
+			output.Append((output.Length > 0 ? "\r\n" : "") + outputIndent + indent + qualified);
 		}
 		line = indent + converted;
 		for (int i = after.Count - 1; i >= 0; i--)
@@ -180,10 +201,13 @@ internal static class ExpressionConversion
 			return TypeNames.GetExpressionType(text, false);
 		}
 		string type = "";
-		VariableEntry variable;
-		Match name = Regex.Match(text, @"^(?:(?:this|self)\s*(?:->|\.)\s*)?(\w+)$");
+		VariableEntry variable = null;
+		Match name = Regex.Match(text, @"^(?:(\w+)\s*(?:->|\.)\s*)?(\w+)$");
 		Match call = Regex.Match(text, @"^(?:(\w+)\s*(?:->|\.)\s*)?(\w+\s*\()");
-		if (name.Success && MemberRegistry.Current.TryGetVariable(name.Groups[1].Value, out variable) && !variable.TypeInfo.IsPointer && variable.TypeInfo.ArraySuffix.Length == 0)
+		string owner = name.Groups[1].Value;
+		// "obj.field" is looked up among the fields of obj's class.
+		bool found = name.Success && (owner.Length == 0 || owner == "this" || owner == "self" ? MemberRegistry.Current.TryGetVariable(name.Groups[2].Value, out variable) : MemberRegistry.Current.TryGetVariable(owner, out variable) && (variable = MemberRegistry.Current.FindField(variable.TypeInfo.ClassType, name.Groups[2].Value)) != null);
+		if (found && !variable.TypeInfo.IsPointer && variable.TypeInfo.ArraySuffix.Length == 0)
 		{
 			type = variable.TypeInfo.ClassType;
 		}
@@ -269,7 +293,6 @@ internal static class ExpressionConversion
 	{
 		string text = item.Trim();
 		string type = DeclaredType(text);
-		Console.Error.WriteLine("DBGM [" + text + "] type=" + type + " " + MemberRegistry.Current.IsUnscopedEnum(type) + " " + MemberRegistry.Current.IsUnscopedEnum("Color")+ " " + MemberRegistry.Current.GetTypeCategory("Color") + MemberRegistry.Current.GetTypeCategory("Box") + " " + MemberRegistry.Current.IsClassType("Box"));
 		Match member = Regex.Match(text, @"^(\w+(?:\.\w+)*)\.\w+$");
 		return (type.Length > 0 && MemberRegistry.Current.IsUnscopedEnum(type)) || (member.Success && MemberRegistry.Current.IsUnscopedEnum(member.Groups[1].Value));
 	}

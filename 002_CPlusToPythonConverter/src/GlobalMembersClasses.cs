@@ -266,8 +266,33 @@ internal static class GlobalScope
         return qualifier.TrimEnd('.').Trim().Replace(" ", "");
     }
 
+    /// <summary>
+    /// Whether an unqualified use of name at the current place means the member of namespaceName:
+    /// the innermost enclosing namespace that declares the name wins; with none enclosing (a use
+    /// through a using directive) the name must belong to one namespace only.
+    /// </summary>
+    private static bool OwnsUnqualifiedUse(string name, string namespaceName)
+    {
+        string current = TypeScope.Current.CurrentNamespace;
+        string owner = null;
+        bool single = true;
+        foreach (GlobalMember member in members)
+        {
+            if (member.Name != name)
+                continue;
+            single &= member.NamespaceName == namespaceName;
+            bool encloses = member.NamespaceName.Length == 0 || current == member.NamespaceName || current.StartsWith(member.NamespaceName + "::");
+            if (encloses && (owner == null || member.NamespaceName.Length > owner.Length))
+                owner = member.NamespaceName;
+        }
+        return owner != null ? owner == namespaceName : single;
+    }
+
     private class GlobalMember
     {
+        public string Name { get { return name; } }
+        public string NamespaceName { get { return namespaceName; } }
+
         private readonly string name;
         private readonly string namespaceName;
         private readonly bool isFunction;
@@ -295,6 +320,10 @@ internal static class GlobalScope
                 // Python methods do not see the names of their class, so there every use is qualified;
                 // elsewhere an unqualified use at namespace scope in the member's own namespace is left.
                 bool sameScope = !TargetIsPython && TypeScope.Current.CurrentClassName().Length == 0 && namespaceName == TypeScope.Current.CurrentNamespace;
+                // An unqualified use is left to the member of the innermost enclosing namespace that has the name.
+                sameScope |= !OwnsUnqualifiedUse(name, namespaceName);
+                // The Python class that holds the member: Globals, or the class a namespace becomes ("a.b").
+                string prefix = namespaceName.Length == 0 ? GlobalMembersClassName + "." : namespaceName.Replace("::", ".") + ".";
                 if (isFunction)
                 {
                     int index = -1;
@@ -360,10 +389,10 @@ internal static class GlobalScope
                         {
                             if (isQualified)
                             {
-                                line = LineTools.ReplaceAt(line, qualifierIndex, index - qualifierIndex, namespaceName + "." + GlobalMembersClassName + ".");
+                                line = LineTools.ReplaceAt(line, qualifierIndex, index - qualifierIndex, prefix);
                                 // Moves index past the inserted text, so the next search does not
                                 // find the same name again and loop forever.
-                                index += GlobalMembersClassName.Length + 1;
+                                index = qualifierIndex + prefix.Length;
                             }
                             else if (!sameScope)
                             {
@@ -374,8 +403,8 @@ internal static class GlobalScope
                                 }
                                 else
                                 {
-                                    line = line.Insert(index, namespaceName + "." + GlobalMembersClassName + ".");
-                                    index += namespaceName.Length + GlobalMembersClassName.Length + 2;
+                                    line = line.Insert(index, prefix);
+                                    index += prefix.Length;
                                 }
                             }
                         }
@@ -403,17 +432,17 @@ internal static class GlobalScope
                 line = LineTools.ReplaceWords(line, "&" + name, name, true, true);
                 if (!sameScope)
                 {
-                    line = QualifyUnqualifiedUses(line, name, GlobalMembersClassName + ".");
+                    line = QualifyUnqualifiedUses(line, name, prefix);
                     // Undoes the prefix after the new keyword, because there the name is a type
                     // being constructed, not a member access.
-                    line = LineTools.ReplaceWords(line, "new " + GlobalMembersClassName + "." + name, "new " + name, true, true);
+                    line = LineTools.ReplaceWords(line, "new " + prefix + name, "new " + name, true, true);
                 }
                 if (namespaceName.Length > 0)
                 {
                     line = LineTools.ReplaceWords(line, "&&" + namespaceName + "::" + name, "&& " + namespaceName + "::" + name, true, true);
                     line = LineTools.ReplaceWords(line, "&" + namespaceName + "::" + name, namespaceName + "::" + name, true, true);
-                    line = LineTools.ReplaceWords(line, namespaceName + "::" + name, namespaceName + "." + GlobalMembersClassName + "." + name, true, true);
-                    line = LineTools.ReplaceWords(line, "new " + namespaceName + "." + GlobalMembersClassName + "." + name, "new " + name, true, true);
+                    line = LineTools.ReplaceWords(line, namespaceName + "::" + name, prefix + name, true, true);
+                    line = LineTools.ReplaceWords(line, "new " + prefix + name, "new " + name, true, true);
                 }
                 if (excludedName.Length > 0)
                 {

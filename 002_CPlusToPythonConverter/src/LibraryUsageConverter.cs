@@ -102,7 +102,7 @@ internal static class LibraryUsageConverter
 	/// </summary>
 	public static bool TryConvertAlgorithmCall(ref string code, string expression, bool isString, ref int startIndex, ref int endIndex)
 	{
-		Match call = Regex.Match(code.Substring(0, startIndex), @"(?:(\*)\s*)?(?<![\w.])(?:std\s*::\s*)?(sort|reverse|max_element|min_element|count|find|accumulate)\s*\(\s*$");
+		Match call = Regex.Match(code.Substring(0, startIndex), @"(?:(\*)\s*)?(?<![\w.])(?:std\s*::\s*)?(sort|reverse|max_element|min_element|count|find|accumulate|count_if|any_of|all_of|none_of)\s*\(\s*$");
 		if (!call.Success)
 			return false;
 		int open = code.LastIndexOf('(', startIndex - 1);
@@ -119,10 +119,20 @@ internal static class LibraryUsageConverter
 		int end = close + 1;
 		string name = call.Groups[2].Value;
 		string replacement = null;
+		int containerAt = -1;
 		if (name == "sort" && extra == null)
 			replacement = isString ? expression + " = \"\".join(sorted(" + expression + "))" : expression + ".sort()";
 		else if (name == "sort" && !isString && Regex.IsMatch(extra, @"^(?:std\s*::\s*)?greater\s*<.*>\s*\(\s*\)$"))
 			replacement = expression + ".sort(reverse = True)";
+		else if (name == "sort" && !isString && Regex.IsMatch(extra, @"^(?:std\s*::\s*)?less\s*<.*>\s*\(\s*\)$"))
+			replacement = expression + ".sort()";
+		else if (name == "sort" && !isString)
+		{
+			replacement = SortWithComparator(expression, extra);
+			containerAt = 0;
+		}
+		else if (name == "count_if" || name == "any_of" || name == "all_of" || name == "none_of")
+			replacement = PredicateOverContainer(name, expression, extra, out containerAt);
 		else if (name == "reverse" && extra == null)
 			replacement = isString ? expression + " = " + expression + "[::-1]" : expression + ".reverse()";
 		else if ((name == "max_element" || name == "min_element") && extra == null && isDereferenced)
@@ -143,9 +153,51 @@ internal static class LibraryUsageConverter
 		if (replacement == null)
 			return false;
 		code = code.Substring(0, start) + replacement + code.Substring(end);
-		startIndex = start + replacement.LastIndexOf(expression, System.StringComparison.Ordinal);
+		startIndex = start + (containerAt > -1 ? containerAt : replacement.LastIndexOf(expression, System.StringComparison.Ordinal));
 		endIndex = startIndex + expression.Length;
 		return true;
+	}
+
+	/// <summary>
+	/// sort with a comparator: a lambda "(a, b) => a > b" (so far converted by ConvertLambdas)
+	/// sorts descending, "(a, b) => a < b" ascending; any other comparator becomes a key through
+	/// functools.cmp_to_key.
+	/// </summary>
+	private static string SortWithComparator(string expression, string comparator)
+	{
+		Match simple = Regex.Match(comparator, @"^\(\s*(\w+)\s*,\s*(\w+)\s*\)\s*=>\s*(\w+)\s*([<>])\s*(\w+)$");
+		if (simple.Success && simple.Groups[1].Value != simple.Groups[2].Value && (simple.Groups[3].Value + " " + simple.Groups[5].Value == simple.Groups[1].Value + " " + simple.Groups[2].Value || simple.Groups[3].Value + " " + simple.Groups[5].Value == simple.Groups[2].Value + " " + simple.Groups[1].Value))
+			return expression + ".sort(" + ((simple.Groups[3].Value == simple.Groups[1].Value) == (simple.Groups[4].Value == ">") ? "reverse = True" : "") + ")";
+		string left = UnusedName("x", comparator), right = UnusedName("y", comparator);
+		string compare = comparator.Contains("=>") ? "(" + comparator + ")" : comparator;
+		return expression + ".sort(key = functools.cmp_to_key(lambda " + left + ", " + right + " : -1 if " + compare + "(" + left + ", " + right + ") else (1 if " + compare + "(" + right + ", " + left + ") else 0)))";
+	}
+
+	/// <summary>
+	/// count_if, any_of, all_of and none_of over a whole container as a generator: a one-parameter
+	/// lambda "(x) => body" gives "sum(1 for x in v if body)", another predicate "pred(x)".
+	/// </summary>
+	private static string PredicateOverContainer(string name, string expression, string predicate, out int containerAt)
+	{
+		containerAt = -1;
+		if (predicate == null)
+			return null;
+		Match lambda = Regex.Match(predicate, @"^\(\s*(\w+)\s*\)\s*=>\s*(.+)$");
+		string item = lambda.Success ? lambda.Groups[1].Value : UnusedName("x", predicate + " " + expression);
+		string test = lambda.Success ? lambda.Groups[2].Value : predicate + "(" + item + ")";
+		if (test.Contains("?") || test.Contains("=>"))
+			test = "(" + test + ")";
+		string loop = " for " + item + " in " + expression;
+		string head = name == "count_if" ? "sum(1" : (name == "none_of" ? "(not any(" : name.Substring(0, 3) + "(") + test;
+		containerAt = head.Length + loop.Length - expression.Length;
+		return head + loop + (name == "count_if" ? " if " + test + ")" : name == "none_of" ? "))" : ")");
+	}
+
+	private static string UnusedName(string name, string text)
+	{
+		while (LineTools.IndexOfWord(text, name, 0, true) > -1)
+			name += "_";
+		return name;
 	}
 
 	/// <summary>

@@ -700,6 +700,12 @@ internal static class LineClassifier
 		}
 		typeKeyword = lineType == LineType.UnionHeader ? "union" : (lineType == LineType.StructureHeader ? "struct" : "class");
 		int keywordIndex = LineTools.IndexOfWord(code, typeKeyword, 0, true);
+		// A plain enum ("enum Color") has no class keyword; its name follows "enum".
+		if (keywordIndex == -1 && lineType == LineType.EnumHeader)
+		{
+			typeKeyword = "enum";
+			keywordIndex = LineTools.IndexOfWord(code, typeKeyword, 0, true);
+		}
 		if (keywordIndex == -1)
 		{
 			return;

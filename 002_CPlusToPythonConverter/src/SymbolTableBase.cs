@@ -272,6 +272,18 @@ internal abstract class SymbolTableBase
 			}
 	}
 
+	/// <summary>
+	/// The field called name of the class typeName (as written), or null.
+	/// </summary>
+	public VariableEntry FindField(string typeName, string name)
+	{
+		ClassDefinition type = FindType(typeName);
+		List<VariableEntry> fields;
+		if (type != null && FieldsByType.TryGetValue(type.QualifiedName, out fields))
+			return fields.Find(field => field.Identifier == name);
+		return null;
+	}
+
 	public bool IsLocalName(string name)
 	{
 		foreach (VariableEntry local in Locals)

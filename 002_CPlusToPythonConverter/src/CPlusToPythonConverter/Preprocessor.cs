@@ -39,9 +39,13 @@ namespace CPlusToPythonConverter
             lines = BlockCommentsToLineComments(lines);
             lineCount = lines.Count;
             lines = MoveStaticLocals(lines);
+            lines = RenameKeywordNames(lines);
 
             int conditionalDepth = 0;
             int braceDepth = 0;
+            // The depths of the namespace bodies open: a variable declared right in one is file-scope data too.
+            Stack<int> namespaceDepths = new Stack<int>();
+            bool namespaceHeader = false;
 
             foreach (string line in lines)
             {
@@ -61,10 +65,19 @@ namespace CPlusToPythonConverter
                     continue;
                 }
 
-                if (braceDepth == 0 && IsFileScopeVariable(trimmed))
+                if ((braceDepth == 0 || (namespaceDepths.Count > 0 && braceDepth == namespaceDepths.Peek())) && IsFileScopeVariable(trimmed))
                     hasDeclarations = true;
 
+                namespaceHeader |= Regex.IsMatch(trimmed, @"^(inline\s+)?namespace\b[^;=]*$");
+                if (namespaceHeader && CountInCode(line, '{') > 0)
+                {
+                    namespaceDepths.Push(braceDepth + 1);
+                    namespaceHeader = false;
+                }
+
                 braceDepth += CountInCode(line, '{') - CountInCode(line, '}');
+                while (namespaceDepths.Count > 0 && braceDepth < namespaceDepths.Peek())
+                    namespaceDepths.Pop();
             }
 
             context.Macros = symbols;
@@ -104,7 +117,7 @@ namespace CPlusToPythonConverter
 
                 int brace = LineTools.IndexOfCode(code, "{", 0, true, true);
 
-                if (code.Length > 1 && brace > 0 && brace == LastCodeIndex(code) && Parentheses.FindClosing(code, brace) == -1 && !IsValueBrace(code.Substring(0, brace).TrimEnd()))
+                if (code.Length > 1 && brace > 0 && brace == LastCodeIndex(code) && Parentheses.FindClosing(code, brace) == -1 && (!IsValueBrace(code.Substring(0, brace).TrimEnd()) || IsLambdaHeader(code.Substring(0, brace).TrimEnd())))
                 {
                     lines.Add(indent + code.Substring(0, brace).TrimEnd());
                     lines.Add(indent + "{");
@@ -123,6 +136,15 @@ namespace CPlusToPythonConverter
         private static bool IsValueBrace(string beforeBrace)
         {
             return beforeBrace.EndsWith("=") || beforeBrace.EndsWith(",") || beforeBrace.EndsWith("(") || beforeBrace.EndsWith("return") || LineTools.IndexOfCode(beforeBrace, "](", 0, true, true) > -1 || LineTools.IndexOfCode(beforeBrace, "] (", 0, true, true) > -1;
+        }
+
+        /// <summary>
+        /// A lambda's parameter list (with any specifiers or trailing return type) that ends the
+        /// line: its body brace goes on a line of its own, where ConvertLambdas looks for it.
+        /// </summary>
+        private static bool IsLambdaHeader(string beforeBrace)
+        {
+            return Regex.IsMatch(beforeBrace, @"\]\s*\([^()]*\)\s*(mutable\s*|constexpr\s*|noexcept\s*)*(->\s*[\w:<>, ]+)?$");
         }
 
         private static bool IsDoWhileTail(string code)
@@ -257,7 +279,7 @@ namespace CPlusToPythonConverter
             List<string> parts = new List<string>();
 
             foreach (string text in texts)
-                parts.Add(Regex.Replace(text.Trim(), @"^\*+(?=\s|$)\s*", ""));
+                parts.Add(Regex.Replace(text.Trim(), @"^\*(?=\s|$)\s*", ""));
 
             parts.Add(lineComment.Trim());
             string joined = string.Join(" ", parts.FindAll(part => part.Length > 0));
@@ -638,6 +660,36 @@ namespace CPlusToPythonConverter
             int parenthesis = IndexOfTopLevel(Regex.Replace(header, @"^template\s*<.*?>", m => new string(' ', m.Length)), "(");
             MatchCollection words = Regex.Matches(parenthesis > -1 ? header.Substring(0, parenthesis) : header, @"[A-Za-z_]\w*");
             return words.Count > 0 ? words[words.Count - 1].Value : "function";
+        }
+
+        /// <summary>
+        /// Renames the names spelled like a Python keyword ("raise", "in", "lambda", ...) at their
+        /// declaration and every use, member accesses included, by the keyword-renaming rule. Names
+        /// of the standard library ("std::async", "ios::in") and #include lines stay.
+        /// </summary>
+        private static List<string> RenameKeywordNames(List<string> lines)
+        {
+            for (int i = 0; i < lines.Count; i++)
+            {
+                if (lines[i].TrimStart().StartsWith("#include"))
+                    continue;
+
+                foreach (Match word in Regex.Matches(lines[i], @"\b[A-Za-z]+\b"))
+                {
+                    if (!Options.Renames.IsKeywordName(word.Value))
+                        continue;
+
+                    int index = -1;
+
+                    while ((index = LineTools.IndexOfWord(lines[i], word.Value, index + 1, true)) > -1)
+                    {
+                        if (!Regex.IsMatch(lines[i].Substring(0, index), @"\b(?:std|ios|ios_base)\s*::\s*$"))
+                            lines[i] = LineTools.ReplaceAt(lines[i], index, word.Value.Length, Options.KeywordRenamingOptions.RenameKeyword(word.Value));
+                    }
+                }
+            }
+
+            return lines;
         }
 
         /// <summary>

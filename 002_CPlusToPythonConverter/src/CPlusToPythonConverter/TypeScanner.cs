@@ -95,16 +95,13 @@ namespace CPlusToPythonConverter
                     line = lines[i].TrimEnd('\r');
                     trimmed = line.Trim();
 
-                    if (line.Contains("enum")) Console.Error.WriteLine("DBGM scan [" + line + "] " + lineType + " " + pass);
                     switch (lineType)
                     {
                         case LineType.ClassHeader:
                         case LineType.StructureHeader:
                         case LineType.UnionHeader:
                         case LineType.EnumHeader:
-                            // A forward declaration ends with ';', and so does a one-line body such as
-                            // "enum Size { Small, Large };", which Classify leaves on its header line.
-                            if (!LineClassifier.IsMethodDeclarationOnly(line, lines, i) && (!TextTools.EndsWith(trimmed, ';') || Preprocessor.CountInCode(line, '{') > 0))
+                            if (!LineClassifier.IsMethodDeclarationOnly(line, lines, i) && !TextTools.EndsWith(trimmed, ';'))
                             {
                                 EnterType(line, lineType, pass);
                                 pendingType = true;

@@ -27,6 +27,15 @@ namespace Options
             "print", "range", "reversed", "set", "sorted", "str", "sum", "super"
         };
 
+        /// <summary>
+        /// Whether a C++ name is a Python keyword, so that every use of it must be renamed. The words
+        /// that C++ also reserves (and "assert", the C macro converted to Python's assert) are no names.
+        /// </summary>
+        public static bool IsKeywordName(string name)
+        {
+            return PythonKeywords.Contains(name) && System.Array.IndexOf(new[] { "and", "assert", "break", "class", "continue", "else", "for", "if", "not", "or", "return", "try", "while" }, name) == -1;
+        }
+
         public static bool IsBuiltin(string name)
         {
             return PythonBuiltins.Contains(name);
