@@ -118,13 +118,34 @@ internal static class ArrayConversion
 				int start = position + call.Index;
 				int open = start + call.Length - 1;
 				int close = Parentheses.FindClosing(line, open);
-				if (close < 0 || !ExpressionConversion.IsCode(line, start))
+				// An object of a class of the program calls its own "at" method.
+				Match receiver = Regex.Match(line.Substring(0, start), @"\b(\w+)\s*$");
+				VariableEntry variable;
+				string receiverClass = !receiver.Success ? "" : receiver.Groups[1].Value == "this" ? TypeScope.Current.CurrentClassName() : MemberRegistry.Current.TryGetVariable(receiver.Groups[1].Value, out variable) ? variable.TypeInfo.ClassType : "";
+				if (close < 0 || !ExpressionConversion.IsCode(line, start) || receiverClass.Length > 0 && (MemberRegistry.Current.IsClassType(receiverClass) || MemberRegistry.Current.IsStructType(receiverClass)))
 				{
 					position = open + 1;
 					continue;
 				}
 				line = line.Substring(0, start) + "[" + line.Substring(open + 1, close - open - 1).Trim() + "]" + line.Substring(close + 1);
 				position = start + 1;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Notes a statement that assigns to the result of a call, "m.at(0, 1) = 2": the call returns a
+	/// reference to a value, which Python has no equivalent for.
+	/// </summary>
+	public static void NoteAssignmentToCall(string line)
+	{
+		foreach (Match call in Regex.Matches(line, @"\b(?!(?:if|while|for|switch|catch|return|sizeof|decltype|operator)\b)(\w+)\s*\("))
+		{
+			int close = Parentheses.FindClosing(line, call.Index + call.Length - 1);
+			if (close > -1 && ExpressionConversion.IsCode(line, call.Index) && Regex.IsMatch(line.Substring(close + 1), @"^\s*(?:[-+*/%&|^]|<<|>>)?=(?!=)"))
+			{
+				Notes.Add(ConversionNote.NoEquivalentToReferencesToValueTypes);
+				return;
 			}
 		}
 	}

@@ -492,13 +492,14 @@ internal static class ControlFlowConversion
 		{
 			return;
 		}
-		const string operand = @"(?:[A-Za-z_][\w.]*(?:\[[^\[\]()]*\])*|\d+(?:\.\d*)?(?:[eE][-+]?\d+)?[fFlLuU]*)";
+		// A cast to int, "int(len(v))", is an integer operand too.
+		const string operand = @"(?:int\((?:[^()]|\([^()]*\))*\)|[A-Za-z_][\w.]*(?:\[[^\[\]()]*\])*|\d+(?:\.\d*)?(?:[eE][-+]?\d+)?[fFlLuU]*)";
 		line = ExpressionConversion.ReplaceInCode(line, @"(?<![*/%]\s*)(?<![\w.\]\)])(" + operand + @"(?:\s*[*%]\s*" + operand + @")*)\s*/(?![/=*])\s*(" + operand + @")(?![\w.(\[])", delegate (Match m)
 		{
 			string left = m.Groups[1].Value;
 			string right = m.Groups[2].Value;
 			List<string> tests = new List<string>();
-			List<string> parts = new List<string>(Regex.Split(left, @"\s*[*%]\s*"));
+			List<string> parts = new List<string>(Regex.Split(left, @"\s*[*%]\s*(?![^()]*\))"));
 			parts.Add(right);
 			foreach (string part in parts)
 			{
@@ -525,6 +526,10 @@ internal static class ControlFlowConversion
 		if (char.IsDigit(operand[0]))
 		{
 			return Regex.IsMatch(operand, @"^\d+[lLuU]*$") ? "int" : "float";
+		}
+		if (operand.StartsWith("int("))
+		{
+			return "int";
 		}
 		VariableEntry variable;
 		string name = Regex.Replace(operand, @"^(?:this|self)\.", "");

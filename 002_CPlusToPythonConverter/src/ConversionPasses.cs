@@ -1179,6 +1179,10 @@ internal static class ConversionPasses
 		if (lineType == LineType.Other || lineType == LineType.FieldDeclaration)
 		{
 			ArrayConversion.ConvertArrayAccess(ref line);
+			if (lineType == LineType.Other && !App.IsTypeScan)
+			{
+				ArrayConversion.NoteAssignmentToCall(line);
+			}
 			if (App.IsTypeScan)
 			{
 				TypeCollector.ScanLine(line);

@@ -1628,7 +1628,14 @@ internal static class DeclarationConverter
 				}
 			}
 
-			parameterParts = LineTools.SplitOutsideBrackets(parameterText, ',', false);
+			// Template arguments stay together: "map<string, int>& m" is one parameter; a shift or
+			// comparison in a default value ("int mask = 1 << 3") leaves '<' and '>' unpaired, and
+			// the text is then split at every outer comma.
+			parameterParts = LineTools.SplitOutsideBrackets(parameterText, ',', true);
+			if (System.Array.Exists(parameterParts, part => part.Split('<').Length != part.Split('>').Length))
+			{
+				parameterParts = LineTools.SplitOutsideBrackets(parameterText, ',', false);
+			}
 
 			parameterInfos = new List<ParameterInfo>();
 
@@ -1825,6 +1832,13 @@ internal static class DeclarationConverter
 				for (int x = 0; x < initializerParts.Length; x++)
 				{
 					int leftParen = initializerParts[x].IndexOf('(');
+					// A member may be initialized with braces: "x{3}", "v{1, 2}".
+					int leftBrace = initializerParts[x].IndexOf('{');
+					bool isBracedMember = leftBrace > -1 && (leftParen == -1 || leftBrace < leftParen);
+					if (isBracedMember)
+					{
+						leftParen = leftBrace;
+					}
 					if (leftParen > -1)
 					{
 						if (delegatingConstructorIndex == x)
@@ -1865,6 +1879,10 @@ internal static class DeclarationConverter
 						{
 							string memberName = initializerParts[x].Substring(0, leftParen).Trim();
 							string memberValue = Parentheses.Inner(initializerParts[x], leftParen).Trim();
+							if (isBracedMember)
+							{
+								memberValue = "{" + memberValue + "}";
+							}
 							bool hasBraces = TextTools.StartsWith(memberValue, "{");
 							string[] memberValueParts;
 							string memberClassName, memberTemplateArguments, memberArrayType;
@@ -1914,6 +1932,16 @@ internal static class DeclarationConverter
 								if (memberValue.Length > 0 && memberValue[0] == '{' && Parentheses.FindClosing(memberValue, 0) == memberValue.Length - 1)
 								{
 									memberValue = memberValue.Substring(1, memberValue.Length - 2);
+								}
+
+								// A list, dict or set member is built like a local of its type:
+								// cells(n, 0) becomes [0] * n.
+								string containerValue = TypeAnalyzer.ConvertMemberContainerInitializer(memberName, memberClassName, memberTemplateArguments, hasBraces ? "{" + memberValue + "}" : "(" + memberValue + ")");
+								if (containerValue != null)
+								{
+									lines.Insert(openingBraceLine + 1 + insertedLineCount, insertedLinePrefix + memberName + " = " + containerValue + ";");
+									insertedLineCount++;
+									continue;
 								}
 
 								// A single value is assigned directly unless the member's type is

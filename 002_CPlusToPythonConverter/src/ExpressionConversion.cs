@@ -211,6 +211,10 @@ internal static class ExpressionConversion
 		{
 			type = variable.TypeInfo.ClassType;
 		}
+		else if (MapOrListElement(text, out variable) != null)
+		{
+			type = TypeAnalyzer.GetTypeName(MapOrListElement(text, out variable));
+		}
 		else if (call.Success && Parentheses.FindClosing(text, call.Length - 1) == text.Length - 1)
 		{
 			string callText = text.Substring(call.Groups[2].Index);
@@ -238,6 +242,28 @@ internal static class ExpressionConversion
 			}
 		}
 		return type.Trim();
+	}
+
+	/// <summary>
+	/// The declared element type of "v[i]" for a vector or list variable v, or of "m[k]" (by now
+	/// perhaps "m.setdefault(k, 0)") for a map m; null for anything else.
+	/// </summary>
+	private static string MapOrListElement(string text, out VariableEntry variable)
+	{
+		variable = null;
+		Match element = Regex.Match(text, @"^(?:(?:this|self)\s*(?:->|\.)\s*)?(\w+)\s*(\[|\.setdefault\s*\()");
+		int open = element.Success ? element.Length - 1 : -1;
+		if (open < 0 || (text[open] == '[' ? VariableUsageConverter.FindClosingBracket(text, open) : Parentheses.FindClosing(text, open)) != text.Length - 1 || !MemberRegistry.Current.TryGetVariable(element.Groups[1].Value, out variable) || variable.TypeInfo.IsPointer || variable.TypeInfo.ArraySuffix.Length > 0)
+		{
+			return null;
+		}
+		StlContainerKind kind = LibraryTypes.GetContainerKind(variable.TypeInfo.ClassType);
+		List<string> arguments = variable.TypeInfo.TypeArguments;
+		if ((kind == StlContainerKind.STLMap || kind == StlContainerKind.STLUnorderedMap) && arguments.Count == 2)
+		{
+			return arguments[1];
+		}
+		return kind == StlContainerKind.STLVector && text[open] == '[' && arguments.Count == 1 ? arguments[0] : null;
 	}
 
 	/// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
 /// <summary>
@@ -52,6 +53,86 @@ internal static class LibraryUsageConverter
 	public static void ConvertMapUsage(ref string code, string expression, ref int startIndex, ref int endIndex)
 	{
 		CopyOnAssignment(ref code, "dict", ref startIndex, ref endIndex);
+	}
+
+	/// <summary>
+	/// A map element, which C++'s operator[] adds with the value type's default when the key is
+	/// missing (Python raises KeyError): "m[k] += x" (also "m[k]++", by now "m[k] += 1") becomes
+	/// "m[k] = m.get(k, 0) + x", and any other use but "m[k] = v" becomes "m.setdefault(k, 0)",
+	/// which adds the key as C++ does; a member call on it is then the value type's
+	/// ("m.setdefault(k, []).append(x)"), and a map value is subscripted the same way. Class
+	/// values, which would be constructed on every use, stay "m[k]". Only a map named by a
+	/// variable or member path is converted, so a later look at "m.setdefault(k, 0)" as a member
+	/// use of m changes nothing.
+	/// </summary>
+	public static void ConvertMapElement(ref string code, string expression, string templateArguments, ref int startIndex, ref int endIndex)
+	{
+		if (Regex.IsMatch(expression, @"^[\w.]+$"))
+			ConvertElement(ref code, expression, templateArguments, startIndex, ref endIndex);
+	}
+
+	private static void ConvertElement(ref string code, string expression, string templateArguments, int startIndex, ref int endIndex)
+	{
+		if (LineTools.NextNonSpaceChar(code, endIndex) != '[')
+			return;
+		int open = code.IndexOf('[', endIndex);
+		int close = VariableUsageConverter.FindClosingBracket(code, open);
+		string valueType;
+		string value = MapValueDefault(templateArguments, out valueType);
+		if (close == -1 || value == null)
+			return;
+		string key = code.Substring(open + 1, close - open - 1).Trim();
+		Match assignment = Regex.Match(code.Substring(close + 1), @"^\s*(<<|>>|[-+*/%&|^])?=(?!=)");
+		if (assignment.Success)
+		{
+			// Only a compound assignment that is the whole statement is rewritten.
+			Match statement = Regex.Match(code.Substring(close + 1 + assignment.Length), @"^\s*([^;]*?)\s*(;?)\s*$");
+			Match statementStart = Regex.Match(code.Substring(0, startIndex), @"^\s*((?:[\w.]+\.)?)$");
+			if (!assignment.Groups[1].Success || !statement.Success || !statementStart.Success || statement.Groups[1].Length == 0)
+				return;
+			string operand = statement.Groups[1].Value;
+			if (!Regex.IsMatch(operand, @"^[\w.]+$|^""[^""]*""$"))
+				operand = "(" + operand + ")";
+			string owner = statementStart.Groups[1].Value + expression;
+			code = code.Substring(0, close + 1) + " = " + owner + ".get(" + key + ", " + value + ") " + assignment.Groups[1].Value + " " + operand + statement.Groups[2].Value;
+			endIndex = code.Length;
+			return;
+		}
+		string element = expression + ".setdefault(" + key + ", " + value + ")";
+		code = code.Substring(0, startIndex) + element + code.Substring(close + 1);
+		endIndex = startIndex + element.Length;
+		MemberReplacement replacement;
+		StlContainerKind kind = LibraryTypes.GetContainerKind(valueType);
+		if (kind == StlContainerKind.STLMap || kind == StlContainerKind.STLUnorderedMap)
+		{
+			string mapType = TemplateHelper.GetTypeArguments(templateArguments)[1];
+			ConvertElement(ref code, element, mapType.Substring(System.Math.Max(0, mapType.IndexOf('<'))), startIndex, ref endIndex);
+		}
+		else
+			MemberReplacer.TryReplace(ref code, MemberReplacement.For(valueType), element, ref startIndex, ref endIndex, out replacement);
+	}
+
+	/// <summary>
+	/// The Python default of a map's value type ("&lt;string, int&gt;" gives "0"), and the type's
+	/// name; null for a value type without a plain default.
+	/// </summary>
+	private static string MapValueDefault(string templateArguments, out string valueType)
+	{
+		List<string> arguments = TemplateHelper.GetTypeArguments(templateArguments);
+		valueType = arguments.Count == 2 ? TypeAnalyzer.GetTypeName(arguments[1]) : "";
+		PrimitiveType primitive = LibraryTypes.GetPrimitiveType(valueType);
+		string value;
+		if (valueType.Length == 0)
+			return null;
+		if (arguments[1].TrimEnd().EndsWith("*"))
+			return "None";
+		if (primitive == PrimitiveType.Boolean || primitive == PrimitiveType.Char)
+			return primitive == PrimitiveType.Boolean ? "False" : "'\\0'";
+		if (LibraryTypes.IsPrimitive(primitive))
+			return "0";
+		if (TypeAnalyzer.TryGetDefaultValue(valueType, "", false, false, false, false, out value) && (!value.EndsWith(")") || value == "set()"))
+			return value;
+		return null;
 	}
 
 	/// <summary>

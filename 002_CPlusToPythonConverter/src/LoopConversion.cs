@@ -218,9 +218,10 @@ internal static class LoopConversion
 		string rest = text.Substring(headerEnd).Trim();
 		if (rest.Length > 0 && rest != "{" && Regex.IsMatch(text, @"^else\b") && !Regex.IsMatch(rest, @"^(if\b|\{)"))
 		{
-			// "else x = 2;" gets its statement on a line of its own between braces.
+			// "else x = 2;" and "else if (a) x = 2;" get their statement on a line of its own
+			// between braces.
 			string bodyIndent = indent + OutputFormat.IndentUnit;
-			lines[headerIndex] = indent + "else" + (header.Length > code.Length ? " " + header.Substring(code.Length).Trim() : "");
+			lines[headerIndex] = indent + text.Substring(0, headerEnd).TrimEnd() + (header.Length > code.Length ? " " + header.Substring(code.Length).Trim() : "");
 			lines.Insert(headerIndex + 1, indent + "}");
 			lines.Insert(headerIndex + 1, bodyIndent + rest);
 			lines.Insert(headerIndex + 1, indent + "{");

@@ -2248,7 +2248,8 @@ internal static class StatementConversion
 		while (brace > -1)
 		{
 			char before = LineTools.PreviousNonSpaceChar(code, brace - 1);
-			if (!LineTools.IsWordCharacter(before) || IsWordBefore(code, brace, "const") || IsWordBefore(code, brace, "override") || IsWordBefore(code, brace, "noexcept") || IsWordBefore(code, brace, "final"))
+			// A brace after '(' or ',' opens a braced argument: "v({1, 2})".
+			if (!LineTools.IsWordCharacter(before) && before != '(' && before != ',' || IsWordBefore(code, brace, "const") || IsWordBefore(code, brace, "override") || IsWordBefore(code, brace, "noexcept") || IsWordBefore(code, brace, "final"))
 			{
 				return brace;
 			}

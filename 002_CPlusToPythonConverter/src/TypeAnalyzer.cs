@@ -592,6 +592,12 @@ internal static class TypeAnalyzer
 		if (isList && rest.StartsWith("(") && Parentheses.FindClosing(rest, 0) == rest.Length - 1)
 		{
 			string[] arguments = LineTools.SplitOutsideBrackets(Parentheses.Inner(rest, 0), ',', false);
+			// "v(w)" with w a list is a copy, not a size.
+			VariableEntry source;
+			if (arguments.Length == 1 && MemberRegistry.Current.TryGetVariable(arguments[0].Trim(), out source) && Array.IndexOf(ListTypes, WithoutStd(source.TypeInfo.ClassType)) > -1)
+			{
+				return variableName + " = list(" + arguments[0].Trim() + ")";
+			}
 			if (arguments.Length == 1 && arguments[0].Trim().Length > 0 || arguments.Length == 2)
 			{
 				string element = arguments.Length == 2 ? arguments[1].Trim() : ElementDefault(templateArguments);
@@ -643,6 +649,22 @@ internal static class TypeAnalyzer
 			return arguments.Length == 0 ? variableName : variableName + "(" + arguments + ")";
 		}
 		return declarator;
+	}
+
+	/// <summary>
+	/// The Python value of a list, dict or set member set up in a constructor initializer list,
+	/// "cells(n, 0)" or "cells{1, 2}", built as for the same declaration of a local; null for
+	/// other member types and for initializers that are not converted there.
+	/// </summary>
+	public static string ConvertMemberContainerInitializer(string memberName, string type, string templateArguments, string initializer)
+	{
+		string name = WithoutStd(type.Trim());
+		if (Array.IndexOf(ListTypes, name) == -1 && Array.IndexOf(DictionaryTypes, name) == -1 && Array.IndexOf(SetTypes, name) == -1)
+		{
+			return null;
+		}
+		string converted = ConvertContainerInitializer(memberName + initializer, memberName, type, templateArguments);
+		return converted.StartsWith(memberName + " = ") ? converted.Substring(memberName.Length + 3) : null;
 	}
 
 	/// <summary>

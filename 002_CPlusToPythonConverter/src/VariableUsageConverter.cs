@@ -12,7 +12,8 @@ internal static class VariableUsageConverter
 
 	/// <summary>
 	/// Whether the '*' or '&amp;' at index is unary: it starts the code or follows an operator, an
-	/// opening bracket, a comma or "return".
+	/// opening bracket, a comma or a keyword such as "return" or the "while"/"if" of a condition
+	/// already written the Python way.
 	/// </summary>
 	public static bool IsUnaryAt(string code, int index)
 	{
@@ -23,7 +24,7 @@ internal static class VariableUsageConverter
 			return true;
 		char previous = code[before];
 		if (char.IsLetterOrDigit(previous) || previous == '_')
-			return IdentifierTools.WordBefore(code, before) == Keywords.Return;
+			return Regex.IsMatch(IdentifierTools.WordBefore(code, before), "^(" + Keywords.Return + "|while|if|elif|not|and|or|in)$");
 		return previous != ')' && previous != ']';
 	}
 
@@ -194,16 +195,80 @@ internal static class VariableUsageConverter
 	}
 
 	/// <summary>
-	/// The first character of a C string read as "*s" becomes "s[0]".
+	/// The first character of a C string read as "*s" becomes "s[0]". A pointer that walks the
+	/// string in a statement of its own, "p++", "++p" or "p += n", drops the characters it passes:
+	/// "p = p[1:]".
 	/// </summary>
 	public static void ConvertStringLikeAccess(ref string code, ref int startIndex, ref int endIndex)
 	{
+		string variable = code.Substring(startIndex, endIndex - startIndex);
+		Match step = Regex.Match(code, @"^(\s*)(\+\+\s*" + Regex.Escape(variable) + @"|" + Regex.Escape(variable) + @"\s*(\+\+|\+=([^=].*?)))\s*(;?)\s*$");
+		if (step.Success && step.Groups[1].Length + (step.Groups[2].Value.StartsWith("++") ? step.Groups[2].Length - variable.Length : 0) == startIndex)
+		{
+			string count = step.Groups[4].Success ? step.Groups[4].Value.Trim() : "1";
+			code = step.Groups[1].Value + variable + " = " + variable + "[" + (HasArithmetic(count) ? "(" + count + ")" : count) + ":]" + step.Groups[5].Value;
+			startIndex = step.Groups[1].Length;
+			endIndex = startIndex + variable.Length;
+			return;
+		}
 		if (startIndex >= 1 && code[startIndex - 1] == '*' && IsUnaryAt(code, startIndex - 1))
 		{
 			code = code.Substring(0, startIndex - 1) + code.Substring(startIndex, endIndex - startIndex) + "[0]" + code.Substring(endIndex);
 			startIndex--;
 			endIndex--;
 		}
+		ConvertTerminatorTest(ref code, ref startIndex, ref endIndex);
+	}
+
+	// What may stand before and after a test of a C string's character, so that the test is a
+	// whole condition: "while", "if", "elif", "and", "or", "not", "&&", "||" or '!', then any
+	// opening parentheses; after it the end, ':', ')', "and", "or", "else", "&&" or "||". A
+	// comparison may also follow a call's '(', a comma, '=' or "return".
+	private const string ConditionStart = @"(^|\b(while|if|elif|and|or|not)|&&|\|\||!)\s*(\(\s*)*$";
+	private const string ComparisonStart = @"([(,]|[^=!<>]=|\breturn)\s*$";
+	private const string ConditionEnd = @"^\s*($|:|\)|\b(and|or|else)\b|&&|\|\|)";
+
+	/// <summary>
+	/// A C string is a Python str without the terminating '\0', so a test of one of its
+	/// characters against the terminator ("s[i] != '\0'", "s[i] == 0", or "s[i]" / "!s[i]" as a
+	/// condition) becomes the length test it means: "i &lt; len(s)" or "i &gt;= len(s)". Only a
+	/// single subscript that is the whole operand is rewritten.
+	/// </summary>
+	private static void ConvertTerminatorTest(ref string code, ref int startIndex, ref int endIndex)
+	{
+		if (endIndex >= code.Length || code[endIndex] != '[')
+			return;
+		int close = FindClosingBracket(code, endIndex);
+		if (close == -1)
+			return;
+		string name = code.Substring(startIndex, endIndex - startIndex);
+		string index = code.Substring(endIndex + 1, close - endIndex - 1).Trim();
+		if (index.Length == 0 || Regex.IsMatch(index, @"[:<>=!?,]|&&|\|\||\b(and|or|not|if|lambda)\b"))
+			return;
+		string before = code.Substring(0, startIndex);
+		string after = code.Substring(close + 1);
+		bool isEndTest;
+		Match comparison = Regex.Match(after, @"^\s*([!=]=)\s*('\\0'|0)(?![\w.'])");
+		if (comparison.Success && (Regex.IsMatch(before, ConditionStart) || Regex.IsMatch(before, ComparisonStart)) && Regex.IsMatch(after.Substring(comparison.Length), ConditionEnd + "|^\\s*[;,]"))
+		{
+			isEndTest = comparison.Groups[1].Value == "==";
+			after = after.Substring(comparison.Length);
+		}
+		else if (!comparison.Success && Regex.IsMatch(after, ConditionEnd))
+		{
+			Match negation = Regex.Match(before, @"(!|\bnot\s)\s*$");
+			isEndTest = negation.Success;
+			if (isEndTest)
+				before = before.Substring(0, negation.Index);
+			if (!Regex.IsMatch(before, ConditionStart))
+				return;
+		}
+		else
+			return;
+		string test = index == "0" ? "len(" + name + (isEndTest ? ") == 0" : ") > 0") : index + (isEndTest ? " >= len(" : " < len(") + name + ")";
+		code = before + test + after;
+		startIndex = before.Length + test.IndexOf("len(") + "len(".Length;
+		endIndex = startIndex + name.Length;
 	}
 
 	/// <summary>

@@ -762,7 +762,7 @@ using System.Windows.Forms;
                             UnmappedTypes.ConvertUsage(ref code, expression, ref startIndex, ref endIndex);
                         }
 
-                        if (paramInfo.IsPrimitiveType)
+                        if (paramInfo.IsPrimitiveType && !paramInfo.IsStringLike)
                         {
                             VariableUsageConverter.ConvertPrimitiveUsage(ref code, paramInfo.ClassType, ref startIndex, ref endIndex);
                         }
@@ -794,6 +794,7 @@ using System.Windows.Forms;
                         else if (paramInfo.IsSTLMapType)
                         {
                             LibraryUsageConverter.ConvertMapUsage(ref code, expression, ref startIndex, ref endIndex);
+                            LibraryUsageConverter.ConvertMapElement(ref code, expression, paramInfo.TemplateArguments, ref startIndex, ref endIndex);
                         }
                         else if (paramInfo.IsSTLPairType)
                         {
