@@ -38,4 +38,9 @@ internal sealed class FunctionPointerClasses
 	{
 		return signatures.Contains(signature);
 	}
+
+	public void Clear()
+	{
+		signatures.Clear();
+	}
 }

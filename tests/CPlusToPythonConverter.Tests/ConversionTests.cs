@@ -178,6 +178,17 @@ int main()
     }
 
     [Fact]
+    public void AConversionLeavesNothingBehindForTheNext()
+    {
+        const string program = "#include <iostream>\nint Twice(int x)\n{\n    return 2 * x;\n}\n\nint Apply(int (*operation)(int), int value)\n{\n    return operation(value);\n}\n\nint main()\n{\n    std::cout << Apply(Twice, 4) << std::endl;\n    return 0;\n}\n";
+
+        string first = Convert(program);
+
+        Assert.Equal(first, Convert(program));
+        Assert.Equal("8\n", TestSupport.RunPython(first));
+    }
+
+    [Fact]
     public void IndentSettingsShapeTheOutput()
     {
         Options.Common.NumberOfSpaces = 2;

@@ -32,6 +32,7 @@ namespace CPlusToPythonConverter
                 MacroExpander.Reset();
                 clsCommonUtility.Reset();
                 HelperCode.Reset();
+                FunctionPointerClasses.Current.Clear();
                 MemberRegistry.Current.Reset();
             }
 
