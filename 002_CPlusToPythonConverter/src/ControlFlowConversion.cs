@@ -917,15 +917,30 @@ internal static class ControlFlowConversion
 
 	/// <summary>
 	/// Removes the "break;" lines that end the case body starting at start: they are marked
-	/// "ignore", or become an empty statement when the break is all the body holds.
+	/// "ignore", or become an empty statement when the break is all the body holds. A body that
+	/// falls through into the next label gets a copy of the statements C++ runs after it (see
+	/// CopyFallThrough). Returns the index of the label or closing brace that ends the body.
 	/// </summary>
-	private static void RemoveCaseBreaks(List<string> lines, int start)
+	private static int RemoveCaseBreaks(List<string> lines, int start, bool copyFallThrough = true)
+	{
+		bool terminated;
+		return RemoveCaseBreaks(lines, start, copyFallThrough, out terminated);
+	}
+
+	/// <summary>
+	/// terminated tells whether the body's last statement leaves the case (break, return, throw,
+	/// continue, goto), so that it does not fall through into the next label.
+	/// </summary>
+	private static int RemoveCaseBreaks(List<string> lines, int start, bool copyFallThrough, out bool terminated)
 	{
 		int depth = 0;
 		// A body written as a bare braced block ("case 3: { ...; break; }") ends with breaks one
 		// level in; bodyDepth is that level while the block is open.
 		int bodyDepth = 0;
 		bool hasStatement = false;
+		terminated = false;
+		string bodyIndent = null;
+		int braceClose = -1;
 		for (int i = start; i < lines.Count; i++)
 		{
 			if (lines[i] == "ignore")
@@ -939,18 +954,29 @@ internal static class ControlFlowConversion
 			}
 			if (depth == 0 && (CaseValue(code) != null || Regex.IsMatch(code, @"^default\s*:")))
 			{
-				return;
+				if (copyFallThrough && hasStatement && !terminated)
+				{
+					// A braced body ("case 1: { ... }") gets the copy inside its braces.
+					CopyFallThrough(lines, i, braceClose > -1 && braceClose == PreviousCode(lines, i - 1) ? braceClose : i, bodyIndent);
+				}
+				return i;
 			}
 			if (depth == 0 && !hasStatement && code == "{")
 			{
 				depth = bodyDepth = 1;
 				continue;
 			}
+			bodyIndent = bodyIndent ?? LineTools.GetIndent(lines[i]);
 			if (depth == bodyDepth && Regex.IsMatch(code, @"^break\s*;$"))
 			{
 				lines[i] = hasStatement ? "ignore" : LineTools.GetIndent(lines[i]) + ";";
 				hasStatement = true;
+				terminated = true;
 				continue;
+			}
+			if (!Regex.IsMatch(code, @"^[{}\s]*$"))
+			{
+				terminated = depth == bodyDepth && Regex.IsMatch(code, @"^(return\b|throw\b|continue\s*;|goto\b)");
 			}
 			bool[] mask = ExpressionConversion.CodeMask(code);
 			for (int j = 0; j < code.Length; j++)
@@ -970,11 +996,63 @@ internal static class ControlFlowConversion
 			}
 			if (depth < 0)
 			{
-				return;
+				return i;
+			}
+			if (bodyDepth == 1 && depth == 0 && code == "}")
+			{
+				braceClose = i;
 			}
 			bodyDepth = Math.Min(bodyDepth, depth);
 			hasStatement = true;
 		}
+		return lines.Count;
+	}
+
+	/// <summary>
+	/// A case body that does not end with break/return/... runs on into the next case's statements
+	/// in C++; as the cases become if/elif branches, those statements (and those of further cases
+	/// it falls into, up to the one that leaves the switch) are inserted at index at, before the
+	/// label at index label, with their case-ending breaks and the braces of a braced body removed, and
+	/// indented as the body's first statement (at indent).
+	/// </summary>
+	private static void CopyFallThrough(List<string> lines, int label, int at, string indent)
+	{
+		List<string> copy = new List<string>();
+		int next = label;
+		while (next > -1 && next < lines.Count)
+		{
+			string code = CodePart(lines[next]).Trim();
+			if (CaseValue(code) == null && !Regex.IsMatch(code, @"^default\s*:"))
+			{
+				break;
+			}
+			next = NextCode(lines, next + 1);
+			if (next < 0)
+			{
+				break;
+			}
+			List<string> body = lines.GetRange(next, lines.Count - next);
+			bool terminated;
+			int end = RemoveCaseBreaks(body, 0, false, out terminated);
+			int first = NextCode(body, 0);
+			int last = PreviousCode(body, end - 1);
+			bool braced = first > -1 && first < end && CodePart(body[first]).Trim() == "{" && CodePart(body[last]).Trim() == "}";
+			int firstStatement = NextCode(body, braced ? first + 1 : 0);
+			string sourceIndent = firstStatement > -1 ? LineTools.GetIndent(body[firstStatement]) : "";
+			for (int i = 0; i < end && i < body.Count; i++)
+			{
+				if (body[i] != "ignore" && !(braced && (i == first || i == last)))
+				{
+					copy.Add(body[i].StartsWith(sourceIndent) ? indent + body[i].Substring(sourceIndent.Length) : body[i]);
+				}
+			}
+			if (terminated || end >= body.Count)
+			{
+				break;
+			}
+			next += end;
+		}
+		lines.InsertRange(at, copy);
 	}
 
 	private static string OuterIndent(string indent)
