@@ -971,6 +971,7 @@ internal static class ConversionPasses
 							return LineAction.Skip;
 						}
 						ControlFlowConversion.RemoveConditionParentheses(ref line);
+						StatementConversion.ConvertInputCondition(ref line);
 						// "while(...);" with an empty body: a ';' line is inserted one level
 						// deeper, and it later becomes "pass".
 						if (TextTools.EndsWith(line, ';'))

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Statement-level rewrites of the main pass: special and preprocessor lines, method and type
@@ -1179,7 +1180,8 @@ internal static class StatementConversion
 	/// counterpart for (hex, showpos, setfill, flush, boolalpha, ...) are removed with their note;
 	/// endl, fixed, setprecision, setw, left and right stay for the output conversion. A chain left
 	/// with nothing becomes empty. In a "cin &gt;&gt; ..." chain the base and boolalpha
-	/// manipulators are removed with their note, and "getline(cin, s);" becomes "s = input()".
+	/// manipulators are removed with their note and the targets are assigned the console-input
+	/// helper's reads (ConvertInputChain); "getline(cin, s);" becomes "s = read_line()".
 	/// </summary>
 	public static void ConvertStreams(ref string line)
 	{
@@ -1198,7 +1200,8 @@ internal static class StatementConversion
 			string[] arguments = close > -1 ? LineTools.SplitOutsideBrackets(plainStatement.Substring(open + 1, close - open - 1), ',', true) : null;
 			if (arguments != null && arguments.Length == 2 && Array.IndexOf(InputStreams, StripStd(arguments[0].Trim())) > -1 && close == plainStatement.Length - 1)
 			{
-				line = indent + arguments[1].Trim() + " = input()";
+				line = indent + arguments[1].Trim() + " = read_line()";
+				CPlusToPythonConverter.HelperCode.Require(CPlusToPythonConverter.HelperCode.ConsoleInput);
 			}
 			return;
 		}
@@ -1227,6 +1230,10 @@ internal static class StatementConversion
 			}
 			kept.Add(item.Trim());
 		}
+		if (isInput && kept.Count > 0 && ConvertInputChain(ref line, indent, kept))
+		{
+			return;
+		}
 		if (kept.Count == items.Count)
 		{
 			return;
@@ -1238,6 +1245,105 @@ internal static class StatementConversion
 		}
 		string shift = isOutput ? " << " : " >> ";
 		line = indent + statement.Substring(0, statement.Length - chain.Length).TrimEnd() + shift + string.Join(shift, kept.ToArray()) + ";";
+	}
+
+	/// <summary>
+	/// "cin &gt;&gt; a &gt;&gt; b;" becomes "a, b = read_token(int), read_token(int)" with the reads that the
+	/// targets' declared types ask for (true); false when a target is not a plain variable,
+	/// field or element.
+	/// </summary>
+	private static bool ConvertInputChain(ref string line, string indent, List<string> targets)
+	{
+		List<string> reads = new List<string>();
+		foreach (string target in targets)
+		{
+			string read = InputRead(target, false);
+			if (read == null)
+			{
+				return false;
+			}
+			reads.Add(read);
+		}
+		line = indent + string.Join(", ", targets.ToArray()) + " = " + string.Join(", ", reads.ToArray());
+		return true;
+	}
+
+	/// <summary>
+	/// "while (cin &gt;&gt; a &gt;&gt; b)", after its parentheses are removed, becomes
+	/// "while (a := read_token(int)) is not None and (b := read_token(int)) is not None", a loop that
+	/// ends with the input. Left as it is when assignment expressions are turned off.
+	/// </summary>
+	public static void ConvertInputCondition(ref string line)
+	{
+		Match loop = Regex.Match(line, @"^(\s*while\s+)\(?\s*(?:std\s*::\s*)?w?cin\s*(>>.*?)\)?\s*$");
+		List<string> items = loop.Success && Options.PythonOptions.UseWalrusOperator ? SplitOnShift(loop.Groups[2].Value, '>') : null;
+		if (items == null || items.Count == 0)
+		{
+			return;
+		}
+		List<string> tests = new List<string>();
+		foreach (string item in items)
+		{
+			string read = InputRead(item.Trim(), true);
+			if (read == null || item.Contains("."))
+			{
+				return;
+			}
+			tests.Add("(" + item.Trim() + " := " + read + ") is not None");
+		}
+		line = loop.Groups[1].Value + string.Join(" and ", tests.ToArray());
+	}
+
+	/// <summary>
+	/// The read for one input target by its declared type: read_token(int) for integers,
+	/// read_token(float) for floating point, read_token(None) for one char, read_token() for
+	/// strings and unknown types; null when the target is not a variable, field or element.
+	/// A bool reads a number, made a bool outside a loop condition.
+	/// </summary>
+	private static string InputRead(string target, bool inCondition)
+	{
+		Match parts = Regex.Match(target, @"^(?:(?:this|self)\s*(?:\.|->)\s*)?([A-Za-z_]\w*)((?:\s*\[[^\[\]]*\])*)$");
+		if (!parts.Success)
+		{
+			return null;
+		}
+		CPlusToPythonConverter.HelperCode.Require(CPlusToPythonConverter.HelperCode.ConsoleInput);
+		VariableEntry variable;
+		if (!MemberRegistry.Current.TryGetVariable(parts.Groups[1].Value, out variable) || variable.TypeInfo.IsPointer)
+		{
+			return "read_token()";
+		}
+		int subscripts = Regex.Matches(parts.Groups[2].Value, @"\[").Count - variable.TypeInfo.ArrayRank;
+		string type = variable.TypeInfo.ClassType;
+		List<string> arguments = variable.TypeInfo.TypeArguments;
+		// Each further subscript steps into a vector or deque's element type.
+		while (subscripts > 0 && arguments.Count == 1 && Regex.IsMatch(type, @"^(?:std\s*::\s*)?(?:vector|deque|array)$"))
+		{
+			Match element = Regex.Match(arguments[0], @"^([^<]*?)\s*(<.*>)?$");
+			type = element.Groups[1].Value;
+			arguments = TemplateHelper.GetTypeArguments(element.Groups[2].Value);
+			subscripts--;
+		}
+		if (subscripts != 0)
+		{
+			return "read_token()";
+		}
+		switch (LibraryTypes.GetPrimitiveType(type))
+		{
+			case PrimitiveType.Double:
+			case PrimitiveType.Float:
+				return "read_token(float)";
+			case PrimitiveType.Char:
+				return "read_token(None)";
+			case PrimitiveType.Boolean:
+				return inCondition ? "read_token(int)" : "bool(read_token(int))";
+			case PrimitiveType.String:
+			case PrimitiveType.None:
+			case PrimitiveType.Object:
+				return "read_token()";
+			default:
+				return "read_token(int)";
+		}
 	}
 
 	/// <summary>

@@ -564,6 +564,26 @@ internal static class TypeAnalyzer
 	}
 
 	/// <summary>
+	/// In a braced list of a class of the file ("vector&lt;Player&gt; v = {{"ann", 30}}") each braced
+	/// element constructs one: "{Player("ann", 30)}".
+	/// </summary>
+	private static string ConstructClassElements(string value, string templateArguments)
+	{
+		string element = WithoutStd(templateArguments.Trim().TrimStart('<').TrimEnd('>').Trim());
+		if (!Regex.IsMatch(element, @"^[A-Za-z_]\w*$") || MemberRegistry.Current.GetClass(element) == null)
+		{
+			return value;
+		}
+		List<string> items = new List<string>();
+		foreach (string entry in LineTools.SplitOutsideBrackets(Parentheses.Inner(value, 0), ',', false))
+		{
+			string item = entry.Trim();
+			items.Add(item.StartsWith("{") && Parentheses.FindClosing(item, 0) == item.Length - 1 ? element + "(" + Parentheses.Inner(item, 0).Trim() + ")" : item);
+		}
+		return "{" + string.Join(", ", items) + "}";
+	}
+
+	/// <summary>
 	/// Gives a declarator its Python initializer where the type decides it: a braced list for a
 	/// vector, list or similar becomes a list, pairs for a map become a dict, "v(n)" or "v(n, x)"
 	/// for a list type becomes "[x] * n", and "x{...}" for any other type becomes the
@@ -616,7 +636,7 @@ internal static class TypeAnalyzer
 		}
 		if (isList)
 		{
-			return variableName + " = " + value.Replace('{', '[').Replace('}', ']');
+			return variableName + " = " + ConstructClassElements(value, templateArguments).Replace('{', '[').Replace('}', ']');
 		}
 		if (isSet)
 		{

@@ -26,6 +26,7 @@ internal static class TypeNameConversion
 		if (!isMethodHeader)
 		{
 			ConvertExceptionTypes(ref line);
+			ConvertSmartPointerCalls(ref line);
 			RemoveClassTemplateArguments(ref line);
 		}
 		int open = line.IndexOf('(');
@@ -123,6 +124,18 @@ internal static class TypeNameConversion
 		ConvertCharacterCalls(ref text);
 		// A pair is a tuple: "make_pair(a, b)" and "pair<K, V>(a, b)" are "(a, b)".
 		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?(?:make_pair|pair\s*<[^;()]*?>)\s*\(", "(");
+	}
+
+	/// <summary>
+	/// A smart pointer is a plain reference in Python: "make_unique&lt;T&gt;(a)" and
+	/// "make_shared&lt;T&gt;(a)" construct "T(a)", "unique_ptr&lt;T&gt;(new T(a))" is its operand
+	/// and "unique_ptr&lt;T&gt;()" is None.
+	/// </summary>
+	private static void ConvertSmartPointerCalls(ref string text)
+	{
+		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?make_(?:unique|shared)\s*<\s*([A-Za-z_][\w:]*(?:\s*<[^<>;()]*>)?)\s*>\s*\(", "$1(");
+		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?(?:unique_ptr|shared_ptr)\s*<[^;()]*?>\s*\(\s*\)", "None");
+		text = ExpressionConversion.ReplaceInCode(text, @"(?<![\w.>:])(?:std\s*::\s*)?(?:unique_ptr|shared_ptr)\s*<[^;()]*?>\s*\(", "(");
 	}
 
 	private const string CharacterCall = @"(?<![\w.>:])(?:std\s*::\s*)?(toupper|tolower|isdigit|isalpha|isalnum|isspace|isupper|islower)\s*\(";
