@@ -493,7 +493,7 @@ internal static class ControlFlowConversion
 			return;
 		}
 		// A cast to int, "int(len(v))", is an integer operand too.
-		const string operand = @"(?:int\((?:[^()]|\([^()]*\))*\)|[A-Za-z_][\w.]*(?:\[[^\[\]()]*\])*|\d+(?:\.\d*)?(?:[eE][-+]?\d+)?[fFlLuU]*)";
+		const string operand = @"(?:int\((?:[^()]|\([^()]*\))*\)|\([\w\s.+\-*%]*\)|[A-Za-z_][\w.]*(?:\[[^\[\]()]*\])*|\d+(?:\.\d*)?(?:[eE][-+]?\d+)?[fFlLuU]*)";
 		line = ExpressionConversion.ReplaceInCode(line, @"(?<![*/%]\s*)(?<![\w.\]\)])(" + operand + @"(?:\s*[*%]\s*" + operand + @")*)\s*/(?![/=*])\s*(" + operand + @")(?![\w.(\[])", delegate (Match m)
 		{
 			string left = m.Groups[1].Value;
@@ -530,6 +530,17 @@ internal static class ControlFlowConversion
 		if (operand.StartsWith("int("))
 		{
 			return "int";
+		}
+		// A parenthesized sum or product without calls, "(n + 1)", is as float as its operands.
+		if (operand.StartsWith("("))
+		{
+			string kind = "int";
+			foreach (string part in Regex.Split(operand.Trim('(', ')'), @"[-+*%\s]+"))
+			{
+				string partKind = part.Length > 0 ? DivisionOperandKind(part) : "int";
+				kind = partKind == "float" || kind == "float" ? "float" : partKind.Length == 0 ? "" : kind;
+			}
+			return kind;
 		}
 		VariableEntry variable;
 		string name = Regex.Replace(operand, @"^(?:this|self)\.", "");

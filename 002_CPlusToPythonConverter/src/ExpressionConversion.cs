@@ -186,7 +186,89 @@ internal static class ExpressionConversion
 	/// </summary>
 	private static bool IsFloatingValue(string item)
 	{
-		return Regex.IsMatch(DeclaredType(item), @"^(float|double|long\s+double)$");
+		// A cast to float or double is "float(...)" by now.
+		string text = item.Trim();
+		if (Regex.IsMatch(text, @"^float\s*\(") && Parentheses.FindClosing(text, text.IndexOf('(')) == text.Length - 1)
+		{
+			return true;
+		}
+		return Regex.IsMatch(DeclaredType(item), @"^(float|double|long\s+double)$") || IsFloatingArithmetic(item);
+	}
+
+	/// <summary>
+	/// Whether an arithmetic item, made of '+', '-', '*', '/' and '%', parentheses and unary signs,
+	/// has a floating-point operand: C++ then computes it, and prints it, as a double. Operands of
+	/// unknown type do not count; an operand of a class, string or char type, and any other
+	/// operator, make the item not count.
+	/// </summary>
+	private static bool IsFloatingArithmetic(string item)
+	{
+		string text = item.Trim();
+		while (text.StartsWith("(") && Parentheses.FindClosing(text, 0) == text.Length - 1)
+		{
+			text = text.Substring(1, text.Length - 2).Trim();
+		}
+		bool[] code = CodeMask(text);
+		List<string> operands = new List<string>();
+		int depth = 0;
+		int start = 0;
+		for (int i = 0; i <= text.Length; i++)
+		{
+			char c = i < text.Length ? text[i] : '+';
+			char next = i + 1 < text.Length ? text[i + 1] : ' ';
+			if (i < text.Length && !code[i])
+			{
+				continue;
+			}
+			if ("([{".IndexOf(c) > -1)
+			{
+				depth++;
+			}
+			else if (")]}".IndexOf(c) > -1)
+			{
+				depth--;
+			}
+			else if (depth > 0 || (c == '-' && next == '>') || (c == ':' && (next == ':' || (i > 0 && text[i - 1] == ':'))) || ((c == '+' || c == '-') && Regex.IsMatch(text.Substring(0, i), @"(?<![\w.])\d+\.?\d*[eE]$")))
+			{
+				continue;
+			}
+			else if ("+-*/%".IndexOf(c) > -1)
+			{
+				string operand = text.Substring(start, i - start).Trim();
+				start = i + 1;
+				if (next == c || next == '=' || (operand.Length == 0 && c != '-' && c != '+'))
+				{
+					return false;
+				}
+				if (operand.Length > 0)
+				{
+					operands.Add(operand);
+				}
+			}
+			else if ("?:<>=!&|^~,".IndexOf(c) > -1)
+			{
+				return false;
+			}
+		}
+		if (operands.Count == 0 || (operands.Count == 1 && operands[0] == text))
+		{
+			return false;
+		}
+		bool floating = false;
+		foreach (string operand in operands)
+		{
+			string type = DeclaredType(operand);
+			PrimitiveType primitive = LibraryTypes.GetPrimitiveType(type);
+			if (IsFloatingValue(operand))
+			{
+				floating = true;
+			}
+			else if (type.Length > 0 && (primitive == PrimitiveType.None ? !Regex.IsMatch(type, @"^(?:(?:unsigned|signed|long|short)\s+)*(?:int|long|short|\w+_t)$") : !LibraryTypes.IsPrimitive(primitive) || primitive == PrimitiveType.Char))
+			{
+				return false;
+			}
+		}
+		return floating;
 	}
 
 	/// <summary>

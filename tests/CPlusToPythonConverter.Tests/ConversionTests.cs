@@ -189,6 +189,14 @@ int main()
     }
 
     [Fact]
+    public void ConsoleInputReadsTokensAcrossLinesAndTheRestOfALine()
+    {
+        string python = Convert("#include <iostream>\n#include <string>\nint main()\n{\n    int a, b;\n    std::cin >> a >> b;\n    double rate;\n    std::cin >> rate;\n    std::string rest;\n    std::getline(std::cin, rest);\n    std::cout << a + b << \" \" << rate * 2 << \" [\" << rest << \"]\" << std::endl;\n    return 0;\n}\n");
+
+        Assert.Equal("7 3 [ left]\n", TestSupport.RunPython(python, "3\n4 1.5 left\n"));
+    }
+
+    [Fact]
     public void IndentSettingsShapeTheOutput()
     {
         Options.Common.NumberOfSpaces = 2;

@@ -32,18 +32,21 @@ static class TestSupport
     /// Runs the Python with python3 and gives back what it printed; a failing run fails the test
     /// with Python's error.
     /// </summary>
-    public static string RunPython(string code)
+    public static string RunPython(string code, string input = "")
     {
         string path = Path.Combine(Path.GetTempPath(), "cpp2py-" + Guid.NewGuid().ToString("N") + ".py");
         File.WriteAllText(path, code);
         ProcessStartInfo start = new ProcessStartInfo("python3", "\"" + path + "\"")
         {
             UseShellExecute = false,
+            RedirectStandardInput = true,
             RedirectStandardOutput = true,
             RedirectStandardError = true
         };
         using (Process python = Process.Start(start))
         {
+            python.StandardInput.Write(input);
+            python.StandardInput.Close();
             string output = python.StandardOutput.ReadToEnd();
             string error = python.StandardError.ReadToEnd();
             python.WaitForExit();
