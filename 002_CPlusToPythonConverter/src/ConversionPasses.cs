@@ -39,6 +39,9 @@ internal static class ConversionPasses
 
 		public bool BoolAlphaOutput;
 
+		// The sticky float format (fixed, scientific, setprecision, left) of each output stream.
+		public Dictionary<string, ExpressionConversion.StreamFormat> StreamFormats = new Dictionary<string, ExpressionConversion.StreamFormat>();
+
 		public ReturnValueConverter ReturnConversion;
 
 		public Stack<string> AccessStack = new Stack<string>();
@@ -158,6 +161,7 @@ internal static class ConversionPasses
 		if (!isFragment)
 		{
 			TypeScope.Current.Reset();
+			StatementConversion.ConvertStreamOperators(lines);
 			SourcePreparation.ScanDeclarations(lines);
 			LocalVariables.Clear();
 			LocalVariables.ClearGlobals();
@@ -1281,7 +1285,7 @@ internal static class ConversionPasses
 				state.BoolAlphaOutput = boolAlpha.Groups[1].Length == 0 && !boolAlpha.Value.Contains("unsetf");
 			}
 			StatementConversion.ConvertStreams(ref line);
-			if (ExpressionConversion.ConvertOutput(ref line, output, state.BoolAlphaOutput))
+			if (ExpressionConversion.ConvertOutput(ref line, output, state.BoolAlphaOutput, state.StreamFormats))
 			{
 				return LineAction.Skip;
 			}

@@ -335,9 +335,14 @@ internal static class ExpressionConversion
 		variable = null;
 		Match element = Regex.Match(text, @"^(?:(?:this|self)\s*(?:->|\.)\s*)?(\w+)\s*(\[|\.setdefault\s*\()");
 		int open = element.Success ? element.Length - 1 : -1;
-		if (open < 0 || (text[open] == '[' ? VariableUsageConverter.FindClosingBracket(text, open) : Parentheses.FindClosing(text, open)) != text.Length - 1 || !MemberRegistry.Current.TryGetVariable(element.Groups[1].Value, out variable) || variable.TypeInfo.IsPointer || variable.TypeInfo.ArraySuffix.Length > 0)
+		if (open < 0 || (text[open] == '[' ? VariableUsageConverter.FindClosingBracket(text, open) : Parentheses.FindClosing(text, open)) != text.Length - 1 || !MemberRegistry.Current.TryGetVariable(element.Groups[1].Value, out variable) || variable.TypeInfo.IsPointer)
 		{
 			return null;
+		}
+		// An element of a one-dimensional C array "T a[N]" has type T.
+		if (variable.TypeInfo.ArraySuffix.Length > 0)
+		{
+			return text[open] == '[' && Regex.IsMatch(variable.TypeInfo.ArraySuffix.Trim(), @"^\[[^\[\]]*\]$") && Regex.IsMatch(text, @"^[^\[]*\[[^\[\]]*\]$") ? variable.TypeInfo.ClassType : null;
 		}
 		StlContainerKind kind = LibraryTypes.GetContainerKind(variable.TypeInfo.ClassType);
 		List<string> arguments = variable.TypeInfo.TypeArguments;
@@ -406,24 +411,39 @@ internal static class ExpressionConversion
 	}
 
 	/// <summary>
+	/// Streams of converted output stream operators (StatementConversion.ConvertStreamOperators),
+	/// io.StringIO objects that print writes into.
+	/// </summary>
+	internal static readonly HashSet<string> FileStreams = new HashSet<string>();
+
+	/// <summary>
 	/// Converts a "cout &lt;&lt; a &lt;&lt; b &lt;&lt; endl" statement (also cerr and clog) into a
 	/// print call. Returns true when the statement prints nothing, such as "cout &lt;&lt; flush",
 	/// so the caller drops the line. A bool is printed as 1 or 0 and a plain enum value as its
 	/// number, as C++ streams do; boolAlpha tells that boolalpha is set, so bools are left alone.
+	/// formats holds each stream's float format, which stays set for later statements as in C++.
 	/// </summary>
-	public static bool ConvertOutput(ref string line, StringBuilder output, bool boolAlpha = false)
+	public static bool ConvertOutput(ref string line, StringBuilder output, bool boolAlpha = false, Dictionary<string, StreamFormat> formats = null)
 	{
 		string indent = LineTools.GetIndent(line);
-		Match stream = Regex.Match(line.Trim(), @"^(?:std\s*(?:::|\.)\s*)?(cout|cerr|clog|wcout|wcerr)\s*<<");
-		if (!stream.Success)
+		Match stream = Regex.Match(line.Trim(), @"^(?:std\s*(?:::|\.)\s*)?(cout|cerr|clog|wcout|wcerr|\w+)\s*<<");
+		if (!stream.Success || !Regex.IsMatch(stream.Groups[1].Value, "^w?c(out|err|log)$") && !FileStreams.Contains(stream.Groups[1].Value))
 		{
 			return false;
 		}
 		string chain = line.Trim().Substring(stream.Length).TrimEnd(';').Trim();
 		List<string> items = new List<string>();
 		bool endsWithNewline = false;
-		bool fixedNotation = false;
-		string precision = "";
+		StreamFormat format;
+		if (formats == null || !formats.TryGetValue(stream.Groups[1].Value, out format))
+		{
+			format = new StreamFormat();
+			if (formats != null)
+			{
+				formats[stream.Groups[1].Value] = format;
+			}
+		}
+		bool formatSetHere = false;
 		string width = "";
 		string[] parts = SplitTopLevel(chain, "<<");
 		for (int i = 0; i < parts.Length; i++)
@@ -443,13 +463,19 @@ internal static class ExpressionConversion
 				}
 				continue;
 			}
-			if (plain == "flush" || plain == "ends" || plain == "left" || plain == "right" || plain == "boolalpha" || plain == "noboolalpha")
+			if (plain == "flush" || plain == "ends" || plain == "boolalpha" || plain == "noboolalpha")
 			{
 				continue;
 			}
-			if (plain == "fixed")
+			if (plain == "left" || plain == "right")
 			{
-				fixedNotation = true;
+				format.Left = plain == "left";
+				continue;
+			}
+			if (plain == "fixed" || plain == "scientific" || plain == "defaultfloat")
+			{
+				format.Notation = plain == "fixed" ? "f" : plain == "scientific" ? "e" : "";
+				formatSetHere = true;
 				continue;
 			}
 			Match manipulator = Regex.Match(plain, @"^(setprecision|setw)\s*\((.*)\)$");
@@ -461,7 +487,8 @@ internal static class ExpressionConversion
 				}
 				else
 				{
-					precision = manipulator.Groups[2].Value.Trim();
+					format.Precision = manipulator.Groups[2].Value.Trim();
+					formatSetHere = true;
 				}
 				continue;
 			}
@@ -484,17 +511,17 @@ internal static class ExpressionConversion
 			{
 				item = item + ".value";
 			}
-			if (precision.Length > 0 && !item.StartsWith("\"") && !item.StartsWith("'"))
+			// Floats follow the stream's format; an item of unknown type is formatted only when this
+			// statement sets the format, as integers and strings ignore it.
+			if (IsFloatingValue(item) || (formatSetHere && DeclaredType(item).Length == 0 && !item.StartsWith("\"") && !item.StartsWith("'")))
 			{
-				item = "format(" + item + ", \"." + precision + (fixedNotation ? "f" : "g") + "\")";
-			}
-			else if (IsFloatingValue(item))
-			{
-				item = "format(" + item + ", \"" + (fixedNotation ? ".6f" : "g") + "\")";
+				string digits = format.Precision.Length > 0 ? format.Precision : format.Notation.Length > 0 ? "6" : "";
+				string spec = (digits.Length > 0 ? "." + digits : "") + (format.Notation.Length > 0 ? format.Notation : "g");
+				item = "format(" + item + ", " + (Regex.IsMatch(digits, @"^\d*$") ? "\"" + spec + "\"" : "\".\" + str(" + digits + ") + \"" + spec.Substring(spec.Length - 1) + "\"") + ")";
 			}
 			if (width.Length > 0)
 			{
-				item = "str(" + item + ").rjust(" + width + ")";
+				item = "str(" + item + ")." + (format.Left ? "ljust(" : "rjust(") + width + ")";
 				width = "";
 			}
 			items.Add(item);
@@ -512,12 +539,27 @@ internal static class ExpressionConversion
 		{
 			arguments.Add("end=\"\"");
 		}
-		if (stream.Groups[1].Value != "cout" && stream.Groups[1].Value != "wcout")
+		if (FileStreams.Contains(stream.Groups[1].Value))
+		{
+			arguments.Add("file=" + stream.Groups[1].Value);
+		}
+		else if (stream.Groups[1].Value != "cout" && stream.Groups[1].Value != "wcout")
 		{
 			arguments.Add("file=__import__(\"sys\").stderr");
 		}
 		line = indent + "print(" + string.Join(", ", arguments.ToArray()) + ")";
 		return false;
+	}
+
+	/// <summary>
+	/// The float format of an output stream: Notation is "f" (fixed), "e" (scientific) or "" (default),
+	/// Precision the setprecision value or "", Left whether setw pads on the right.
+	/// </summary>
+	internal sealed class StreamFormat
+	{
+		public string Notation = "";
+		public string Precision = "";
+		public bool Left;
 	}
 
 	/// <summary>

@@ -383,6 +383,82 @@ internal static class StatementConversion
 	}
 
 	/// <summary>
+	/// An output stream operator "ostream&amp; operator&lt;&lt;(ostream&amp; out, const T&amp; t) {...}", a
+	/// friend in T or a free function, becomes the method "std::string __str__() const" of T (a free
+	/// one is declared in T, so its definition is moved there): the stream becomes an io.StringIO
+	/// that the "out &lt;&lt; ..." statements print into (ConvertOutput adds file=out), t becomes this,
+	/// and "return out" returns the text.
+	/// </summary>
+	public static void ConvertStreamOperators(List<string> lines)
+	{
+		ExpressionConversion.FileStreams.Clear();
+		Regex header = new Regex(@"^(\s*)(friend\s+)?(?:std\s*::\s*)?ostream\s*&\s*operator\s*<<\s*\(\s*(?:std\s*::\s*)?ostream\s*&\s*(\w+)\s*,\s*(?:const\s+)?(\w+)\s*&?\s*(\w+)\s*\)\s*(\{?)\s*$");
+		for (int i = 0; i < lines.Count; i++)
+		{
+			Match m = header.Match(lines[i]);
+			int open = m.Success && m.Groups[6].Length == 0 ? i + 1 : i;
+			if (!m.Success || open >= lines.Count || !lines[open].Contains("{"))
+			{
+				continue;
+			}
+			string stream = m.Groups[3].Value, type = m.Groups[4].Value, self = m.Groups[5].Value;
+			bool free = m.Groups[2].Length == 0;
+			if (free)
+			{
+				int classLine = lines.FindIndex(l => Regex.IsMatch(l, @"^\s*(class|struct)\s+" + type + @"\b[^;]*$"));
+				int classEnd = classLine > -1 && classLine < i ? FindBlockEnd(lines, classLine) : -1;
+				if (classEnd < 0 || classEnd > i)
+				{
+					continue;
+				}
+				lines.Insert(classEnd, "std::string __str__() const;");
+				i++;
+				open++;
+			}
+			int close = FindBlockEnd(lines, open);
+			if (close < 0)
+			{
+				continue;
+			}
+			ExpressionConversion.FileStreams.Add(stream);
+			lines[i] = m.Groups[1].Value + "std::string " + (free ? type + "::" : "") + "__str__() const" + (m.Groups[6].Length > 0 ? " {" : "");
+			for (int j = open + 1; j < close; j++)
+			{
+				lines[j] = ExpressionConversion.ReplaceInCode(lines[j], @"\b" + self + @"\s*\.\s*", "this->");
+				lines[j] = ExpressionConversion.ReplaceInCode(lines[j], @"\b" + self + @"\b", "(*this)");
+				lines[j] = ExpressionConversion.ReplaceInCode(lines[j], @"\breturn\s+" + stream + @"\s*;", "return " + stream + ".getvalue();");
+			}
+			lines.Insert(open + 1, stream + " = __import__(\"io\").StringIO();");
+		}
+	}
+
+	/// <summary>
+	/// Index of the line that closes the brace block opened on line start (or on a later line), or -1.
+	/// </summary>
+	private static int FindBlockEnd(List<string> lines, int start)
+	{
+		int depth = 0;
+		bool opened = false;
+		for (int j = start; j < lines.Count; j++)
+		{
+			bool[] mask = ExpressionConversion.CodeMask(lines[j]);
+			for (int k = 0; k < lines[j].Length; k++)
+			{
+				if (mask[k] && lines[j][k] == '{')
+				{
+					depth++;
+					opened = true;
+				}
+				else if (mask[k] && lines[j][k] == '}' && --depth == 0 && opened)
+				{
+					return j;
+				}
+			}
+		}
+		return -1;
+	}
+
+	/// <summary>
 	/// Method headers that are written without conversion: "= delete" and "= default" members
 	/// are commented out, and a friend function is commented out with its body.
 	/// </summary>
