@@ -860,7 +860,7 @@ internal static class ConversionPasses
 		if (lineType == LineType.Other)
 		{
 			state.LastTypeName = "";
-			if (StatementConversion.ConvertSpecialStatement(ref line, state.InCodeBlock, lines, lineIndex))
+			if (StatementConversion.ConvertSpecialStatement(ref line, state.InCodeBlock, lines, lineIndex, state.Blocks.Count))
 			{
 				return LineAction.Write;
 			}

@@ -2685,12 +2685,21 @@ internal static class DeclarationConverter
 					declarationStatement = declaration + ";";
 				}
 
-				// Structured bindings such as auto [a, b] are not converted, so loopVariable stays
-				// empty.
+				// Structured bindings such as auto [a, b] unpack each element: "for a, b in ...".
 				if (!hasAuto || !TextTools.StartsWith(declarationStatement, "auto[") && !TextTools.StartsWith(declarationStatement, "auto ["))
 				{
 					string typeHint;
 					ConvertLocalVariable(ref declarationStatement, lines, lineIndex, ref currentLineIndex, false, context, out loopVariable, out typeHint);
+					// The loop variable belongs to the loop's block, which ends its scope.
+					VariableEntry loopLocal;
+					if (MemberRegistry.Current.TryGetVariable(loopVariable, out loopLocal) && loopLocal.Depth == context.Blocks.Count)
+					{
+						loopLocal.Depth++;
+					}
+				}
+				else
+				{
+					loopVariable = StatementConversion.DeclareBindings(Parentheses.Inner(declaration, declaration.IndexOf('[')), context.Blocks.Count + 1);
 				}
 
 				line = LineTools.GetIndent(line) + "for " + loopVariable + " in " + items + ":";
@@ -2713,6 +2722,13 @@ internal static class DeclarationConverter
 		if (isUnconvertible)
 		{
 			return;
+		}
+		// A loop variable declared in the header is a local of the loop's block, renamed like any
+		// other. One that hides an outer local of its name gets the same new name, so the outer
+		// entry is kept for the uses after the loop.
+		if (elementType.Length > 0 && !MemberRegistry.Current.IsLocalName(loopVariableName))
+		{
+			MemberRegistry.Current.AddLocal(loopVariableName, elementType, context.Blocks.Count + 1, false, false, MemberRegistry.Current.GetTypeCategory(elementType), false, "", "", false, false);
 		}
 
 		// The pattern i = 0; i < v.size(); ++i becomes "for i, _ in enumerate(v):".

@@ -224,13 +224,67 @@ internal sealed class MethodEntry : CallableInfo
                 out qualifier, out qualifierStart, out callEnd, out templateArguments))
             {
                 if (CallMatcher.IsMatchingCall(code, name, position, scope, IsStatic, ClassName, ClassQualifiedName,
-                    qualifier, currentClassName, MinimumArgumentCount, MaximumArgumentCount))
+                    qualifier, currentClassName, MinimumArgumentCount, MaximumArgumentCount) && IsBestOverload(code, position, name))
                 {
                     ConvertCall(ref code, name, ref qualifier, declarationOnly,
                         templateArguments, lines, ref lineIndex, output, ref qualifierStart, ref position, ref callEnd, tempRefCounts, skippedCopyArguments, state, inClassContext);
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// C++ picks among overloads taking the same number of arguments by the argument types, so a
+    /// call is left to an overload whose parameters fit its literal or known arguments better.
+    /// </summary>
+    private bool IsBestOverload(string code, int position, string name)
+    {
+        int open = code.IndexOf('(', position + name.Length);
+        int close = open > -1 ? Parentheses.FindClosing(code, open) : -1;
+        if (close == -1) return true;
+        string inner = code.Substring(open + 1, close - open - 1).Trim();
+        string[] arguments = inner.Length == 0 ? new string[0] : LineTools.SplitOutsideBrackets(inner, ',', false);
+        int score = OverloadScore(arguments);
+        foreach (MethodEntry other in MemberRegistry.Current.GetOverloads(this))
+            if (other != this && arguments.Length >= other.MinimumArgumentCount && arguments.Length <= other.MaximumArgumentCount && other.OverloadScore(arguments) > score)
+                return false;
+        return true;
+    }
+
+    /// <summary>
+    /// How well the arguments fit the parameters: two for each argument of the parameter's kind
+    /// (integer, floating or string), one for a numeric conversion; a string for a number or the
+    /// reverse rules the overload out.
+    /// </summary>
+    private int OverloadScore(string[] arguments)
+    {
+        int score = 0;
+        for (int i = 0; i < arguments.Length && Parameters != null && i < Parameters.Count; i++)
+        {
+            string argument = arguments[i].Trim();
+            VariableEntry variable;
+            string argumentKind = System.Text.RegularExpressions.Regex.IsMatch(argument, @"^(""|(std::)?(to_)?str(ing)?\s*\()") ? "string" : System.Text.RegularExpressions.Regex.IsMatch(argument, @"^(-?\d+[uUlL]*|'.*'|true|false)$") ? "int" :
+                System.Text.RegularExpressions.Regex.IsMatch(argument, @"^-?(\d+\.\d*|\.\d+)([eE][-+]?\d+)?[fFlL]?$") ? "double" : MemberRegistry.Current.TryGetVariable(argument, out variable) ? TypeKind(variable.TypeInfo.ClassType, variable.TypeInfo.IsStringLike) : "";
+            string parameterKind = Parameters[i].TypeText.Contains("*") && !Parameters[i].IsString ? "" : TypeKind(Parameters[i].TypeName, Parameters[i].IsString);
+            if (argumentKind.Length == 0 || parameterKind.Length == 0)
+                continue;
+            if (argumentKind == parameterKind)
+                score += 2;
+            else if (argumentKind == "string" || parameterKind == "string")
+                score -= 100;
+            else
+                score += 1;
+        }
+        return score;
+    }
+
+    private static string TypeKind(string type, bool isString)
+    {
+        if (isString || System.Text.RegularExpressions.Regex.IsMatch(type, @"^(std::)?string$"))
+            return "string";
+        if (System.Text.RegularExpressions.Regex.IsMatch(type, @"^(float|double|long double)$"))
+            return "double";
+        return System.Text.RegularExpressions.Regex.IsMatch(type, @"^((un)?signed|int|long|short|char|bool|size_t|u?int\d+_t|long long|unsigned (int|long|short|char))$") ? "int" : "";
     }
 
     private bool ConvertCall(ref string code, string name, ref string qualifier, bool declarationOnly, string templateArguments,
@@ -446,6 +500,8 @@ internal sealed class MethodEntry : CallableInfo
                                     if (assignment.Length > 0)
                                     {
                                         StatementHelper.InsertAfter(code, blockType, lines, lineIndex, assignment, ref insertedAfter);
+                                        if (blockType == BlockKind.WhileBlock)
+                                            StatementHelper.KeepHolderForLoop(code, lines, lineIndex, argument, tempRefName + "." + HelperClassesCPlusToPython.RefArgValueFieldName, assignment);
                                     }
 
                                     if (insertedBefore || insertedAfter)

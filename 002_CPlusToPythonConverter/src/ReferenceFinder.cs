@@ -15,8 +15,9 @@ internal static class ReferenceFinder
 	private static readonly HashSet<string> wordsBeforeUse = new HashSet<string>
 	{
 		"return", "case", "delete", "throw", "else", "do", "new", "sizeof", "co_return", "co_yield", "and", "or", "not",
-		// The Python keywords a converted condition or loop header already starts with.
-		"if", "elif", "while", "in", "is", "assert", "yield", "await"
+		// The Python keywords a converted condition or loop header already starts with; the name
+		// after "for" or "as" ("for x in", "except E as x") is a local bound there.
+		"if", "elif", "while", "in", "is", "assert", "yield", "await", "for", "as"
 	};
 
 	/// <summary>

@@ -499,7 +499,7 @@ internal static class StatementConversion
 	/// and a lock guard are commented out with a note, and a structured binding
 	/// "auto [a, b] = pair;" becomes "a, b = pair".
 	/// </summary>
-	public static bool ConvertSpecialStatement(ref string line, bool inCodeBlock, List<string> lines, int lineIndex)
+	public static bool ConvertSpecialStatement(ref string line, bool inCodeBlock, List<string> lines, int lineIndex, int depth = 0)
 	{
 		string code = line.Trim();
 		if (LineClassifier.StartsWithWord(code, "static_assert") || LineClassifier.StartsWithWord(code, "_Static_assert"))
@@ -555,12 +555,28 @@ internal static class StatementConversion
 					{
 						initializer = initializer.Substring(1, initializer.Length - 2).Trim();
 					}
-					line = LineTools.GetIndent(line) + names + " = " + initializer;
+					line = LineTools.GetIndent(line) + DeclareBindings(names, depth) + " = " + initializer;
 					return true;
 				}
 			}
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// Records the names of a structured binding ("a, b" of "auto [a, b]") as locals, so that they
+	/// are renamed like any other local. Gives back the names as renamed.
+	/// </summary>
+	public static string DeclareBindings(string names, int depth)
+	{
+		List<string> declared = new List<string>();
+		foreach (string part in names.Split(','))
+		{
+			string name = part.Trim();
+			VariableEntry local = MemberRegistry.Current.AddLocal(name, "", depth, false, false, TypeCategory.None, false, "", "", false, false);
+			declared.Add(local.RenamedName.Length > 0 ? local.RenamedName : name);
+		}
+		return string.Join(", ", declared);
 	}
 
 	/// <summary>
@@ -3016,6 +3032,11 @@ internal static class StatementConversion
 					return i + 1;
 				}
 				if (c == '<' && i > 0 && line[i - 1] == '<')
+				{
+					return i + 1;
+				}
+				// The "=>" of a lambda written "(a, b) => c ? a : b" ends its parameters.
+				if (c == '>' && i > 0 && line[i - 1] == '=' && (i < 2 || line[i - 2] != '<'))
 				{
 					return i + 1;
 				}

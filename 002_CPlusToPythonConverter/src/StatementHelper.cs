@@ -71,6 +71,26 @@ internal static class StatementHelper
 	}
 
 	/// <summary>
+	/// A holder made for a while condition's call lives for the whole loop: the body uses its value
+	/// field in place of the variable (a plain name), which is assigned from it after the loop.
+	/// </summary>
+	public static void KeepHolderForLoop(string code, List<string> lines, int lineIndex, string variable, string holderValue, string assignment)
+	{
+		if (lineIndex < 0 || lineIndex + 1 >= lines.Count || !System.Text.RegularExpressions.Regex.IsMatch(variable, @"^[A-Za-z_]\w*$"))
+			return;
+		int last = lineIndex + 1;
+		if (lines[lineIndex].IndexOf('{') > -1 || lines[lineIndex + 1].TrimStart().StartsWith("{"))
+			last = BraceTools.FindClosingBrace(lines, lineIndex);
+		else if (!lines[last].TrimEnd().EndsWith(";") || GetBlockType(lines[last]) != BlockKind.NoBlock)
+			return;
+		if (last < 0)
+			return;
+		for (int j = lineIndex + 1; j <= last; j++)
+			lines[j] = ExpressionConversion.ReplaceInCode(lines[j], @"(?<![\w.]|->|::)\b" + variable + @"\b", holderValue);
+		lines.Insert(last + 1, LineTools.GetIndent(code) + assignment);
+	}
+
+	/// <summary>
 	/// A number, character, string or boolean literal, or nullptr/NULL.
 	/// </summary>
 	public static bool IsLiteral(string expression)

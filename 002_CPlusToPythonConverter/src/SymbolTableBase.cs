@@ -162,6 +162,17 @@ internal abstract class SymbolTableBase
 	}
 
 	/// <summary>
+	/// The methods recorded in the same type as method under its name, method included.
+	/// </summary>
+	public List<MethodEntry> GetOverloads(MethodEntry method)
+	{
+		foreach (List<MethodEntry> methods in MethodsByType.Values)
+			if (methods.Contains(method))
+				return methods.FindAll(m => m.Name == method.Name && m.IsEnabled && !m.IsConstructor);
+		return new List<MethodEntry>();
+	}
+
+	/// <summary>
 	/// Whether a name (plain or qualified) is a registered function or method.
 	/// </summary>
 	public bool IsFunction(string name)

@@ -22,7 +22,7 @@ internal abstract class TypedDeclaration
 	/// <summary>
 	/// The block depth of a local; 0 for fields and globals.
 	/// </summary>
-	public int Depth { get; private set; }
+	public int Depth { get; internal set; }
 
 	/// <summary>
 	/// A field whose uses need no "self." in front, such as one that stands for a constructor

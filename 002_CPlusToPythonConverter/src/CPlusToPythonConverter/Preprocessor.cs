@@ -446,7 +446,31 @@ namespace CPlusToPythonConverter
                 if (!movedBefore.ContainsKey(target))
                     movedBefore.Add(target, new List<string>());
 
-                movedBefore[target].Add(LineTools.GetIndent(lines[function.HeaderStart]) + "static " + typeAndName.Substring(0, nameMatch.Index) + newName + initializer + ";");
+                string type = typeAndName.Substring(0, nameMatch.Index);
+                string initializerCode = declaratorEnd > -1 ? declarationCode.Substring(declaratorEnd) : "";
+
+                // A value of a class that is not complete where the declaration goes (the class of
+                // the function or a later one) can't be made there, so it starts as a null pointer
+                // and is made where the declaration stood, on the function's first run.
+                if (!type.Contains("&") && NamesIncompleteClass((type.Contains("*") ? "" : declarationCode.Substring(0, nameMatch.Index)) + initializerCode, scopeAtLine, target))
+                {
+                    string construction = Regex.Replace(type, @"\b(const|constexpr|volatile|inline|thread_local)\b", "").Trim() + "()";
+                    string value = initializer.TrimStart('=').Trim();
+
+                    if (value.Length > 0 && (type.Contains("*") || initializer.StartsWith("=") && !value.StartsWith("{")))
+                        construction = value;
+                    else if (value.Length > 0)
+                        construction = construction.Substring(0, construction.Length - 2) + "(" + value.Substring(1, value.Length - 2) + ")";
+
+                    if (!movedBefore.ContainsKey(i + 1))
+                        movedBefore.Add(i + 1, new List<string>());
+
+                    movedBefore[i + 1].Add(LineTools.GetIndent(lines[i]) + "if (" + newName + " == nullptr) " + newName + " = " + construction + ";");
+                    type = type.Contains("*") ? type : type.TrimEnd() + "* ";
+                    initializer = " = nullptr";
+                }
+
+                movedBefore[target].Add(LineTools.GetIndent(lines[function.HeaderStart]) + "static " + type + newName + initializer + ";");
             }
 
             if (movedLines.Count == 0)
@@ -612,6 +636,26 @@ namespace CPlusToPythonConverter
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Whether the code names a class, struct or union whose body is still open at line (one
+        /// enclosing it) or comes after it.
+        /// </summary>
+        private static bool NamesIncompleteClass(string code, List<BraceScope> scopeAtLine, int line)
+        {
+            foreach (BraceScope lineScope in scopeAtLine)
+            {
+                for (BraceScope scope = lineScope; scope != null; scope = scope.Parent)
+                {
+                    Match name = Regex.Match(scope.Header, @"\b(?:class|struct|union)\s+([A-Za-z_]\w*)");
+
+                    if (scope.IsType && scope.Close >= line && name.Success && Regex.IsMatch(code, @"\b" + name.Groups[1].Value + @"\b"))
+                        return true;
+                }
+            }
+
+            return false;
         }
 
         /// <summary>
