@@ -544,7 +544,6 @@ internal static class StatementConversion
 				int close = rest.StartsWith("[") ? Parentheses.FindClosing(rest, 0) : -1;
 				if (close > -1)
 				{
-					Notes.Add(ConversionNote.DecompositionDeclaration);
 					string names = rest.Substring(1, close - 1).Trim();
 					string initializer = rest.Substring(close + 1).Trim().TrimEnd(';').Trim();
 					if (initializer.StartsWith("="))
