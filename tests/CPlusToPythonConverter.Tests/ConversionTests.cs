@@ -207,6 +207,18 @@ int main()
     }
 
     [Fact]
+    public void EnumItemNamesFollowTheAllCapsSetting()
+    {
+        Assert.Contains("GREEN = 1", Convert(SwitchStructEnumProgram));
+
+        Options.Python.ConvertEnumItemsToAllCaps = false;
+        string python = Convert(SwitchStructEnumProgram);
+
+        Assert.Contains("Green = 1", python);
+        Assert.Equal("10 5\ngreen\nother\n", TestSupport.RunPython(python));
+    }
+
+    [Fact]
     public void NewlineOnlyLineEndingsWhenSet()
     {
         Assert.Contains("\r\n", Convert(ClassProgram));
