@@ -292,7 +292,8 @@ internal static class LibraryUsageConverter
 		if (before < 1 || code[before] != '=' || "=!<>+-*/%&|^".IndexOf(code[before - 1]) > -1)
 			return;
 		char after = LineTools.NextNonSpaceChar(code, endIndex);
-		if (after != ';' && after != '\0' && after != ' ')
+		// Only the container itself is copied, not a value read from it ("m.find(k)", "m[k]").
+		if (after != ';' && after != '\0' && after != ' ' || !Regex.IsMatch(code.Substring(startIndex, endIndex - startIndex), @"^[\w.]+$"))
 			return;
 		code = code.Substring(0, startIndex) + copyFunction + "(" + code.Substring(startIndex, endIndex - startIndex) + ")" + code.Substring(endIndex);
 		startIndex += copyFunction.Length + 1;

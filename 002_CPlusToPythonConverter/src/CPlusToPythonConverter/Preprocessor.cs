@@ -97,6 +97,7 @@ namespace CPlusToPythonConverter
                 return source;
 
             List<string> lines = new List<string>();
+            List<string[]> findIterators = new List<string[]>();
 
             foreach (string rawLine in LineTools.SplitLines(source))
             {
@@ -116,6 +117,30 @@ namespace CPlusToPythonConverter
                     code = code.Substring(1).Trim();
                 }
 
+                // C++17 "if (init; cond)" and "switch (init; expr)": the init statement goes on a
+                // line of its own before the if or switch (Python has no block scope anyway).
+                Match initHeader = Regex.Match(code, @"^(if|switch)\s*\(");
+                int headerClose = initHeader.Success ? Parentheses.FindClosing(code, initHeader.Length - 1) : -1;
+                int initEnd = headerClose > 0 ? LineTools.IndexOfCode(code.Substring(0, headerClose), ";", initHeader.Length, true, true) : -1;
+                string init = initEnd > 0 ? code.Substring(initHeader.Length, initEnd - initHeader.Length) : "";
+                if (initEnd > 0 && CountInCode(init, '(') == CountInCode(init, ')') && CountInCode(init, '{') == CountInCode(init, '}'))
+                {
+                    code = initHeader.Groups[1].Value + " (" + code.Substring(initEnd + 1).TrimStart();
+                    // "if (auto it = m.find(k); it != m.end())": the iterator lives only in this if,
+                    // so the test becomes "m.find(k) != m.end()" (a membership test) and its uses
+                    // "it->second" and "it->first" become "m[k]" and "k" (see ReplaceFindIterators).
+                    Match find = Regex.Match(init.Trim(), @"^(?:const\s+)?(?:auto|[\w:]*iterator)\s*&?\s*(\w+)\s*=\s*([\w.]+)\s*(?:\.|->)\s*find\s*\(\s*([\w.]+|""[^""\\]*"")\s*\)$");
+                    Match test = find.Success ? Regex.Match(code, @"^if \(\s*" + find.Groups[1].Value + @"\s*([!=])=\s*" + Regex.Escape(find.Groups[2].Value) + @"\s*(?:\.|->)\s*end\s*\(\s*\)\s*\)") : Match.Empty;
+                    if (test.Success)
+                    {
+                        string map = find.Groups[2].Value;
+                        code = "if (" + map + ".find(" + find.Groups[3].Value + ") " + test.Groups[1].Value + "= " + map + ".end())" + code.Substring(test.Length);
+                        findIterators.Add(new string[] { lines.Count.ToString(), find.Groups[1].Value, map, find.Groups[3].Value, indent + init.Trim() + ";" });
+                    }
+                    else
+                        lines.Add(indent + init.Trim() + ";");
+                }
+
                 int brace = LineTools.IndexOfCode(code, "{", 0, true, true);
 
                 if (code.Length > 1 && brace > 0 && brace == LastCodeIndex(code) && Parentheses.FindClosing(code, brace) == -1 && (!IsValueBrace(code.Substring(0, brace).TrimEnd()) || IsLambdaHeader(code.Substring(0, brace).TrimEnd())))
@@ -127,7 +152,95 @@ namespace CPlusToPythonConverter
                     lines.Add(code.Length > 0 ? indent + code : line);
             }
 
-            return string.Join("\r\n", lines);
+            for (int i = findIterators.Count - 1; i >= 0; i--)
+                ReplaceFindIterators(lines, findIterators[i]);
+
+            return string.Join("\r\n", DropBareBlockBraces(lines));
+        }
+
+        /// <summary>
+        /// In the if at lines[found[0]] (with its else branches), the iterator found[1] from
+        /// "found[2].find(found[3])": "it->second" becomes "m[k]", "it->first" "k" and "m.erase(it)" "m.erase(k)". Where the
+        /// iterator has any other use, its declaration found[4] is put back before the if instead.
+        /// </summary>
+        private static void ReplaceFindIterators(List<string> lines, string[] found)
+        {
+            int start = int.Parse(found[0]);
+            string name = found[1];
+            List<string> replaced = new List<string>();
+            int depth = 0;
+            bool clean = true;
+
+            for (int i = start; i < lines.Count; i++)
+            {
+                string code = CodeText(lines[i]).Trim();
+                string line = Regex.Replace(lines[i], @"\b" + name + @"\s*->\s*second\b", found[2] + "[" + found[3] + "]");
+                line = Regex.Replace(line, @"\b" + name + @"\s*->\s*first\b", found[3]);
+                line = Regex.Replace(line, @"(?<=\b" + Regex.Escape(found[2]) + @"\s*\.\s*erase\s*\(\s*)" + name + @"(?=\s*\))", found[3]);
+                clean &= LineTools.IndexOfWord(line, name, 0, true) == -1;
+                replaced.Add(line);
+                depth += CountInCode(code, '{') - CountInCode(code, '}');
+
+                if (depth > 0 || !(code.EndsWith(";") || code.EndsWith("}")))
+                    continue;
+
+                int next = i + 1;
+                while (next < lines.Count && CodeText(lines[next]).Trim().Length == 0)
+                    next++;
+                if (next >= lines.Count || !Regex.IsMatch(CodeText(lines[next]).Trim(), @"^else\b"))
+                    break;
+            }
+
+            if (clean)
+            {
+                lines.RemoveRange(start, replaced.Count);
+                lines.InsertRange(start, replaced);
+            }
+            else
+                lines.Insert(start, found[4]);
+        }
+
+        /// <summary>
+        /// A bare nested block ("{" after a statement or another brace) only scopes its locals, which
+        /// Python does not do: its braces are dropped so its statements stay at the enclosing level.
+        /// </summary>
+        private static List<string> DropBareBlockBraces(List<string> lines)
+        {
+            List<string> result = new List<string>();
+            Stack<bool> open = new Stack<bool>();
+            string previous = "";
+
+            foreach (string line in lines)
+            {
+                string code = CodeText(line).Trim();
+
+                if (code == "{" && (previous.EndsWith(";") || previous.EndsWith("{") || previous.EndsWith("}")))
+                {
+                    open.Push(true);
+                    continue;
+                }
+
+                if (code == "}" && open.Count > 0 && open.Peek())
+                {
+                    open.Pop();
+                    previous = "}";
+                    continue;
+                }
+
+                for (int n = CountInCode(code, '{') - CountInCode(code, '}'); n != 0; n += n > 0 ? -1 : 1)
+                {
+                    if (n > 0)
+                        open.Push(false);
+                    else if (open.Count > 0)
+                        open.Pop();
+                }
+
+                result.Add(line);
+                if (code.Length > 0 && !code.StartsWith("#"))
+                    previous = code;
+            }
+
+            return result;
         }
 
         /// <summary>
