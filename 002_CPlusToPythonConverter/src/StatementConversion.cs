@@ -682,11 +682,37 @@ internal static class StatementConversion
 	}
 
 	/// <summary>
+	/// A temporary of a class of the program built from a braced list, "Point{1, 2}", is the
+	/// constructor call "Point(1, 2)". Type declaration lines are left alone.
+	/// </summary>
+	private static void ConvertBracedTemporaries(ref string line)
+	{
+		if (line.IndexOf('{') < 0 || Regex.IsMatch(line, @"\b(class|struct|union|enum|template)\b"))
+		{
+			return;
+		}
+		Match temporary;
+		int from = 0;
+		while (from < line.Length && (temporary = Regex.Match(line.Substring(from), @"(?<![\w.:>]|\bnew\s+)([A-Za-z_]\w*)\s*\{")).Success)
+		{
+			int open = from + temporary.Index + temporary.Length - 1;
+			int close = Parentheses.FindClosing(line, open);
+			string name = temporary.Groups[1].Value;
+			if (close > -1 && ExpressionConversion.IsCode(line, open) && (MemberRegistry.Current.IsClassType(name) || MemberRegistry.Current.IsStructType(name)))
+			{
+				line = line.Substring(0, from + temporary.Index) + name + "(" + line.Substring(open + 1, close - open - 1) + ")" + line.Substring(close + 1);
+			}
+			from = open + 1;
+		}
+	}
+
+	/// <summary>
 	/// "new T(args)" and "new T{args}" become "T(args)", "new T" becomes "T()", and an array
 	/// "new T[n]" a list of n default values.
 	/// </summary>
 	public static void ConvertNew(ref string line)
 	{
+		ConvertBracedTemporaries(ref line);
 		int position;
 		int searchFrom = 0;
 		while ((position = LineTools.IndexOfWord(line, "new", searchFrom, true)) > -1)
@@ -735,8 +761,20 @@ internal static class StatementConversion
 				}
 				string size = line.Substring(next + 1, close - next - 1).Trim();
 				end = close;
-				int initializer = IndexOfNonSpace(line, close + 1);
-				if (initializer > -1 && (line[initializer] == '{' || line[initializer] == '(') && Parentheses.FindClosing(line, initializer) > -1)
+				// "new T[n][m]": each further dimension nests a list made anew for each element.
+				int last = close;
+				int more;
+				while ((more = IndexOfNonSpace(line, last + 1)) > -1 && line[more] == '[' && Parentheses.FindClosing(line, more) > -1)
+				{
+					last = Parentheses.FindClosing(line, more);
+				}
+				int initializer = IndexOfNonSpace(line, last + 1);
+				if (last > close && (initializer == -1 || line[initializer] != '{' && line[initializer] != '('))
+				{
+					end = last;
+					replacement = LoopConverter.BuildArrayInitializer(line.Substring(next, last - next + 1), isPointerArray ? "None" : DefaultValue(type));
+				}
+				else if (initializer > -1 && (line[initializer] == '{' || line[initializer] == '(') && Parentheses.FindClosing(line, initializer) > -1)
 				{
 					int initializerClose = Parentheses.FindClosing(line, initializer);
 					string values = line.Substring(initializer + 1, initializerClose - initializer - 1).Trim();
@@ -2190,7 +2228,7 @@ internal static class StatementConversion
 		List<string> initializers = new List<string>();
 		foreach (string field in owner.InstanceFields)
 		{
-			System.Text.RegularExpressions.Match initializer = System.Text.RegularExpressions.Regex.Match(field, @"^this\.(\w+) = (-?\d+(?:\.\d*)?|""""|True|False);");
+			System.Text.RegularExpressions.Match initializer = System.Text.RegularExpressions.Regex.Match(field, @"^this\.(\w+) = (-?\d+(?:\.\d*)?|""""|True|False|true|false);");
 			string type;
 			string templateArguments;
 			string arraySuffix;

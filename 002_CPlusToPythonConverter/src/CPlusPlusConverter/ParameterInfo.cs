@@ -749,6 +749,21 @@ using System.Windows.Forms;
                             return;
                         }
 
+                        // A braced argument builds an element: "v.push_back({a, b})" of a vector<Point>
+                        // passes "Point(a, b)", of a vector of pairs "(a, b)".
+                        System.Text.RegularExpressions.Match bracedElement = System.Text.RegularExpressions.Regex.Match(code.Substring(endIndex), @"^\s*(?:\.|->)\s*(?:push_back|push_front|emplace_back|emplace_front)\s*\(\s*(?=\{)");
+                        if (bracedElement.Success && paramInfo.TemplateArguments.Length > 0)
+                        {
+                            int open = endIndex + bracedElement.Length;
+                            int close = Parentheses.FindClosing(code, open);
+                            string element = TemplateHelper.GetFirstTypeArgument(paramInfo.TemplateArguments).Trim();
+                            string built = MemberRegistry.Current.IsClassType(element) || MemberRegistry.Current.IsStructType(element) ? (MemberRegistry.Current.NestedTypePath(element).Length > 0 ? MemberRegistry.Current.NestedTypePath(element) : element) + "(" : System.Text.RegularExpressions.Regex.IsMatch(element, @"^(std\s*::\s*)?(pair|tuple)\b") ? "(" : null;
+                            if (close > -1 && built != null && System.Text.RegularExpressions.Regex.IsMatch(code.Substring(close + 1), @"^\s*\)"))
+                            {
+                                code = code.Substring(0, open) + built + code.Substring(open + 1, close - open - 1) + ")" + code.Substring(close + 1);
+                            }
+                        }
+
                         MemberReplacement replacement;
                         // A matching member replacement ends the conversion, so the type-specific
                         // steps below do not run on the replaced text.
