@@ -10,6 +10,7 @@ internal static class DeclarationConverter
 
 		string type;
 		bool isStaticField, isSharedField, isConstantField, isVolatile;
+		DeclarationHelper.SplitFollowingStatements(ref line, lines, currentLineIndex);
 		DeclarationHelper.ParseField(ref line, className, scopeName, lines, lineIndex, out fieldName, out type, out declarationRemainder, out isStaticField, out isSharedField, out isConstantField, out shouldSkip, out isVolatile);
 		if (shouldSkip)
 		{
@@ -699,6 +700,7 @@ internal static class DeclarationConverter
 	{
 		typeHint = "";
 
+		DeclarationHelper.SplitFollowingStatements(ref line, lines, currentLineIndex);
 		bool isConstant, isVolatile;
 		DeclarationHelper.StripModifiers(ref line, out isConstant, out isVolatile);
 

@@ -70,6 +70,28 @@ internal static class DeclarationHelper
 	}
 
 	/// <summary>
+	/// A declaration followed by more statements on its line ("Item a{"x", 1}; Pos p{2, 3};")
+	/// keeps only its own statement; the rest goes to a line of its own after it (also in lines),
+	/// which the pass converts next.
+	/// </summary>
+	public static void SplitFollowingStatements(ref string line, List<string> lines, int lineIndex)
+	{
+		string[] parts = LineTools.SplitOutsideBrackets(line, ';', false);
+		string rest = parts.Length > 1 ? line.Substring(parts[0].Length + 1).Trim() : "";
+		if (rest.Length == 0 || rest.StartsWith("//") || rest.StartsWith("/*") || lines == null || lineIndex < 0 || lineIndex >= lines.Count)
+		{
+			return;
+		}
+		string source = lines[lineIndex].TrimEnd();
+		if (source.EndsWith(rest))
+		{
+			lines[lineIndex] = source.Substring(0, source.Length - rest.Length).TrimEnd();
+		}
+		lines.Insert(lineIndex + 1, LineTools.GetIndent(line) + rest);
+		line = parts[0].TrimEnd() + ";";
+	}
+
+	/// <summary>
 	/// Removes storage and cv words (static, const, constexpr, volatile, register, mutable,
 	/// inline, thread_local) from the type part of a declaration.
 	/// </summary>
@@ -78,7 +100,17 @@ internal static class DeclarationHelper
 		int end = IndexOfTypeEnd(line);
 		string typePart = line.Substring(0, end);
 		string rest = line.Substring(end);
-		isConstant = Regex.IsMatch(typePart, @"\b(const|constexpr|constinit)\b");
+		// "const T* p" points to constants but p itself can change: after a '*' (outside template
+		// arguments) only a "const" that follows the last '*' ("T* const p") makes a constant.
+		string declarator = typePart;
+		while (Regex.IsMatch(declarator, "<[^<>]*>"))
+		{
+			declarator = Regex.Replace(declarator, "<[^<>]*>", "");
+		}
+		declarator = declarator.Split(',')[0];
+		declarator = declarator.Substring(declarator.LastIndexOf('*') + 1);
+		// constinit only fixes how a variable starts; the variable can change.
+		isConstant = Regex.IsMatch(typePart, @"\bconstexpr\b") || Regex.IsMatch(declarator, @"\bconst\b");
 		isVolatile = Regex.IsMatch(typePart, @"\bvolatile\b");
 		string indent = LineTools.GetIndent(line);
 		typePart = Regex.Replace(typePart, @"\b(static|const|constexpr|constinit|volatile|register|mutable|inline|thread_local|extern)\b\s*", "");

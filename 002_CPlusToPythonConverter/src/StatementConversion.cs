@@ -372,6 +372,12 @@ internal static class StatementConversion
 				{
 					Notes.Add(ConversionNote.NoEquivalentToVolatileVariables);
 				}
+				// A constexpr variable (its initializer comes before any '(') is a constant, as
+				// "const" tells the declaration conversion; constexpr functions just lose the word.
+				if (qualifier == "constexpr")
+				{
+					code = Regex.Replace(code, @"\bconstexpr\b(?![^;=({]*\bconst\b)(?=[^;=({]*[={])", "const");
+				}
 				code = RemoveWord(code, qualifier);
 			}
 		}

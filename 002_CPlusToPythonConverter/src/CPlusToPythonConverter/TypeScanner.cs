@@ -123,8 +123,11 @@ namespace CPlusToPythonConverter
 
                         case LineType.FieldDeclaration:
                         case LineType.Other:
+                            // Each statement of the line may declare a global ("int a = 1; Pos p{2, 3};").
                             if (pass == ScanPass.Members && recordGlobals && atFileScope && !inTypeBody)
-                                RecordGlobalVariable(trimmed);
+                                foreach (string statement in LineTools.SplitOutsideBrackets(trimmed, ';', false))
+                                    if (statement.Trim().Length > 0)
+                                        RecordGlobalVariable(statement.Trim() + ";");
                             if (pass == ScanPass.TypesAndStaticMembers && lineType == LineType.FieldDeclaration && inTypeBody && className.Length > 0)
                                 RecordStaticField(line, lines, i, className);
                             break;
