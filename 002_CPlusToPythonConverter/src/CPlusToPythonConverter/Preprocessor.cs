@@ -12,10 +12,11 @@ namespace CPlusToPythonConverter
     {
         /// <summary>
         /// Starts a conversion: with startNewConversion the state left by the previous conversion is
-        /// cleared. Lines continued with a backslash are joined, static locals are moved out of their
-        /// functions (MoveStaticLocals), the #define macros found outside
-        /// any preprocessor conditional go into the symbol table, which the context's filter then
-        /// replaces, and hasDeclarations is set when the file declares variables at file scope.
+        /// cleared. Lines continued with a backslash are joined, block comments become line comments,
+        /// static locals are moved out of their functions (MoveStaticLocals), names that are Python
+        /// keywords are renamed, the #define macros found outside any preprocessor conditional go
+        /// into the symbol table, which the context's filter then replaces, and hasDeclarations is
+        /// set when the file declares variables at file scope.
         /// </summary>
         public static string Prepare(string source, out int lineCount, bool startNewConversion, bool isFullConversion, string sourcePath, string targetPath, ref bool hasDeclarations, object reserved, ConversionContext context, SymbolTable symbols)
         {
@@ -89,7 +90,9 @@ namespace CPlusToPythonConverter
         /// <summary>
         /// Puts the braces that open or close a block on lines of their own, as the passes expect:
         /// "if (x) {" becomes "if (x)" and "{", and "} else {" becomes "}", "else" and "{". A block
-        /// that opens and closes on one line, such as an initializer list, is left alone.
+        /// that opens and closes on one line, such as an initializer list, is left alone. The init
+        /// statement of "if (init; cond)" and "switch (init; expr)" goes on a line of its own before
+        /// it, and the braces of a bare block are dropped.
         /// </summary>
         public static string Process(string source, bool separateBraces, string sourcePath)
         {
