@@ -11,6 +11,28 @@ internal static class CodeBlocks
 	/// Finds the body that starts at the first '{' on or after line start: open is the line with
 	/// that brace and close the line with the matching '}'.
 	/// </summary>
+	/// <summary>
+	/// Whether the body of the function whose header is on line start uses the name; a header
+	/// with no body (a prototype) counts as using it.
+	/// </summary>
+	public static bool BodyUses(List<string> lines, int start, string name)
+	{
+		int open, close;
+		if (!FindBody(lines, start, out open, out close))
+		{
+			return true;
+		}
+		for (int i = open; i <= close; i++)
+		{
+			string code = CodeOf(lines[i]);
+			if (Regex.IsMatch(i == open ? code.Substring(code.IndexOf('{')) : code, @"\b" + Regex.Escape(name) + @"\b"))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
 	public static bool FindBody(List<string> lines, int start, out int open, out int close)
 	{
 		open = -1;

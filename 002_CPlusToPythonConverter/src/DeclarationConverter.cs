@@ -1433,7 +1433,9 @@ internal static class DeclarationConverter
 									parameters[x] = parameterBeforePointerRemoval;
 									Notes.Add(ConversionNote.PointerArithmeticDetectedOnParameter);
 								}
-								else if (!isConst && isValueType)
+								// A pointer the body never uses (only stored by the member
+								// initializers) is passed by value.
+								else if (!isConst && isValueType && CodeBlocks.BodyUses(lines, lineIndex, parameterName))
 								{
 									isReference = true;
 								}

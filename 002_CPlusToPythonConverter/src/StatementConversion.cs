@@ -2224,7 +2224,7 @@ internal static class StatementConversion
 
 	/// <summary>
 	/// The constructor written for a class without one, when all its instance fields are of
-	/// fundamental or string types with literal initial values: "Point(int x = 0, int y = 0) :
+	/// fundamental or string types with literal initial values, or pointers (nullptr): "Point(int x = 0, int y = 0) :
 	/// x(x), y(y)", so that aggregate initialization ("Point p = {1, 2};", "Point{1, 2}") can
 	/// pass the field values in order. "" for other classes, which get "Name()".
 	/// </summary>
@@ -2234,7 +2234,7 @@ internal static class StatementConversion
 		List<string> initializers = new List<string>();
 		foreach (string field in owner.InstanceFields)
 		{
-			System.Text.RegularExpressions.Match initializer = System.Text.RegularExpressions.Regex.Match(field, @"^this\.(\w+) = (-?\d+(?:\.\d*)?|""""|True|False|true|false);");
+			System.Text.RegularExpressions.Match initializer = System.Text.RegularExpressions.Regex.Match(field, @"^this\.(\w+) = (-?\d+(?:\.\d*)?|""""|True|False|true|false|None);");
 			string type;
 			string templateArguments;
 			string arraySuffix;
@@ -2244,9 +2244,17 @@ internal static class StatementConversion
 			}
 			string name = initializer.Groups[1].Value;
 			MemberRegistry.Current.GetMemberType(name, out type, out templateArguments, out arraySuffix);
-			if (!TypeNames.IsPrimitive(type) || templateArguments.Length > 0 || arraySuffix.Length > 0 || MemberRegistry.Current.IsPointerMember(name))
+			// A pointer field (None) becomes a pointer parameter defaulting to nullptr.
+			bool pointer = MemberRegistry.Current.IsPointerMember(name);
+			if (pointer != (initializer.Groups[2].Value == "None") || (!pointer && !TypeNames.IsPrimitive(type)) || templateArguments.Length > 0 || arraySuffix.Length > 0)
 			{
 				return "";
+			}
+			if (pointer)
+			{
+				parameters.Add(type + "* " + name + " = nullptr");
+				initializers.Add(name + "(" + name + ")");
+				continue;
 			}
 			string value = initializer.Groups[2].Value == "True" ? "true" : initializer.Groups[2].Value == "False" ? "false" : initializer.Groups[2].Value;
 			parameters.Add(type + " " + name + " = " + value);
