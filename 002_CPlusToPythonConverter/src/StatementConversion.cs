@@ -862,6 +862,11 @@ internal static class StatementConversion
 			target = statement.Substring(2).Trim();
 			operation = statement.StartsWith("++") ? " += 1" : " -= 1";
 		}
+		// "(*p)++": the parentheses around the whole target are not needed.
+		while (target.StartsWith("(") && Parentheses.FindClosing(target, 0) == target.Length - 1)
+		{
+			target = target.Substring(1, target.Length - 2).Trim();
+		}
 		if (target.Length == 0 || !IsAssignable(target))
 		{
 			return;

@@ -469,7 +469,7 @@ internal static class TypeAnalyzer
 
 	/// <summary>
 	/// True when the body from start on moves the pointer name: ++, --, += or -= on it, or
-	/// "*(name + n)".
+	/// "*(name + n)". "*name += n" changes the pointed-to value, not the pointer.
 	/// </summary>
 	public static bool HasPointerArithmetic(string name, List<string> lines, int start, bool includeHeader)
 	{
@@ -479,7 +479,7 @@ internal static class TypeAnalyzer
 			return false;
 		}
 		string word = Regex.Escape(name);
-		Regex arithmetic = new Regex(@"(?<![\w.>])" + word + @"\s*(\+\+|--|\+=|-=)|(\+\+|--)\s*" + word + @"\b|\*\s*\(\s*" + word + @"\s*[-+]");
+		Regex arithmetic = new Regex(@"(?<![\w.>])" + word + @"\s*(\+\+|--)|(?<![\w.>]|\*\s*)" + word + @"\s*(\+=|-=)|(\+\+|--)\s*" + word + @"\b|\*\s*\(\s*" + word + @"\s*[-+]");
 		for (int i = open; i <= close; i++)
 		{
 			if (arithmetic.IsMatch(lines[i]))
