@@ -27,14 +27,6 @@ internal abstract class CallableInfo
 	/// </summary>
 	public string Namespace { get; private set; }
 
-	public string ClassNamespace
-	{
-		get
-		{
-			return Namespace;
-		}
-	}
-
 	public int MinimumArgumentCount { get; private set; }
 	public int MaximumArgumentCount { get; private set; }
 	public List<ParameterInfo> Parameters { get; protected set; }

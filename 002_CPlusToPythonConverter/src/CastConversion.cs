@@ -22,7 +22,7 @@ internal static class CastConversion
 		{
 			int start = position + cast.Index;
 			int typeStart = start + cast.Length;
-			int typeEnd = ClosingAngle(line, typeStart);
+			int typeEnd = Parentheses.FindClosing(line, typeStart - 1);
 			int open = typeEnd < 0 ? -1 : line.IndexOf('(', typeEnd);
 			if (open < 0 || line.Substring(typeEnd + 1, open - typeEnd - 1).Trim().Length > 0 || !ExpressionConversion.IsCode(line, start))
 			{
@@ -92,30 +92,6 @@ internal static class CastConversion
 		}
 		// A class type: Python objects need no cast.
 		return isNamedCast ? operand : "(" + operand + ")";
-	}
-
-	/// <summary>
-	/// Index of the '&gt;' that closes a template argument list starting at start.
-	/// </summary>
-	private static int ClosingAngle(string line, int start)
-	{
-		int depth = 1;
-		for (int i = start; i < line.Length; i++)
-		{
-			if (line[i] == '<')
-			{
-				depth++;
-			}
-			else if (line[i] == '>')
-			{
-				depth--;
-				if (depth == 0)
-				{
-					return i;
-				}
-			}
-		}
-		return -1;
 	}
 
 	/// <summary>

@@ -8,10 +8,6 @@ using System.Text.RegularExpressions;
 internal static class CodeBlocks
 {
 	/// <summary>
-	/// Finds the body that starts at the first '{' on or after line start: open is the line with
-	/// that brace and close the line with the matching '}'.
-	/// </summary>
-	/// <summary>
 	/// Whether the body of the function whose header is on line start uses the name; a header
 	/// with no body (a prototype) counts as using it.
 	/// </summary>
@@ -33,6 +29,10 @@ internal static class CodeBlocks
 		return false;
 	}
 
+	/// <summary>
+	/// Finds the body that starts at the first '{' on or after line start: open is the line with
+	/// that brace and close the line with the matching '}'.
+	/// </summary>
 	public static bool FindBody(List<string> lines, int start, out int open, out int close)
 	{
 		open = -1;
@@ -183,7 +183,7 @@ internal static class CodeBlocks
 		int index = 0;
 		while ((index = code.IndexOf(text, index, System.StringComparison.Ordinal)) > -1)
 		{
-			bool startOk = !wholeWord || index == 0 || !(char.IsLetterOrDigit(code[index - 1]) || code[index - 1] == '_' || code[index - 1] == '.' || code[index - 1] == '>');
+			bool startOk = !wholeWord || index == 0 || !(LineTools.IsWordCharacter(code[index - 1]) || code[index - 1] == '.' || code[index - 1] == '>');
 			int after = index + text.Length;
 			// "x =" must not match the comparison "x ==".
 			bool endOk = !text.EndsWith("=") || after >= code.Length || code[after] != '=';
@@ -213,40 +213,18 @@ internal static class CodeBlocks
 	}
 
 	/// <summary>
-	/// The code part of a line: string and char literals are blanked and a trailing // comment is
-	/// cut off, so braces inside them are not counted.
+	/// The code part of a line: string and char literals and comments are blanked, so braces
+	/// inside them are not counted.
 	/// </summary>
 	private static string CodeOf(string line)
 	{
+		int[] kinds = LineTools.CharacterKinds(line);
 		char[] code = line.ToCharArray();
-		char quote = '\0';
 		for (int i = 0; i < code.Length; i++)
 		{
-			char c = code[i];
-			if (quote != '\0')
+			if (kinds[i] != LineTools.CodeCharacter)
 			{
-				if (c == '\\' && i + 1 < code.Length)
-				{
-					code[i] = ' ';
-					code[++i] = ' ';
-					continue;
-				}
-				if (c == quote)
-				{
-					quote = '\0';
-				}
-				else
-				{
-					code[i] = ' ';
-				}
-			}
-			else if (c == '"' || c == '\'')
-			{
-				quote = c;
-			}
-			else if (c == '/' && i + 1 < code.Length && code[i + 1] == '/')
-			{
-				return new string(code, 0, i);
+				code[i] = ' ';
 			}
 		}
 		return new string(code);

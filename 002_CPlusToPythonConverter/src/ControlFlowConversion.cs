@@ -166,7 +166,7 @@ internal static class ControlFlowConversion
 		}
 		List<string> values = new List<string> { value };
 		bool reachesDefault = false;
-		int next = NextCode(lines, lineIndex + 1);
+		int next = CodeTools.NextCodeLine(lines, lineIndex + 1, true);
 		while (next > -1)
 		{
 			string label = CodePart(lines[next]).Trim();
@@ -184,7 +184,7 @@ internal static class ControlFlowConversion
 				break;
 			}
 			lines[next] = "ignore";
-			next = NextCode(lines, next + 1);
+			next = CodeTools.NextCodeLine(lines, next + 1, true);
 		}
 		if (next < 0 || CodePart(lines[next]).Trim() == "}")
 		{
@@ -228,10 +228,10 @@ internal static class ControlFlowConversion
 			return;
 		}
 		hasEarlierLabel = switchInfo.CaseCount > 0 || switchInfo.HasDefault;
-		int next = NextCode(lines, lineIndex + 1);
+		int next = CodeTools.NextCodeLine(lines, lineIndex + 1, true);
 		if (next > -1 && Regex.IsMatch(CodePart(lines[next]).Trim(), @"^break\s*;$"))
 		{
-			int afterBreak = NextCode(lines, next + 1);
+			int afterBreak = CodeTools.NextCodeLine(lines, next + 1, true);
 			if (afterBreak < 0 || CodePart(lines[afterBreak]).Trim() == "}")
 			{
 				lines[next] = "ignore";
@@ -334,11 +334,7 @@ internal static class ControlFlowConversion
 		string indent;
 		string keyword;
 		string condition;
-		if (!SplitConditionLine(line, out indent, out keyword, out condition))
-		{
-			return;
-		}
-		int assignment = FindConditionAssignment(condition);
+		int assignment = FindConditionAssignment(line, out indent, out keyword, out condition);
 		if (assignment < 0)
 		{
 			return;
@@ -436,11 +432,7 @@ internal static class ControlFlowConversion
 		string indent;
 		string keyword;
 		string condition;
-		if (!SplitConditionLine(line, out indent, out keyword, out condition))
-		{
-			return;
-		}
-		int assignment = FindConditionAssignment(condition);
+		int assignment = FindConditionAssignment(line, out indent, out keyword, out condition);
 		if (assignment < 0)
 		{
 			return;
@@ -465,7 +457,7 @@ internal static class ControlFlowConversion
 		}
 		else if (keyword == "while")
 		{
-			int openBrace = NextCode(lines, lineIndex + 1);
+			int openBrace = CodeTools.NextCodeLine(lines, lineIndex + 1, true);
 			if (openBrace < 0 || !CodePart(lines[openBrace]).Trim().StartsWith("{"))
 			{
 				return;
@@ -714,6 +706,15 @@ internal static class ControlFlowConversion
 		keyword = Regex.Replace(header.Groups[1].Value, @"\s+", " ");
 		condition = header.Groups[2].Value.Trim();
 		return condition.Length > 0;
+	}
+
+	/// <summary>
+	/// Splits an if, elif or while line (see SplitConditionLine) and returns the index of the
+	/// assignment in its condition; -1 when the line is no such header or has none.
+	/// </summary>
+	private static int FindConditionAssignment(string line, out string indent, out string keyword, out string condition)
+	{
+		return SplitConditionLine(line, out indent, out keyword, out condition) ? FindConditionAssignment(condition) : -1;
 	}
 
 	/// <summary>
@@ -1037,7 +1038,7 @@ internal static class ControlFlowConversion
 			{
 				break;
 			}
-			next = NextCode(lines, next + 1);
+			next = CodeTools.NextCodeLine(lines, next + 1, true);
 			if (next < 0)
 			{
 				break;
@@ -1045,10 +1046,10 @@ internal static class ControlFlowConversion
 			List<string> body = lines.GetRange(next, lines.Count - next);
 			bool terminated;
 			int end = RemoveCaseBreaks(body, 0, false, out terminated);
-			int first = NextCode(body, 0);
+			int first = CodeTools.NextCodeLine(body, 0, true);
 			int last = PreviousCode(body, end - 1);
 			bool braced = first > -1 && first < end && CodePart(body[first]).Trim() == "{" && CodePart(body[last]).Trim() == "}";
-			int firstStatement = NextCode(body, braced ? first + 1 : 0);
+			int firstStatement = CodeTools.NextCodeLine(body, braced ? first + 1 : 0, true);
 			string sourceIndent = firstStatement > -1 ? LineTools.GetIndent(body[firstStatement]) : "";
 			for (int i = 0; i < end && i < body.Count; i++)
 			{
@@ -1083,22 +1084,6 @@ internal static class ControlFlowConversion
 	{
 		int comment = ExpressionConversion.CommentStart(line);
 		return comment < 0 ? line : line.Substring(0, comment);
-	}
-
-	/// <summary>
-	/// Index of the next line at or after start that holds code, skipping blank, comment and
-	/// "ignore" lines; -1 if none.
-	/// </summary>
-	internal static int NextCode(List<string> lines, int start)
-	{
-		for (int i = Math.Max(start, 0); i < lines.Count; i++)
-		{
-			if (lines[i] != "ignore" && CodePart(lines[i]).Trim().Length > 0)
-			{
-				return i;
-			}
-		}
-		return -1;
 	}
 
 	private static int PreviousCode(List<string> lines, int start)

@@ -104,7 +104,6 @@ internal static class DeclarationConverter
 			if (isClassMember)
 			{
 				bool isPublic = accessModifier == Keywords.Public;
-				bool isProtected = accessModifier == "protected";
 				// A string field is recorded with an array size of 0, because its brackets
 				// describe characters rather than elements.
 				MemberRegistry.Current.AddField(fieldName, isStatic, false, className, type, false, isReference, isPointerArray, fieldEntryType, isStringValue | isCharPointer, templateArguments, arrayBrackets, isStringValue ? 0 : arraySize, isSharedField, false, false, null);
@@ -581,7 +580,7 @@ internal static class DeclarationConverter
 					if (TextTools.EndsWith(convertedDeclaration, '}'))
 					{
 						int leftCurly = Parentheses.FindOpening(convertedDeclaration, convertedDeclaration.Length - 1);
-						if (leftCurly > -1 && !TextTools.EndsWithText(Parentheses.Inner(convertedDeclaration, leftCurly, convertedDeclaration.Length - 1).Trim().TrimEnd(), "'\\0'"))
+						if (leftCurly > -1 && !TextTools.EndsWithText(Parentheses.Inner(convertedDeclaration, leftCurly, convertedDeclaration.Length - 1).Trim(), "'\\0'"))
 						{
 							isNullTerminated = false;
 						}
@@ -900,7 +899,7 @@ internal static class DeclarationConverter
 				else // the array is only sized, like "new Token[10]"
 				{
 					string arrayInitializer;
-					if (Parentheses.Inner(line, indexOfFirstLeftBracket).Trim().Trim().Length > 0)
+					if (Parentheses.Inner(line, indexOfFirstLeftBracket).Trim().Length > 0)
 					{
 						// A sized array becomes an initializer filled with the element type's
 						// default value. "new T[]" with no size becomes an empty list.
@@ -2182,8 +2181,6 @@ internal static class DeclarationConverter
 						returnCategory = TypeCategory.None;
 					}
 
-					bool isPublic = accessModifier == Keywords.Public;
-					bool isProtected = !isPublic && accessModifier == "protected";
 					bool isVirtual = LineTools.IndexOfWord(headerAsWritten, Keywords.Virtual, 0, true) > -1;
 					bool isStatic = LineTools.IndexOfWord(headerAsWritten, Keywords.Static, 0, true) > -1;
 					MemberRegistry.Current.AddMethod(methodName, className, isStatic, methodName == className, isGlobalFunction, requiredParameterCount, parameterCount, parameterInfos, hasVariableArguments, returnTypeName, returnTemplateArguments + returnArraySuffix, declarationSuffix, isVirtual, false, false, false, returnCategory, false, false, null, "", false, false, false);
@@ -3283,11 +3280,10 @@ internal static class DeclarationConverter
 	}
 
 	/// <summary>
-	/// Converts a C++ output statement that makes up the whole line into a Python print call:
-	/// "std::cout &lt;&lt; a &lt;&lt; " " &lt;&lt; b &lt;&lt; std::endl;" becomes print(a, " ", b, sep=""),
-	/// "printf("%d\n", x);" becomes print("%d" % (x)), and puts and putchar likewise. Output
-	/// that does not end with a newline gets end="". Streams to cerr or clog, and stream
-	/// manipulators, are left for the stream conversion.
+	/// Converts a C output call that makes up the whole line into a Python print call:
+	/// "printf("%d\n", x);" becomes print("%d" % (x)), and puts, putchar and fprintf to stdout
+	/// likewise. Output that does not end with a newline gets end="". Stream output ("cout &lt;&lt;")
+	/// is converted before, by ExpressionConversion.ConvertOutput.
 	/// </summary>
 	public static void ConvertPrint(ref string line)
 	{
@@ -3297,135 +3293,22 @@ internal static class DeclarationConverter
 		code = code.TrimEnd(';').TrimEnd();
 		string print;
 
-		System.Text.RegularExpressions.Match stream = System.Text.RegularExpressions.Regex.Match(code, @"^(std\s*(::|\.)\s*)?cout\s*<<(.*)$");
 		System.Text.RegularExpressions.Match call = System.Text.RegularExpressions.Regex.Match(code, @"^(std\s*(::|\.)\s*)?(printf|puts|putchar|fprintf)\s*\(");
-		if (stream.Success)
+		if (!call.Success)
 		{
-			if (!TryConvertStreamOutput(stream.Groups[3].Value, out print))
-			{
-				return;
-			}
+			return;
 		}
-		else if (call.Success)
+		int open = call.Index + call.Length - 1;
+		if (Parentheses.FindClosing(code, open) != code.Length - 1)
 		{
-			int open = call.Index + call.Length - 1;
-			if (Parentheses.FindClosing(code, open) != code.Length - 1)
-			{
-				return;
-			}
-			string[] arguments = LineTools.SplitOutsideBrackets(Parentheses.Inner(code, open).Trim(), ',', false);
-			if (!TryConvertFormattedOutput(call.Groups[3].Value, arguments, out print))
-			{
-				return;
-			}
+			return;
 		}
-		else
+		string[] arguments = LineTools.SplitOutsideBrackets(Parentheses.Inner(code, open).Trim(), ',', false);
+		if (!TryConvertFormattedOutput(call.Groups[3].Value, arguments, out print))
 		{
 			return;
 		}
 		line = indent + print + (hasSemicolon ? ";" : "");
-	}
-
-	private static bool TryConvertStreamOutput(string chain, out string print)
-	{
-		print = "";
-		List<string> operands = new List<string>();
-		int start = 0;
-		int depth = 0;
-		int[] kinds = LineTools.CharacterKinds(chain);
-		for (int i = 0; i < chain.Length; i++)
-		{
-			char c = chain[i];
-			if (kinds[i] != LineTools.CodeCharacter)
-			{
-				continue;
-			}
-			if (c == '(' || c == '[' || c == '{')
-			{
-				depth++;
-			}
-			else if (c == ')' || c == ']' || c == '}')
-			{
-				depth--;
-			}
-			else if (depth == 0 && c == '<' && i + 1 < chain.Length && chain[i + 1] == '<')
-			{
-				operands.Add(chain.Substring(start, i - start).Trim());
-				start = i + 2;
-				i++;
-			}
-		}
-		operands.Add(chain.Substring(start).Trim());
-
-		List<string> arguments = new List<string>();
-		bool endsWithNewline = false;
-		foreach (string operand in operands)
-		{
-			string name = System.Text.RegularExpressions.Regex.Replace(operand, @"^std\s*(::|\.)\s*", "");
-			if (operand.Length == 0)
-			{
-				return false;
-			}
-			if (name == "flush")
-			{
-				continue;
-			}
-			if (name == "endl")
-			{
-				arguments.Add("\"\\n\"");
-				continue;
-			}
-			if (System.Text.RegularExpressions.Regex.IsMatch(name, @"^(setw|setprecision|setfill|setbase|fixed|scientific|hex|oct|dec|boolalpha|noboolalpha|showpoint|noshowpoint|showpos|noshowpos|uppercase|nouppercase|left|right|internal)\b"))
-			{
-				return false;
-			}
-			arguments.Add(operand);
-		}
-
-		// A final newline becomes print's own line end; adjacent string literals are joined.
-		if (arguments.Count > 0)
-		{
-			string last = arguments[arguments.Count - 1];
-			if (last == "\"\\n\"" || last == "'\\n'")
-			{
-				arguments.RemoveAt(arguments.Count - 1);
-				endsWithNewline = true;
-			}
-			else if (StringHelper.IsStringLiteral(last) && last.EndsWith("\\n\"") && last.StartsWith("\""))
-			{
-				arguments[arguments.Count - 1] = last.Substring(0, last.Length - 3) + "\"";
-				endsWithNewline = true;
-			}
-		}
-		List<string> merged = new List<string>();
-		foreach (string argument in arguments)
-		{
-			if (argument == "\"\"")
-			{
-				continue;
-			}
-			int previous = merged.Count - 1;
-			if (previous > -1 && IsPlainStringLiteral(merged[previous]) && IsPlainStringLiteral(argument))
-			{
-				merged[previous] = merged[previous].Substring(0, merged[previous].Length - 1) + argument.Substring(1);
-			}
-			else
-			{
-				merged.Add(argument);
-			}
-		}
-
-		string result = string.Join(", ", merged);
-		if (merged.Count > 1)
-		{
-			result += ", sep=\"\"";
-		}
-		if (!endsWithNewline)
-		{
-			result += (result.Length > 0 ? ", " : "") + "end=\"\"";
-		}
-		print = "print(" + result + ")";
-		return true;
 	}
 
 	private static bool TryConvertFormattedOutput(string function, string[] arguments, out string print)

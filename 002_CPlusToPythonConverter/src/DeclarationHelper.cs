@@ -163,10 +163,10 @@ internal static class DeclarationHelper
 		}
 		StringHelper.CollapseSpaces(ref code);
 
-		Match typeMatch = type.Length > 0 ? new Regex(@"(?<![\w:])" + Regex.Escape(type) + @"(?![\w])").Match(code) : Match.Empty;
-		if (typeMatch.Success)
+		int typeIndex = type.Length > 0 ? TypeAnalyzer.FindWord(code, type, 0) : -1;
+		if (typeIndex > -1)
 		{
-			int declaratorStart = typeMatch.Index + typeMatch.Length;
+			int declaratorStart = typeIndex + type.Length;
 			bool hasSemicolon = code.EndsWith(";");
 			string[] declarators = LineTools.SplitOutsideBrackets(code.Substring(declaratorStart).TrimEnd(';'), ',', false);
 			if (declarators.Length > 1 && lines != null)
@@ -228,21 +228,7 @@ internal static class DeclarationHelper
 		{
 			return;
 		}
-		string inner = text.Substring(braceOpen + 1, braceClose - braceOpen - 1);
-		string[] elements = LineTools.SplitOutsideBrackets(inner, ',', false);
-		for (int i = 0; i < elements.Length; i++)
-		{
-			string element = elements[i].Trim();
-			if (element.StartsWith("{") && Parentheses.FindClosing(element, 0) == element.Length - 1)
-			{
-				elements[i] = type + "(" + Parentheses.Inner(element, 0).Trim() + ")";
-			}
-			else
-			{
-				elements[i] = element;
-			}
-		}
-		string converted = string.Join(", ", elements);
+		string converted = TypeAnalyzer.ConstructBracedElements(Parentheses.Inner(text, braceOpen, braceClose), type);
 		text = text.Substring(0, braceOpen + 1) + converted + text.Substring(braceClose);
 		braceClose = braceOpen + 1 + converted.Length;
 	}

@@ -506,14 +506,6 @@ internal static class ImplementationTools
     }
 
     /// <summary>
-    /// Forgets every stored body; run at the start of each conversion.
-    /// </summary>
-    public static void Reset()
-    {
-        Clear();
-    }
-
-    /// <summary>
     /// Moves a method from lines into functionLines: the header line itself, then its body, which
     /// runs to the matching closing brace when the body is braced and otherwise over the following
     /// lines that are blank or indented deeper than the header. The body lines are removed from
@@ -522,35 +514,12 @@ internal static class ImplementationTools
     private static void ExtractMethod(ref string line, List<string> lines, int iLine, List<string> functionLines)
     {
         functionLines.Add(line);
-        int next = iLine + 1;
-        while (next < lines.Count && lines[next].Trim().Length == 0)
-        {
-            next++;
-        }
+        int next = CodeTools.NextNonEmptyLine(lines, iLine + 1);
         int last = iLine;
-        if (line.IndexOf('{') > -1 || (next < lines.Count && TextTools.StartsWith(lines[next].TrimStart(), "{")))
+        if (line.IndexOf('{') > -1 || (next > -1 && TextTools.StartsWith(lines[next].TrimStart(), "{")))
         {
-            int depth = 0;
-            for (int i = iLine; i < lines.Count; i++)
-            {
-                string code = i == iLine ? line : lines[i];
-                foreach (char c in code)
-                {
-                    if (c == '{')
-                    {
-                        depth++;
-                    }
-                    else if (c == '}')
-                    {
-                        depth--;
-                    }
-                }
-                last = i;
-                if (depth <= 0 && code.IndexOf('}') > -1)
-                {
-                    break;
-                }
-            }
+            int close = BraceTools.FindClosingBrace(lines, iLine);
+            last = close > -1 ? close : lines.Count - 1;
         }
         else
         {

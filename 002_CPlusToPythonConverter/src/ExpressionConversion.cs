@@ -335,7 +335,7 @@ internal static class ExpressionConversion
 		variable = null;
 		Match element = Regex.Match(text, @"^(?:(?:this|self)\s*(?:->|\.)\s*)?(\w+)\s*(\[|\.setdefault\s*\()");
 		int open = element.Success ? element.Length - 1 : -1;
-		if (open < 0 || (text[open] == '[' ? VariableUsageConverter.FindClosingBracket(text, open) : Parentheses.FindClosing(text, open)) != text.Length - 1 || !MemberRegistry.Current.TryGetVariable(element.Groups[1].Value, out variable) || variable.TypeInfo.IsPointer)
+		if (open < 0 || (text[open] == '[' ? Parentheses.FindClosing(text, open) : Parentheses.FindClosing(text, open)) != text.Length - 1 || !MemberRegistry.Current.TryGetVariable(element.Groups[1].Value, out variable) || variable.TypeInfo.IsPointer)
 		{
 			return null;
 		}
@@ -587,8 +587,12 @@ internal static class ExpressionConversion
 	/// </summary>
 	internal static bool[] CodeMask(string line)
 	{
-		bool[] mask;
-		Scan(line, out mask);
+		int[] kinds = LineTools.CharacterKinds(line);
+		bool[] mask = new bool[line.Length];
+		for (int i = 0; i < line.Length; i++)
+		{
+			mask[i] = kinds[i] == LineTools.CodeCharacter;
+		}
 		return mask;
 	}
 
@@ -597,54 +601,7 @@ internal static class ExpressionConversion
 	/// </summary>
 	internal static int CommentStart(string line)
 	{
-		bool[] mask;
-		return Scan(line, out mask);
-	}
-
-	private static int Scan(string line, out bool[] mask)
-	{
-		mask = new bool[line.Length];
-		int i = 0;
-		while (i < line.Length)
-		{
-			char c = line[i];
-			// A quote inside a number is a C++14 digit separator, not a character literal.
-			if (c == '"' || (c == '\'' && !IsDigitSeparator(line, i)))
-			{
-				int end = i + 1;
-				while (end < line.Length && line[end] != c)
-				{
-					if (line[end] == '\\')
-					{
-						end++;
-					}
-					end++;
-				}
-				i = end + 1;
-				continue;
-			}
-			if (c == '/' && i + 1 < line.Length && line[i + 1] == '/')
-			{
-				return i;
-			}
-			mask[i] = true;
-			i++;
-		}
-		return -1;
-	}
-
-	private static bool IsDigitSeparator(string line, int index)
-	{
-		if (index == 0 || index + 1 >= line.Length || !Uri.IsHexDigit(line[index + 1]))
-		{
-			return false;
-		}
-		int start = index;
-		while (start > 0 && (Uri.IsHexDigit(line[start - 1]) || line[start - 1] == '\'' || line[start - 1] == 'x' || line[start - 1] == 'X'))
-		{
-			start--;
-		}
-		return start < index && char.IsDigit(line[start]) && (start == 0 || !(char.IsLetterOrDigit(line[start - 1]) || line[start - 1] == '_'));
+		return LineTools.IndexOfLineComment(line);
 	}
 
 	internal static bool IsCode(string line, int index)
@@ -741,7 +698,7 @@ internal static class ExpressionConversion
 
 	internal static string[] SplitTopLevel(string text, char separator)
 	{
-		return SplitTopLevel(text, separator.ToString());
+		return LineTools.SplitOutsideBrackets(text, separator, false);
 	}
 
 	/// <summary>

@@ -280,11 +280,12 @@ internal sealed class MethodEntry : CallableInfo
 
     private static string TypeKind(string type, bool isString)
     {
-        if (isString || System.Text.RegularExpressions.Regex.IsMatch(type, @"^(std::)?string$"))
+        PrimitiveType primitive = LibraryTypes.GetPrimitiveType(type);
+        if (isString || primitive == PrimitiveType.String)
             return "string";
-        if (System.Text.RegularExpressions.Regex.IsMatch(type, @"^(float|double|long double)$"))
+        if (primitive == PrimitiveType.Double || primitive == PrimitiveType.Float)
             return "double";
-        return System.Text.RegularExpressions.Regex.IsMatch(type, @"^((un)?signed|int|long|short|char|bool|size_t|u?int\d+_t|long long|unsigned (int|long|short|char))$") ? "int" : "";
+        return LibraryTypes.IsPrimitive(primitive) ? "int" : "";
     }
 
     private bool ConvertCall(ref string code, string name, ref string qualifier, bool declarationOnly, string templateArguments,

@@ -180,41 +180,6 @@ internal static class GlobalScope
     }
 
     /// <summary>
-    /// Puts prefix in front of every use of name in the code of the line that is not already
-    /// qualified, so that a member access such as "p.name" keeps its own object.
-    /// </summary>
-    private static string QualifyUnqualifiedUses(string line, string name, string prefix)
-    {
-        int index = -1;
-        while ((index = LineTools.IndexOfWord(line, name, index + 1, true)) > -1)
-        {
-            if (!IsQualified(line, index))
-            {
-                line = line.Insert(index, prefix);
-                index += prefix.Length;
-            }
-        }
-        return line;
-    }
-
-    /// <summary>
-    /// True when the identifier at index is preceded by a "::", "." or "->" qualifier.
-    /// </summary>
-    private static bool IsQualified(string line, int index)
-    {
-        int i = index - 1;
-        while (i >= 0 && char.IsWhiteSpace(line[i]))
-        {
-            i--;
-        }
-        if (i >= 1 && ((line[i] == ':' && line[i - 1] == ':') || (line[i] == '>' && line[i - 1] == '-')))
-        {
-            return true;
-        }
-        return i >= 0 && line[i] == '.';
-    }
-
-    /// <summary>
     /// The full qualifier in front of the identifier at index, such as "a::b" for "a::b::f", with
     /// "::" kept between its parts; "" when the identifier is not qualified.
     /// </summary>
@@ -333,7 +298,7 @@ internal static class GlobalScope
                         {
                             return;
                         }
-                        bool isQualified = IsQualified(line, index);
+                        bool isQualified = LineTools.IsQualifiedAt(line, index);
                         int qualifierIndex;
                         if (isQualified)
                         {
@@ -432,7 +397,7 @@ internal static class GlobalScope
                 line = LineTools.ReplaceWords(line, "&" + name, name, true, true);
                 if (!sameScope)
                 {
-                    line = QualifyUnqualifiedUses(line, name, prefix);
+                    line = LineTools.ReplaceUnqualifiedWords(line, name, prefix + name);
                     // Undoes the prefix after the new keyword, because there the name is a type
                     // being constructed, not a member access.
                     line = LineTools.ReplaceWords(line, "new " + prefix + name, "new " + name, true, true);

@@ -147,12 +147,4 @@ internal static class HelperClasses
                 return code;
             }
         }
-
-        /// <summary>
-        /// Marks every helper unused; run at the start of each conversion.
-        /// </summary>
-        public static void Reset()
-        {
-            ClearAll();
-        }
     }

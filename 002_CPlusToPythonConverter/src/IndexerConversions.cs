@@ -10,13 +10,8 @@ internal static class IndexerConversions
 	/// </summary>
 	public static void ReplaceAccessors(ref string code, int index, string indexerName, string getterName, string setterName)
 	{
-		int open = index;
-		while (open < code.Length && code[open] == ' ')
-			open++;
-		if (open >= code.Length || code[open] != '[')
-			return;
-		int close = VariableUsageConverter.FindClosingBracket(code, open);
-		if (close == -1)
+		int open, close;
+		if (!ReferenceConversions.TryFindSubscript(code, index, out open, out close))
 			return;
 		string argument = code.Substring(open + 1, close - open - 1).Trim();
 		int after = close + 1;

@@ -19,16 +19,17 @@ internal static class Lambdas
 	public static int Find(string line, int start, List<string> lines, int lineIndex, out bool isOpen)
 	{
 		isOpen = false;
+		int[] kinds = LineTools.CharacterKinds(line);
 		int index = start - 1;
 		while ((index = line.IndexOf('[', index + 1)) > -1)
 		{
-			if (LineTools.CharacterKinds(line)[index] == LineTools.LiteralCharacter || (index + 1 < line.Length && line[index + 1] == '['))
+			if (kinds[index] == LineTools.LiteralCharacter || (index + 1 < line.Length && line[index + 1] == '['))
 			{
 				index++;
 				continue;
 			}
 			char previous = LineTools.PreviousNonSpaceChar(line, index - 1);
-			if (char.IsLetterOrDigit(previous) || previous == '_' || previous == ')' || previous == ']')
+			if (LineTools.IsWordCharacter(previous) || previous == ')' || previous == ']')
 			{
 				// "return [..." and "= [" are lambdas, "a[" and "new int[" are not.
 				string before = line.Substring(0, index).TrimEnd();
@@ -124,13 +125,7 @@ internal static class Lambdas
 			return;
 		}
 		// Only specifiers such as mutable may stand between the parameters and the arrow.
-		string between = line.Substring(searchFrom + 1, arrow - searchFrom - 1);
-		Match match;
-		while ((match = Specifiers.Match(between)).Success)
-		{
-			between = between.Substring(match.Length);
-		}
-		if (between.Trim().Length > 0)
+		if (WithoutSpecifiers(line.Substring(searchFrom + 1, arrow - searchFrom - 1)).Trim().Length > 0)
 		{
 			return;
 		}
@@ -173,13 +168,20 @@ internal static class Lambdas
 		{
 			return;
 		}
-		string rest = line.Substring(close + 1);
+		line = line.Substring(0, close + 1) + WithoutSpecifiers(line.Substring(close + 1));
+	}
+
+	/// <summary>
+	/// The text with the specifiers at its start removed.
+	/// </summary>
+	private static string WithoutSpecifiers(string text)
+	{
 		Match match;
-		while ((match = Specifiers.Match(rest)).Success)
+		while ((match = Specifiers.Match(text)).Success)
 		{
-			rest = rest.Substring(match.Length);
+			text = text.Substring(match.Length);
 		}
-		line = line.Substring(0, close + 1) + rest;
+		return text;
 	}
 
 	/// <summary>
@@ -187,8 +189,9 @@ internal static class Lambdas
 	/// </summary>
 	public static void PrepareBody(ref string line, int index)
 	{
-		int open = line.IndexOf('{', System.Math.Max(index, 0));
-		if (open == -1 || line.Substring(System.Math.Max(index, 0), open - System.Math.Max(index, 0)).Trim().Trim(')').Length > 0)
+		int start = System.Math.Max(index, 0);
+		int open = line.IndexOf('{', start);
+		if (open == -1 || line.Substring(start, open - start).Trim().Trim(')').Length > 0)
 		{
 			return;
 		}

@@ -76,7 +76,7 @@ internal static class LibraryUsageConverter
 		if (LineTools.NextNonSpaceChar(code, endIndex) != '[')
 			return;
 		int open = code.IndexOf('[', endIndex);
-		int close = VariableUsageConverter.FindClosingBracket(code, open);
+		int close = Parentheses.FindClosing(code, open);
 		string valueType;
 		string value = MapValueDefault(templateArguments, out valueType);
 		if (close == -1 || value == null)

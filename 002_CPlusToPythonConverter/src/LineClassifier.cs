@@ -368,14 +368,8 @@ internal static class LineClassifier
 	public static void SplitSingleLineBlock(string line, List<string> lines, int lineIndex, BlockKind kind, out bool restart)
 	{
 		restart = false;
-		string source = lines[lineIndex];
-		string comment = "";
-		int commentStart = LineTools.IndexOfLineComment(source);
-		if (commentStart > -1)
-		{
-			comment = " " + source.Substring(commentStart);
-			source = source.Substring(0, commentStart);
-		}
+		string source = CodeBeforeComment(lines[lineIndex]);
+		string comment = source.Length < lines[lineIndex].Length ? " " + lines[lineIndex].Substring(source.Length) : "";
 		string indent = source.Substring(0, source.Length - source.TrimStart().Length);
 		string code = source.Trim();
 		int open = LineTools.IndexOfCode(code, "(", 0, true, true);
@@ -390,13 +384,7 @@ internal static class LineClassifier
 			int next = lineIndex + 1;
 			while (close == -1 && next < lines.Count && next <= lineIndex + 20)
 			{
-				string nextCode = lines[next];
-				int nextComment = LineTools.IndexOfLineComment(nextCode);
-				if (nextComment > -1)
-				{
-					nextCode = nextCode.Substring(0, nextComment);
-				}
-				code = code + " " + nextCode.Trim();
+				code = code + " " + CodeBeforeComment(lines[next]).Trim();
 				lines.RemoveAt(next);
 				close = Parentheses.FindClosing(code, open);
 			}
@@ -818,14 +806,8 @@ internal static class LineClassifier
 		{
 			return;
 		}
-		string source = lines[lineIndex];
-		string comment = "";
-		int commentStart = LineTools.IndexOfLineComment(source);
-		if (commentStart > -1)
-		{
-			comment = " " + source.Substring(commentStart);
-			source = source.Substring(0, commentStart);
-		}
+		string source = CodeBeforeComment(lines[lineIndex]);
+		string comment = source.Length < lines[lineIndex].Length ? " " + lines[lineIndex].Substring(source.Length) : "";
 		int open = LineTools.IndexOfCode(source, "{", 0, true, true);
 		if (open == -1 || source.Substring(open + 1).Trim().Length == 0)
 		{
@@ -1196,6 +1178,15 @@ internal static class LineClassifier
 	private static bool StartsWithTemplate(string code)
 	{
 		return StartsWithWord(code, "template") && LineTools.NextNonSpaceChar(code, "template".Length) == '<';
+	}
+
+	/// <summary>
+	/// The line without its trailing "//" comment.
+	/// </summary>
+	internal static string CodeBeforeComment(string line)
+	{
+		int commentStart = LineTools.IndexOfLineComment(line);
+		return commentStart > -1 ? line.Substring(0, commentStart) : line;
 	}
 
 	internal static bool StartsWithWord(string text, string word)

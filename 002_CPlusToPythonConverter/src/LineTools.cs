@@ -167,6 +167,33 @@ internal static class LineTools
 	}
 
 	/// <summary>
+	/// Replaces every whole-word use of name in code by newName, except a member access or a
+	/// qualified name (".name", "-&gt;name", "::name"), which names something else.
+	/// </summary>
+	public static string ReplaceUnqualifiedWords(string text, string name, string newName)
+	{
+		int index = -1;
+		while ((index = IndexOfWord(text, name, index + 1, true)) > -1)
+		{
+			if (!IsQualifiedAt(text, index))
+			{
+				text = ReplaceAt(text, index, name.Length, newName);
+				index += newName.Length - 1;
+			}
+		}
+		return text;
+	}
+
+	/// <summary>
+	/// Whether the identifier at index follows a "::", "." or "-&gt;" qualifier.
+	/// </summary>
+	public static bool IsQualifiedAt(string text, int index)
+	{
+		string before = text.Substring(0, index).TrimEnd();
+		return before.EndsWith("::", StringComparison.Ordinal) || before.EndsWith("->", StringComparison.Ordinal) || before.EndsWith(".", StringComparison.Ordinal);
+	}
+
+	/// <summary>
 	/// Whether the code part of the text up to position (-1 for the whole text) ends with c. A
 	/// trailing comment never counts; with skipSpace, trailing whitespace does not either.
 	/// </summary>
@@ -350,6 +377,23 @@ internal static class LineTools
 			}
 		}
 		return kinds;
+	}
+
+	/// <summary>
+	/// How often c stands in the code of the text, outside literals and comments.
+	/// </summary>
+	internal static int CountInCode(string text, char c)
+	{
+		int[] kinds = CharacterKinds(text);
+		int count = 0;
+		for (int i = 0; i < text.Length; i++)
+		{
+			if (kinds[i] == CodeCharacter && text[i] == c)
+			{
+				count++;
+			}
+		}
+		return count;
 	}
 
 	/// <summary>

@@ -100,7 +100,7 @@ internal static class LoopConversion
 		// Along the else-if and else chain that follows the if.
 		while (true)
 		{
-			int next = ControlFlowConversion.NextCode(lines, closing + 1);
+			int next = CodeTools.NextCodeLine(lines, closing + 1, true);
 			if (next < 0)
 			{
 				return;
@@ -250,7 +250,7 @@ internal static class LoopConversion
 			lines[headerIndex] = indent + text.Substring(0, headerEnd).TrimEnd() + (comment.Length > 0 ? " " + comment : "");
 			lines.Insert(headerIndex + 1, indent + "{");
 		}
-		int bodyStart = ControlFlowConversion.NextCode(lines, headerIndex + 1);
+		int bodyStart = CodeTools.NextCodeLine(lines, headerIndex + 1, true);
 		if (bodyStart < 0)
 		{
 			return -1;
@@ -331,7 +331,7 @@ internal static class LoopConversion
 		}
 		else
 		{
-			int body = ControlFlowConversion.NextCode(lines, start + 1);
+			int body = CodeTools.NextCodeLine(lines, start + 1, true);
 			if (body < 0)
 			{
 				return -1;
@@ -342,7 +342,7 @@ internal static class LoopConversion
 		{
 			return -1;
 		}
-		int next = ControlFlowConversion.NextCode(lines, end + 1);
+		int next = CodeTools.NextCodeLine(lines, end + 1, true);
 		if (isDo)
 		{
 			if (Regex.IsMatch(ControlFlowConversion.CodePart(lines[end]), @"\bwhile\s*\(") || next < 0)
@@ -392,7 +392,7 @@ internal static class LoopConversion
 		{
 			return;
 		}
-		int tail = ControlFlowConversion.NextCode(lines, closing + 1);
+		int tail = CodeTools.NextCodeLine(lines, closing + 1, true);
 		if (tail < 0 || !Regex.IsMatch(lines[tail].Trim(), @"^while\s*\("))
 		{
 			return;

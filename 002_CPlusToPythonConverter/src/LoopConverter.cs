@@ -138,7 +138,10 @@ internal static class LoopConverter
 		return result;
 	}
 
-	private static string Sized(string size)
+	/// <summary>
+	/// The trimmed size, parenthesized unless it is a plain name or number, so it can follow "* ".
+	/// </summary>
+	public static string Sized(string size)
 	{
 		string text = size.Trim();
 		return Regex.IsMatch(text, @"^[\w.]+$") ? text : "(" + text + ")";

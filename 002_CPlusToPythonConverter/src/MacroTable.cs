@@ -117,31 +117,13 @@ internal class MacroTable
 	private string ExpandText(string text, HashSet<string> active)
 	{
 		StringBuilder result = new StringBuilder();
+		int[] kinds = LineTools.CharacterKinds(text);
 		int i = 0;
 		while (i < text.Length)
 		{
 			char c = text[i];
-			if (c == '"' || c == '\'')
-			{
-				int end = i + 1;
-				while (end < text.Length && text[end] != c)
-				{
-					end += text[end] == '\\' ? 2 : 1;
-				}
-				end = System.Math.Min(end + 1, text.Length);
-				result.Append(text, i, end - i);
-				i = end;
-				continue;
-			}
-			if (c == '/' && i + 1 < text.Length && (text[i + 1] == '/' || text[i + 1] == '*'))
-			{
-				int end = text[i + 1] == '/' ? text.Length : text.IndexOf("*/", i + 2);
-				end = end == -1 ? text.Length : (text[i + 1] == '/' ? end : end + 2);
-				result.Append(text, i, end - i);
-				i = end;
-				continue;
-			}
-			if (!IsIdentifierChar(c) || (i > 0 && IsIdentifierChar(text[i - 1])))
+			// Literals and comments are copied as they are.
+			if (kinds[i] != LineTools.CodeCharacter || !IsIdentifierChar(c) || (i > 0 && IsIdentifierChar(text[i - 1])))
 			{
 				result.Append(c);
 				i++;
@@ -223,20 +205,15 @@ internal class MacroTable
 	{
 		string body = macro.Body;
 		StringBuilder result = new StringBuilder();
+		int[] kinds = LineTools.CharacterKinds(body);
 		int i = 0;
 		while (i < body.Length)
 		{
 			char c = body[i];
-			if (c == '"' || c == '\'')
+			if (kinds[i] != LineTools.CodeCharacter)
 			{
-				int end = i + 1;
-				while (end < body.Length && body[end] != c)
-				{
-					end += body[end] == '\\' ? 2 : 1;
-				}
-				end = System.Math.Min(end + 1, body.Length);
-				result.Append(body, i, end - i);
-				i = end;
+				result.Append(c);
+				i++;
 				continue;
 			}
 			bool stringize = false;

@@ -22,9 +22,13 @@ internal sealed class MemberReplacement
 		IsField = isField;
 	}
 
-	private static MemberReplacement Call(string memberName, string pattern)
+	/// <summary>
+	/// Adds call rewrites given as pairs: a member name followed by its pattern.
+	/// </summary>
+	private static void AddCalls(List<MemberReplacement> replacements, params string[] namesAndPatterns)
 	{
-		return new MemberReplacement(memberName, pattern, false);
+		for (int i = 0; i < namesAndPatterns.Length; i += 2)
+			replacements.Add(new MemberReplacement(namesAndPatterns[i], namesAndPatterns[i + 1], false));
 	}
 
 	/// <summary>
@@ -45,16 +49,11 @@ internal sealed class MemberReplacement
 		if (!isString && kind == StlContainerKind.None)
 			return replacements;
 
-		replacements.Add(Call("size", "len({0})"));
-		replacements.Add(Call("empty", "(len({0}) == 0)"));
+		AddCalls(replacements, "size", "len({0})", "empty", "(len({0}) == 0)");
 		if (isString)
 		{
-			replacements.Add(Call("length", "len({0})"));
-			replacements.Add(Call("c_str", "{0}"));
-			replacements.Add(Call("push_back", "{0} += {1}"));
-			replacements.Add(Call("append", "{0} += {1}"));
-			replacements.Add(Call("at", "{0}[{1}]"));
-			replacements.Add(Call("substr", "{0}[{4}]"));
+			AddCalls(replacements, "length", "len({0})", "c_str", "{0}", "push_back", "{0} += {1}", "append", "{0} += {1}",
+				"at", "{0}[{1}]", "substr", "{0}[{4}]");
 			return replacements;
 		}
 		switch (kind)
@@ -62,43 +61,26 @@ internal sealed class MemberReplacement
 			case StlContainerKind.STLVector:
 			case StlContainerKind.STLDeque:
 			case StlContainerKind.STLLinkedList:
-				replacements.Add(Call("push_back", "{0}.append({1})"));
-				replacements.Add(Call("emplace_back", "{0}.append({1})"));
-				replacements.Add(Call("pop_back", "{0}.pop()"));
-				replacements.Add(Call("push_front", "{0}.insert(0, {1})"));
-				replacements.Add(Call("pop_front", "{0}.pop(0)"));
-				replacements.Add(Call("back", "{0}[-1]"));
-				replacements.Add(Call("front", "{0}[0]"));
-				replacements.Add(Call("at", "{0}[{1}]"));
-				replacements.Add(Call("insert", "{0}.insert({1})"));
-				replacements.Add(Call("erase", "del {0}[{1}]"));
+				AddCalls(replacements, "push_back", "{0}.append({1})", "emplace_back", "{0}.append({1})", "pop_back", "{0}.pop()",
+					"push_front", "{0}.insert(0, {1})", "pop_front", "{0}.pop(0)", "back", "{0}[-1]", "front", "{0}[0]",
+					"at", "{0}[{1}]", "insert", "{0}.insert({1})", "erase", "del {0}[{1}]");
 				break;
 			case StlContainerKind.STLMap:
 			case StlContainerKind.STLUnorderedMap:
-				replacements.Add(Call("count", "(1 if {1} in {0} else 0)"));
-				replacements.Add(Call("at", "{0}[{1}]"));
-				replacements.Add(Call("erase", "{0}.pop({1})"));
-				replacements.Add(Call("find", "{1} {2}in {0}"));
 				// insert adds a key-value pair only when the key is not there yet.
-				replacements.Add(Call("insert", "{0}.setdefault({3})"));
+				AddCalls(replacements, "count", "(1 if {1} in {0} else 0)", "at", "{0}[{1}]", "erase", "{0}.pop({1})",
+					"find", "{1} {2}in {0}", "insert", "{0}.setdefault({3})");
 				break;
 			case StlContainerKind.STLSet:
 			case StlContainerKind.STLUnorderedSet:
-				replacements.Add(Call("insert", "{0}.add({1})"));
-				replacements.Add(Call("count", "(1 if {1} in {0} else 0)"));
-				replacements.Add(Call("erase", "{0}.discard({1})"));
-				replacements.Add(Call("find", "{1} {2}in {0}"));
+				AddCalls(replacements, "insert", "{0}.add({1})", "count", "(1 if {1} in {0} else 0)", "erase", "{0}.discard({1})",
+					"find", "{1} {2}in {0}");
 				break;
 			case StlContainerKind.STLStack:
-				replacements.Add(Call("push", "{0}.append({1})"));
-				replacements.Add(Call("pop", "{0}.pop()"));
-				replacements.Add(Call("top", "{0}[-1]"));
+				AddCalls(replacements, "push", "{0}.append({1})", "pop", "{0}.pop()", "top", "{0}[-1]");
 				break;
 			case StlContainerKind.STLQueue:
-				replacements.Add(Call("push", "{0}.append({1})"));
-				replacements.Add(Call("pop", "{0}.pop(0)"));
-				replacements.Add(Call("front", "{0}[0]"));
-				replacements.Add(Call("back", "{0}[-1]"));
+				AddCalls(replacements, "push", "{0}.append({1})", "pop", "{0}.pop(0)", "front", "{0}[0]", "back", "{0}[-1]");
 				break;
 		}
 		return replacements;

@@ -27,10 +27,6 @@ internal sealed class ParameterInfo
 
 	public bool IsTemplateReference { get; private set; }
 
-	public string DereferencedExpression { get; private set; }
-
-	public TemplateInfo Template { get; private set; }
-
 	public string DefaultValue { get; private set; }
 
 	/// <summary>
@@ -54,8 +50,6 @@ internal sealed class ParameterInfo
 		HasAmpersand = hasAmpersand;
 		IsString = isString;
 		IsTemplateReference = isTemplateReference;
-		DereferencedExpression = dereferencedExpression;
-		Template = template;
 		DefaultValue = defaultValue;
 		TypeText = typeName + templateArguments + typeSuffix;
 		TemplateParameters = new List<string>(TypeScope.Current.TemplateParameters);

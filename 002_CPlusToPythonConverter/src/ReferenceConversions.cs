@@ -11,18 +11,10 @@ internal static class ReferenceConversions
 	{
 		if (endIndex >= output.Length || output[endIndex] != '[')
 			return;
-		int close = VariableUsageConverter.FindClosingBracket(output, endIndex);
+		int close = Brackets.FindLastClosingSquare(output, endIndex);
 		if (close == -1)
 			return;
-		int dummyStart = close + 1, dummyEnd = close + 1;
-		while (dummyEnd < output.Length && output[dummyEnd] == '[')
-		{
-			int nextClose = VariableUsageConverter.FindClosingBracket(output, dummyEnd);
-			if (nextClose == -1)
-				return;
-			dummyEnd = nextClose + 1;
-		}
-		LibraryUsageConverter.TryConvertArrayAssignment(ref output, variableName, dummyStart, dummyEnd);
+		LibraryUsageConverter.TryConvertArrayAssignment(ref output, variableName, close + 1, close + 1);
 	}
 
 	/// <summary>
@@ -46,16 +38,24 @@ internal static class ReferenceConversions
 	/// </summary>
 	public static void UpdateSubscriptIndex(ref string output, string variableName, ref int startIndex, ref int endIndex)
 	{
-		int open = endIndex;
-		while (open < output.Length && output[open] == ' ')
-			open++;
-		if (open >= output.Length || output[open] != '[')
-			return;
-		int close = VariableUsageConverter.FindClosingBracket(output, open);
-		if (close == -1)
+		int open, close;
+		if (!TryFindSubscript(output, endIndex, out open, out close))
 			return;
 		string index = output.Substring(open + 1, close - open - 1).Trim();
 		if (index.Length >= 3 && index[0] == '\'' && index[index.Length - 1] == '\'')
 			output = output.Substring(0, open + 1) + "ord(" + index + ")" + output.Substring(close);
+	}
+
+	/// <summary>
+	/// The brackets of the subscript that starts at index (after spaces): false when no '[' stands
+	/// there or it does not close.
+	/// </summary>
+	public static bool TryFindSubscript(string code, int index, out int open, out int close)
+	{
+		open = index;
+		while (open < code.Length && code[open] == ' ')
+			open++;
+		close = open < code.Length && code[open] == '[' ? Parentheses.FindClosing(code, open) : -1;
+		return close > -1;
 	}
 }

@@ -29,9 +29,6 @@ internal static class ReferenceFinder
 	public static bool FindQualifiedReference(string statement, string identifier, int identifierIndex, Scope scope, bool isStatic, string ownerClassName, string ownerScope, out string qualifier, string currentScope, out int qualifierIndex, out int identifierEnd)
 	{
 		string ignoredTemplateArguments;
-		qualifier = "";
-		qualifierIndex = identifierIndex;
-		identifierEnd = identifierIndex + identifier.Length;
 		if (!CallMatcher.TryParseCall(statement, identifier, identifierIndex, out qualifier, out qualifierIndex, out identifierEnd, out ignoredTemplateArguments))
 			return false;
 		identifierEnd = identifierIndex + identifier.Length;
@@ -95,9 +92,7 @@ internal static class ReferenceFinder
 			return false;
 		string memberQualifier;
 		int memberQualifierStart;
-		if (!CallMatcher.TryParseCall(statement, memberName, memberIndex, out memberQualifier, out memberQualifierStart, out referenceEnd, out ignoredTemplateArguments))
-			return false;
-		return true;
+		return CallMatcher.TryParseCall(statement, memberName, memberIndex, out memberQualifier, out memberQualifierStart, out referenceEnd, out ignoredTemplateArguments);
 	}
 
 	/// <summary>

@@ -95,17 +95,7 @@ internal static class SourcePreparation
 				for (int j = i; j < lines.Count; j++)
 				{
 					string bodyLine = CodePart(lines[j]);
-					foreach (char c in bodyLine)
-					{
-						if (c == '{')
-						{
-							depth++;
-						}
-						else if (c == '}')
-						{
-							depth--;
-						}
-					}
+					depth += LineTools.CountInCode(bodyLine, '{') - LineTools.CountInCode(bodyLine, '}');
 					if (depth == 0 && bodyLine.IndexOf('}') > -1)
 					{
 						Match name = ClosingTypedefName.Match(bodyLine.Substring(bodyLine.LastIndexOf('}')).Trim());

@@ -70,11 +70,7 @@ internal static class StatementConversion
 			return;
 		}
 		string directive = "#" + code.Substring(1).TrimStart();
-		int commentStart = LineTools.IndexOfLineComment(directive);
-		if (commentStart > -1)
-		{
-			directive = directive.Substring(0, commentStart).TrimEnd();
-		}
+		Comments.Split(ref directive, out _);
 		if (LineClassifier.StartsWithWord(directive, "#if") || LineClassifier.StartsWithWord(directive, "#ifdef") || LineClassifier.StartsWithWord(directive, "#ifndef"))
 		{
 			string condition = LineClassifier.StartsWithWord(directive, "#if") ? directive.Substring(3).Trim() : "";
@@ -486,7 +482,8 @@ internal static class StatementConversion
 		if (LineClassifier.StartsWithWord(line.Trim(), "friend"))
 		{
 			Notes.Add(ConversionNote.TargetLanguageHasNoConceptOfFriendFunction);
-			if (line.IndexOf('{') > -1 || NextCodeLineIndex(lines, lineIndex) > -1 && lines[NextCodeLineIndex(lines, lineIndex)].Trim().StartsWith("{"))
+			int next = CodeTools.NextCodeLine(lines, lineIndex + 1, true);
+			if (line.IndexOf('{') > -1 || next > -1 && lines[next].Trim().StartsWith("{"))
 			{
 				CommentOutBody(ref line, lines, lineIndex);
 			}
@@ -944,7 +941,7 @@ internal static class StatementConversion
 				return;
 			}
 			int start = ExpressionStart(line, question);
-			int end = ExpressionEnd(line, colon);
+			int end = ScanConditional(line, colon, true);
 			string condition = line.Substring(start, question - start).Trim();
 			string whenTrue = line.Substring(question + 1, colon - question - 1).Trim();
 			string whenFalse = line.Substring(colon + 1, end - colon - 1).Trim();
@@ -1552,13 +1549,7 @@ internal static class StatementConversion
 			int next = lineIndex + 1;
 			while (next < lines.Count && next <= lineIndex + 30 && Parentheses.FindClosing(code, open) == -1)
 			{
-				string nextCode = lines[next];
-				int comment = LineTools.IndexOfLineComment(nextCode);
-				if (comment > -1)
-				{
-					nextCode = nextCode.Substring(0, comment);
-				}
-				code = code + " " + nextCode.Trim();
+				code = code + " " + LineClassifier.CodeBeforeComment(lines[next]).Trim();
 				lines.RemoveAt(next);
 			}
 		}
@@ -1606,10 +1597,10 @@ internal static class StatementConversion
 			lines[lineIndex] = line;
 		}
 		// An empty body on lines of its own ("{" then "}") gets a lone ';' as well.
-		int bodyOpen = NextCodeLineIndex(lines, lineIndex);
+		int bodyOpen = CodeTools.NextCodeLine(lines, lineIndex + 1, true);
 		if (bodyOpen > -1 && lines[bodyOpen].Trim() == "{" && !code.EndsWith(";"))
 		{
-			int bodyClose = NextCodeLineIndex(lines, bodyOpen);
+			int bodyClose = CodeTools.NextCodeLine(lines, bodyOpen + 1, true);
 			if (bodyClose > -1 && lines[bodyClose].Trim().StartsWith("}"))
 			{
 				lines.Insert(bodyOpen + 1, LineTools.GetIndent(lines[bodyOpen]) + OutputFormat.IndentUnit + ";");
@@ -1617,7 +1608,7 @@ internal static class StatementConversion
 		}
 		if (lineType == LineType.MethodHeader || lineType == LineType.MethodHeaderDeclaration)
 		{
-			int nextCode = NextCodeLineIndex(lines, lineIndex);
+			int nextCode = CodeTools.NextCodeLine(lines, lineIndex + 1, true);
 			bool hasBody = nextCode > -1 && lines[nextCode].Trim().StartsWith("{") && !code.EndsWith(";");
 			lineType = hasBody ? LineType.MethodHeader : (code.EndsWith(";") ? LineType.MethodHeaderDeclaration : lineType);
 		}
@@ -1710,7 +1701,7 @@ internal static class StatementConversion
 			implementationNotFound = true;
 			return;
 		}
-		int bodyOpen = NextCodeLineIndex(lines, definition);
+		int bodyOpen = CodeTools.NextCodeLine(lines, definition + 1, true);
 		string definitionLine = lines[definition];
 		bool braceOnHeader = FindBodyBrace(definitionLine.Trim()) > -1;
 		int bodyClose = braceOnHeader ? BraceTools.FindClosingBrace(lines, definition) : bodyOpen < 0 ? -1 : BraceTools.FindClosingBrace(lines, bodyOpen);
@@ -1883,7 +1874,8 @@ internal static class StatementConversion
 		string ownerName = qualifier.Length > 0 ? LastSegment(qualifier) : className;
 		isAbstract = lineType == LineType.AbstractMethodHeader || TextTools.RemoveSpaces(code).EndsWith("=0;") || TextTools.RemoveSpaces(code).EndsWith("=0");
 		isConstructor = methodName.Length > 0 && methodName == ownerName;
-		isPrototype = code.EndsWith(";") && !isAbstract && NextCodeLineIndex(lines, lineIndex) > -1 && !lines[NextCodeLineIndex(lines, lineIndex)].Trim().StartsWith("{");
+		int next = CodeTools.NextCodeLine(lines, lineIndex + 1, true);
+		isPrototype = code.EndsWith(";") && !isAbstract && next > -1 && !lines[next].Trim().StartsWith("{");
 		int open = LineTools.IndexOfCode(code, "(", 0, true, true);
 		int close = open > -1 ? Parentheses.FindClosing(code, open) : -1;
 		if (methodName == "operator ()" && close > -1)
@@ -1940,13 +1932,7 @@ internal static class StatementConversion
 		{
 			return false;
 		}
-		string header = lines[lineIndex];
-		int commentStart = LineTools.IndexOfLineComment(header);
-		if (commentStart > -1)
-		{
-			header = header.Substring(0, commentStart);
-		}
-		header = header.Trim();
+		string header = LineClassifier.CodeBeforeComment(lines[lineIndex]).Trim();
 		if (header.EndsWith(";") || FindBodyBrace(header) > -1 || header.EndsWith("{"))
 		{
 			return false;
@@ -2471,24 +2457,6 @@ internal static class StatementConversion
 		}
 	}
 
-	private static int NextCodeLineIndex(List<string> lines, int lineIndex)
-	{
-		if (lines == null)
-		{
-			return -1;
-		}
-		for (int i = lineIndex + 1; i < lines.Count; i++)
-		{
-			string text = lines[i].Trim();
-			if (text.Length == 0 || text.StartsWith("//") || text == "ignore")
-			{
-				continue;
-			}
-			return i;
-		}
-		return -1;
-	}
-
 	/// <summary>
 	/// Index of the '{' that opens a body on a header line (after the parameter list), or -1.
 	/// </summary>
@@ -2503,7 +2471,7 @@ internal static class StatementConversion
 		{
 			char before = LineTools.PreviousNonSpaceChar(code, brace - 1);
 			// A brace after '(' or ',' opens a braced argument: "v({1, 2})".
-			if (!LineTools.IsWordCharacter(before) && before != '(' && before != ',' || IsWordBefore(code, brace, "const") || IsWordBefore(code, brace, "override") || IsWordBefore(code, brace, "noexcept") || IsWordBefore(code, brace, "final"))
+			if (!LineTools.IsWordCharacter(before) && before != '(' && before != ',' || Array.IndexOf(new[] { "const", "override", "noexcept", "final" }, IdentifierTools.WordBefore(code, brace - 1)) > -1)
 			{
 				return brace;
 			}
@@ -2515,12 +2483,6 @@ internal static class StatementConversion
 			brace = LineTools.IndexOfCode(code, "{", skip + 1, true, true);
 		}
 		return -1;
-	}
-
-	private static bool IsWordBefore(string text, int position, string word)
-	{
-		string before = text.Substring(0, position).TrimEnd();
-		return before.EndsWith(word) && (before.Length == word.Length || !LineTools.IsWordCharacter(before[before.Length - word.Length - 1]));
 	}
 
 	/// <summary>
@@ -2549,7 +2511,7 @@ internal static class StatementConversion
 			{
 				continue;
 			}
-			int next = NextCodeLineIndex(lines, i);
+			int next = CodeTools.NextCodeLine(lines, i + 1, true);
 			if (FindBodyBrace(code) > -1 || code.EndsWith("{") || next > -1 && (lines[next].Trim().StartsWith("{") || lines[next].Trim().StartsWith(":")))
 			{
 				return i;
@@ -2635,13 +2597,7 @@ internal static class StatementConversion
 		int level = 0;
 		for (int i = header; i <= bodyClose; i++)
 		{
-			string text = lines[i];
-			int comment = LineTools.IndexOfLineComment(text);
-			if (comment > -1)
-			{
-				text = text.Substring(0, comment);
-			}
-			string code = text.Trim();
+			string code = LineClassifier.CodeBeforeComment(lines[i]).Trim();
 			int levelBefore = level;
 			foreach (char c in code)
 			{
@@ -3000,48 +2956,13 @@ internal static class StatementConversion
 		return -1;
 	}
 
+	/// <summary>
+	/// The colon that closes the conditional whose '?' is at question, or -1.
+	/// </summary>
 	private static int FindTernaryColon(string line, int question)
 	{
-		int depth = 0;
-		int nested = 0;
-		for (int i = question + 1; i < line.Length; i++)
-		{
-			char c = line[i];
-			if (c == '"' || c == '\'')
-			{
-				i = LineClassifier.SkipLiteral(line, i);
-				continue;
-			}
-			if (c == '(' || c == '[' || c == '{')
-			{
-				depth++;
-			}
-			else if (c == ')' || c == ']' || c == '}')
-			{
-				depth--;
-				if (depth < 0)
-				{
-					return -1;
-				}
-			}
-			else if (c == '?' && depth == 0)
-			{
-				nested++;
-			}
-			else if (c == ':' && depth == 0)
-			{
-				if (i + 1 < line.Length && line[i + 1] == ':' || i > 0 && line[i - 1] == ':')
-				{
-					continue;
-				}
-				if (nested == 0)
-				{
-					return i;
-				}
-				nested--;
-			}
-		}
-		return -1;
+		int colon = ScanConditional(line, question, false);
+		return colon < line.Length && line[colon] == ':' ? colon : -1;
 	}
 
 	/// <summary>
@@ -3097,7 +3018,7 @@ internal static class StatementConversion
 					return i + 1;
 				}
 				// "return c ? a : b", and the else part of a conditional converted before.
-				if (LineTools.IsWordCharacter(c) && (i + 1 >= line.Length || !LineTools.IsWordCharacter(line[i + 1])) && (IsWordBefore(line, i + 1, "return") || IsWordBefore(line, i + 1, "else") || IsWordBefore(line, i + 1, "if") || IsWordBefore(line, i + 1, "elif") || IsWordBefore(line, i + 1, "while")))
+				if (LineTools.IsWordCharacter(c) && (i + 1 >= line.Length || !LineTools.IsWordCharacter(line[i + 1])) && Array.IndexOf(new[] { "return", "else", "if", "elif", "while" }, IdentifierTools.WordBefore(line, i)) > -1)
 				{
 					return i + 1;
 				}
@@ -3107,14 +3028,16 @@ internal static class StatementConversion
 	}
 
 	/// <summary>
-	/// End (exclusive) of the false branch: an unmatched ')' or ']', a ',' or ';' at the same
-	/// depth, "&lt;&lt;", the colon of a block header, or the end of the line.
+	/// Scans from after the '?' or ':' at start to the first colon at the same depth that no
+	/// nested conditional owns (not part of "::"), an unmatched closing bracket or, with
+	/// stopAtSeparators, a ',', ';' or "&lt;&lt;" at the same depth; the end of the line otherwise.
+	/// From the colon with stopAtSeparators, that is the end (exclusive) of the false branch.
 	/// </summary>
-	private static int ExpressionEnd(string line, int colon)
+	private static int ScanConditional(string line, int start, bool stopAtSeparators)
 	{
 		int depth = 0;
 		int nested = 0;
-		for (int i = colon + 1; i < line.Length; i++)
+		for (int i = start + 1; i < line.Length; i++)
 		{
 			char c = line[i];
 			if (c == '"' || c == '\'')
@@ -3134,7 +3057,7 @@ internal static class StatementConversion
 				}
 				depth--;
 			}
-			else if (depth == 0 && (c == ',' || c == ';' || c == '<' && i + 1 < line.Length && line[i + 1] == '<'))
+			else if (stopAtSeparators && depth == 0 && (c == ',' || c == ';' || c == '<' && i + 1 < line.Length && line[i + 1] == '<'))
 			{
 				return i;
 			}

@@ -105,7 +105,6 @@ internal static class StringHelper
 		{
 			return s;
 		}
-		StringComparison comparison = caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
 		StringBuilder result = new StringBuilder();
 		char quote = '\0';
 		int i = 0;
@@ -128,7 +127,7 @@ internal static class StringHelper
 				i++;
 				continue;
 			}
-			if (string.Compare(s, i, oldText, 0, oldText.Length, comparison) == 0 && (!wholeWord || IsWordBoundary(s, i, oldText.Length)))
+			if (LineTools.HasAt(s, i, oldText, false, !wholeWord, caseSensitive))
 			{
 				result.Append(newText);
 				i += oldText.Length;
@@ -207,26 +206,6 @@ internal static class StringHelper
 		{
 			s = s.Remove(index, 1);
 		}
-	}
-
-	private static bool IsWordBoundary(string s, int index, int length)
-	{
-		bool startsWithWordChar = IsWordChar(s[index]);
-		bool endsWithWordChar = IsWordChar(s[index + length - 1]);
-		if (startsWithWordChar && index > 0 && IsWordChar(s[index - 1]))
-		{
-			return false;
-		}
-		if (endsWithWordChar && index + length < s.Length && IsWordChar(s[index + length]))
-		{
-			return false;
-		}
-		return true;
-	}
-
-	private static bool IsWordChar(char c)
-	{
-		return char.IsLetterOrDigit(c) || c == '_';
 	}
 
 	public static bool StartsWithChar(string s, char c)

@@ -48,10 +48,10 @@ internal abstract class SymbolTableBase
 	}
 
 	/// <summary>
-	/// The record of the class being walked, created the first time it is asked for; null outside
-	/// any class.
+	/// The record of the class being walked, which holds its field initializers and its
+	/// constructor count; created the first time it is asked for, null outside any class.
 	/// </summary>
-	protected ClassDefinition CurrentType
+	public ClassDefinition CurrentClass
 	{
 		get
 		{
@@ -69,23 +69,11 @@ internal abstract class SymbolTableBase
 		}
 	}
 
-	/// <summary>
-	/// The record of the class being walked, which holds its field initializers and its
-	/// constructor count.
-	/// </summary>
-	public ClassDefinition CurrentClass
-	{
-		get
-		{
-			return CurrentType;
-		}
-	}
-
 	public ClassDefinition Constructor
 	{
 		get
 		{
-			return CurrentType;
+			return CurrentClass;
 		}
 	}
 
@@ -177,7 +165,7 @@ internal abstract class SymbolTableBase
 	/// </summary>
 	public bool IsFunction(string name)
 	{
-		string memberName = GetSegment(name.Replace("::", "."), -1);
+		string memberName = LastSegment(name.Replace("::", "."));
 		if (MethodsByName.ContainsKey(memberName))
 			return true;
 		foreach (List<MethodEntry> methods in MethodsByType.Values)
@@ -221,7 +209,7 @@ internal abstract class SymbolTableBase
 		ClassDefinition type;
 		if (!types.TryGetValue(typeKey, out type))
 		{
-			type = CurrentType;
+			type = CurrentClass;
 			if (type == null || type.QualifiedName != typeKey)
 				return;
 		}
@@ -379,7 +367,7 @@ internal abstract class SymbolTableBase
 	public bool IsPrimitiveMember(string memberName)
 	{
 		string name = memberName.StartsWith(ThisKeyword + ".") ? memberName.Substring(ThisKeyword.Length + 1) : memberName;
-		ClassDefinition type = CurrentType;
+		ClassDefinition type = CurrentClass;
 		return type != null && primitiveTypes.Contains(type.GetMemberType(name));
 	}
 
@@ -717,38 +705,11 @@ internal abstract class SymbolTableBase
 	}
 
 	/// <summary>
-	/// Segment of a dotted name counted from the end when index is negative (-1 is the last).
+	/// The last segment of a dotted name: "C" for "ns.C".
 	/// </summary>
-	protected static string GetSegment(string dottedName, int index)
+	protected static string LastSegment(string dottedName)
 	{
-		string[] segments = dottedName.Split('.');
-		int position = index < 0 ? segments.Length + index : index;
-		return position >= 0 && position < segments.Length ? segments[position] : "";
-	}
-
-	/// <summary>
-	/// Index of the next occurrence of c at or after start that is outside string and character
-	/// literals, or -1.
-	/// </summary>
-	protected static int IndexOfCodeChar(string code, char c, int start)
-	{
-		char quote = '\0';
-		for (int i = 0; i < code.Length; i++)
-		{
-			char current = code[i];
-			if (quote != '\0')
-			{
-				if (current == '\\')
-					i++;
-				else if (current == quote)
-					quote = '\0';
-			}
-			else if (current == '"' || current == '\'')
-				quote = current;
-			else if (current == c && i >= start)
-				return i;
-		}
-		return -1;
+		return dottedName.Substring(dottedName.LastIndexOf('.') + 1);
 	}
 
 	/// <summary>
@@ -757,10 +718,7 @@ internal abstract class SymbolTableBase
 	/// </summary>
 	protected static bool IsWordEndingAt(string code, int index, string word)
 	{
-		int start = index - word.Length + 1;
-		if (start < 0 || index >= code.Length || string.CompareOrdinal(code, start, word, 0, word.Length) != 0)
-			return false;
-		return start == 0 || !(char.IsLetterOrDigit(code[start - 1]) || code[start - 1] == '_');
+		return index >= 0 && CallMatcher.EndsWithAt(code, index, word);
 	}
 
 	protected static string ValueOrDefault(string value, string defaultValue)

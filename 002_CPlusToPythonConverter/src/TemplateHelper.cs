@@ -16,23 +16,9 @@ internal static class TemplateHelper
 		string inner = templateArguments.Trim();
 		if (inner.StartsWith("<") && inner.EndsWith(">"))
 			inner = inner.Substring(1, inner.Length - 2);
-		int depth = 0;
-		int start = 0;
-		for (int i = 0; i < inner.Length; i++)
-		{
-			char c = inner[i];
-			if (c == '<' || c == '(' || c == '[')
-				depth++;
-			else if (c == '>' || c == ')' || c == ']')
-				depth--;
-			else if (c == ',' && depth == 0)
-			{
-				arguments.Add(inner.Substring(start, i - start).Trim());
-				start = i + 1;
-			}
-		}
 		if (inner.Trim().Length > 0)
-			arguments.Add(inner.Substring(start).Trim());
+			foreach (string argument in LineTools.SplitOutsideBrackets(inner, ',', true))
+				arguments.Add(argument.Trim());
 		return arguments;
 	}
 

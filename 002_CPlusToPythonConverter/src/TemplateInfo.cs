@@ -18,12 +18,4 @@ internal sealed class TemplateInfo
 		TypeName = typeName;
 		TemplateArguments = templateArguments;
 	}
-
-	public bool IsTemplate
-	{
-		get
-		{
-			return TemplateArguments.Length > 0;
-		}
-	}
 }

@@ -22,7 +22,7 @@ internal static class Tokens
 		while (end < line.Length)
 		{
 			char c = line[end];
-			if (IsNameChar(c) || c == '.' || (c == ':' && end + 1 < line.Length && line[end + 1] == ':'))
+			if (LineTools.IsWordCharacter(c) || c == '.' || (c == ':' && end + 1 < line.Length && line[end + 1] == ':'))
 			{
 				end += (c == ':') ? 2 : 1;
 			}
@@ -70,22 +70,12 @@ internal static class Tokens
 		// Words such as "unsigned" or "long" in front of the type belong to it.
 		while (true)
 		{
-			int previousEnd = start - 1;
-			while (previousEnd >= 0 && char.IsWhiteSpace(line[previousEnd]))
-			{
-				previousEnd--;
-			}
-			int previousStart = previousEnd;
-			while (previousStart >= 0 && IsNameChar(line[previousStart]))
-			{
-				previousStart--;
-			}
-			string previousWord = line.Substring(previousStart + 1, previousEnd - previousStart);
+			string previousWord = IdentifierTools.WordBefore(line, start - 1);
 			if (previousWord.Length == 0 || System.Array.IndexOf(TypePrefixWords, previousWord) < 0)
 			{
 				break;
 			}
-			start = previousStart + 1;
+			start = line.LastIndexOf(previousWord, start - 1, System.StringComparison.Ordinal);
 		}
 		return line.Substring(start, end - start + 1);
 	}
@@ -154,7 +144,7 @@ internal static class Tokens
 					i--;
 				}
 			}
-			else if (IsNameChar(c) || c == '.' || c == ':' || c == '*' || c == '&')
+			else if (LineTools.IsWordCharacter(c) || c == '.' || c == ':' || c == '*' || c == '&')
 			{
 				i--;
 			}
@@ -164,10 +154,5 @@ internal static class Tokens
 			}
 		}
 		return i + 1;
-	}
-
-	private static bool IsNameChar(char c)
-	{
-		return char.IsLetterOrDigit(c) || c == '_';
 	}
 }

@@ -157,7 +157,7 @@ internal static class TypeAnalyzer
 			return "";
 		}
 		int nameEnd = nameStart;
-		while (nameEnd < text.Length && IsNameChar(text[nameEnd]))
+		while (nameEnd < text.Length && LineTools.IsWordCharacter(text[nameEnd]))
 		{
 			nameEnd++;
 		}
@@ -574,13 +574,22 @@ internal static class TypeAnalyzer
 		{
 			return value;
 		}
+		return "{" + ConstructBracedElements(Parentheses.Inner(value, 0), element) + "}";
+	}
+
+	/// <summary>
+	/// The elements of a braced list's inner text, trimmed and joined with ", ", each braced
+	/// element ("{"ann", 30}") made a construction of type: "type("ann", 30)".
+	/// </summary>
+	public static string ConstructBracedElements(string inner, string type)
+	{
 		List<string> items = new List<string>();
-		foreach (string entry in LineTools.SplitOutsideBrackets(Parentheses.Inner(value, 0), ',', false))
+		foreach (string entry in LineTools.SplitOutsideBrackets(inner, ',', false))
 		{
 			string item = entry.Trim();
-			items.Add(item.StartsWith("{") && Parentheses.FindClosing(item, 0) == item.Length - 1 ? element + "(" + Parentheses.Inner(item, 0).Trim() + ")" : item);
+			items.Add(item.StartsWith("{") && Parentheses.FindClosing(item, 0) == item.Length - 1 ? type + "(" + Parentheses.Inner(item, 0).Trim() + ")" : item);
 		}
-		return "{" + string.Join(", ", items) + "}";
+		return string.Join(", ", items);
 	}
 
 	/// <summary>
@@ -700,7 +709,7 @@ internal static class TypeAnalyzer
 		{
 			// A default that is itself a list, dict or set must not be shared by the copies.
 			bool mutable = element.StartsWith("[") || element.StartsWith("{") || element == "set()" || element == "dict()";
-			return mutable ? "[" + element + " for _ in range(" + count + ")]" : "[" + element + "] * " + (Regex.IsMatch(count, @"^[\w.]+$") ? count : "(" + count + ")");
+			return mutable ? "[" + element + " for _ in range(" + count + ")]" : "[" + element + "] * " + LoopConverter.Sized(count);
 		}
 		string[] arguments = LineTools.SplitOutsideBrackets(Parentheses.Inner(element, open), ',', false);
 		string inner = arguments.Length == 2 ? SizedList(arguments[1].Trim(), arguments[0].Trim()) : arguments[0].Trim().Length > 0 ? SizedList(ElementDefault(element.Substring(temporary.Length - 1, close - temporary.Length + 2)), arguments[0].Trim()) : "[]";
@@ -752,12 +761,12 @@ internal static class TypeAnalyzer
 				i = close + 1;
 				continue;
 			}
-			if (!IsNameChar(c) || char.IsDigit(c))
+			if (!LineTools.IsWordCharacter(c) || char.IsDigit(c))
 			{
 				return -1;
 			}
 			int start = i;
-			while (i < text.Length && (IsNameChar(text[i]) || (text[i] == ':' && i + 1 < text.Length && text[i + 1] == ':')))
+			while (i < text.Length && (LineTools.IsWordCharacter(text[i]) || (text[i] == ':' && i + 1 < text.Length && text[i + 1] == ':')))
 			{
 				i += text[i] == ':' ? 2 : 1;
 			}
@@ -775,7 +784,6 @@ internal static class TypeAnalyzer
 		}
 		return -1;
 	}
-
 
 	private static string RemoveStorageWords(string text)
 	{
@@ -809,7 +817,11 @@ internal static class TypeAnalyzer
 		return -1;
 	}
 
-	private static int FindWord(string text, string word, int start)
+	/// <summary>
+	/// Index of word at or after start where no identifier character or ':' comes before it and
+	/// no identifier character after it, or -1.
+	/// </summary>
+	public static int FindWord(string text, string word, int start)
 	{
 		Match match = new Regex(@"(?<![\w:])" + Regex.Escape(word) + @"(?![\w])").Match(text, start);
 		return match.Success ? match.Index : -1;
@@ -818,10 +830,5 @@ internal static class TypeAnalyzer
 	private static string WithoutStd(string type)
 	{
 		return type.StartsWith("std::") ? type.Substring(5) : type;
-	}
-
-	private static bool IsNameChar(char c)
-	{
-		return char.IsLetterOrDigit(c) || c == '_';
 	}
 }

@@ -79,30 +79,6 @@ internal abstract class TypedDeclaration
 	}
 
 	/// <summary>
-	/// The namespace part of the owner's key: "ns" for "ns.Outer", "" for a top-level owner.
-	/// </summary>
-	public string OwnerNamespace
-	{
-		get
-		{
-			int lastDot = OwnerScope.LastIndexOf('.');
-			return lastDot > -1 ? OwnerScope.Substring(0, lastDot) : "";
-		}
-	}
-
-	/// <summary>
-	/// The template parameters of the owning class as written ("&lt;T&gt;"), or "".
-	/// </summary>
-	public string OwnerTypeArguments
-	{
-		get
-		{
-			ClassDefinition owner = MemberRegistry.Current.GetClass(OwnerScope);
-			return owner == null ? "" : owner.TypeArguments;
-		}
-	}
-
-	/// <summary>
 	/// The declaration this record was copied from; a record that is no copy is its own original.
 	/// </summary>
 	public TypedDeclaration OriginalDeclaration

@@ -23,29 +23,9 @@ internal static class VariableUsageConverter
 		if (before < 0)
 			return true;
 		char previous = code[before];
-		if (char.IsLetterOrDigit(previous) || previous == '_')
+		if (LineTools.IsWordCharacter(previous))
 			return Regex.IsMatch(IdentifierTools.WordBefore(code, before), "^(" + Keywords.Return + "|while|if|elif|not|and|or|in)$");
 		return previous != ')' && previous != ']';
-	}
-
-	/// <summary>
-	/// The index of the ']' that closes the '[' at open, or -1.
-	/// </summary>
-	public static int FindClosingBracket(string code, int open)
-	{
-		int depth = 0;
-		for (int i = open; i < code.Length; i++)
-		{
-			if (code[i] == '[' || code[i] == '(')
-				depth++;
-			else if (code[i] == ']' || code[i] == ')')
-			{
-				depth--;
-				if (depth == 0)
-					return code[i] == ']' ? i : -1;
-			}
-		}
-		return -1;
 	}
 
 	/// <summary>
@@ -238,7 +218,7 @@ internal static class VariableUsageConverter
 	{
 		if (endIndex >= code.Length || code[endIndex] != '[')
 			return;
-		int close = FindClosingBracket(code, endIndex);
+		int close = Parentheses.FindClosing(code, endIndex);
 		if (close == -1)
 			return;
 		string name = code.Substring(startIndex, endIndex - startIndex);

@@ -51,7 +51,7 @@ sealed class MemberRegistry : SymbolTableBase
 			}
 			else {
 				typeKey = TypeScope.Current.CurrentNamespace.Replace("::", ".");
-				ownerName = GetSegment(typeKey, -1);
+				ownerName = LastSegment(typeKey);
 			}
 			// Anything without an owning type counts as global, whatever the caller passed.
 			isGlobal = true;
@@ -138,7 +138,7 @@ sealed class MemberRegistry : SymbolTableBase
 		if (typeName.Length == 0) {
 			if (TypeScope.Current.CurrentNamespace.Length > 0) {
 				typeKey = TypeScope.Current.CurrentNamespace.Replace("::", ".");
-				ownerName = GetSegment(typeKey, -1);
+				ownerName = LastSegment(typeKey);
 			}
 			else {
 				ownerName = "Globals";
@@ -291,13 +291,13 @@ sealed class MemberRegistry : SymbolTableBase
 			if (TypeScope.Current.CurrentNamespace.Length == 0)
 				ownerName = "Globals";
 			else
-				ownerName = GetSegment(TypeScope.Current.GetDottedNamespace(), -1);
+				ownerName = LastSegment(TypeScope.Current.GetDottedNamespace());
 		}
 		else
 			ownerName = typeName;
 		
 		int dotIndex = -1;
-		while ((dotIndex = IndexOfCodeChar(code, '.', dotIndex + 1)) > -1) {
+		while ((dotIndex = LineTools.IndexOfCode(code, ".", dotIndex + 1, true, true)) > -1) {
 			if (App.CancelRequested)
 				return;
 			
@@ -358,7 +358,7 @@ sealed class MemberRegistry : SymbolTableBase
 			}
 			else {
 				typeKey = TypeScope.Current.CurrentNamespace.Replace("::", ".");
-				ownerName = GetSegment(typeKey, -1);
+				ownerName = LastSegment(typeKey);
 			}
 			isGlobal = true;
 		}
@@ -427,7 +427,7 @@ sealed class MemberRegistry : SymbolTableBase
 		
 		// Records the member's type on the current type for later lookups.
 		if (name != ThisKeyword) {
-			ClassDefinition currentType = CurrentType;
+			ClassDefinition currentType = CurrentClass;
 			if (currentType != null)
 				currentType.AddMemberType(name, type, lineNumber);
 		}
@@ -508,7 +508,7 @@ sealed class MemberRegistry : SymbolTableBase
 		if (typeName.Length == 0) {
 			if (TypeScope.Current.CurrentNamespace.Length > 0) {
 				typeKey = TypeScope.Current.CurrentNamespace.Replace("::", ".");
-				ownerName = GetSegment(typeKey, -1);
+				ownerName = LastSegment(typeKey);
 			}
 			else {
 				ownerName = "Globals";
@@ -564,13 +564,13 @@ sealed class MemberRegistry : SymbolTableBase
 			if (TypeScope.Current.CurrentNamespace.Length == 0)
 				ownerName = "Globals";
 			else
-				ownerName = GetSegment(TypeScope.Current.GetDottedNamespace(), -1);
+				ownerName = LastSegment(TypeScope.Current.GetDottedNamespace());
 		}
 		else
 			ownerName = typeName;
 		
 		int dotIndex = -1;
-		while ((dotIndex = IndexOfCodeChar(code, '.', dotIndex + 1)) > -1) {
+		while ((dotIndex = LineTools.IndexOfCode(code, ".", dotIndex + 1, true, true)) > -1) {
 			if (App.CancelRequested)
 				return;
 			

@@ -124,7 +124,7 @@ int main()
     {
         window.SourceText = cplusplus;
         TestSupport.Control<ToolStripMenuItem>(window, "mnuConvert").PerformClick();
-        return window.ResultText;
+        return TestSupport.Control<TextBox>(window, "txtResult").Text;
     }
 
     [Fact]

@@ -16,7 +16,7 @@ public class SampleTests
             methods.DropDownItems.OfType<ToolStripMenuItem>().Single(item => item.Text == "Pure Virtual Methods").PerformClick();
 
             Assert.Contains("virtual int Area() = 0;", window.SourceText);
-            Assert.Equal("Square has area 16\nRectangle has area 21\n", TestSupport.RunPython(window.ResultText));
+            Assert.Equal("Square has area 16\nRectangle has area 21\n", TestSupport.RunPython(TestSupport.Control<TextBox>(window, "txtResult").Text));
         }
     }
 }

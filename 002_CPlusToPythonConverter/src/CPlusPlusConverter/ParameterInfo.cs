@@ -515,7 +515,7 @@ using System.Windows.Forms;
                     if (LineTools.NextNonSpaceChar(code, endIndex) == '[')
                     {
                         int subscriptStart = code.IndexOf('[', endIndex);
-                        int subscriptEnd = VariableUsageConverter.FindClosingBracket(code, subscriptStart);
+                        int subscriptEnd = Parentheses.FindClosing(code, subscriptStart);
                         if (subscriptEnd > -1)
                         {
                             expression = expression + code.Substring(endIndex, 1 + subscriptEnd - endIndex);
@@ -527,7 +527,7 @@ using System.Windows.Forms;
                     else if (LineTools.HasAt(code, endIndex, ".get(", false, false, true))
                     {
                         int argumentsStart = code.IndexOf('(', endIndex);
-                        int argumentsEnd = VariableUsageConverter.FindClosingBracket(code, argumentsStart);
+                        int argumentsEnd = Parentheses.FindClosing(code, argumentsStart);
                         if (argumentsEnd > -1)
                         {
                             expression = expression + code.Substring(endIndex, 1 + argumentsEnd - endIndex);
@@ -544,7 +544,7 @@ using System.Windows.Forms;
                 // An empty ".get()" call is not an indexer read and is skipped.
                 if (LineTools.NextNonSpaceChar(code, argumentsStart + 1) != ')')
                 {
-                    int argumentsEnd = VariableUsageConverter.FindClosingBracket(code, argumentsStart);
+                    int argumentsEnd = Parentheses.FindClosing(code, argumentsStart);
                     if (argumentsEnd > -1)
                     {
                         expression = expression + code.Substring(endIndex, 1 + argumentsEnd - endIndex);
@@ -744,7 +744,7 @@ using System.Windows.Forms;
                             return;
                         }
 
-                        if (paramInfo.MemberReplacements != null && paramInfo.MemberReplacements.Count > 0 && LibraryUsageConverter.TryConvertAlgorithmCall(ref code, expression, paramInfo.IsStringType, ref startIndex, ref endIndex))
+                        if (paramInfo.HasMemberAccessConversions && LibraryUsageConverter.TryConvertAlgorithmCall(ref code, expression, paramInfo.IsStringType, ref startIndex, ref endIndex))
                         {
                             return;
                         }
@@ -1011,7 +1011,7 @@ using System.Windows.Forms;
             int next = open;
             while (next < code.Length && code[next] == '[' && dimensionCount < rank)
             {
-                end = VariableUsageConverter.FindClosingBracket(code, next);
+                end = Parentheses.FindClosing(code, next);
                 if (end == -1)
                 {
                     return -1;

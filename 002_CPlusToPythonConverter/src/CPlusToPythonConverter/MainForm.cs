@@ -32,11 +32,6 @@ namespace CPlusToPythonConverter
             set { txtSource.Text = value; }
         }
 
-        public string ResultText
-        {
-            get { return txtResult.Text; }
-        }
-
         public void SetResult(string result)
         {
             txtResult.Text = result;

@@ -24,11 +24,10 @@ namespace CPlusToPythonConverter
             {
                 App.CancelRequested = false;
                 GlobalScope.Reset();
-                ImplementationTools.Reset();
-                HelperClasses.Reset();
+                ImplementationTools.Clear();
+                HelperClasses.ClearAll();
                 TypeCollector.Reset();
                 LocalVariables.Clear();
-                LocalVariables.ClearGlobals();
                 SourcePreparation.Reset();
                 MacroExpander.Reset();
                 clsCommonUtility.Reset();
@@ -71,13 +70,13 @@ namespace CPlusToPythonConverter
                     hasDeclarations = true;
 
                 namespaceHeader |= Regex.IsMatch(trimmed, @"^(inline\s+)?namespace\b[^;=]*$");
-                if (namespaceHeader && CountInCode(line, '{') > 0)
+                if (namespaceHeader && LineTools.CountInCode(line, '{') > 0)
                 {
                     namespaceDepths.Push(braceDepth + 1);
                     namespaceHeader = false;
                 }
 
-                braceDepth += CountInCode(line, '{') - CountInCode(line, '}');
+                braceDepth += LineTools.CountInCode(line, '{') - LineTools.CountInCode(line, '}');
                 while (namespaceDepths.Count > 0 && braceDepth < namespaceDepths.Peek())
                     namespaceDepths.Pop();
             }
@@ -126,7 +125,7 @@ namespace CPlusToPythonConverter
                 int headerClose = initHeader.Success ? Parentheses.FindClosing(code, initHeader.Length - 1) : -1;
                 int initEnd = headerClose > 0 ? LineTools.IndexOfCode(code.Substring(0, headerClose), ";", initHeader.Length, true, true) : -1;
                 string init = initEnd > 0 ? code.Substring(initHeader.Length, initEnd - initHeader.Length) : "";
-                if (initEnd > 0 && CountInCode(init, '(') == CountInCode(init, ')') && CountInCode(init, '{') == CountInCode(init, '}'))
+                if (initEnd > 0 && LineTools.CountInCode(init, '(') == LineTools.CountInCode(init, ')') && LineTools.CountInCode(init, '{') == LineTools.CountInCode(init, '}'))
                 {
                     code = initHeader.Groups[1].Value + " (" + code.Substring(initEnd + 1).TrimStart();
                     // "if (auto it = m.find(k); it != m.end())": the iterator lives only in this if,
@@ -146,7 +145,7 @@ namespace CPlusToPythonConverter
 
                 int brace = LineTools.IndexOfCode(code, "{", 0, true, true);
 
-                if (code.Length > 1 && brace > 0 && brace == LastCodeIndex(code) && Parentheses.FindClosing(code, brace) == -1 && (!IsValueBrace(code.Substring(0, brace).TrimEnd()) || IsLambdaHeader(code.Substring(0, brace).TrimEnd())))
+                if (code.Length > 1 && brace > 0 && brace == code.Length - 1 && Parentheses.FindClosing(code, brace) == -1 && (!IsValueBrace(code.Substring(0, brace).TrimEnd()) || IsLambdaHeader(code.Substring(0, brace).TrimEnd())))
                 {
                     lines.Add(indent + code.Substring(0, brace).TrimEnd());
                     lines.Add(indent + "{");
@@ -182,15 +181,13 @@ namespace CPlusToPythonConverter
                 line = Regex.Replace(line, @"(?<=\b" + Regex.Escape(found[2]) + @"\s*\.\s*erase\s*\(\s*)" + name + @"(?=\s*\))", found[3]);
                 clean &= LineTools.IndexOfWord(line, name, 0, true) == -1;
                 replaced.Add(line);
-                depth += CountInCode(code, '{') - CountInCode(code, '}');
+                depth += LineTools.CountInCode(code, '{') - LineTools.CountInCode(code, '}');
 
                 if (depth > 0 || !(code.EndsWith(";") || code.EndsWith("}")))
                     continue;
 
-                int next = i + 1;
-                while (next < lines.Count && CodeText(lines[next]).Trim().Length == 0)
-                    next++;
-                if (next >= lines.Count || !Regex.IsMatch(CodeText(lines[next]).Trim(), @"^else\b"))
+                int next = CodeTools.NextCodeLine(lines, i + 1, true);
+                if (next < 0 || !Regex.IsMatch(CodeText(lines[next]).Trim(), @"^else\b"))
                     break;
             }
 
@@ -230,7 +227,7 @@ namespace CPlusToPythonConverter
                     continue;
                 }
 
-                for (int n = CountInCode(code, '{') - CountInCode(code, '}'); n != 0; n += n > 0 ? -1 : 1)
+                for (int n = LineTools.CountInCode(code, '{') - LineTools.CountInCode(code, '}'); n != 0; n += n > 0 ? -1 : 1)
                 {
                     if (n > 0)
                         open.Push(false);
@@ -267,16 +264,6 @@ namespace CPlusToPythonConverter
         private static bool IsDoWhileTail(string code)
         {
             return IdentifierTools.FirstWord(code.Substring(1), 0) == "while";
-        }
-
-        /// <summary>
-        /// Index of the last code character, before any trailing comment.
-        /// </summary>
-        private static int LastCodeIndex(string code)
-        {
-            int comment = LineTools.IndexOfCode(code, "//", 0, true, true);
-            string withoutComment = comment > -1 ? code.Substring(0, comment) : code;
-            return withoutComment.TrimEnd().Length - 1;
         }
 
         private static List<string> JoinContinuedLines(List<string> lines)
@@ -442,20 +429,6 @@ namespace CPlusToPythonConverter
         }
 
         /// <summary>
-        /// How often c stands in the code of the line, outside literals and comments.
-        /// </summary>
-        public static int CountInCode(string line, char c)
-        {
-            int count = 0;
-            int index = -1;
-
-            while ((index = LineTools.IndexOfCode(line, c.ToString(), index + 1, true, true)) > -1)
-                count++;
-
-            return count;
-        }
-
-        /// <summary>
         /// The names under which MoveStaticLocals moved static locals out of their functions.
         /// </summary>
         private static readonly HashSet<string> movedStaticLocals = new HashSet<string>();
@@ -548,7 +521,7 @@ namespace CPlusToPythonConverter
                         newName = prefix + suffix;
 
                     for (int j = i + 1; j <= function.Close; j++)
-                        lines[j] = RenameUses(lines[j], name, newName);
+                        lines[j] = LineTools.ReplaceUnqualifiedWords(lines[j], name, newName);
                 }
 
                 movedStaticLocals.Add(newName);
@@ -851,28 +824,6 @@ namespace CPlusToPythonConverter
             }
 
             return lines;
-        }
-
-        /// <summary>
-        /// Renames the uses of a name in the code of a line; member accesses (".name", "->name",
-        /// "::name") are other names and stay.
-        /// </summary>
-        private static string RenameUses(string line, string name, string newName)
-        {
-            int index = -1;
-
-            while ((index = LineTools.IndexOfWord(line, name, index + 1, true)) > -1)
-            {
-                string before = line.Substring(0, index).TrimEnd();
-
-                if (before.EndsWith(".") || before.EndsWith("->") || before.EndsWith("::"))
-                    continue;
-
-                line = LineTools.ReplaceAt(line, index, name.Length, newName);
-                index += newName.Length - 1;
-            }
-
-            return line;
         }
     }
 }

@@ -38,7 +38,7 @@ namespace CPlusToPythonConverter
                         return false;
                 }
 
-                depth += Preprocessor.CountInCode(line, '{') - Preprocessor.CountInCode(line, '}');
+                depth += LineTools.CountInCode(line, '{') - LineTools.CountInCode(line, '}');
                 previousCode = line;
             }
 
@@ -134,8 +134,8 @@ namespace CPlusToPythonConverter
                     }
                 }
 
-                int opened = Preprocessor.CountInCode(line, '{');
-                int closed = Preprocessor.CountInCode(line, '}');
+                int opened = LineTools.CountInCode(line, '{');
+                int closed = LineTools.CountInCode(line, '}');
 
                 for (int o = 0; o < opened; o++)
                 {
@@ -230,18 +230,13 @@ namespace CPlusToPythonConverter
                 int open = line.IndexOf('(');
                 int close = open > -1 ? Parentheses.FindClosing(line, open) : -1;
                 string parameters = close > open ? line.Substring(open + 1, close - open - 1).Trim() : "";
-                int maxParameters = parameters.Length == 0 || parameters == "void" ? 0 : LineTools.SplitOutsideBrackets(parameters, ',', true).Length;
+                string[] parameterList = parameters.Length == 0 || parameters == "void" ? new string[0] : LineTools.SplitOutsideBrackets(parameters, ',', true);
                 int minParameters = 0;
 
-                foreach (string parameter in parameters.Length == 0 ? new string[0] : LineTools.SplitOutsideBrackets(parameters, ',', true))
-                {
-                    if (parameter.Contains("="))
-                        break;
-                    if (parameter.Trim() != "void")
-                        minParameters++;
-                }
+                while (minParameters < parameterList.Length && !parameterList[minParameters].Contains("="))
+                    minParameters++;
 
-                GlobalScope.AddMember(methodName, TypeScope.Current.CurrentNamespace, true, minParameters, maxParameters);
+                GlobalScope.AddMember(methodName, TypeScope.Current.CurrentNamespace, true, minParameters, parameterList.Length);
             }
         }
 

@@ -12,7 +12,7 @@ namespace Options
                 return false;
             foreach (char character in text)
             {
-                if (!(char.IsLetterOrDigit(character) || character == '_'))
+                if (!LineTools.IsWordCharacter(character))
                     return false;
             }
             return true;
