@@ -246,6 +246,18 @@ int main()
     }
 
     [Fact]
+    public void ASelectionInTheShownPythonBoxDoesNotStopTheNextConversion()
+    {
+        window.Show();
+        Convert(SwitchStructEnumProgram);
+        TextBox result = TestSupport.Control<TextBox>(window, "txtResult");
+        result.Focus();
+        result.SelectAll();
+
+        Assert.Equal("big 7\n16\n", TestSupport.RunPython(Convert(ClassProgram)));
+    }
+
+    [Fact]
     public void CancelStopsTheConversionWithAnEmptyResult()
     {
         StringBuilder source = new StringBuilder("int main()\n{\n    int total = 0;\n");

@@ -114,6 +114,7 @@ namespace CPlusToPythonConverter
             txtSource.AcceptsTab = true;
             txtSource.Dock = System.Windows.Forms.DockStyle.Fill;
             txtSource.Font = new System.Drawing.Font("Courier New", 9.75F);
+            txtSource.MaxLength = 0;
             txtSource.Multiline = true;
             txtSource.Name = "txtSource";
             txtSource.ScrollBars = System.Windows.Forms.ScrollBars.Both;

@@ -29,11 +29,17 @@ namespace CPlusToPythonConverter
         public string SourceText
         {
             get { return txtSource.Text; }
-            set { txtSource.Text = value; }
+            set
+            {
+                // Mono's TextBox fails when its whole text is replaced under a selection.
+                txtSource.Select(0, 0);
+                txtSource.Text = value;
+            }
         }
 
         public void SetResult(string result)
         {
+            txtResult.Select(0, 0);
             txtResult.Text = result;
         }
 
