@@ -318,13 +318,12 @@ internal sealed class CMemberManager : CMemberManagerBase
     {
         string classKey, ownerName;
 
-        // Free functions here are looked up under the namespace plus ".Globals", or "Globals"
-        // alone, with "::" left unconverted. AddFunction files free functions under the dotted
-        // namespace instead, so a namespaced free function is not found by this lookup.
+        // Free functions are looked up where AddFunction files them: under the namespace with
+        // "::" replaced by ".", or under "Globals" outside any namespace.
         if (className.Length == 0)
         {
             if (CPlusPlusClassInterfaceManager.Instance.CurrentNamespace.Length > 0)
-                classKey = CPlusPlusClassInterfaceManager.Instance.CurrentNamespace + ".Globals";
+                classKey = CPlusPlusClassInterfaceManager.Instance.CurrentNamespace.Replace("::", ".");
             else
                 classKey = "Globals";
 
@@ -594,6 +593,9 @@ internal sealed class CMemberManager : CMemberManagerBase
             CMemberLists.RemoveByName(name, _allVariables);
 
         _allVariables.Add(variable);
+
+        if (_scopeStack.Count > 0)
+            _scopeStack.Peek().Add(variable);
 
         return (variable);
     }

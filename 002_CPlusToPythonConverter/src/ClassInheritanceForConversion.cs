@@ -103,7 +103,7 @@ internal class ClassInheritanceForConversion : InheritanceForConversion
 
 	public bool ReplaceNamedCall(ref string text, string methodName, int position, string context, Dictionary<string, int> tempVarCounts, StringBuilder builder, List<string> lines, ref int lineIndex, bool flag, Dictionary<string, List<int>> skippedArguments, bool addBaseClone, Copyright_LorriVik_g3376._g3377 state)
 	{
-		if (Copyright_LorriVik_g341 && _g2335.Length > 0)
+		if (!Copyright_LorriVik_g341 && _g2335.Length > 0)
 		{
 			int nameIndex = _g2569._g2615(text, methodName, position, false, true);
 

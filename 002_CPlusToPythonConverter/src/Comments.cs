@@ -41,6 +41,8 @@ internal static class BlockEnd
 
         if (conversion_state.Blocks.Count == 0)
         {
+            // With no brace to pop, WriteEnd has no pending text to write, not even an earlier one.
+            static_local_section = new Static_Local_Section(new Block(BlockType.UnknownBlock));
             return;
         }
 

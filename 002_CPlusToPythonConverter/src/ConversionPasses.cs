@@ -718,9 +718,9 @@ internal static class ConversionPasses
 				output = mainOutput;
 				Notes.Add(ConversionNote.NoEquivalentToNamespaceAliases);
 				line = Comments.CommentOut(line);
-				// The alias is replaced in all later lines, but only where it is followed by '.'.
-				// The dotted target is written back with "::" because those lines are still in
-				// source syntax.
+				// The alias is replaced in all later lines, but only where it is followed by "::"
+				// and not qualified itself. The dotted target is written back with "::" because
+				// those lines are still in source syntax.
 				int equalsIndex = line.IndexOf('=');
 				if (equalsIndex <= -1)
 				{
@@ -740,13 +740,14 @@ internal static class ConversionPasses
 					string nextComment;
 					Comments.Split(ref nextLine, out nextComment);
 					int aliasPosition = -1;
-					// Scanning restarts one past each match; a replacement that is longer or
-					// shorter does not stop the later occurrences from being found.
+					// Scanning restarts one past each match, or past the target written in its
+					// place, so a target that ends with the alias is not replaced again.
 					while ((aliasPosition = LineTools.IndexOfWord(nextLine, alias, aliasPosition + 1, true)) > -1)
 					{
-						if (aliasPosition + alias.Length < nextLine.Length && nextLine[aliasPosition + alias.Length] == '.')
+						if (LineTools.HasAt(nextLine, aliasPosition + alias.Length, "::", false, true, true) && (aliasPosition == 0 || nextLine[aliasPosition - 1] != ':'))
 						{
 							nextLine = LineTools.ReplaceAt(nextLine, aliasPosition, alias.Length, target.Replace(".", "::"));
+							aliasPosition += target.Replace(".", "::").Length - 1;
 						}
 					}
 					if (nextComment.Length > 0)

@@ -1533,7 +1533,8 @@ internal static class DeclarationConverter
 				parameterList += typeHints[x];
 			}
 
-			if (x >= firstDefaultIndex && x - firstDefaultIndex < defaultValues.Count)
+			// The starred parameter takes no default, even after defaulted ones.
+			if (x >= firstDefaultIndex && x - firstDefaultIndex < defaultValues.Count && !(hasVariableArguments && x == parameters.Length - 1))
 			{
 				parameterList = parameterList + "=" + defaultValues[x - firstDefaultIndex];
 			}
@@ -1818,13 +1819,13 @@ internal static class DeclarationConverter
 
 								// With more than one base constructor call, none of them is
 								// emitted as the base call. All are still flagged and skipped as
-								// member initializers.
+								// member initializers, and the note is added once.
 								if (baseConstructorCallCount > 1 && !isPreScan)
 								{
-									Notes.Add(ConversionNote.ConstructorHasCallsToMultipleBaseClassConstructors);
+									if (baseConstructorCallCount == 2)
+										Notes.Add(ConversionNote.ConstructorHasCallsToMultipleBaseClassConstructors);
 
 									baseConstructorIndex = -1;
-									break;
 								}
 							}
 						}
@@ -2415,10 +2416,10 @@ internal static class DeclarationConverter
 								castObject = castObject.TrimStart('&', ' ');
 							}
 
-							// dynamic_cast<T*>(p) becomes "(T) if isinstance(p, T) else null".
-							// Comparisons of that result with null or 0 are then reduced to a
+							// dynamic_cast<T*>(p) becomes "(p) if isinstance(p, T) else None".
+							// Comparisons of that result with None or 0 are then reduced to a
 							// plain isinstance test.
-							string conversion = "(" + objectType + ") if isinstance(" + castObject + ", " + objectType + ") else None";
+							string conversion = "(" + castObject + ") if isinstance(" + castObject + ", " + objectType + ") else None";
 							line = LineTools.ReplaceAt(line, indexOfDynamicCast, rightParenthesisIndex - indexOfDynamicCast + 1, conversion);
 
 							line = StringHelper.Replace(line, conversion + " is not None", "isinstance(" + castObject + ", " + objectType + ")", false, false, true);
@@ -2452,16 +2453,16 @@ internal static class DeclarationConverter
 		int indexOfCast = -1;
 		int indexOfStatic = -1;
 		int indexOfDynamic = -1;
-		// The static_cast search wins whenever it matches. Only when there is none left is the
-		// dynamic_cast result used to pick the position.
-		while ((indexOfStatic = LineTools.IndexOfCode(line, "static_cast<", indexOfCast + 1, false, true)) > -1 || (indexOfDynamic = LineTools.IndexOfCode(line, "dynamic_cast<", indexOfCast + 1, false, true)) > -1)
+		// Both searches run each time, and the nearer cast, static or dynamic, picks the
+		// position.
+		while ((indexOfStatic = LineTools.IndexOfCode(line, "static_cast<", indexOfCast + 1, false, true)) > -1 | (indexOfDynamic = LineTools.IndexOfCode(line, "dynamic_cast<", indexOfCast + 1, false, true)) > -1)
 		{
 			if (App.CancelRequested)
 			{
 				return;
 			}
 
-			if (indexOfStatic > -1)
+			if (indexOfStatic > -1 && (indexOfDynamic == -1 || indexOfStatic < indexOfDynamic))
 			{
 				indexOfCast = indexOfStatic;
 			}
@@ -2509,14 +2510,14 @@ internal static class DeclarationConverter
 		indexOfCast = -1;
 		// This second pass handles every parenthesized cast, including those wrapped by the first
 		// loop.
-		while ((indexOfStatic = LineTools.IndexOfCode(line, "(static_cast<", indexOfCast + 1, false, true)) > -1 || (indexOfDynamic = LineTools.IndexOfCode(line, "(dynamic_cast<", indexOfCast + 1, false, true)) > -1)
+		while ((indexOfStatic = LineTools.IndexOfCode(line, "(static_cast<", indexOfCast + 1, false, true)) > -1 | (indexOfDynamic = LineTools.IndexOfCode(line, "(dynamic_cast<", indexOfCast + 1, false, true)) > -1)
 		{
 			if (App.CancelRequested)
 			{
 				return;
 			}
 
-			if (indexOfStatic > -1)
+			if (indexOfStatic > -1 && (indexOfDynamic == -1 || indexOfStatic < indexOfDynamic))
 			{
 				indexOfCast = indexOfStatic;
 			}

@@ -86,7 +86,7 @@ internal static class ImplementationTools
             implementationNotFound = TextTools.EndsWith(line.TrimEnd(), ';');
             if (implementationNotFound)
             {
-                Notes.Add(ConversionNote.MethodDeclarationNotFound);
+                Notes.Add(ConversionNote.MethodImplementationNotFound);
             }
         }
         else
@@ -177,7 +177,7 @@ internal static class ImplementationTools
         }
         else
         {
-            functionName = markerText;
+            functionName = markerText.Trim();
             namespaceName = "";
         }
 
@@ -345,7 +345,7 @@ internal static class ImplementationTools
 
             // The class is indented one level past the innermost namespace, and is not indented at
             // all when there is no path.
-            spacesForNestedNamespace = spacesForPathNamespace.Length > 0 ? spacesForPathNamespace + OutputFormat.IndentUnit : "";
+            spacesForNestedNamespace = path.Length > 0 ? spacesForPathNamespace + OutputFormat.IndentUnit : "";
 
             iLine++;
             lines.Insert(iLine, spacesForNestedNamespace + Keywords.Public + " " + Keywords.Class + " " + classNameWOPath);
@@ -432,7 +432,7 @@ internal static class ImplementationTools
                 }
             }
 
-            spacesForNestedNamespace = spacesForPathNamespace.Length > 0 ? spacesForPathNamespace + OutputFormat.IndentUnit : "";
+            spacesForNestedNamespace = path.Length > 0 ? spacesForPathNamespace + OutputFormat.IndentUnit : "";
 
             iLine++;
             lines.Insert(iLine, spacesForNestedNamespace + "Public Class " + classNameWOPath);

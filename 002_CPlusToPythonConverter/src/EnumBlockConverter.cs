@@ -112,8 +112,6 @@ internal sealed class EnumConversion
                     MemberRegistry.Current.AddEnumMember(firstItem, _enumName, _enumKey);
                     if (TryRename(firstItem, Options.Python.ConvertEnumItemsToAllCaps ? firstItem.ToUpper() : "", out string convertedType))
                         currentItem = LineTools.ReplaceWords(currentItem, firstItem, convertedType, false, true);
-                    // A renamed item can be longer or shorter, so the '=' is looked up again.
-                    equalSignIdx = currentItem.IndexOf('=');
 
                     if (MemberRegistry.Current.HasProperties)
                     {
@@ -121,6 +119,9 @@ internal sealed class EnumConversion
                         MemberRegistry.Current.ConvertFieldAccesses(ref currentItem, "", null, ref noLonger, null, false, false, blockState);
                         MemberRegistry.Current.RenameFieldsInOuterType(ref currentItem, "", null, ref noLonger, null, false, false, blockState);
                     }
+                    // A renamed or rewritten item can be longer or shorter, so the '=' is looked
+                    // up again.
+                    equalSignIdx = currentItem.IndexOf('=');
 
                     string setToCurrentItem;
                     if (equalSignIdx > -1)

@@ -509,10 +509,11 @@ internal sealed class MethodEntry : CallableInfo
                                     {
                                         // Text was inserted before or after the statement, so
                                         // every stored offset is stale; the call is found again as
-                                        // the first whole-word match of the name, and the
-                                        // qualifier start, parentheses and call end are rebuilt
-                                        // from there.
-                                        nameStart = LineTools.IndexOfWord(code, name, 0, true);
+                                        // the first whole-word match of the name from its old
+                                        // start, so an earlier call of the same name is not taken
+                                        // for it, and the qualifier start, parentheses and call
+                                        // end are rebuilt from there.
+                                        nameStart = LineTools.IndexOfWord(code, name, nameStart, true);
                                         if (nameStart == -1) return false;
                                         if (qualifier.Length > 0)
                                         {

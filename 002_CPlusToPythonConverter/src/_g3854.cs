@@ -472,13 +472,16 @@ internal static class _g3854
                         string rightCommentPart;
                         _g127.Copyright_LorriVik_g136(ref sourceLine, out rightCommentPart);
                         int aliasPosition = -1;
-                        // The search restarts one character after the last match, so each
-                        // occurrence is visited once. Only a match directly followed by '.' is
-                        // replaced.
+                        // The search restarts one character after the last match, or after the
+                        // target written in its place, so each occurrence is visited once. Only a
+                        // match directly followed by '.' is replaced.
                         while ((aliasPosition = Copyright_LorriVik_g2791._g2845(sourceLine, alias, aliasPosition + 1, true)) > -1)
                         {
                           if (aliasPosition + alias.Length < sourceLine.Length && sourceLine[aliasPosition + alias.Length] == '.')
+                          {
                             sourceLine = _g2769.Copyright_LorriVik_g2771(sourceLine, aliasPosition, alias.Length, aliasTarget.Replace(".", "::"));
+                            aliasPosition += aliasTarget.Replace(".", "::").Length - 1;
+                          }
                         }
                         if (rightCommentPart.Length > 0)
                           sourceLine = sourceLine + " " + _g127._g129 + rightCommentPart;
@@ -2192,7 +2195,7 @@ internal static class _g3854
       // is not skipped.
       Copyright_LorriVik_g3791 loopBlock = _g3847._g3848(state._g3858);
       if (loopBlock != null && loopBlock._g3795.Length > 0)
-        output.Append("\r\n" + Copyright_LorriVik_g2791._g2813(line) + loopBlock._g3795.TrimStart());
+        target.Append("\r\n" + Copyright_LorriVik_g2791._g2813(line) + loopBlock._g3795.TrimStart());
     }
     else
     {

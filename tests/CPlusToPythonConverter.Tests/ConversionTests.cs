@@ -231,6 +231,86 @@ int main()
     }
 
     [Fact]
+    public void ShiftAssignmentOperatorsAndAVariadicAfterDefaultsGetPythonHeaders()
+    {
+        string python = Convert(@"#include <cstdio>
+class Bits
+{
+public:
+    int value;
+    Bits(int v)
+    {
+        value = v;
+    }
+    Bits& operator <<=(int n)
+    {
+        value = value << n;
+        return *this;
+    }
+    Bits& operator >>=(int n)
+    {
+        value = value >> n;
+        return *this;
+    }
+};
+
+void show(const char* label, int count = 2, ...)
+{
+    printf(""%s %d\n"", label, count);
+}
+
+int main()
+{
+    Bits b(3);
+    b <<= 2;
+    show(""left"", b.value);
+    b >>= 1;
+    show(""right"", b.value);
+    show(""default"");
+    return 0;
+}
+");
+
+        Assert.Equal("left 12\nright 6\ndefault 2\n", TestSupport.RunPython(python));
+    }
+
+    [Fact]
+    public void AnAliasedNamespaceAndTwoReferenceCallsInOneStatementConvert()
+    {
+        string python = Convert(@"#include <iostream>
+namespace outer
+{
+    namespace m
+    {
+        int f()
+        {
+            return 7;
+        }
+    }
+}
+
+namespace m = outer::m;
+
+int bump(int& v)
+{
+    v = v + 1;
+    return v;
+}
+
+int main()
+{
+    int a = 1;
+    int b = 10;
+    int s = bump(a) + bump(b);
+    std::cout << a << "" "" << b << "" "" << s << "" "" << m::f() << std::endl;
+    return 0;
+}
+");
+
+        Assert.Equal("2 11 13 7\n", TestSupport.RunPython(python));
+    }
+
+    [Fact]
     public void TheLineLimitCutsALongerInputWithItsNote()
     {
         StringBuilder source = new StringBuilder("#include <iostream>\nint main()\n{\n");

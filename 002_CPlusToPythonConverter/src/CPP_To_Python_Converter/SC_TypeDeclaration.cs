@@ -94,9 +94,10 @@ public void SetFunctionPointerInfo (string declaration, bool isMemberFunctionPoi
         {
         functionPointerIsMember = true ;
         }
-    // This is true when void appears as a token anywhere in the declaration, including inside the
-    // parameter list.
-    functionPointerReturnsVoid = StringFunctions.IndexOfToken (declaration, Constants.VOID_KEYWORD, 0, true) > -1 ;
+    // Only the return type before the first '(' counts, and a void pointer is a returned value.
+    string returnPart = declaration.IndexOf ('(') > -1 ? declaration.Substring (0, declaration.IndexOf ('(')) : declaration ;
+    int voidIndex = StringFunctions.IndexOfToken (returnPart, Constants.VOID_KEYWORD, 0, true) ;
+    functionPointerReturnsVoid = voidIndex > -1 && returnPart.IndexOf ('*', voidIndex) == -1 ;
     int closeParenIndex = declaration.LastIndexOf (')') ;
     // The last ')' closes the parameter list, so its matching '(' starts it; without a match the
     // earlier parameter list is kept.

@@ -6,6 +6,9 @@ namespace CPPtoPython
 {
     internal class StyledForm : Form
     {
+        // One font serves every styled form, so opening forms makes no new font handles.
+        private static readonly Font ControlFont = new Font("Segoe UI", 9f);
+
         public StyledForm()
         {
         }
@@ -18,7 +21,7 @@ namespace CPPtoPython
             // theirs.
             foreach (object control in this.Controls)
             {
-                ((Control)control).Font = new Font("Segoe UI", 9f);
+                ((Control)control).Font = ControlFont;
             }
         }
     }

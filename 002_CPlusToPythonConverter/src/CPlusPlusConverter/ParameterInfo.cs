@@ -42,10 +42,10 @@ using System.Windows.Forms;
         public readonly TypeCategory UserTypeCategory;
         /// <summary>
         /// Static guard against endless recursion when an indexer returns the type that declares
-        /// it. It is set only while the indexer element instance is being built and is reset in a
-        /// finally block.
+        /// it, a list of it, or a type whose indexer returns it again: the types whose indexer
+        /// element instance is being built, each removed again in a finally block.
         /// </summary>
-        private static bool IsCreatingIndexerElement;
+        private static readonly List<string> TypesCreatingIndexerElement = new List<string>();
         private readonly string FunctionPointerParameterNames = "";
         private readonly System.Collections.Generic.List<OperatorMethod> OverloadedOperators = new System.Collections.Generic.List<OperatorMethod>();
 
@@ -604,16 +604,15 @@ using System.Windows.Forms;
                     ListElementParam = new CastInfo(tkType, false, false, userType, false, namEnclosingClas, numStringLit, new TemplateInfo(), false);
                 }
             }
-            else if (HasIndexers && !IsCreatingIndexerElement && Indexers != null)
+            else if (HasIndexers && !TypesCreatingIndexerElement.Contains(ClassType) && Indexers != null)
             {
                 string tkType;
                 string namEnclosingClas;
                 string numStringLit;
                 SplitType(Indexers[0].ReturnType, out tkType, out namEnclosingClas, out numStringLit);
-                string unqualifiedName = IdentifierTools.LastWord(tkType, -1);
-                // When the indexer returns the declaring type itself, the flag stops the nested
-                // instance from building its own indexer element again.
-                IsCreatingIndexerElement = ClassType == unqualifiedName || TextTools.EndsWithText(ClassType, "." + unqualifiedName);
+                // While the declaring type is listed, an indexer that leads back to it (itself, a
+                // list of it, or through another type) builds no indexer element again.
+                TypesCreatingIndexerElement.Add(ClassType);
                 try
                 {
                     TypeCategory userType = MemberRegistry.Current.GetTypeCategory(tkType);
@@ -621,7 +620,7 @@ using System.Windows.Forms;
                 }
                 finally
                 {
-                    IsCreatingIndexerElement = false;
+                    TypesCreatingIndexerElement.Remove(ClassType);
                 }
             }
         }

@@ -8,6 +8,7 @@ namespace CPlusToPythonConverter
     {
         static readonly BackgroundWorker worker;
 
+        static Exception workerError;
 
         static ConversionEngine()
         {
@@ -16,6 +17,16 @@ namespace CPlusToPythonConverter
             worker.WorkerSupportsCancellation = true;
 
             worker.DoWork += new DoWorkEventHandler(DoConversion);
+            worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(ConversionCompleted);
+        }
+
+
+        /// <summary>
+        /// Keeps what the worker threw, so that Convert fails as a direct conversion does.
+        /// </summary>
+        static void ConversionCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            workerError = e.Error;
         }
 
 
@@ -148,12 +159,16 @@ namespace CPlusToPythonConverter
 					DoConversion(null, new DoWorkEventArgs(job));
 				else
 				{
+					workerError = null;
 					worker.RunWorkerAsync(job);
 
 					// Pumps the message loop so the UI keeps responding while the caller still
 					// waits for the result, which makes the call blocking from the caller's view.
 					while (worker.IsBusy)
 						Application.DoEvents();
+
+					if (workerError != null)
+						System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(workerError).Throw();
 				}
 
 				return job.Result;

@@ -62,7 +62,7 @@ namespace CPlusToPythonConverter
             {
                 string indentation = ParseUtility.getLeadingWhitespace(line);
 
-                if (trailingComments.Length > 0)
+                if (attributes != null && attributes.Count > 0)
                 {
                     ErrorLogger.logErrorWithStringMessage(ErrorCode.Attributes_CPlusToPython);
                     ErrorLogger.logErrorWithPartialLine(writer);

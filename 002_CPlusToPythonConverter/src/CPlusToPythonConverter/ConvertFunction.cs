@@ -30,6 +30,14 @@ namespace CPlusToPythonConverter
             {
                 int indexOfEquals = line.LastIndexOf('=', parenthesis - 1);
 
+                // "<<=" and ">>=" are tested before the switch, which would take them for "<="
+                // and ">=".
+                if (line.Substring(0, indexOfEquals).EndsWith("<<"))
+                    return OperatorType.OpLeftShiftAssignment;
+
+                if (line.Substring(0, indexOfEquals).EndsWith(">>"))
+                    return OperatorType.OpRightShiftAssignment;
+
                 switch (line[indexOfEquals - 1])
                 {
                     case '=': return OperatorType.OpEquality;
@@ -45,15 +53,6 @@ namespace CPlusToPythonConverter
                     case '^': return OperatorType.OpExclusiveOrAssignment;
                     case '%': return OperatorType.OpModulusAssignment;
                 }
-
-                // The switch has already returned for a single '<' or '>', so these
-                // shift-assignment checks only run when a '=' has none of the listed characters
-                // before it.
-                if (line.Substring(0, indexOfEquals).EndsWith("<<"))
-                    return OperatorType.OpLeftShiftAssignment;
-
-                if (line.Substring(0, indexOfEquals).EndsWith(">>"))
-                    return OperatorType.OpRightShiftAssignment;
             }
             else
             {
