@@ -616,6 +616,11 @@ internal sealed class MethodEntry : CallableInfo
 			{
 				prefix = "self";
 			}
+			// A namespace becomes a class, so its function is called through it.
+			if (qualifier.Length == 0 && IsNamespaceFunction)
+			{
+				prefix = Namespace;
+			}
 
 			if (prefix.Length > 0)
 			{

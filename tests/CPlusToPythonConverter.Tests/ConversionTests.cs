@@ -275,16 +275,21 @@ int main()
     }
 
     [Fact]
-    public void AnAliasedNamespaceAndTwoReferenceCallsInOneStatementConvert()
+    public void NamespaceCallsAndTwoReferenceCallsInOneStatementConvert()
     {
         string python = Convert(@"#include <iostream>
 namespace outer
 {
     namespace m
     {
+        int g()
+        {
+            return 3;
+        }
+
         int f()
         {
-            return 7;
+            return g() + 4;
         }
     }
 }
