@@ -1679,8 +1679,8 @@ internal static class ConversionPasses
 		{
 			hasMain = true;
 			state.HasMainMethod = true;
-			// Any main whose header has no "()" is treated as taking arguments.
-			if (TextTools.IndexOf(line, "()") == -1)
+			// Any main whose header has no "()" or "(void)" is treated as taking arguments.
+			if (TextTools.IndexOf(line, "()") == -1 && TextTools.IndexOf(TextTools.RemoveSpaces(line), "(void)") == -1)
 			{
 				mainTakesArguments = true;
 			}

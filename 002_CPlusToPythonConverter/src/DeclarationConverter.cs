@@ -1616,7 +1616,8 @@ internal static class DeclarationConverter
 		string[] parameterParts = null;
 		List<ParameterInfo> parameterInfos = null;
 		string parameters;
-		if (parameterText.Length > 0)
+		// "(void)" declares no parameters, as "()" does.
+		if (parameterText.Length > 0 && parameterText.Trim() != "void")
 		{
 			string originalParameterText = parameterText;
 			string convertedParameters;

@@ -231,7 +231,7 @@ int main()
     }
 
     [Fact]
-    public void ShiftAssignmentOperatorsAndAVariadicAfterDefaultsGetPythonHeaders()
+    public void ShiftAssignmentOperatorsVariadicsAfterDefaultsAndVoidParameterListsGetPythonHeaders()
     {
         string python = Convert(@"#include <cstdio>
 class Bits
@@ -259,9 +259,14 @@ void show(const char* label, int count = 2, ...)
     printf(""%s %d\n"", label, count);
 }
 
-int main()
+int seed(void)
 {
-    Bits b(3);
+    return 3;
+}
+
+int main(void)
+{
+    Bits b(seed());
     b <<= 2;
     show(""left"", b.value);
     b >>= 1;
