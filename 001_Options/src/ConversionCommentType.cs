@@ -37,7 +37,7 @@ public enum ConversionCommentType // conversion comment types
     FunctionTryBlock,
     ConditionalTypeDef,
     /// <summary>
-    /// This shares its name with a member of NameConflictType, but the two enums are separate and
+    /// This shares its name with a member of RenameKind, but the two enums are separate and
     /// their values do not line up.
     /// </summary>
     MemberNamedSameAsNestedType,

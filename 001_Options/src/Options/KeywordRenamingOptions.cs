@@ -57,23 +57,23 @@ namespace Options
         /// </summary>
         public static string RenameKeyword(string name)
         {
-            string c;
+            string renamed;
 
             if (KeywordRenamingSuffix)
             {
-                c = name + KeywordRenamingToken;
+                renamed = name + KeywordRenamingToken;
 
                 // A leading '@' is stripped, so "@int" becomes "int_Keyword" whether the token
                 // goes before or after.
-                if (StringUtilities.StartsWithChar(c, '@'))
-                    c = c.Substring(1);
+                if (StringUtilities.StartsWithChar(renamed, '@'))
+                    renamed = renamed.Substring(1);
             }
             else if (StringUtilities.StartsWithChar(name, '@'))
-                c = KeywordRenamingToken + name.Substring(1);
+                renamed = KeywordRenamingToken + name.Substring(1);
             else
-                c = KeywordRenamingToken + name;
+                renamed = KeywordRenamingToken + name;
 
-            return c;
+            return renamed;
         }
         #endregion
 
@@ -90,14 +90,14 @@ namespace Options
             // empty token.
             set
             {
-                string c;
+                string token;
 
-                c = value;
+                token = value;
                 
-                if (c.Length == 0)
-                    c = DefaultKeywordRenamingToken;
+                if (token.Length == 0)
+                    token = DefaultKeywordRenamingToken;
 
-                SettingsStore.SetString(KeywordRenamingTokenKey, c);
+                SettingsStore.SetString(KeywordRenamingTokenKey, token);
             }
         }
 

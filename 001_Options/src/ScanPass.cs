@@ -1,7 +1,7 @@
 /// <summary>
 /// TypesAndStaticMembers comes first, so it is what a new variable of this type holds.
 /// </summary>
-internal enum ScanPass // LookupScopes
+internal enum ScanPass
 {
     TypesAndStaticMembers,
     BaseClasses,
