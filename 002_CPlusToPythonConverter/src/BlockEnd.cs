@@ -11,18 +11,18 @@ internal static class BlockEnd
     /// line unless it is only "}" or "};", and the trailing comment passed in the third
     /// argument, which is then cleared.
     /// </summary>
-    public static void WriteEnd(string full_line_with_possible_white_space_before, StringBuilder converted_text, ref string leading_whitespace, bool last_comment_empty_or_not)
+    public static void WriteEnd(string full_line_with_possible_white_space_before, StringBuilder converted_text, ref string trailing_comment, bool keep_line_end)
     {
         // The pending leading whitespace is written before the comment marker is appended, so the
         // marker follows the re-emitted line.
-        static_local_section.Append_With_Trimmed_End(full_line_with_possible_white_space_before, converted_text, last_comment_empty_or_not);
+        static_local_section.Append_With_Trimmed_End(full_line_with_possible_white_space_before, converted_text, keep_line_end);
 
         // With empty leading whitespace nothing is appended; otherwise it is used once and then
         // cleared so it is not appended twice.
-        if (leading_whitespace.Length > 0)
+        if (trailing_comment.Length > 0)
         {
-            converted_text.Append(" " + Comments.Marker + leading_whitespace);
-            leading_whitespace = "";
+            converted_text.Append(" " + Comments.Marker + trailing_comment);
+            trailing_comment = "";
         }
     }
 
@@ -31,7 +31,7 @@ internal static class BlockEnd
     /// flags are false on an empty stack. A class, struct or union inside another one counts as a
     /// nested class.
     /// </summary>
-    public static void Close(ConversionPasses.ConversionState conversion_state, System.Collections.Generic.List<string> file_lines_list, int class_indentation_level, bool require_waiting_for_closing_brace, out bool is_class_block, out bool is_nested_class_block, out bool is_method_block, out bool is_enum_block, out bool is_namespace_block)
+    public static void Close(ConversionPasses.ConversionState conversion_state, System.Collections.Generic.List<string> file_lines_list, int line_index, bool require_waiting_for_closing_brace, out bool is_class_block, out bool is_nested_class_block, out bool is_method_block, out bool is_enum_block, out bool is_namespace_block)
     {
         is_class_block = false;
         is_nested_class_block = false;

@@ -8,21 +8,21 @@ internal static class Brackets
 	/// For adjacent groups such as "[2][3]", the index of the last ']' of the run that starts
 	/// at open, or -1.
 	/// </summary>
-	public static int FindLastClosingSquare(string s, int open)
+	public static int FindLastClosingSquare(string text, int open)
 	{
-		int close = Parentheses.FindClosing(s, open);
+		int close = Parentheses.FindClosing(text, open);
 		while (close > -1)
 		{
 			int next = close + 1;
-			while (next < s.Length && s[next] == ' ')
+			while (next < text.Length && text[next] == ' ')
 			{
 				next++;
 			}
-			if (next >= s.Length || s[next] != '[')
+			if (next >= text.Length || text[next] != '[')
 			{
 				break;
 			}
-			int nextClose = Parentheses.FindClosing(s, next);
+			int nextClose = Parentheses.FindClosing(text, next);
 			if (nextClose == -1)
 			{
 				break;
@@ -35,7 +35,7 @@ internal static class Brackets
 	/// <summary>
 	/// True when index lies inside a pair of brackets of the given kind.
 	/// </summary>
-	public static bool IsInside(string s, int index, BracketType type)
+	public static bool IsInside(string text, int index, BracketType type)
 	{
 		char opening = OpeningFor(type);
 		if (opening == '\0')
@@ -44,9 +44,9 @@ internal static class Brackets
 		}
 		for (int i = index - 1; i >= 0; i--)
 		{
-			if (s[i] == opening)
+			if (text[i] == opening)
 			{
-				int close = Parentheses.FindClosing(s, i);
+				int close = Parentheses.FindClosing(text, i);
 				if (close == -1 || close > index)
 				{
 					return true;

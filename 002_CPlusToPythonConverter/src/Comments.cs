@@ -18,11 +18,11 @@ internal static class Comments
 		{
 			return;
 		}
-		int i = LineTools.IndexOfLineComment(line);
-		if (i > -1)
+		int commentStart = LineTools.IndexOfLineComment(line);
+		if (commentStart > -1)
 		{
-			comment = line.Substring(i + Marker.Length);
-			line = line.Substring(0, i).TrimEnd();
+			comment = line.Substring(commentStart + Marker.Length);
+			line = line.Substring(0, commentStart).TrimEnd();
 		}
 	}
 

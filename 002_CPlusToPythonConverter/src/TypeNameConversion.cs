@@ -105,11 +105,11 @@ internal static class TypeNameConversion
 	/// Whether the matched "x.f()" calls a method of x's own class (a user "Stack" with its own
 	/// empty() or size()), which is left as a call.
 	/// </summary>
-	private static bool IsOwnMethod(Match m)
+	private static bool IsOwnMethod(Match call)
 	{
 		VariableEntry variable;
-		string method = Regex.Match(m.Value, @"(\w+)\s*\(\s*\)$").Groups[1].Value;
-		return MemberRegistry.Current.TryGetVariable(m.Groups[1].Value.Trim(), out variable) && MemberRegistry.Current.FindMethod(variable.TypeInfo.ClassType, method + "()") != null;
+		string method = Regex.Match(call.Value, @"(\w+)\s*\(\s*\)$").Groups[1].Value;
+		return MemberRegistry.Current.TryGetVariable(call.Groups[1].Value.Trim(), out variable) && MemberRegistry.Current.FindMethod(variable.TypeInfo.ClassType, method + "()") != null;
 	}
 
 	/// <summary>
