@@ -166,7 +166,7 @@ internal static class StatementConversion
 			}
 			return;
 		}
-		if (code.StartsWith("//"))
+		if (code.StartsWith(Comments.Marker))
 		{
 			if (dropComments)
 			{
@@ -397,14 +397,14 @@ internal static class StatementConversion
 		Regex header = new Regex(@"^(\s*)(friend\s+)?(?:std\s*::\s*)?ostream\s*&\s*operator\s*<<\s*\(\s*(?:std\s*::\s*)?ostream\s*&\s*(\w+)\s*,\s*(?:const\s+)?(\w+)\s*&?\s*(\w+)\s*\)\s*(\{?)\s*$");
 		for (int i = 0; i < lines.Count; i++)
 		{
-			Match m = header.Match(lines[i]);
-			int open = m.Success && m.Groups[6].Length == 0 ? i + 1 : i;
-			if (!m.Success || open >= lines.Count || !lines[open].Contains("{"))
+			Match headerMatch = header.Match(lines[i]);
+			int open = headerMatch.Success && headerMatch.Groups[6].Length == 0 ? i + 1 : i;
+			if (!headerMatch.Success || open >= lines.Count || !lines[open].Contains("{"))
 			{
 				continue;
 			}
-			string stream = m.Groups[3].Value, type = m.Groups[4].Value, self = m.Groups[5].Value;
-			bool free = m.Groups[2].Length == 0;
+			string stream = headerMatch.Groups[3].Value, type = headerMatch.Groups[4].Value, self = headerMatch.Groups[5].Value;
+			bool free = headerMatch.Groups[2].Length == 0;
 			if (free)
 			{
 				int classLine = lines.FindIndex(l => Regex.IsMatch(l, @"^\s*(class|struct)\s+" + type + @"\b[^;]*$"));
@@ -423,7 +423,7 @@ internal static class StatementConversion
 				continue;
 			}
 			ExpressionConversion.FileStreams.Add(stream);
-			lines[i] = m.Groups[1].Value + "std::string " + (free ? type + "::" : "") + "__str__() const" + (m.Groups[6].Length > 0 ? " {" : "");
+			lines[i] = headerMatch.Groups[1].Value + "std::string " + (free ? type + "::" : "") + "__str__() const" + (headerMatch.Groups[6].Length > 0 ? " {" : "");
 			for (int j = open + 1; j < close; j++)
 			{
 				lines[j] = ExpressionConversion.ReplaceInCode(lines[j], @"\b" + self + @"\s*\.\s*", "this->");
@@ -1049,9 +1049,9 @@ internal static class StatementConversion
 	/// Puts "self." (or qualifier when one is given) in front of the instance fields and methods of
 	/// the current class and its bases that the line uses without "this->". Parameters and locals
 	/// of the same name hide them; in a declaration the declared name itself is left alone. Static
-	/// methods have no self. memberNames are the bases of the current class.
+	/// methods have no self. baseClasses are the bases of the current class.
 	/// </summary>
-	public static void QualifyMembers(ref string line, List<BaseClass> memberNames, bool isStatic, string qualifier, bool isDeclaration)
+	public static void QualifyMembers(ref string line, List<BaseClass> baseClasses, bool isStatic, string qualifier, bool isDeclaration)
 	{
 		if (!IsMemberScopeCurrent())
 		{
@@ -1563,8 +1563,7 @@ internal static class StatementConversion
 			bodyLines.Add(indent + "{");
 			if (close > -1)
 			{
-				string inner = body.Substring(1, close - 1).Trim();
-				string rest = inner;
+				string rest = body.Substring(1, close - 1).Trim();
 				// An empty body gets a lone ';', which the main pass turns into "pass".
 				if (rest.Length == 0)
 				{
@@ -1855,10 +1854,10 @@ internal static class StatementConversion
 		}
 		methodName = LineClassifier.GetMethodName(code);
 		string qualifier = "";
-		int nameIndex = LineTools.IndexOfCode(code, "(", 0, true, true);
-		if (methodName.Length > 0 && !methodName.StartsWith("operator") && nameIndex > -1)
+		int parameterListOpen = LineTools.IndexOfCode(code, "(", 0, true, true);
+		if (methodName.Length > 0 && !methodName.StartsWith("operator") && parameterListOpen > -1)
 		{
-			string beforeParameters = code.Substring(0, nameIndex).TrimEnd();
+			string beforeParameters = code.Substring(0, parameterListOpen).TrimEnd();
 			int separator = beforeParameters.LastIndexOf("::");
 			if (separator > -1 && beforeParameters.EndsWith(methodName.TrimStart('~')) && separator + 2 >= beforeParameters.Length - methodName.Length)
 			{
@@ -2557,8 +2556,7 @@ internal static class StatementConversion
 		{
 			return code;
 		}
-		int start = position;
-		return code.Substring(0, start) + code.Substring(position + className.Length + 2);
+		return code.Substring(0, position) + code.Substring(position + className.Length + 2);
 	}
 
 	/// <summary>
@@ -2758,8 +2756,7 @@ internal static class StatementConversion
 		{
 			return false;
 		}
-		string currentClass = TypeScope.Current.CurrentClassName();
-		return currentClass == memberClassName;
+		return TypeScope.Current.CurrentClassName() == memberClassName;
 	}
 
 	/// <summary>
