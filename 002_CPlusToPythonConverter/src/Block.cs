@@ -27,10 +27,10 @@ internal sealed class Block
         Name = class_name;
     }
 
-    public Block(BlockType block_type, BlockStatus block_now)
+    public Block(BlockType block_type, BlockStatus block_status)
     {
         this.Type = block_type;
-        this.Status = block_now;
+        this.Status = block_status;
     }
 
     public Block Clone
@@ -47,9 +47,9 @@ internal sealed class Block
     /// Text that BlockEnd.WriteEnd puts in front of the block's closing line, such as the increment
     /// of a for loop that became a while loop.
     /// </summary>
-    public void SetCondition(string leading_whitespace)
+    public void SetCondition(string condition)
     {
-        Leading_Whitespace = leading_whitespace;
+        Leading_Whitespace = condition;
     }
 
     public void ExpectClosingBrace()

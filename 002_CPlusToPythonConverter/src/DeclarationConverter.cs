@@ -143,10 +143,10 @@ internal static class DeclarationConverter
 			}
 			else
 			{
-				string originalName;
+				string renamedName;
 				VariableTraits typeTraits;
 				// Traits already recorded for a same-named variable are re-applied.
-				if (MemberRegistry.Current.TryGetVariable(fieldName, out originalName, out typeTraits) && typeTraits != 0)
+				if (MemberRegistry.Current.TryGetVariable(fieldName, out renamedName, out typeTraits) && typeTraits != 0)
 				{
 					MemberRegistry.Current.SetTraits(fieldName, typeTraits);
 				}
@@ -704,8 +704,8 @@ internal static class DeclarationConverter
 		DeclarationHelper.StripModifiers(ref line, out isConstant, out isVolatile);
 
 		bool matchedFunctionDeclaration;
-		string nameGuess = TypeAnalyzer.GuessType(line, out matchedFunctionDeclaration);
-		if (nameGuess.Length == 0)
+		string typeText = TypeAnalyzer.GuessType(line, out matchedFunctionDeclaration);
+		if (typeText.Length == 0)
 		{
 			variableName = "";
 			return;
@@ -717,16 +717,16 @@ internal static class DeclarationConverter
 		}
 
 		string variableSuffix;
-		variableName = TypeAnalyzer.GetVariableName(line, nameGuess, out variableSuffix);
+		variableName = TypeAnalyzer.GetVariableName(line, typeText, out variableSuffix);
 
 		string variableType;
 		if (matchedFunctionDeclaration)
 		{
-			variableType = nameGuess;
+			variableType = typeText;
 		}
 		else
 		{
-			variableType = TypeAnalyzer.GetTypeName(nameGuess);
+			variableType = TypeAnalyzer.GetTypeName(typeText);
 		}
 
 		TypeCategory variableCategory = MemberRegistry.Current.GetTypeCategory(variableType);
@@ -2284,18 +2284,18 @@ internal static class DeclarationConverter
 		{
 			BlockTracker blockTracker = new BlockTracker();
 			string returnedExpression = "";
-			for (int z = lineIndex + 1; z < lines.Count; z++)
+			for (int i = lineIndex + 1; i < lines.Count; i++)
 			{
-				string s = lines[z];
+				string bodyLine = lines[i];
 
-				if (!LineTools.HasAt(s, 0, Comments.Marker, true, true, true))
+				if (!LineTools.HasAt(bodyLine, 0, Comments.Marker, true, true, true))
 				{
 					string comment;
-					Comments.Split(ref s, out comment);
+					Comments.Split(ref bodyLine, out comment);
 					bool isBlockLine;
-					if (blockTracker.Track(s.Trim(), out isBlockLine))
+					if (blockTracker.Track(bodyLine.Trim(), out isBlockLine))
 					{
-						if (CodeBlocks.IsBlockEnd(s.Trim()) && blockTracker.Depth == 0)
+						if (CodeBlocks.IsBlockEnd(bodyLine.Trim()) && blockTracker.Depth == 0)
 						{
 							break;
 						}
@@ -2305,9 +2305,9 @@ internal static class DeclarationConverter
 
 					// The first return statement at the top level of the getter body is captured
 					// to build the setter.
-					if (LineTools.HasAt(lines[z], 0, Keywords.Return, true, false, true))
+					if (LineTools.HasAt(lines[i], 0, Keywords.Return, true, false, true))
 					{
-						returnedExpression = lines[z].TrimStart().Substring(Keywords.Return.Length).Trim().TrimEnd(';', ' ');
+						returnedExpression = lines[i].TrimStart().Substring(Keywords.Return.Length).Trim().TrimEnd(';', ' ');
 						break;
 					}
 				}
@@ -2859,11 +2859,11 @@ internal static class DeclarationConverter
 	{
 		DeclarationHelper.QualifyFunctionPointer(ref parameter, lines, ref currentLineIndex, false, false, true, accessModifier);
 
-		string innerType = TypeAnalyzer.GetFunctionPointerName(parameter);
-		string delegateClassName = innerType + "Delegate";
+		string functionPointerName = TypeAnalyzer.GetFunctionPointerName(parameter);
+		string delegateClassName = functionPointerName + "Delegate";
 
 		string parameterForDelegate = LineTools.GetIndent(line) + parameter;
-		parameterForDelegate = LineTools.ReplaceWords(parameterForDelegate, innerType, delegateClassName, false, true);
+		parameterForDelegate = LineTools.ReplaceWords(parameterForDelegate, functionPointerName, delegateClassName, false, true);
 
 		ConvertMethodHeader(ref parameterForDelegate, context, lines, ref lineIndex, output, delegateClassName, out _, "", null, false, false, "", out _, false, null, false, LineType.FunctionPointer, accessModifier, false, out _, "");
 		parameter = parameterForDelegate.TrimStart();
@@ -2883,7 +2883,7 @@ internal static class DeclarationConverter
 			int rightParenthesis = Parentheses.FindClosing(line, indexOfLeftParenthesis);
 			if (rightParenthesis > -1)
 			{
-				line = LineTools.ReplaceAt(line, 0, rightParenthesis + 1, LineTools.GetIndent(line) + delegateClassName + " " + innerType);
+				line = LineTools.ReplaceAt(line, 0, rightParenthesis + 1, LineTools.GetIndent(line) + delegateClassName + " " + functionPointerName);
 			}
 		}
 	}
@@ -2981,35 +2981,35 @@ internal static class DeclarationConverter
 						CodeBlocks.ConvertBlockLambda(ref line, lines, lineIndex);
 
 						string previousLine = "";
-						for (int z = lastBraceLineIndex + 1; z < lines.Count; z++)
+						for (int i = lastBraceLineIndex + 1; i < lines.Count; i++)
 						{
-							string s = lines[z].TrimStart();
-							if (s.TrimEnd().Length == 0 || LineTools.HasAt(s, 0, Comments.Marker, true, true, true))
+							string trimmedLine = lines[i].TrimStart();
+							if (trimmedLine.TrimEnd().Length == 0 || LineTools.HasAt(trimmedLine, 0, Comments.Marker, true, true, true))
 							{
 								continue;
 							}
 
 							// Call punctuation that trails a block lambda is commented out. Nested
 							// block lambdas that follow have their braces removed.
-							if (TextTools.StartsWith(s, ")") || TextTools.StartsWith(s, ",") || TextTools.StartsWith(s, ";"))
+							if (TextTools.StartsWith(trimmedLine, ")") || TextTools.StartsWith(trimmedLine, ",") || TextTools.StartsWith(trimmedLine, ";"))
 							{
-								lines[z] = Comments.CommentOut(lines[z]);
+								lines[i] = Comments.CommentOut(lines[i]);
 							}
 							else
 							{
-								string previousAndCurrentLine = previousLine.TrimEnd() + " " + s;
+								string previousAndCurrentLine = previousLine.TrimEnd() + " " + trimmedLine;
 								bool isNestedOpen;
-								if (!TextTools.StartsWith(s, "{") || Lambdas.Find(previousAndCurrentLine, 0, lines, z, out isNestedOpen) <= -1)
+								if (!TextTools.StartsWith(trimmedLine, "{") || Lambdas.Find(previousAndCurrentLine, 0, lines, i, out isNestedOpen) <= -1)
 								{
 									break;
 								}
 
-								int nestedBlockEnd = BraceTools.FindClosingBrace(lines, z);
-								CodeBlocks.RemoveBraces(lines, z - 1);
+								int nestedBlockEnd = BraceTools.FindClosingBrace(lines, i);
+								CodeBlocks.RemoveBraces(lines, i - 1);
 								previousLine = lines[nestedBlockEnd].TrimStart();
 								continue;
 							}
-							previousLine = s;
+							previousLine = trimmedLine;
 						}
 
 						// After a block lambda is converted, the rest of the line is not scanned
