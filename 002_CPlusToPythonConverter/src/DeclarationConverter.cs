@@ -1617,7 +1617,7 @@ internal static class DeclarationConverter
 		List<ParameterInfo> parameterInfos = null;
 		string parameters;
 		// "(void)" declares no parameters, as "()" does.
-		if (parameterText.Length > 0 && parameterText.Trim() != "void")
+		if (parameterText.Length > 0 && parameterText.Trim() != Keywords.EmptyParameterList)
 		{
 			string originalParameterText = parameterText;
 			string convertedParameters;

@@ -19,7 +19,7 @@ namespace CPlusToPythonConverter
             if (line.Contains("operator ,") || line.Contains("operator delete") || line.Contains("operator new"))
                 return OperatorType.OpNotConverted;
 
-            int indexOfOperator = TextTools.IndexOf(line, "operator");
+            int indexOfOperator = TextTools.IndexOf(line, Keywords.Operator);
             // Assumes "operator" is in the line: with an index of -1 this IndexOf throws.
             int parenthesis = line.IndexOf('(', indexOfOperator);
 
@@ -162,7 +162,7 @@ namespace CPlusToPythonConverter
                 line = LineTools.ReplaceWords(line, "explicit ", "", false, true);
 
                 int indexOfOperator = TextTools.IndexOf(line, "operator ");
-                int indexOfAfterOperator = indexOfOperator + "operator".Length + 1;
+                int indexOfAfterOperator = indexOfOperator + Keywords.Operator.Length + 1;
 
                 parenthesis = line.IndexOf('(', indexOfAfterOperator);
 
