@@ -132,10 +132,10 @@ internal static class ConversionPasses
 		// output can later be redirected to the global-code buffer; mainOutput always keeps
 		// pointing at the primary buffer.
 		StringBuilder output = mainOutput;
-		Dictionary<string, List<int>> variableUsage = new Dictionary<string, List<int>>();
+		Dictionary<string, List<int>> arraySizes = new Dictionary<string, List<int>>();
 		List<string> methodDeclarations = new List<string>();
 		Stack<string> conditionalStack = new Stack<string>();
-		Dictionary<string, int> globalVariables = new Dictionary<string, int>();
+		Dictionary<string, int> tempRefCounts = new Dictionary<string, int>();
 		int pendingIndex = 0;
 		ConversionState state;
 		// A fragment reuses the caller's state only if one was pushed. A null entry, or a
@@ -238,7 +238,7 @@ internal static class ConversionPasses
 					}
 					if (!alreadyHandled)
 					{
-						LineAction action = ConvertStatement(ref line, ref state, lines, ref lineIndex, isFragment, separateGlobalCode, lineFilter, macros, ref output, mainOutput, headerOutput, pendingLines, ref pendingIndex, refArguments, methodDeclarations, globalVariables, variableUsage, conditionalStack, savedStates, savedScopes, ref comment, ref attributes, ref hasAttributes, ref closesDoWhile, ref isDoWhileEnd, ref conditionCode, ref hasMain, ref mainTakesArguments);
+						LineAction action = ConvertStatement(ref line, ref state, lines, ref lineIndex, isFragment, separateGlobalCode, lineFilter, macros, ref output, mainOutput, headerOutput, pendingLines, ref pendingIndex, refArguments, methodDeclarations, tempRefCounts, arraySizes, conditionalStack, savedStates, savedScopes, ref comment, ref attributes, ref hasAttributes, ref closesDoWhile, ref isDoWhileEnd, ref conditionCode, ref hasMain, ref mainTakesArguments);
 						if (action == LineAction.Cancel)
 						{
 							return "";
@@ -365,7 +365,7 @@ internal static class ConversionPasses
 	/// for example "math." is only looked for after ConvertMathCalls, and typedefs are replaced
 	/// before casts and new.
 	/// </summary>
-	private static LineAction ConvertStatement(ref string line, ref ConversionState state, List<string> lines, ref int lineIndex, bool isFragment, bool separateGlobalCode, LineFilter lineFilter, MacroTable macros, ref StringBuilder output, StringBuilder mainOutput, StringBuilder headerOutput, List<string> pendingLines, ref int pendingIndex, List<string> refArguments, List<string> methodDeclarations, Dictionary<string, int> globalVariables, Dictionary<string, List<int>> variableUsage, Stack<string> conditionalStack, Stack<ConversionState> savedStates, Stack<TypeScope> savedScopes, ref string comment, ref string attributes, ref bool hasAttributes, ref bool closesDoWhile, ref bool isDoWhileEnd, ref string conditionCode, ref bool hasMain, ref bool mainTakesArguments)
+	private static LineAction ConvertStatement(ref string line, ref ConversionState state, List<string> lines, ref int lineIndex, bool isFragment, bool separateGlobalCode, LineFilter lineFilter, MacroTable macros, ref StringBuilder output, StringBuilder mainOutput, StringBuilder headerOutput, List<string> pendingLines, ref int pendingIndex, List<string> refArguments, List<string> methodDeclarations, Dictionary<string, int> tempRefCounts, Dictionary<string, List<int>> arraySizes, Stack<string> conditionalStack, Stack<ConversionState> savedStates, Stack<TypeScope> savedScopes, ref string comment, ref string attributes, ref bool hasAttributes, ref bool closesDoWhile, ref bool isDoWhileEnd, ref string conditionCode, ref bool hasMain, ref bool mainTakesArguments)
 	{
 		int originalIndex = lineIndex;
 		bool splitStatement = false;
@@ -480,7 +480,7 @@ internal static class ConversionPasses
 		bool wasInCodeBlock = state.InCodeBlock;
 		bool isBlockLine;
 		bool blockHandled;
-		ConvertBlockLine(ref line, state, out isBlockLine, out blockHandled, isFragment, ref output, mainOutput, lines, lineIndex, ref comment, splitStatement, globalVariables, refArguments, methodDeclarations, pendingLines, ref pendingIndex);
+		ConvertBlockLine(ref line, state, out isBlockLine, out blockHandled, isFragment, ref output, mainOutput, lines, lineIndex, ref comment, splitStatement, tempRefCounts, refArguments, methodDeclarations, pendingLines, ref pendingIndex);
 		if (blockHandled)
 		{
 			return LineAction.Skip;
@@ -1180,7 +1180,7 @@ internal static class ConversionPasses
 			}
 		}
 		StatementConversion.ConvertStringLiterals(ref line);
-		ArrayConversion.ConvertArrayDeclarations(ref line, variableUsage);
+		ArrayConversion.ConvertArrayDeclarations(ref line, arraySizes);
 		ArrayConversion.ConvertSubscripts(ref line, Keywords.Property);
 		if (lineType == LineType.Other || lineType == LineType.FieldDeclaration)
 		{
@@ -1211,7 +1211,7 @@ internal static class ConversionPasses
 			}
 			if (lineType == LineType.Other)
 			{
-				ConvertMemberReferences(ref line, lineType, isLocalDeclaration, output, lines, lineIndex, ref originalIndex, globalVariables, variableUsage, true, state);
+				ConvertMemberReferences(ref line, lineType, isLocalDeclaration, output, lines, lineIndex, ref originalIndex, tempRefCounts, arraySizes, true, state);
 			}
 		}
 		StatementConversion.ConvertPointerAccess(ref line);
@@ -1238,7 +1238,7 @@ internal static class ConversionPasses
 		}
 		if (lineType == LineType.Other || lineType == LineType.FieldDeclaration)
 		{
-			MethodDeclarations.ConvertParameterUse(ref line, state.CurrentMethodName, methodDeclarations);
+			MethodDeclarations.DropRedeclaration(ref line, state.CurrentMethodName, methodDeclarations);
 			ControlFlowConversion.ConvertAssignmentsInConditions(ref line, isFieldDeclaration || isLocalDeclaration);
 			bool ignoreConvertedLine;
 			ConvertPropertyReferences(ref line, lineType, isLocalDeclaration, lines, ref originalIndex, output, out ignoreConvertedLine, false, state);
@@ -1254,7 +1254,7 @@ internal static class ConversionPasses
 			StatementConversion.ConvertCharLiterals(ref line);
 			if (lineType == LineType.Other)
 			{
-				ConvertMemberReferences(ref line, lineType, isLocalDeclaration, output, lines, lineIndex, ref originalIndex, globalVariables, variableUsage, false, state);
+				ConvertMemberReferences(ref line, lineType, isLocalDeclaration, output, lines, lineIndex, ref originalIndex, tempRefCounts, arraySizes, false, state);
 			}
 			StatementConversion.ConvertDelete(ref line);
 			ExpressionConversion.ConvertAddressOf(ref line);
@@ -1573,10 +1573,10 @@ internal static class ConversionPasses
 	/// Clears per-method state when a method or a class ends, so flags like static or by-ref
 	/// parameters do not reach the next method.
 	/// </summary>
-	private static void ResetGlobalState(ConversionState state, List<string> methodDeclarations, Dictionary<string, int> globalVariables, List<string> refArguments)
+	private static void ResetGlobalState(ConversionState state, List<string> methodDeclarations, Dictionary<string, int> tempRefCounts, List<string> refArguments)
 	{
 		TypeScope.Current.ResetGlobals();
-		globalVariables.Clear();
+		tempRefCounts.Clear();
 		state.InCodeBlock = false;
 		state.HasMainMethod = false;
 		state.CurrentMethodName = "";
@@ -1595,12 +1595,12 @@ internal static class ConversionPasses
 	/// Qualifies fields, member names, static members and methods of the current class, then
 	/// methods inherited from each base class. Outside a class only the first four run.
 	/// </summary>
-	private static void ConvertMemberReferences(ref string line, LineType lineType, bool isLocalDeclaration, StringBuilder output, List<string> lines, int lineIndex, ref int originalIndex, Dictionary<string, int> globalVariables, Dictionary<string, List<int>> variableUsage, bool isFirstPass, ConversionState state)
+	private static void ConvertMemberReferences(ref string line, LineType lineType, bool isLocalDeclaration, StringBuilder output, List<string> lines, int lineIndex, ref int originalIndex, Dictionary<string, int> tempRefCounts, Dictionary<string, List<int>> arraySizes, bool isFirstPass, ConversionState state)
 	{
-		MemberRegistry.Current.RenameMethodsInOuterType(ref line, TypeScope.Current.CurrentClassName(), globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
-		MemberRegistry.Current.ConvertConstructorCalls(ref line, TypeScope.Current.CurrentClassName(), TypeScope.Current.MemberNames, globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
-		MemberRegistry.Current.ConvertMethodAccesses(ref line, TypeScope.Current.CurrentClassName(), globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
-		MemberRegistry.Current.RenameMethodsInType(ref line, TypeScope.Current.CurrentClassName(), false, globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
+		MemberRegistry.Current.RenameMethodsInOuterType(ref line, TypeScope.Current.CurrentClassName(), tempRefCounts, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, arraySizes, isFirstPass, state);
+		MemberRegistry.Current.ConvertConstructorCalls(ref line, TypeScope.Current.CurrentClassName(), TypeScope.Current.MemberNames, tempRefCounts, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, arraySizes, isFirstPass, state);
+		MemberRegistry.Current.ConvertMethodAccesses(ref line, TypeScope.Current.CurrentClassName(), tempRefCounts, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, arraySizes, isFirstPass, state);
+		MemberRegistry.Current.RenameMethodsInType(ref line, TypeScope.Current.CurrentClassName(), false, tempRefCounts, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, arraySizes, isFirstPass, state);
 		if (TypeScope.Current.CurrentClassName().Length <= 0)
 		{
 			return;
@@ -1612,7 +1612,7 @@ internal static class ConversionPasses
 		}
 		foreach (string baseClassName in baseClassNames)
 		{
-			MemberRegistry.Current.RenameMethodsInType(ref line, baseClassName, true, globalVariables, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, variableUsage, isFirstPass, state);
+			MemberRegistry.Current.RenameMethodsInType(ref line, baseClassName, true, tempRefCounts, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, arraySizes, isFirstPass, state);
 		}
 	}
 
@@ -1970,19 +1970,19 @@ internal static class ConversionPasses
 		{
 			if (isConstructor)
 			{
-				ClassDefinition constructor = MemberRegistry.Current.Constructor;
+				ClassDefinition currentClass = MemberRegistry.Current.Constructor;
 				if (className.Length > 0)
 				{
 					// Constructors told apart by their argument counts get an __init__ that
 					// dispatches on the count; the others keep the note.
 					string initName = "", dispatcher = "";
-					bool dispatched = constructor != null && constructor.Count > 1 && MemberRegistry.Current.TryGetConstructorDispatch(LineTools.GetIndent(line), OutputFormat.IndentUnit, out initName, out dispatcher);
+					bool dispatched = currentClass != null && currentClass.Count > 1 && MemberRegistry.Current.TryGetConstructorDispatch(LineTools.GetIndent(line), OutputFormat.IndentUnit, out initName, out dispatcher);
 					if (dispatched)
 					{
 						output.Append(dispatcher);
 						line = LineTools.ReplaceWords(line, className, initName, false, true);
 					}
-					if (constructor != null && constructor.Count > 1 && !dispatched)
+					if (currentClass != null && currentClass.Count > 1 && !dispatched)
 					{
 						Notes.Add(ConversionNote.MultipleConstructors);
 					}
@@ -1992,18 +1992,18 @@ internal static class ConversionPasses
 				{
 					line = LineTools.ReplaceWords(line, state.CurrentMethodName, "__init__", false, true);
 				}
-				if (constructor != null && constructor.HasFieldInitializers)
+				if (currentClass != null && currentClass.HasFieldInitializers)
 				{
 					int insertIndex = CodeTools.NextNonEmptyLine(lines, lineIndex + 1);
 					string indent = LineTools.GetIndent(line);
 					// Each constructor gets the field initializers inline: the fields are
 					// only known once their declarations were converted, after the class
 					// header, so a shared initializer method is not written there.
-					if (constructor.Count >= 1)
+					if (currentClass.Count >= 1)
 					{
-						constructor.InsertInitializers(lines, ref insertIndex, indent);
+						currentClass.InsertInitializers(lines, ref insertIndex, indent);
 					}
-					else if (constructor.Count > 1 && CodeTools.NextNonEmptyLine(lines, insertIndex + 1) > -1)
+					else if (currentClass.Count > 1 && CodeTools.NextNonEmptyLine(lines, insertIndex + 1) > -1)
 					{
 						insertIndex++;
 						lines.Insert(insertIndex, indent + "this." + OutputFormat.InitializerMethodName + "();");
@@ -2262,8 +2262,8 @@ internal static class ConversionPasses
 		{
 			StatementConversion.HoistFieldDeclarations(lines, lineIndex, typeName, lineType == LineType.StructureHeader);
 		}
-		ClassDefinition constructor = MemberRegistry.Current.Constructor;
-		if (constructor != null && constructor.HasFieldInitializers)
+		ClassDefinition currentClass = MemberRegistry.Current.Constructor;
+		if (currentClass != null && currentClass.HasFieldInitializers)
 		{
 			int insertIndex = CodeTools.NextNonEmptyLine(lines, lineIndex + 1);
 			if (insertIndex <= -1 || !LineTools.HasAt(lines[insertIndex], 0, '{', true))
@@ -2277,7 +2277,7 @@ internal static class ConversionPasses
 			}
 			// With no constructor, a default one is created that holds the initializers. With
 			// several, a shared initializer method is added and each constructor calls it.
-			if (constructor.Count == 0)
+			if (currentClass.Count == 0)
 			{
 				insertIndex++;
 				lines.Insert(insertIndex, "");
@@ -2285,11 +2285,11 @@ internal static class ConversionPasses
 				lines.Insert(insertIndex, indent + TypeScope.Current.CurrentClassName() + "()");
 				insertIndex++;
 				lines.Insert(insertIndex, indent + "{");
-				constructor.InsertInitializers(lines, ref insertIndex, indent);
+				currentClass.InsertInitializers(lines, ref insertIndex, indent);
 				insertIndex++;
 				lines.Insert(insertIndex, indent + "}");
 			}
-			else if (constructor.Count > 1)
+			else if (currentClass.Count > 1)
 			{
 				insertIndex++;
 				lines.Insert(insertIndex, "");
@@ -2297,7 +2297,7 @@ internal static class ConversionPasses
 				lines.Insert(insertIndex, indent + "void " + OutputFormat.InitializerMethodName + "()");
 				insertIndex++;
 				lines.Insert(insertIndex, indent + "{");
-				constructor.InsertInitializers(lines, ref insertIndex, indent);
+				currentClass.InsertInitializers(lines, ref insertIndex, indent);
 				insertIndex++;
 				lines.Insert(insertIndex, indent + "}");
 			}
@@ -2308,7 +2308,7 @@ internal static class ConversionPasses
 	/// Handles braces, else, try, do and switch braces. handled means the line was used up;
 	/// isBlockLine with handled false means the rewritten line is still written.
 	/// </summary>
-	private static void ConvertBlockLine(ref string line, ConversionState state, out bool isBlockLine, out bool handled, bool isFragment, ref StringBuilder output, StringBuilder mainOutput, List<string> lines, int lineIndex, ref string comment, bool splitStatement, Dictionary<string, int> globalVariables, List<string> refArguments, List<string> methodDeclarations, List<string> pendingLines, ref int pendingIndex)
+	private static void ConvertBlockLine(ref string line, ConversionState state, out bool isBlockLine, out bool handled, bool isFragment, ref StringBuilder output, StringBuilder mainOutput, List<string> lines, int lineIndex, ref string comment, bool splitStatement, Dictionary<string, int> tempRefCounts, List<string> refArguments, List<string> methodDeclarations, List<string> pendingLines, ref int pendingIndex)
 	{
 		handled = false;
 		bool isTry;
@@ -2424,7 +2424,7 @@ internal static class ConversionPasses
 				}
 				else if (closedMethod)
 				{
-					ResetGlobalState(state, methodDeclarations, globalVariables, refArguments);
+					ResetGlobalState(state, methodDeclarations, tempRefCounts, refArguments);
 				}
 				if ((closedClass || closedNestedClass) && state.AccessStack.Count > 0)
 				{
@@ -2454,7 +2454,7 @@ internal static class ConversionPasses
 						MemberRegistry.Current.PopScope();
 					}
 					TypeScope.Current.ExitClass();
-					ResetGlobalState(state, methodDeclarations, globalVariables, refArguments);
+					ResetGlobalState(state, methodDeclarations, tempRefCounts, refArguments);
 				}
 				if (!isFragment)
 				{

@@ -94,11 +94,11 @@ internal static class LoopConverter
 		}
 		else if (step > 0 && comparison == "<=")
 		{
-			limitExpression = AddOne(limit, 1);
+			limitExpression = OffsetByOne(limit, 1);
 		}
 		else if (step < 0 && comparison == ">=")
 		{
-			limitExpression = AddOne(limit, -1);
+			limitExpression = OffsetByOne(limit, -1);
 		}
 		else
 		{
@@ -164,7 +164,7 @@ internal static class LoopConverter
 		}
 	}
 
-	private static string AddOne(string limit, int delta)
+	private static string OffsetByOne(string limit, int delta)
 	{
 		int number;
 		if (int.TryParse(limit, out number))

@@ -29,7 +29,7 @@ sealed class MemberRegistry : SymbolTableBase
 				return null;
 		}
 	}
-	public void AddMethod(String name, String typeName, bool isStatic, bool isConstructor, bool isGlobal, int minArgs, int maxArgs, List<ParameterInfo> parameters, bool isVariadic, String returnType, String returnTypeSuffix, String signature, bool isVirtual, bool isOverride, bool isConst, bool isInline, TypeCategory kind, bool isPrivate, bool isExternal, TemplateInfo declaredType, String aliasName, bool isTemplate, bool isDefaulted, bool isDeleted)
+	public void AddMethod(String name, String typeName, bool isStatic, bool isConstructor, bool isGlobal, int minArgs, int maxArgs, List<ParameterInfo> parameters, bool isVariadic, String returnType, String returnTypeSuffix, String signature, bool isVirtual, bool isProperty, bool isConst, bool isInline, TypeCategory kind, bool isPrivate, bool isExternal, TemplateInfo declaredType, String aliasName, bool isTemplate, bool isDefaulted, bool isDeleted)
 	{
 		// A global function named after its own type is not registered.
 		if (name == typeName && isGlobal)
@@ -83,12 +83,12 @@ sealed class MemberRegistry : SymbolTableBase
 			resolvedType = declaredType;
 		
 		// An empty newName means the member keeps its name.
-		MethodEntry method = new MethodEntry(name, ownerName, typeKey, isStatic, isConstructor, isGlobal, minArgs, maxArgs, parameters, isVariadic, returnType, returnTypeSuffix, signature, isVirtual, isOverride, isConst, isInline, kind, resolvedType, isPrivate, conflict, newName, isTemplate, isDefaulted);
+		MethodEntry method = new MethodEntry(name, ownerName, typeKey, isStatic, isConstructor, isGlobal, minArgs, maxArgs, parameters, isVariadic, returnType, returnTypeSuffix, signature, isVirtual, isProperty, isConst, isInline, kind, resolvedType, isPrivate, conflict, newName, isTemplate, isDefaulted);
 		// A method named after its type is a constructor; the type's record counts them, and a
 		// declspec property is listed with the type's properties.
 		if (name == ownerName)
 			RecordConstructor(typeKey, parameters);
-		else if (isOverride)
+		else if (isProperty)
 			AddProperty(typeKey, name);
 		// External methods are only looked up by name and never listed under a type key, so the
 		// per-type rename passes skip them.
@@ -106,7 +106,7 @@ sealed class MemberRegistry : SymbolTableBase
 			MethodEntry aliasMethod;
 			List<MethodEntry> aliasList;
 			if (aliasName.Length > 0) {
-				aliasMethod = new MethodEntry(aliasName, ownerName, typeKey, isStatic, isConstructor, isGlobal, minArgs, maxArgs, parameters, isVariadic, returnType, returnTypeSuffix, signature, isVirtual, isOverride, isConst, isInline, kind, resolvedType, isPrivate, conflict, newName, isTemplate, isDefaulted);
+				aliasMethod = new MethodEntry(aliasName, ownerName, typeKey, isStatic, isConstructor, isGlobal, minArgs, maxArgs, parameters, isVariadic, returnType, returnTypeSuffix, signature, isVirtual, isProperty, isConst, isInline, kind, resolvedType, isPrivate, conflict, newName, isTemplate, isDefaulted);
 				if (!MethodsByType.ContainsKey(typeKey))
 					MethodsByType.Add(typeKey, new List<MethodEntry>());
 				MethodsByType[typeKey].Add(aliasMethod);
@@ -125,10 +125,10 @@ sealed class MemberRegistry : SymbolTableBase
 		}
 	}
 	/// <summary>
-	/// Renames, within code, every method registered for the current type key; offset and output
+	/// Renames, within code, every method registered for the current type key; lineIndex and output
 	/// are passed through to each entry.
 	/// </summary>
-	public void RenameMethodsInType(ref String code, String typeName, bool useTypeNameAsKey, Dictionary<String, int> usedNames, StringBuilder output, List<String> imports, ref int offset, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionPasses.ConversionState phase)
+	public void RenameMethodsInType(ref String code, String typeName, bool useTypeNameAsKey, Dictionary<String, int> usedNames, StringBuilder output, List<String> lines, ref int lineIndex, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionPasses.ConversionState state)
 	{
 		if (MethodsByType.Count == 0)
 			return;
@@ -159,13 +159,13 @@ sealed class MemberRegistry : SymbolTableBase
 		List<MethodEntry> methods;
 		if (MethodsByType.TryGetValue(typeKey, out methods))
 			foreach (MethodEntry method in methods)
-				method.ConvertClassLevelCalls(ref code, ownerName, output, imports, ref offset, inStaticContext, headerOnly, usedNames, positions, phase);
+				method.ConvertClassLevelCalls(ref code, ownerName, output, lines, ref lineIndex, inStaticContext, headerOnly, usedNames, positions, state);
 	}
 	/// <summary>
 	/// For a nested type, also applies renames registered on its enclosing type. The outer path is
 	/// the current path without its last segment, so "A.B.C" gives "A.B".
 	/// </summary>
-	public void RenameMethodsInOuterType(ref String code, String typeName, Dictionary<String, int> usedNames, StringBuilder output, List<String> imports, ref int offset, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionPasses.ConversionState phase)
+	public void RenameMethodsInOuterType(ref String code, String typeName, Dictionary<String, int> usedNames, StringBuilder output, List<String> lines, ref int lineIndex, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionPasses.ConversionState state)
 	{
 		if (MethodsByType.Count == 0)
 			return;
@@ -182,14 +182,14 @@ sealed class MemberRegistry : SymbolTableBase
 			List<MethodEntry> methods;
 			if (MethodsByType.TryGetValue(outerTypePath, out methods))
 				foreach (MethodEntry method in methods)
-					method.ConvertCalls(ref code, outerTypePath, typeName, output, imports, ref offset, inStaticContext, headerOnly, usedNames, positions, phase);
+					method.ConvertCalls(ref code, outerTypePath, typeName, output, lines, ref lineIndex, inStaticContext, headerOnly, usedNames, positions, state);
 		}
 	}
 	/// <summary>
 	/// Rewrites this(...) and base(...) constructor chaining and every "new" expression, in that
 	/// order, using the registered constructors.
 	/// </summary>
-	public void ConvertConstructorCalls(ref String code, String typeName, List<BaseClass> baseTypes, Dictionary<String, int> usedNames, StringBuilder output, List<String> imports, ref int offset, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionPasses.ConversionState phase)
+	public void ConvertConstructorCalls(ref String code, String typeName, List<BaseClass> baseTypes, Dictionary<String, int> usedNames, StringBuilder output, List<String> lines, ref int lineIndex, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionPasses.ConversionState state)
 	{
 		String typeKey, ownerName;
 		
@@ -213,7 +213,7 @@ sealed class MemberRegistry : SymbolTableBase
 			List<MethodEntry> methods;
 			if (thisCallIndex > -1 && MethodsByType.TryGetValue(typeKey, out methods))
 				foreach (MethodEntry method in methods)
-					if (method.IsEnabled && method.ConvertSelfCall(ref code, thisCallIndex, ownerName, output, imports, ref offset, inStaticContext, headerOnly, usedNames, positions, phase))
+					if (method.IsEnabled && method.ConvertSelfCall(ref code, thisCallIndex, ownerName, output, lines, ref lineIndex, inStaticContext, headerOnly, usedNames, positions, state))
 						break;
 		}
 		
@@ -226,7 +226,7 @@ sealed class MemberRegistry : SymbolTableBase
 					List<MethodEntry> baseMethods;
 					if (MethodsByName.TryGetValue(baseType.Name, out baseMethods))
 						foreach (MethodEntry baseMethod in baseMethods)
-							if (baseMethod.IsEnabled && baseMethod.ConvertSuperCall(ref code, baseCallIndex, ownerName, baseType.Name, output, imports, ref offset, inStaticContext, headerOnly, usedNames, positions, phase))
+							if (baseMethod.IsEnabled && baseMethod.ConvertSuperCall(ref code, baseCallIndex, ownerName, baseType.Name, output, lines, ref lineIndex, inStaticContext, headerOnly, usedNames, positions, state))
 								break;
 				}
 		}
@@ -262,7 +262,7 @@ sealed class MemberRegistry : SymbolTableBase
 									
 									// The first successful conversion ends the search for this
 									// "new" expression.
-									if (isVisible.Value && constructor.ConvertCreation(ref code, normalizedType, typeStart, ownerName, output, imports, ref offset, inStaticContext, headerOnly, usedNames, positions, phase)) {
+									if (isVisible.Value && constructor.ConvertCreation(ref code, normalizedType, typeStart, ownerName, output, lines, ref lineIndex, inStaticContext, headerOnly, usedNames, positions, state)) {
 										converted = true;
 										break;
 									}
@@ -280,7 +280,7 @@ sealed class MemberRegistry : SymbolTableBase
 	/// Walks every '.' in code and rewrites the member after it when it names a registered method;
 	/// this. and base. accesses are left alone.
 	/// </summary>
-	public void ConvertMethodAccesses(ref String code, String typeName, Dictionary<String, int> usedNames, StringBuilder output, List<String> imports, ref int offset, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionPasses.ConversionState phase)
+	public void ConvertMethodAccesses(ref String code, String typeName, Dictionary<String, int> usedNames, StringBuilder output, List<String> lines, ref int lineIndex, bool inStaticContext, Dictionary<String, List<int>> positions, bool headerOnly, ConversionPasses.ConversionState state)
 	{
 		if (MethodsByName.Count == 0)
 			return;
@@ -306,7 +306,7 @@ sealed class MemberRegistry : SymbolTableBase
 			List<MethodEntry> methods;
 			if (memberName.Length > 0 && !IsWordEndingAt(code, dotIndex - 1, ThisKeyword) && !IsWordEndingAt(code, dotIndex - 1, Keywords.Base) && MethodsByName.TryGetValue(memberName, out methods))
 				foreach (MethodEntry method in methods)
-					if (method.ConvertGlobalCall(ref code, ref memberStart, ownerName, output, imports, ref offset, inStaticContext, headerOnly, usedNames, positions, phase)) {
+					if (method.ConvertGlobalCall(ref code, ref memberStart, ownerName, output, lines, ref lineIndex, inStaticContext, headerOnly, usedNames, positions, state)) {
 						// Moves the scan to where the conversion left memberStart, so rewritten
 						// text is not matched again.
 						dotIndex = memberStart;
@@ -498,7 +498,7 @@ sealed class MemberRegistry : SymbolTableBase
 	{
 		pendingNames.Add(name);
 	}
-	public void RenameFieldsInType(ref String code, String typeName, bool useTypeNameAsKey, List<String> imports, ref int offset, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionPasses.ConversionState phase)
+	public void RenameFieldsInType(ref String code, String typeName, bool useTypeNameAsKey, List<String> lines, ref int lineIndex, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionPasses.ConversionState state)
 	{
 		if (FieldsByType.Count == 0)
 			return;
@@ -527,9 +527,9 @@ sealed class MemberRegistry : SymbolTableBase
 		List<VariableEntry> fields;
 		if (FieldsByType.TryGetValue(typeKey, out fields))
 			foreach (VariableEntry field in fields)
-				field.ConvertClassLevelReferences(ref code, ownerName, imports, ref offset, output, inStaticContext, headerOnly, phase);
+				field.ConvertClassLevelReferences(ref code, ownerName, lines, ref lineIndex, output, inStaticContext, headerOnly, state);
 	}
-	public void RenameFieldsInOuterType(ref String code, String typeName, List<String> imports, ref int offset, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionPasses.ConversionState phase)
+	public void RenameFieldsInOuterType(ref String code, String typeName, List<String> lines, ref int lineIndex, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionPasses.ConversionState state)
 	{
 		if (FieldsByType.Count == 0)
 			return;
@@ -545,15 +545,15 @@ sealed class MemberRegistry : SymbolTableBase
 			List<VariableEntry> fields;
 			if (FieldsByType.TryGetValue(outerTypePath, out fields))
 				foreach (VariableEntry field in fields)
-					field.ConvertStaticOrGlobalReferences(ref code, outerTypePath, typeName, imports, ref offset, output, inStaticContext, headerOnly, phase);
+					field.ConvertStaticOrGlobalReferences(ref code, outerTypePath, typeName, lines, ref lineIndex, output, inStaticContext, headerOnly, state);
 		}
 	}
-	public void RenameLocals(ref String code, List<String> imports, ref int offset, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionPasses.ConversionState phase)
+	public void RenameLocals(ref String code, List<String> lines, ref int lineIndex, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionPasses.ConversionState state)
 	{
 		foreach (VariableEntry local in Locals)
-			local.ConvertLocalReferences(ref code, imports, ref offset, output, inStaticContext, headerOnly, phase);
+			local.ConvertLocalReferences(ref code, lines, ref lineIndex, output, inStaticContext, headerOnly, state);
 	}
-	public void ConvertFieldAccesses(ref String code, String typeName, List<String> imports, ref int offset, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionPasses.ConversionState phase)
+	public void ConvertFieldAccesses(ref String code, String typeName, List<String> lines, ref int lineIndex, StringBuilder output, bool inStaticContext, bool headerOnly, ConversionPasses.ConversionState state)
 	{
 		if (FieldsByName.Count == 0)
 			return;
@@ -579,7 +579,7 @@ sealed class MemberRegistry : SymbolTableBase
 			List<VariableEntry> fields;
 			if (memberName.Length > 0 && !IsWordEndingAt(code, dotIndex - 1, ThisKeyword) && !IsWordEndingAt(code, dotIndex - 1, Keywords.Base) && FieldsByName.TryGetValue(memberName, out fields))
 				foreach (VariableEntry field in fields)
-					if (field.ConvertGlobalReference(ref code, ref memberStart, ownerName, imports, ref offset, output, inStaticContext, headerOnly, phase)) {
+					if (field.ConvertGlobalReference(ref code, ref memberStart, ownerName, lines, ref lineIndex, output, inStaticContext, headerOnly, state)) {
 						dotIndex = memberStart;
 						break;
 					}

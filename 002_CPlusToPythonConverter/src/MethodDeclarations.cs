@@ -66,7 +66,7 @@ internal static class MethodDeclarations
 	/// "int add(int, int);" inside a function body: the line becomes empty. Calls of the function
 	/// and any other statement are left alone.
 	/// </summary>
-	public static void ConvertParameterUse(ref string line, string methodName, List<string> declarations)
+	public static void DropRedeclaration(ref string line, string methodName, List<string> declarations)
 	{
 		if (declarations.Count == 0)
 		{
