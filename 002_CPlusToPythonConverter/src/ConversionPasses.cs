@@ -843,8 +843,7 @@ internal static class ConversionPasses
 				if (BraceTools.IsMethodStart(line, lines, lineIndex))
 				{
 					state.InCodeBlock = true;
-					BlockType blockType = BlockType.MethodBlock;
-					state.Blocks.Push(new Block(blockType));
+					state.Blocks.Push(new Block(BlockType.MethodBlock));
 					Notes.Add(ConversionNote.MethodFormatNotRecognized);
 					return LineAction.Write;
 				}
@@ -1533,9 +1532,9 @@ internal static class ConversionPasses
 				}
 				// The global-scope class name from the first pass is renamed to Globals. The
 				// length test only skips lines too short to hold the name.
-				if (line.IndexOf('.') > -1 && line.Length > "DorbevoGlobalScope".Length)
+				if (line.IndexOf('.') > -1 && line.Length > GlobalScope.GlobalMembersClassName.Length)
 				{
-					line = LineTools.ReplaceWords(line, "DorbevoGlobalScope.", "Globals.", true, true);
+					line = LineTools.ReplaceWords(line, GlobalScope.GlobalMembersClassName + ".", "Globals.", true, true);
 				}
 				DeclarationConverter.DecodeRawStrings(ref line);
 				if (output.Length == 0)
@@ -1777,8 +1776,7 @@ internal static class ConversionPasses
 		if (!isFunctionPointer && !isDeclaration)
 		{
 			state.InCodeBlock = true;
-			BlockType blockType = BlockType.MethodBlock;
-			state.Blocks.Push(new Block(blockType));
+			state.Blocks.Push(new Block(BlockType.MethodBlock));
 		}
 		// Prototypes return early. A missing implementation leaves a marker in the commented-out
 		// line that the final pass uses to find the body.
@@ -2189,7 +2187,7 @@ internal static class ConversionPasses
 		StatementConversion.RemoveFinal(ref line);
 		bool isAbstract;
 		// A trailing abstract modifier is moved in front of the class keyword, so isAbstract is
-		// recorded before line 1918 strips the word.
+		// recorded before the word is stripped below.
 		if (LineTools.IndexOfCode(line, " " + Keywords.Abstract, 0, false, true) > -1)
 		{
 			line = LineTools.ReplaceOnce(line, " " + Keywords.Abstract, "", false, false, true);

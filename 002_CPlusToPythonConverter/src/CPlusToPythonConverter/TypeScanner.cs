@@ -105,7 +105,7 @@ namespace CPlusToPythonConverter
                             {
                                 EnterType(line, lineType, pass);
                                 pendingType = true;
-                                access = lineType == LineType.ClassHeader ? "private" : Keywords.Public;
+                                access = lineType == LineType.ClassHeader ? Keywords.Private : Keywords.Public;
                             }
                             break;
 
@@ -230,7 +230,7 @@ namespace CPlusToPythonConverter
                 int open = line.IndexOf('(');
                 int close = open > -1 ? Parentheses.FindClosing(line, open) : -1;
                 string parameters = close > open ? line.Substring(open + 1, close - open - 1).Trim() : "";
-                string[] parameterList = parameters.Length == 0 || parameters == "void" ? new string[0] : LineTools.SplitOutsideBrackets(parameters, ',', true);
+                string[] parameterList = parameters.Length == 0 || parameters == Keywords.EmptyParameterList ? new string[0] : LineTools.SplitOutsideBrackets(parameters, ',', true);
                 int minParameters = 0;
 
                 while (minParameters < parameterList.Length && !parameterList[minParameters].Contains("="))
