@@ -310,7 +310,7 @@ internal static class LineClassifier
 		}
 		int parenthesis = LineTools.IndexOfCode(code, "(", 0, true, true);
 		int equals = LineTools.IndexOfCode(code, "=", 0, true, true);
-		bool isOperator = LineTools.IndexOfWord(code, "operator", 0, true) > -1;
+		bool isOperator = LineTools.IndexOfWord(code, Keywords.Operator, 0, true) > -1;
 		if (parenthesis > -1 && (isOperator || equals == -1 || equals > parenthesis))
 		{
 			if (TextTools.RemoveSpaces(code).EndsWith("=0;") || TextTools.RemoveSpaces(code).EndsWith("=0"))
@@ -610,10 +610,10 @@ internal static class LineClassifier
 	public static string GetMethodName(string line)
 	{
 		string code = line.Trim();
-		int operatorIndex = LineTools.IndexOfWord(code, "operator", 0, true);
+		int operatorIndex = LineTools.IndexOfWord(code, Keywords.Operator, 0, true);
 		if (operatorIndex > -1)
 		{
-			string symbol = code.Substring(operatorIndex + "operator".Length).TrimStart();
+			string symbol = code.Substring(operatorIndex + Keywords.Operator.Length).TrimStart();
 			if (symbol.StartsWith("()"))
 			{
 				return "operator ()";
@@ -781,9 +781,9 @@ internal static class LineClassifier
 	/// <summary>
 	/// Recognises lines that only shape blocks: "{", "}" (also "};" and "} name;"), "else",
 	/// "try", "do", and "break;", which ConvertBlockLine drops when it ends a case directly inside
-	/// a switch (the isSwitchBrace slot). Inside an enum only the braces count.
+	/// a switch (the isSwitchBreak slot). Inside an enum only the braces count.
 	/// </summary>
-	public static void ClassifyBlockLine(string line, bool inEnum, out bool isBlockLine, out bool isTry, out bool isElse, out bool isDo, out bool isSwitchBrace, out bool isOpeningBrace, out bool isClosingBrace)
+	public static void ClassifyBlockLine(string line, bool inEnum, out bool isBlockLine, out bool isTry, out bool isElse, out bool isDo, out bool isSwitchBreak, out bool isOpeningBrace, out bool isClosingBrace)
 	{
 		string code = line.Trim();
 		isOpeningBrace = code == "{";
@@ -791,8 +791,8 @@ internal static class LineClassifier
 		isTry = !inEnum && (code == "try" || code == "__try");
 		isElse = !inEnum && code == "else";
 		isDo = !inEnum && code == "do";
-		isSwitchBrace = !inEnum && TextTools.RemoveSpaces(code) == "break;";
-		isBlockLine = isOpeningBrace || isClosingBrace || isTry || isElse || isDo || isSwitchBrace;
+		isSwitchBreak = !inEnum && TextTools.RemoveSpaces(code) == "break;";
+		isBlockLine = isOpeningBrace || isClosingBrace || isTry || isElse || isDo || isSwitchBreak;
 	}
 
 	/// <summary>
@@ -897,7 +897,7 @@ internal static class LineClassifier
 	private static bool IsMethodHeaderText(string code, string className)
 	{
 		string name = GetMethodName(code);
-		if (name.StartsWith("~") || name.StartsWith("operator") || (className.Length > 0 && name == className))
+		if (name.StartsWith("~") || name.StartsWith(Keywords.Operator) || (className.Length > 0 && name == className))
 		{
 			return true;
 		}
