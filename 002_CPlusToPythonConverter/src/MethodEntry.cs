@@ -10,12 +10,12 @@ internal sealed class MethodEntry : CallableInfo
 	public string ConvertedName {get; private set;}
 
 	public MethodEntry(string name, string className,
-        string classNamespace, bool isStatic, bool isConst, bool isGlobal, int startLine, int endLine,
-		System.Collections.Generic.List<ParameterInfo> parameters, bool typeIsArray, string typeName, string typeArguments,
-        string typeSuffix, bool hasDataType, bool isTemplate, bool typeIsConst, bool typeIsPointer,
-        TypeCategory typeCategory, TemplateInfo modifiers,
+        string typeKey, bool isStatic, bool isConst, bool isGlobal, int minimumArgumentCount, int maximumArgumentCount,
+		System.Collections.Generic.List<ParameterInfo> parameters, bool typeIsStringLike, string typeName, string typeArguments,
+        string typeSuffix, bool hasDataType, bool isProperty, bool typeIsPointer, bool typeIsReference,
+        TypeCategory typeCategory, TemplateInfo templateInfo,
         bool typeIsDeduced, NameConflict nameConflict, string convertedName, bool isVirtual, bool isPureVirtual)
-        : base(name, isGlobal, isStatic, isConst, className, classNamespace, hasDataType, name == className, isTemplate, startLine, endLine, parameters)
+        : base(name, isGlobal, isStatic, isConst, className, typeKey, hasDataType, name == className, isProperty, minimumArgumentCount, maximumArgumentCount, parameters)
     {
         // The trimmed source line being read is captured when the function is recorded.
         SourceLine = App.CurrentLine.Trim();
@@ -27,8 +27,8 @@ internal sealed class MethodEntry : CallableInfo
 		// is given.
 		if (hasDataType || (IsProperty && typeName.Length > 0))
 		{
-            DataType = new CastInfo(typeName, typeIsConst, typeIsPointer, typeCategory, typeIsArray,
-                typeArguments, typeSuffix, modifiers, typeIsDeduced);
+            DataType = new CastInfo(typeName, typeIsPointer, typeIsReference, typeCategory, typeIsStringLike,
+                typeArguments, typeSuffix, templateInfo, typeIsDeduced);
 		}
     }
 
