@@ -113,9 +113,8 @@ internal static class HelperClasses
                 if (_helpers[helper].IsUsed)
                 {
                     string path = destinationPath + Path.DirectorySeparatorChar + _helpers[helper].FileName;
-                    string helperFileOutput = _helpers[helper].Text;
 
-                    File.WriteAllText(path, helperFileOutput, new UTF8Encoding(false));
+                    File.WriteAllText(path, _helpers[helper].Text, new UTF8Encoding(false));
                 }
             }
         }

@@ -311,14 +311,14 @@ internal static class ImplementationTools
             iLine++;
             lines.Insert(iLine, "");
 
-            string[] parenEnding = null;
+            string[] namespaceEnding = null;
             string spacesForPathNamespace = "";
             string spacesForNestedNamespace;
 
             if (path.Length > 0)
             {
                 string[] pathSegments = path.Split(new char[] { '.' });
-                parenEnding = new string[pathSegments.Length];
+                namespaceEnding = new string[pathSegments.Length];
 
                 for (int i = 0; i < pathSegments.Length; i++)
                 {
@@ -337,7 +337,7 @@ internal static class ImplementationTools
                     iLine++;
                     lines.Insert(iLine, spaces + "{");
 
-                    parenEnding[i] = spaces + "}";
+                    namespaceEnding[i] = spaces + "}";
 
                     spacesForPathNamespace = spaces;
                 }
@@ -360,12 +360,12 @@ internal static class ImplementationTools
             iLine++;
             lines.Insert(iLine, spacesForNestedNamespace + "}");
 
-            if (parenEnding != null)
+            if (namespaceEnding != null)
             {
-                for (int i = parenEnding.Length - 1; i >= 0; i--)
+                for (int i = namespaceEnding.Length - 1; i >= 0; i--)
                 {
                     iLine++;
-                    lines.Insert(iLine, parenEnding[i]);
+                    lines.Insert(iLine, namespaceEnding[i]);
                 }
             }
         }
@@ -568,11 +568,11 @@ internal static class ImplementationTools
             {
                 // Throws if functionLines is empty. ExtractMethod is relied on to return at least
                 // one line.
-                bool indent = !TextTools.StartsWith(functionLines[0], " ");
+                bool needsIndent = !TextTools.StartsWith(functionLines[0], " ");
                 foreach (string line in functionLines)
                 {
                     iLine++;
-                    lines.Insert(iLine, (indent ? OutputFormat.IndentUnit : "") + line);
+                    lines.Insert(iLine, (needsIndent ? OutputFormat.IndentUnit : "") + line);
                 }
                 return true;
             }
@@ -581,11 +581,11 @@ internal static class ImplementationTools
 
         public void Output(string prefix, List<string> lines, ref int iLine)
         {
-            bool indent = !TextTools.StartsWith(functionLines[0], " ");
+            bool needsIndent = !TextTools.StartsWith(functionLines[0], " ");
             foreach (string line in functionLines)
             {
                 iLine++;
-                lines.Insert(iLine, prefix + (indent ? OutputFormat.IndentUnit : "") + line);
+                lines.Insert(iLine, prefix + (needsIndent ? OutputFormat.IndentUnit : "") + line);
             }
         }
 

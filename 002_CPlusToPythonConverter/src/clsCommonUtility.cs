@@ -80,7 +80,7 @@ internal static class clsCommonUtility
     /// wrapped in Optional unless the outer-level-only option limits it. A non-empty typeSuffix
     /// adds a List layer. The typing names used are recorded in TypingImports only when context is non-null.
     /// </summary>
-    internal static string CheckForNullableType(string typeArg, string argValue, string typeSuffix, ConversionPasses.ConversionState context, bool isValueType = false)
+    internal static string CheckForNullableType(string typeArg, string typeArguments, string typeSuffix, ConversionPasses.ConversionState context, bool isValueType = false)
     {
         bool nullableCheckOnly = true;
         var replacement = "";
@@ -106,9 +106,9 @@ internal static class clsCommonUtility
                 break;
             default:
                 string typeArgsString = "";
-                if (argValue.Length > 0)
+                if (typeArguments.Length > 0)
                 {
-                    List<string> typeArgContents = GetContentsWithinOutermostBrackets(argValue);
+                    List<string> typeArgContents = GetContentsWithinOutermostBrackets(typeArguments);
                     for (int typeArgIndex = 0; typeArgIndex < typeArgContents.Count; ++typeArgIndex)
                     {
                         if (typeArgIndex > 0)
