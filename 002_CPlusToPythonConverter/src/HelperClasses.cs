@@ -85,10 +85,10 @@ internal static class HelperClasses
             {
                 if (_helpers[helper].IsUsed)
                 {
-                    string trailingComments = Environment.NewLine + Environment.NewLine + "# Helper class added by " + App.ProductName + ":";
-                    trailingComments += Environment.NewLine + Environment.NewLine + _helpers[helper].Text;
+                    string helperBlock = Environment.NewLine + Environment.NewLine + "# Helper class added by " + App.ProductName + ":";
+                    helperBlock += Environment.NewLine + Environment.NewLine + _helpers[helper].Text;
 
-                    code += trailingComments;
+                    code += helperBlock;
 
                     // Clearing here means WriteHelperFiles and AnyUsed no longer see this helper
                     // after it has been appended.

@@ -122,14 +122,14 @@ internal static class ImplementationTools
                 if (classes.ContainsKey(className))
                 {
                     bool foundFunction = false;
-                    for (int p = 0; p < classes[className].Count; p++)
+                    for (int i = 0; i < classes[className].Count; i++)
                     {
-                        if (classes[className][p].TryInsert(functionDefinition, lines, ref iLine))
+                        if (classes[className][i].TryInsert(functionDefinition, lines, ref iLine))
                         {
                             // Removing during the index loop is only safe because the loop breaks
                             // right after. The class key is dropped once empty so
                             // HasOrphanedImplementations turns false.
-                            classes[className].RemoveAt(p);
+                            classes[className].RemoveAt(i);
                             if (classes[className].Count == 0)
                             {
                                 classes.Remove(className);
