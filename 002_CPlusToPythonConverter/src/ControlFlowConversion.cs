@@ -78,12 +78,12 @@ internal static class ControlFlowConversion
 	/// <summary>
 	/// Rewrites "for (init; condition; increment)" as "while condition:". The converted init
 	/// statements are written to output before the loop. The converted increment comes back in
-	/// condition, as lines ("\r\n" + body indent + statement) to be written where the loop body
+	/// incrementLines, as lines ("\r\n" + body indent + statement) to be written where the loop body
 	/// ends and before a continue.
 	/// </summary>
-	public static void ConvertWhileCondition(ref string line, StringBuilder output, int depth, out string condition)
+	public static void ConvertWhileCondition(ref string line, StringBuilder output, int depth, out string incrementLines)
 	{
-		condition = "";
+		incrementLines = "";
 		string indent = LineTools.GetIndent(line);
 		if (indent.Length == 0 && depth > 0 && line.Trim().Length > 0)
 		{
@@ -132,7 +132,7 @@ internal static class ControlFlowConversion
 			{
 				foreach (string convertedLine in ConvertedLines(statement))
 				{
-					condition += "\r\n" + extra + indent + OutputFormat.IndentUnit + convertedLine;
+					incrementLines += "\r\n" + extra + indent + OutputFormat.IndentUnit + convertedLine;
 				}
 			}
 		}
@@ -397,16 +397,16 @@ internal static class ControlFlowConversion
 	}
 
 	/// <summary>
-	/// On the tail line of a do-while, returns in conditionCode the statement that follows
+	/// On the tail line of a do-while, returns in trailingStatement the statement that follows
 	/// "while (...);" on the same source line, to be converted after the tail. Otherwise it moves
 	/// an assignment out of an if, elif or while condition (when no assignment expression was
 	/// made): before an if it is written to output; an elif becomes "else:" holding the
 	/// assignment and a nested if (convertedToElse); a while becomes "while true:" whose body
 	/// starts with the assignment and a break test.
 	/// </summary>
-	public static void ConvertConditionalAssignment(ref string line, List<string> lines, int lineIndex, StringBuilder output, bool isDoWhileEnd, out string conditionCode, out bool convertedToElse, string extraIndent)
+	public static void ConvertConditionalAssignment(ref string line, List<string> lines, int lineIndex, StringBuilder output, bool isDoWhileEnd, out string trailingStatement, out bool convertedToElse, string extraIndent)
 	{
-		conditionCode = "";
+		trailingStatement = "";
 		convertedToElse = false;
 		if (isDoWhileEnd)
 		{
@@ -422,7 +422,7 @@ internal static class ControlFlowConversion
 						string rest = source.Substring(close + 1).Trim();
 						if (rest.StartsWith(";"))
 						{
-							conditionCode = rest.Substring(1).Trim();
+							trailingStatement = rest.Substring(1).Trim();
 						}
 					}
 				}

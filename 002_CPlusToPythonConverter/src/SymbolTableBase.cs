@@ -532,7 +532,7 @@ internal abstract class SymbolTableBase
 		int open = header.IndexOf('(');
 		int close = open > -1 ? Parentheses.FindClosing(header, open) : -1;
 		string list = close > open ? header.Substring(open + 1, close - open - 1).Trim() : "";
-		if (list.Length == 0 || list == "void")
+		if (list.Length == 0 || list == Keywords.EmptyParameterList)
 			return new string[0];
 		string[] parameters = LineTools.SplitOutsideBrackets(list, ',', true);
 		for (int i = 0; i < parameters.Length; i++)
@@ -565,7 +565,7 @@ internal abstract class SymbolTableBase
 		if (index < 0 && close > open)
 		{
 			string parameterList = line.Substring(open + 1, close - open - 1).Trim();
-			string[] parameters = parameterList.Length == 0 || parameterList == "void" ? new string[0] : LineTools.SplitOutsideBrackets(parameterList, ',', true);
+			string[] parameters = parameterList.Length == 0 || parameterList == Keywords.EmptyParameterList ? new string[0] : LineTools.SplitOutsideBrackets(parameterList, ',', true);
 			int required = Array.FindAll(parameters, p => p.IndexOf('=') < 0).Length;
 			index = constructors.FindIndex(m => m.MinimumArgumentCount == required && m.MaximumArgumentCount == parameters.Length);
 		}
@@ -581,8 +581,8 @@ internal abstract class SymbolTableBase
 		dispatcher = "\r\n" + indent + "def __init__(self, *args):";
 		for (int i = 0; i < constructors.Count; i++)
 		{
-			MethodEntry c = constructors[i];
-			string test = c.MinimumArgumentCount == c.MaximumArgumentCount ? "len(args) == " + c.MinimumArgumentCount : c.MaximumArgumentCount == int.MaxValue ? "len(args) >= " + c.MinimumArgumentCount : c.MinimumArgumentCount + " <= len(args) <= " + c.MaximumArgumentCount;
+			MethodEntry constructor = constructors[i];
+			string test = constructor.MinimumArgumentCount == constructor.MaximumArgumentCount ? "len(args) == " + constructor.MinimumArgumentCount : constructor.MaximumArgumentCount == int.MaxValue ? "len(args) >= " + constructor.MinimumArgumentCount : constructor.MinimumArgumentCount + " <= len(args) <= " + constructor.MaximumArgumentCount;
 			dispatcher += "\r\n" + indent + indentUnit + (i == 0 ? "if " : "elif ") + test + ":\r\n" + indent + indentUnit + indentUnit + "self._init_" + (i + 1) + "(*args)";
 		}
 		dispatcher += "\r\n";
