@@ -25,9 +25,9 @@ internal sealed class ClassDefinition : TypeDefinition
 	{
 	}
 
-	public void AddInitializer(string field)
+	public void AddInitializer(string initializer)
 	{
-		this.InstanceFields.Add(field);
+		this.InstanceFields.Add(initializer);
 	}
 
 	public bool HasFieldInitializers
@@ -46,10 +46,10 @@ internal sealed class ClassDefinition : TypeDefinition
 	{
 		lineIndex++;
 		lines.Insert(lineIndex, indent + "// instance fields found by C++ to Python Converter:");
-		foreach (string fieldName in this.InstanceFields)
+		foreach (string initializer in this.InstanceFields)
 		{
 			lineIndex++;
-			lines.Insert(lineIndex, indent + fieldName);
+			lines.Insert(lineIndex, indent + initializer);
 		}
 		lineIndex++;
 		lines.Insert(lineIndex, "");
@@ -109,15 +109,15 @@ internal sealed class ClassDefinition : TypeDefinition
 						}
 					}
 
-					string paramNoValue = parameters[i].TrimStart().TrimEnd('*', '&', ' ');
+					string trimmedParam = parameters[i].TrimStart().TrimEnd('*', '&', ' ');
 
 					// A parameter with no space, or one containing '>', is taken to have no name,
 					// so a generated one is used: "int, char*" becomes "p1, p2".
-					if (paramNoValue.IndexOf(' ') == -1 || paramNoValue.IndexOf('>') > -1)
+					if (trimmedParam.IndexOf(' ') == -1 || trimmedParam.IndexOf('>') > -1)
 					{
 						// A variadic "..." is not counted and goes on to the name parser instead
 						// of getting a generated name.
-						if (paramNoValue != "...")
+						if (trimmedParam != "...")
 						{
 							paramNameCounter++;
 							newText += "p" + paramNameCounter;
@@ -125,8 +125,8 @@ internal sealed class ClassDefinition : TypeDefinition
 						}
 					}
 
-					string newParamType = IdentifierTools.LastWord(parameters[i].Trim(), -1);
-					newText += newParamType;
+					string paramName = IdentifierTools.LastWord(parameters[i].Trim(), -1);
+					newText += paramName;
 				}
 			}
 
@@ -136,10 +136,10 @@ internal sealed class ClassDefinition : TypeDefinition
 
 	public void AddOperatorMethod(string declaration)
 	{
-		OperatorType fmpOp = OperatorConversion.Classify(declaration);
+		OperatorType operatorType = OperatorConversion.Classify(declaration);
 		// Operators that are not converted are dropped, except that assignment is still recorded
 		// as a flag.
-		if (fmpOp == OperatorType.OpNotConverted)
+		if (operatorType == OperatorType.OpNotConverted)
 		{
 			if (declaration.Replace(" ", "").IndexOf("operator=") > -1)
 			{
@@ -148,22 +148,22 @@ internal sealed class ClassDefinition : TypeDefinition
 		}
 		else
 		{
-			if (fmpOp == OperatorType.OpFunctorMethod)
+			if (operatorType == OperatorType.OpFunctorMethod)
 			{
 				this.HasFunctorMethod = true;
 			}
-			else if (fmpOp == OperatorType.OpLogicalNot)
+			else if (operatorType == OperatorType.OpLogicalNot)
 			{
 				this.HasLogicalNotOperator = true;
 			}
-			else if (fmpOp == OperatorType.OpIndirection)
+			else if (operatorType == OperatorType.OpIndirection)
 			{
 				this.HasIndirectionOperator = true;
 				// Indirection and dereference operators are also reported to the file's type
 				// registry so calls returning this type can be handled.
 				MemberRegistry.Current.RegisterPointerOperator();
 			}
-			else if (fmpOp == OperatorType.OpDereference)
+			else if (operatorType == OperatorType.OpDereference)
 			{
 				this.HasDereferenceOperator = true;
 				MemberRegistry.Current.RegisterPointerOperator();
@@ -171,7 +171,7 @@ internal sealed class ClassDefinition : TypeDefinition
 
 			OperatorMethod operatorMethod;
 
-			if (fmpOp == OperatorType.OpExplicitCast)
+			if (operatorType == OperatorType.OpExplicitCast)
 			{
 				string castTo = GetCastType(declaration);
 
@@ -189,7 +189,7 @@ internal sealed class ClassDefinition : TypeDefinition
 			}
 			else
 			{
-				operatorMethod = new OperatorMethod(fmpOp);
+				operatorMethod = new OperatorMethod(operatorType);
 			}
 
 			// The list is created on first use, so GetOperatorMethods returns null for a class
@@ -201,7 +201,7 @@ internal sealed class ClassDefinition : TypeDefinition
 
 			this._operatorMethods.Add(operatorMethod);
 
-			if (fmpOp == OperatorType.OpLessThan)
+			if (operatorType == OperatorType.OpLessThan)
 			{
 				this._hasLessThanOperator = true;
 			}
