@@ -53,9 +53,9 @@ internal sealed class EnumConversion
 			// enum.
 			blockState.Blocks.Push(new Block(BlockType.EnumBlock, _enumName));
 
-            if (TryRename(_enumName, "", out string type))
+            if (TryRename(_enumName, "", out string newEnumName))
             {
-                inputCode = LineTools.ReplaceWords(inputCode, _enumName, type, false, true);
+                inputCode = LineTools.ReplaceWords(inputCode, _enumName, newEnumName, false, true);
             }
         }
 
@@ -108,41 +108,41 @@ internal sealed class EnumConversion
                     if (linePrefix.Length > 0)  // This is a comment associated with the previous item in the enum
                         output.Append(Environment.NewLine + indent + Comments.Marker + linePrefix);
 
-                    string firstItem = IdentifierTools.FirstWord(currentItem, 0);
-                    MemberRegistry.Current.AddEnumMember(firstItem, _enumName, _enumKey);
-                    if (TryRename(firstItem, Options.Python.ConvertEnumItemsToAllCaps ? firstItem.ToUpper() : "", out string convertedType))
-                        currentItem = LineTools.ReplaceWords(currentItem, firstItem, convertedType, false, true);
+                    string itemName = IdentifierTools.FirstWord(currentItem, 0);
+                    MemberRegistry.Current.AddEnumMember(itemName, _enumName, _enumKey);
+                    if (TryRename(itemName, Options.Python.ConvertEnumItemsToAllCaps ? itemName.ToUpper() : "", out string newItemName))
+                        currentItem = LineTools.ReplaceWords(currentItem, itemName, newItemName, false, true);
 
                     if (MemberRegistry.Current.HasProperties)
                     {
-                        int noLonger = -1;
-                        MemberRegistry.Current.ConvertFieldAccesses(ref currentItem, "", null, ref noLonger, null, false, false, blockState);
-                        MemberRegistry.Current.RenameFieldsInOuterType(ref currentItem, "", null, ref noLonger, null, false, false, blockState);
+                        int offset = -1;
+                        MemberRegistry.Current.ConvertFieldAccesses(ref currentItem, "", null, ref offset, null, false, false, blockState);
+                        MemberRegistry.Current.RenameFieldsInOuterType(ref currentItem, "", null, ref offset, null, false, false, blockState);
                     }
                     // A renamed or rewritten item can be longer or shorter, so the '=' is looked
                     // up again.
                     equalSignIdx = currentItem.IndexOf('=');
 
-                    string setToCurrentItem;
+                    string itemAssignment;
                     if (equalSignIdx > -1)
                     {
                         // An explicit value becomes the base for numbering the following unvalued
                         // items, and it is kept as text even when it is an expression.
                         _lastValue = currentItem.Substring(equalSignIdx + 1).TrimStart();
 
-                        setToCurrentItem = currentItem.Substring(0, equalSignIdx).TrimEnd() + " = " + _lastValue;
+                        itemAssignment = currentItem.Substring(0, equalSignIdx).TrimEnd() + " = " + _lastValue;
                     }
                     else
                     {
                         // An unvalued item gets the value derived from _lastValue, and that result
                         // becomes the new base for the next item.
                         string num = NextValue(_lastValue);
-                        setToCurrentItem = currentItem + " = " + num;
+                        itemAssignment = currentItem + " = " + num;
                         
                         _lastValue = num;
                     }
 
-                    output.Append(Environment.NewLine + indent + setToCurrentItem); 
+                    output.Append(Environment.NewLine + indent + itemAssignment); 
                 }
                 
                 // Type data is appended once after all items on the line, then cleared so it is
