@@ -298,17 +298,17 @@ using System.Windows.Forms;
         /// right side is rewritten into a lambda that forwards the parameter names. A known
         /// function is called directly, and anything else is called through ".invoke(...)".
         /// </summary>
-        public void UpdateMemberPointer(ref string output, string varName, int outputIndex, int varIndex)
+        public void UpdateMemberPointer(ref string output, string varName, int nameIndex, int nameEnd)
         {
             if (IsFunctionPointerType)
             {
                 if (!IsMemberFunctionPointer)
                 {
-                    if (outputIndex < output.Length)
+                    if (nameIndex < output.Length)
                     {
-                        if (LineTools.HasAt(output, outputIndex, varName, false, false, true) && LineTools.NextNonSpaceChar(output, varIndex) == '=')
+                        if (LineTools.HasAt(output, nameIndex, varName, false, false, true) && LineTools.NextNonSpaceChar(output, nameEnd) == '=')
                         {
-                            int equalsSignIndex = output.IndexOf('=', varIndex);
+                            int equalsSignIndex = output.IndexOf('=', nameEnd);
                             string rightSide = output.Substring(equalsSignIndex + 1).Trim().TrimEnd(';', ' ');
                             // The literal "None" is skipped so that assigning null to the pointer
                             // is left unchanged.
@@ -334,22 +334,22 @@ using System.Windows.Forms;
         /// comes from the pointer's parameter names, or from the parsed std::function signature. It
         /// returns false for any other type.
         /// </summary>
-        public bool HandleCase(ref string code, VariableEntry paramsListData, Scope scope, bool noErrorMessage, string variableName)
+        public bool HandleCase(ref string code, VariableEntry variable, Scope scope, bool isInFunctionBody, string currentScope)
         {
             if (IsFunctionPointerType)
             {
                 if (FunctionPointerParameterNames.Length == 0)
                 {
-                    return HandleCaseHelper(ref code, paramsListData, scope, noErrorMessage, variableName, 0);
+                    return HandleCaseHelper(ref code, variable, scope, isInFunctionBody, currentScope, 0);
                 }
                 else
                 {
-                    return HandleCaseHelper(ref code, paramsListData, scope, noErrorMessage, variableName, LineTools.SplitOutsideBrackets(FunctionPointerParameterNames, ',', false).Length);
+                    return HandleCaseHelper(ref code, variable, scope, isInFunctionBody, currentScope, LineTools.SplitOutsideBrackets(FunctionPointerParameterNames, ',', false).Length);
                 }
             }
             else if (IsClassLambda)
             {
-                return HandleCaseHelper(ref code, paramsListData, scope, noErrorMessage, variableName, StdFunctionParameterCount);
+                return HandleCaseHelper(ref code, variable, scope, isInFunctionBody, currentScope, StdFunctionParameterCount);
             }
 
             return false;
@@ -359,10 +359,10 @@ using System.Windows.Forms;
         /// Returns at the first call it rewrites, so only one call per invocation is changed. If a
         /// stop is requested, it returns false with the code left partly scanned.
         /// </summary>
-        private bool HandleCaseHelper(ref string code, VariableEntry paramsListData, Scope scope, bool noErrorMessage, string variableName, int namesOfCsParamsCount)
+        private bool HandleCaseHelper(ref string code, VariableEntry variable, Scope scope, bool isInFunctionBody, string currentScope, int argumentCount)
         {
             int searchStart = -1;
-            while ((searchStart = LineTools.IndexOfWord(code, paramsListData.Identifier, searchStart + 1, true)) > -1)
+            while ((searchStart = LineTools.IndexOfWord(code, variable.Identifier, searchStart + 1, true)) > -1)
             {
                 if (App.CancelRequested)
                 {
@@ -370,13 +370,13 @@ using System.Windows.Forms;
                 }
 
                 // The minimum and maximum argument counts are both the expected count.
-                string tempData;
+                string qualifier;
                 int thisIndex;
                 int callEndIndex;
-                string classVariableName;
-                if (CallMatcher.TryParseCall(code, paramsListData.Identifier, searchStart, out tempData, out thisIndex, out callEndIndex, out classVariableName))
+                string templateArguments;
+                if (CallMatcher.TryParseCall(code, variable.Identifier, searchStart, out qualifier, out thisIndex, out callEndIndex, out templateArguments))
                 {
-                    if (CallMatcher.IsMatchingCall(code, paramsListData.Identifier, searchStart, scope, paramsListData.IsStatic, paramsListData.OwnerClassName, paramsListData.OwnerScope, tempData, variableName, namesOfCsParamsCount, namesOfCsParamsCount))
+                    if (CallMatcher.IsMatchingCall(code, variable.Identifier, searchStart, scope, variable.IsStatic, variable.OwnerClassName, variable.OwnerScope, qualifier, currentScope, argumentCount, argumentCount))
                     {
                         // ".invoke" is inserted just before the argument list, so "fp(a)" becomes
                         // "fp.invoke(a)". Inserting before the open parenthesis leaves thisIndex,
@@ -390,7 +390,7 @@ using System.Windows.Forms;
                                 code = code.Insert(openParenIndex, ".invoke");
                                 // A non-static field used without an explicit object gets "self."
                                 // in front.
-                                if (paramsListData.IsInstanceField && !paramsListData.IsStatic && tempData.Length == 0)
+                                if (variable.IsInstanceField && !variable.IsStatic && qualifier.Length == 0)
                                 {
                                     code = code.Insert(thisIndex, "self.");
                                 }
@@ -596,27 +596,27 @@ using System.Windows.Forms;
                     }
 
                     HasIndexers = true;
-                    string tkType;
-                    string namEnclosingClas;
-                    string numStringLit;
-                    SplitType(typeArg, out tkType, out namEnclosingClas, out numStringLit);
-                    TypeCategory userType = MemberRegistry.Current.GetTypeCategory(tkType);
-                    ListElementParam = new CastInfo(tkType, false, false, userType, false, namEnclosingClas, numStringLit, new TemplateInfo(), false);
+                    string elementType;
+                    string elementTemplateArguments;
+                    string elementArraySuffix;
+                    SplitType(typeArg, out elementType, out elementTemplateArguments, out elementArraySuffix);
+                    TypeCategory elementCategory = MemberRegistry.Current.GetTypeCategory(elementType);
+                    ListElementParam = new CastInfo(elementType, false, false, elementCategory, false, elementTemplateArguments, elementArraySuffix, new TemplateInfo(), false);
                 }
             }
             else if (HasIndexers && !TypesCreatingIndexerElement.Contains(ClassType) && Indexers != null)
             {
-                string tkType;
-                string namEnclosingClas;
-                string numStringLit;
-                SplitType(Indexers[0].ReturnType, out tkType, out namEnclosingClas, out numStringLit);
+                string elementType;
+                string elementTemplateArguments;
+                string elementArraySuffix;
+                SplitType(Indexers[0].ReturnType, out elementType, out elementTemplateArguments, out elementArraySuffix);
                 // While the declaring type is listed, an indexer that leads back to it (itself, a
                 // list of it, or through another type) builds no indexer element again.
                 TypesCreatingIndexerElement.Add(ClassType);
                 try
                 {
-                    TypeCategory userType = MemberRegistry.Current.GetTypeCategory(tkType);
-                    IndexerElementParam = new CastInfo(tkType, false, false, userType, false, namEnclosingClas, numStringLit, new TemplateInfo(), false);
+                    TypeCategory elementCategory = MemberRegistry.Current.GetTypeCategory(elementType);
+                    IndexerElementParam = new CastInfo(elementType, false, false, elementCategory, false, elementTemplateArguments, elementArraySuffix, new TemplateInfo(), false);
                 }
                 finally
                 {
@@ -630,7 +630,7 @@ using System.Windows.Forms;
         /// on the moved text as the code is edited. If the use is wrapped in parentheses, the span
         /// is widened to include them and narrowed back in the finally block, even on early return.
         /// </summary>
-        public static void ConvertUsage(CastInfo paramInfo, ref string code, bool isAssignmentTarget, System.Collections.Generic.List<string> imports, ref int statementIndex, ref int startIndex, ref int endIndex, bool operatorsOnly, bool isCasting)
+        public static void ConvertUsage(CastInfo paramInfo, ref string code, bool isAssignmentTarget, System.Collections.Generic.List<string> lines, ref int lineIndex, ref int startIndex, ref int endIndex, bool operatorsOnly, bool isCasting)
         {
             bool isParenthesized = startIndex > 0 && endIndex < code.Length && code[startIndex - 1] == '(' && code[endIndex] == ')';
             if (isParenthesized)
@@ -655,7 +655,7 @@ using System.Windows.Forms;
                     }
 
                     int enclosingEndExclusive = enclosingEnd + 1;
-                    ConvertUsage(paramInfo, ref code, false, imports, ref statementIndex, ref enclosingStart, ref enclosingEndExclusive, false, isCasting);
+                    ConvertUsage(paramInfo, ref code, false, lines, ref lineIndex, ref enclosingStart, ref enclosingEndExclusive, false, isCasting);
                     int newStartIndex = TextTools.IndexOf(code, expression, startIndex);
                     if (newStartIndex != startIndex)
                     {
@@ -710,7 +710,7 @@ using System.Windows.Forms;
                         bool isClassReference = false;
                         if (paramInfo.OverloadedOperators.Count > 0)
                         {
-                            OperatorOverloads.ConvertOperatorUsage(ref code, expression, paramInfo.ClassType, paramInfo.OverloadedOperators, imports, paramInfo.IsPointer, out isClassReference, ref statementIndex, ref startIndex, ref endIndex);
+                            OperatorOverloads.ConvertOperatorUsage(ref code, expression, paramInfo.ClassType, paramInfo.OverloadedOperators, lines, paramInfo.IsPointer, out isClassReference, ref lineIndex, ref startIndex, ref endIndex);
                         }
 
                         if ((paramInfo.IsArrayType && !paramInfo.IsMultiDimensionalArray) || paramInfo.IsStringLike)
