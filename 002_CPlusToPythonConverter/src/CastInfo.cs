@@ -29,9 +29,9 @@ using System.Windows.Forms;
         private bool IsSTLVectorType;
         private bool IsSTLMapType;
         private bool IsSTLPairType;
-        private CastInfo ArrayElementParam;
-        private CastInfo ListElementParam;
-        private CastInfo IndexerElementParam;
+        private CastInfo ArrayElementInfo;
+        private CastInfo ListElementInfo;
+        private CastInfo IndexerElementInfo;
         public readonly bool IsStruct;
         public readonly bool IsPointer;
         public readonly bool HasIndirectionOperator;
@@ -253,7 +253,7 @@ using System.Windows.Forms;
             // an array never also gets list or indexer element info.
             if (ArraySuffix.Length > 0)
             {
-                ArrayElementParam = new CastInfo(ClassType, isPointer, isReference, userTypeCategory, isStringLike, TemplateArguments, "", templateInfo, isCompoundCaseStatement);
+                ArrayElementInfo = new CastInfo(ClassType, isPointer, isReference, userTypeCategory, isStringLike, TemplateArguments, "", templateInfo, isCompoundCaseStatement);
                 return;
             }
 
@@ -459,7 +459,7 @@ using System.Windows.Forms;
         {
             get
             {
-                return ListElementParam != null && ListElementParam.IsEnumType;
+                return ListElementInfo != null && ListElementInfo.IsEnumType;
             }
         }
 
@@ -492,10 +492,10 @@ using System.Windows.Forms;
                             if (dimensionCount == ArrayRank)
                             {
                                 expression = expression + code.Substring(subscriptStart, 1 + subscriptEnd - subscriptStart);
-                                if (ArrayElementParam != null)
+                                if (ArrayElementInfo != null)
                                 {
                                     accessKind = ElementAccessKind.ArrayObjectType;
-                                    return ArrayElementParam;
+                                    return ArrayElementInfo;
                                 }
                                 return null;
                             }
@@ -505,7 +505,7 @@ using System.Windows.Forms;
             }
             else if (IsListType)
             {
-                if (ListElementParam == null)
+                if (ListElementInfo == null)
                 {
                     return null;
                 }
@@ -521,7 +521,7 @@ using System.Windows.Forms;
                             expression = expression + code.Substring(endIndex, 1 + subscriptEnd - endIndex);
                             endIndex = subscriptEnd + 1;
                             accessKind = ElementAccessKind.ListElement;
-                            return ListElementParam;
+                            return ListElementInfo;
                         }
                     }
                     else if (LineTools.HasAt(code, endIndex, ".get(", false, false, true))
@@ -533,12 +533,12 @@ using System.Windows.Forms;
                             expression = expression + code.Substring(endIndex, 1 + argumentsEnd - endIndex);
                             endIndex = argumentsEnd + 1;
                             accessKind = ElementAccessKind.ListElement;
-                            return ListElementParam;
+                            return ListElementInfo;
                         }
                     }
                 }
             }
-            else if (IndexerElementParam != null && endIndex < code.Length && LineTools.HasAt(code, endIndex, ".get(", false, false, true))
+            else if (IndexerElementInfo != null && endIndex < code.Length && LineTools.HasAt(code, endIndex, ".get(", false, false, true))
             {
                 int argumentsStart = code.IndexOf('(', endIndex);
                 // An empty ".get()" call is not an indexer read and is skipped.
@@ -550,7 +550,7 @@ using System.Windows.Forms;
                         expression = expression + code.Substring(endIndex, 1 + argumentsEnd - endIndex);
                         endIndex = argumentsEnd + 1;
                         accessKind = ElementAccessKind.NonGenericTypeWithIndexer;
-                        return IndexerElementParam;
+                        return IndexerElementInfo;
                     }
                 }
             }
@@ -562,7 +562,7 @@ using System.Windows.Forms;
         {
             get
             {
-                return ListElementParam != null && ListElementParam.IsArrayType;
+                return ListElementInfo != null && ListElementInfo.IsArrayType;
             }
         }
 
@@ -570,7 +570,7 @@ using System.Windows.Forms;
         {
             get
             {
-                return ListElementParam != null && ListElementParam.IsPointer;
+                return ListElementInfo != null && ListElementInfo.IsPointer;
             }
         }
 
@@ -601,7 +601,7 @@ using System.Windows.Forms;
                     string elementArraySuffix;
                     SplitType(typeArg, out elementType, out elementTemplateArguments, out elementArraySuffix);
                     TypeCategory elementCategory = MemberRegistry.Current.GetTypeCategory(elementType);
-                    ListElementParam = new CastInfo(elementType, false, false, elementCategory, false, elementTemplateArguments, elementArraySuffix, new TemplateInfo(), false);
+                    ListElementInfo = new CastInfo(elementType, false, false, elementCategory, false, elementTemplateArguments, elementArraySuffix, new TemplateInfo(), false);
                 }
             }
             else if (HasIndexers && !TypesCreatingIndexerElement.Contains(ClassType) && Indexers != null)
@@ -616,7 +616,7 @@ using System.Windows.Forms;
                 try
                 {
                     TypeCategory elementCategory = MemberRegistry.Current.GetTypeCategory(elementType);
-                    IndexerElementParam = new CastInfo(elementType, false, false, elementCategory, false, elementTemplateArguments, elementArraySuffix, new TemplateInfo(), false);
+                    IndexerElementInfo = new CastInfo(elementType, false, false, elementCategory, false, elementTemplateArguments, elementArraySuffix, new TemplateInfo(), false);
                 }
                 finally
                 {
@@ -672,7 +672,7 @@ using System.Windows.Forms;
                 // The first pass converts the variable itself. Later passes step into the element
                 // reached by each following subscript or .get(...), so "a[i].x" converts both a
                 // and its element. The loop ends when no further element access is found.
-                while (isFirstPass || paramInfo.IsListType || paramInfo.IndexerElementParam != null || paramInfo.IsArrayType)
+                while (isFirstPass || paramInfo.IsListType || paramInfo.IndexerElementInfo != null || paramInfo.IsArrayType)
                 {
                     if (isFirstPass)
                     {
@@ -840,83 +840,83 @@ using System.Windows.Forms;
         /// class-reference check, then subscript index updates. Each step can shift the indices
         /// that the next one uses.
         /// </summary>
-        private static void UpdateMemberFunctionDeclarationUsage(ref string output, CastInfo var, string varName, bool isClassReference, bool isCasting, ref int varOutputDataIndex, ref int varOutputDataLength)
+        private static void UpdateMemberFunctionDeclarationUsage(ref string output, CastInfo typeInfo, string varName, bool isClassReference, bool isCasting, ref int startIndex, ref int endIndex)
         {
             // Only the variable itself, in code: "s=" in a string literal or "abs=" stay as written.
             output = LineTools.ReplaceWords(output, varName + "=", varName + " =", true, true);
 
-            if (var.IsArrayVariable)
+            if (typeInfo.IsArrayVariable)
             {
                 output = output.Replace("]=", "] =");
             }
 
-            if (var.IsArrayVariable)
+            if (typeInfo.IsArrayVariable)
             {
-                ReferenceConversions.HandleSubscriptAssignment(ref output, varName, ref varOutputDataIndex, ref varOutputDataLength);
+                ReferenceConversions.HandleSubscriptAssignment(ref output, varName, ref startIndex, ref endIndex);
             }
 
-            bool isCsStaticClassReference;
+            bool refersToClassObject;
             if (isClassReference)
             {
-                isCsStaticClassReference = true;
+                refersToClassObject = true;
             }
             else
             {
-                if (var.IsPointer || var.IsStringType || var.IsArrayVariable)
+                if (typeInfo.IsPointer || typeInfo.IsStringType || typeInfo.IsArrayVariable)
                 {
-                    isCsStaticClassReference = ReferenceConversions.UpdateIfClassReference(ref output, varName, var.IsStringType || var.IsArrayVariable, ref varOutputDataIndex, ref varOutputDataLength);
+                    refersToClassObject = ReferenceConversions.UpdateIfClassReference(ref output, varName, typeInfo.IsStringType || typeInfo.IsArrayVariable, ref startIndex, ref endIndex);
                 }
                 else
                 {
-                    isCsStaticClassReference = false;
+                    refersToClassObject = false;
                 }
             }
 
-            if (var.IsArrayVariable)
+            if (typeInfo.IsArrayVariable)
             {
-                ReferenceConversions.UpdateSubscriptIndex(ref output, varName, ref varOutputDataIndex, ref varOutputDataLength);
+                ReferenceConversions.UpdateSubscriptIndex(ref output, varName, ref startIndex, ref endIndex);
             }
 
-            if (!isCasting && !var.IsStringType && !var.IsArrayVariable && !var.IsReference && !var.IsStringLike)
+            if (!isCasting && !typeInfo.IsStringType && !typeInfo.IsArrayVariable && !typeInfo.IsReference && !typeInfo.IsStringLike)
             {
                 // Copy semantics are added only for class values that are not casts, strings,
                 // arrays, references or string-like. A pointer qualifies only when it refers to a
                 // class, or when the name is "this" or "base".
-                if (isCsStaticClassReference || !var.IsPointer || varName == "this" || varName == "base")
+                if (refersToClassObject || !typeInfo.IsPointer || varName == "this" || varName == "base")
                 {
                     if (Options.Instance.AddCopyConstructorCalls)
                     {
                         // A statement that begins with "name=" gets a copy-constructor call. A
                         // plain "return name;" is instead wrapped so that a copy is returned.
-                        if (output.Substring(0, varOutputDataIndex).Trim().Length == 0 && LineTools.HasAt(output.TrimStart(), 0, varName + " =", false, false, true))
+                        if (output.Substring(0, startIndex).Trim().Length == 0 && LineTools.HasAt(output.TrimStart(), 0, varName + " =", false, false, true))
                         {
-                            VariableUsageConverter.AddCopyConstructorCall(ref output, varName, var.UserTypeCategory, var.IsPointer, var.ClassType, var.TemplateArguments, isCsStaticClassReference);
+                            VariableUsageConverter.AddCopyConstructorCall(ref output, varName, typeInfo.UserTypeCategory, typeInfo.IsPointer, typeInfo.ClassType, typeInfo.TemplateArguments, refersToClassObject);
                         }
-                        else if (output.Substring(0, varOutputDataIndex).Trim() == Keywords.Return && LineTools.NextNonSpaceChar(output, varOutputDataLength) == ';')
+                        else if (output.Substring(0, startIndex).Trim() == Keywords.Return && LineTools.NextNonSpaceChar(output, endIndex) == ';')
                         {
-                            UpdateReturnExpressionWithCast(ref output, varName, var, ref varOutputDataIndex, ref varOutputDataLength);
+                            UpdateReturnExpressionWithCast(ref output, varName, typeInfo, ref startIndex, ref endIndex);
                         }
                     }
                 }
             }
 
-            if (var.IsReferenceLikeType)
+            if (typeInfo.IsReferenceLikeType)
             {
-                ReferenceConversions.UpdateSubscriptIndex(ref output, varName, ref varOutputDataIndex, ref varOutputDataLength);
+                ReferenceConversions.UpdateSubscriptIndex(ref output, varName, ref startIndex, ref endIndex);
             }
         }
 
-        private static void UpdateReturnExpressionWithCast(ref string output, string varName, CastInfo var, ref int varOutputDataIndex, ref int varOutputDataLength)
+        private static void UpdateReturnExpressionWithCast(ref string output, string varName, CastInfo typeInfo, ref int startIndex, ref int endIndex)
         {
-            if (Options.Instance.AddCopyConstructorCalls && var.IsNonArrayClassType)
+            if (Options.Instance.AddCopyConstructorCalls && typeInfo.IsNonArrayClassType)
             {
-                string copyExpression = "new " + var.ClassType + var.TemplateArguments;
+                string copyExpression = "new " + typeInfo.ClassType + typeInfo.TemplateArguments;
                 // The whole statement is replaced, which keeps only its leading whitespace. The
                 // indices are then reset to the variable inside the new parentheses.
                 output = LineTools.GetIndent(output) + Keywords.Return + " " + copyExpression + "(" + varName + ");";
-                varOutputDataIndex = TextTools.IndexOf(output, "(" + varName + ")", 0) + 1;
-                varOutputDataLength = varOutputDataIndex + varName.Length;
-                ClassDefinition classInfo = MemberRegistry.Current.GetClass(var.ClassType);
+                startIndex = TextTools.IndexOf(output, "(" + varName + ")", 0) + 1;
+                endIndex = startIndex + varName.Length;
+                ClassDefinition classInfo = MemberRegistry.Current.GetClass(typeInfo.ClassType);
                 if (classInfo != null && !classInfo.HasCopyConstructor)
                 {
                     Notes.Add(ConversionNote.CopyConstructor);
@@ -946,31 +946,31 @@ using System.Windows.Forms;
             }
         }
 
-        private static void UpdateMemberFunctionCallUpdateIfTemporaryPointer(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, string varName, ref int varOutputDataIndex, ref int varOutputDataLength)
+        private static void UpdateMemberFunctionCallUpdateIfTemporaryPointer(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, string varName, ref int startIndex, ref int endIndex)
         {
             if (operators != null)
             {
                 // Only the first indirection overload is applied.
-                foreach (OperatorMethod param in operators)
+                foreach (OperatorMethod operatorMethod in operators)
                 {
-                    if (param.Kind == OperatorType.OpIndirection)
+                    if (operatorMethod.Kind == OperatorType.OpIndirection)
                     {
-                        VariableUsageConverter.ConvertIndirectionOperator(ref output, varName, classType, param.ReturnType, false, ref varOutputDataIndex, ref varOutputDataLength);
+                        VariableUsageConverter.ConvertIndirectionOperator(ref output, varName, classType, operatorMethod.ReturnType, false, ref startIndex, ref endIndex);
                         return;
                     }
                 }
             }
         }
 
-        private static void UpdateMemberFunctionCallUpdateIfPointerDereference(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, int varOutputDataLength)
+        private static void UpdateMemberFunctionCallUpdateIfPointerDereference(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, int endIndex)
         {
             if (operators != null)
             {
-                foreach (OperatorMethod param in operators)
+                foreach (OperatorMethod operatorMethod in operators)
                 {
-                    if (param.Kind == OperatorType.OpDereference)
+                    if (operatorMethod.Kind == OperatorType.OpDereference)
                     {
-                        VariableUsageConverter.ConvertDereferenceOperator(ref output, classType, param.ReturnType, varOutputDataLength);
+                        VariableUsageConverter.ConvertDereferenceOperator(ref output, classType, operatorMethod.ReturnType, endIndex);
                         return;
                     }
                 }
