@@ -72,11 +72,11 @@ internal static class TypeAnalyzer
 
 	/// <summary>
 	/// True for a function pointer such as "int (*f)(int)". A std::function parameter is also
-	/// recognized when allowed, and functionPointerName then receives it in pointer form.
+	/// recognized when allowed, and functionPointerDeclaration then receives it in pointer form.
 	/// </summary>
-	public static bool IsFunctionPointer(string parameter, bool allowStdFunction, out string functionPointerName)
+	public static bool IsFunctionPointer(string parameter, bool allowStdFunction, out string functionPointerDeclaration)
 	{
-		functionPointerName = "";
+		functionPointerDeclaration = "";
 		string text = parameter.Trim();
 		if (FunctionPointerPattern.IsMatch(text))
 		{
@@ -87,7 +87,7 @@ internal static class TypeAnalyzer
 			Match match = StdFunctionPattern.Match(text);
 			if (match.Success)
 			{
-				functionPointerName = match.Groups[1].Value + " (*" + match.Groups[3].Value + ")(" + match.Groups[2].Value + ")";
+				functionPointerDeclaration = match.Groups[1].Value + " (*" + match.Groups[3].Value + ")(" + match.Groups[2].Value + ")";
 				return true;
 			}
 		}
@@ -523,8 +523,8 @@ internal static class TypeAnalyzer
 		string end = isReverse ? "rend" : "end";
 		string condition = TextTools.RemoveSpaces(headerParts[1]);
 		string step = TextTools.RemoveSpaces(headerParts[2]);
-		string escapedCollection = TextTools.RemoveSpaces(collection);
-		bool plainCondition = condition == iterator + "!=" + escapedCollection + "." + (begin.StartsWith("c") ? "c" : "") + end + "()" || condition == iterator + "!=" + escapedCollection + "." + end + "()" || condition == iterator + "!=std::" + end + "(" + escapedCollection + ")" || condition == iterator + "!=" + end + "(" + escapedCollection + ")";
+		string collectionWithoutSpaces = TextTools.RemoveSpaces(collection);
+		bool plainCondition = condition == iterator + "!=" + collectionWithoutSpaces + "." + (begin.StartsWith("c") ? "c" : "") + end + "()" || condition == iterator + "!=" + collectionWithoutSpaces + "." + end + "()" || condition == iterator + "!=std::" + end + "(" + collectionWithoutSpaces + ")" || condition == iterator + "!=" + end + "(" + collectionWithoutSpaces + ")";
 		bool plainStep = step == "++" + iterator || step == iterator + "++";
 		if (plainCondition && plainStep)
 		{

@@ -27,13 +27,13 @@ public VariableEntry (string name, bool isMember, string ownerClassName, string 
                                                         bool isConstructorParameter, string typeName, bool isGlobal, bool isPointer, 
                                                                 bool isReference, TypeCategory kind, int depth, bool isStringLike, 
                                                               string templateArguments, string arraySuffix, bool isConstant, 
-                                                                     TemplateInfo modifiers, bool isNullable, 
+                                                                     TemplateInfo templateInfo, bool isNullable, 
                                                                           NameConflict conflict, string renamedName) 
         : base (name, isMember, isStatic, isGlobal, isConstructorParameter, ownerClassName, ownerNamespace, depth)
     {
     NameConflict = conflict ;
     RenamedName = renamedName ;
-    TypeInfo = new CastInfo (typeName, isPointer, isReference, kind, isStringLike, templateArguments, arraySuffix, modifiers, isNullable) ;
+    TypeInfo = new CastInfo (typeName, isPointer, isReference, kind, isStringLike, templateArguments, arraySuffix, templateInfo, isNullable) ;
     }
 
 //----------------------------------------------------------------------------------------
@@ -402,12 +402,12 @@ public void ApplyTemplateArguments (List <string> templateParameters, List <stri
             {
             if (TypeInfo.ClassType == templateParameters [index])
                 {
-                string typeName, arrayDimensions, initializer ;
-                VariableTypeBase.SplitType (templateArguments [index], out typeName, out arrayDimensions, out initializer) ;
+                string typeName, typeArguments, arraySuffix ;
+                VariableTypeBase.SplitType (templateArguments [index], out typeName, out typeArguments, out arraySuffix) ;
                 // The new type info drops the pointer, reference, array, nullable and modifier
                 // settings of the old type and keeps only what SplitType returns.
                 TypeInfo = new CastInfo (typeName, false, false, MemberRegistry.Current.GetTypeCategory (typeName), false, 
-                                                                        arrayDimensions, initializer, new TemplateInfo (), false) ;
+                                                                        typeArguments, arraySuffix, new TemplateInfo (), false) ;
                 return ;
                 }
             }
