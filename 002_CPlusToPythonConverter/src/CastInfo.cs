@@ -696,12 +696,12 @@ using System.Windows.Forms;
                         {
                             if (paramInfo.HasIndirectionOperator)
                             {
-                                UpdateMemberFunctionCallUpdateIfTemporaryPointer(ref code, paramInfo.OverloadedOperators, paramInfo.ClassType, expression, ref startIndex, ref endIndex);
+                                ConvertIndirectionOverloadUse(ref code, paramInfo.OverloadedOperators, paramInfo.ClassType, expression, ref startIndex, ref endIndex);
                             }
 
                             if (paramInfo.HasDereferenceOperator)
                             {
-                                UpdateMemberFunctionCallUpdateIfPointerDereference(ref code, paramInfo.OverloadedOperators, paramInfo.ClassType, endIndex);
+                                ConvertDereferenceOverloadUse(ref code, paramInfo.OverloadedOperators, paramInfo.ClassType, endIndex);
                             }
                         }
                     }
@@ -718,7 +718,7 @@ using System.Windows.Forms;
                             VariableUsageConverter.ConvertIndexableUsage(ref code, expression, ref startIndex, ref endIndex);
                         }
 
-                        UpdateMemberFunctionDeclarationUsage(ref code, paramInfo, expression, isClassReference, isCasting, ref startIndex, ref endIndex);
+                        UpdateVariableUsage(ref code, paramInfo, expression, isClassReference, isCasting, ref startIndex, ref endIndex);
                         paramInfo.UsageUpdater.Update(ref code, ref startIndex, ref endIndex);
                         // For arrays, the loop continues to the element whenever no whole-array
                         // assignment or call was converted. It also continues when the use ends
@@ -840,7 +840,7 @@ using System.Windows.Forms;
         /// class-reference check, then subscript index updates. Each step can shift the indices
         /// that the next one uses.
         /// </summary>
-        private static void UpdateMemberFunctionDeclarationUsage(ref string output, CastInfo typeInfo, string varName, bool isClassReference, bool isCasting, ref int startIndex, ref int endIndex)
+        private static void UpdateVariableUsage(ref string output, CastInfo typeInfo, string varName, bool isClassReference, bool isCasting, ref int startIndex, ref int endIndex)
         {
             // Only the variable itself, in code: "s=" in a string literal or "abs=" stay as written.
             output = LineTools.ReplaceWords(output, varName + "=", varName + " =", true, true);
@@ -946,7 +946,7 @@ using System.Windows.Forms;
             }
         }
 
-        private static void UpdateMemberFunctionCallUpdateIfTemporaryPointer(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, string varName, ref int startIndex, ref int endIndex)
+        private static void ConvertIndirectionOverloadUse(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, string varName, ref int startIndex, ref int endIndex)
         {
             if (operators != null)
             {
@@ -962,7 +962,7 @@ using System.Windows.Forms;
             }
         }
 
-        private static void UpdateMemberFunctionCallUpdateIfPointerDereference(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, int endIndex)
+        private static void ConvertDereferenceOverloadUse(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, int endIndex)
         {
             if (operators != null)
             {
