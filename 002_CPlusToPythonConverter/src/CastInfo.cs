@@ -29,9 +29,9 @@ using System.Windows.Forms;
         private bool IsSTLVectorType;
         private bool IsSTLMapType;
         private bool IsSTLPairType;
-        private CastInfo ArrayElementParam;
-        private CastInfo ListElementParam;
-        private CastInfo IndexerElementParam;
+        private CastInfo ArrayElementInfo;
+        private CastInfo ListElementInfo;
+        private CastInfo IndexerElementInfo;
         public readonly bool IsStruct;
         public readonly bool IsPointer;
         public readonly bool HasIndirectionOperator;
@@ -253,7 +253,7 @@ using System.Windows.Forms;
             // an array never also gets list or indexer element info.
             if (ArraySuffix.Length > 0)
             {
-                ArrayElementParam = new CastInfo(ClassType, isPointer, isReference, userTypeCategory, isStringLike, TemplateArguments, "", templateInfo, isCompoundCaseStatement);
+                ArrayElementInfo = new CastInfo(ClassType, isPointer, isReference, userTypeCategory, isStringLike, TemplateArguments, "", templateInfo, isCompoundCaseStatement);
                 return;
             }
 
@@ -298,17 +298,17 @@ using System.Windows.Forms;
         /// right side is rewritten into a lambda that forwards the parameter names. A known
         /// function is called directly, and anything else is called through ".invoke(...)".
         /// </summary>
-        public void UpdateMemberPointer(ref string output, string varName, int outputIndex, int varIndex)
+        public void UpdateMemberPointer(ref string output, string varName, int nameIndex, int nameEnd)
         {
             if (IsFunctionPointerType)
             {
                 if (!IsMemberFunctionPointer)
                 {
-                    if (outputIndex < output.Length)
+                    if (nameIndex < output.Length)
                     {
-                        if (LineTools.HasAt(output, outputIndex, varName, false, false, true) && LineTools.NextNonSpaceChar(output, varIndex) == '=')
+                        if (LineTools.HasAt(output, nameIndex, varName, false, false, true) && LineTools.NextNonSpaceChar(output, nameEnd) == '=')
                         {
-                            int equalsSignIndex = output.IndexOf('=', varIndex);
+                            int equalsSignIndex = output.IndexOf('=', nameEnd);
                             string rightSide = output.Substring(equalsSignIndex + 1).Trim().TrimEnd(';', ' ');
                             // The literal "None" is skipped so that assigning null to the pointer
                             // is left unchanged.
@@ -334,22 +334,22 @@ using System.Windows.Forms;
         /// comes from the pointer's parameter names, or from the parsed std::function signature. It
         /// returns false for any other type.
         /// </summary>
-        public bool HandleCase(ref string code, VariableEntry paramsListData, Scope scope, bool noErrorMessage, string variableName)
+        public bool HandleCase(ref string code, VariableEntry variable, Scope scope, bool isInFunctionBody, string currentScope)
         {
             if (IsFunctionPointerType)
             {
                 if (FunctionPointerParameterNames.Length == 0)
                 {
-                    return HandleCaseHelper(ref code, paramsListData, scope, noErrorMessage, variableName, 0);
+                    return HandleCaseHelper(ref code, variable, scope, isInFunctionBody, currentScope, 0);
                 }
                 else
                 {
-                    return HandleCaseHelper(ref code, paramsListData, scope, noErrorMessage, variableName, LineTools.SplitOutsideBrackets(FunctionPointerParameterNames, ',', false).Length);
+                    return HandleCaseHelper(ref code, variable, scope, isInFunctionBody, currentScope, LineTools.SplitOutsideBrackets(FunctionPointerParameterNames, ',', false).Length);
                 }
             }
             else if (IsClassLambda)
             {
-                return HandleCaseHelper(ref code, paramsListData, scope, noErrorMessage, variableName, StdFunctionParameterCount);
+                return HandleCaseHelper(ref code, variable, scope, isInFunctionBody, currentScope, StdFunctionParameterCount);
             }
 
             return false;
@@ -359,10 +359,10 @@ using System.Windows.Forms;
         /// Returns at the first call it rewrites, so only one call per invocation is changed. If a
         /// stop is requested, it returns false with the code left partly scanned.
         /// </summary>
-        private bool HandleCaseHelper(ref string code, VariableEntry paramsListData, Scope scope, bool noErrorMessage, string variableName, int namesOfCsParamsCount)
+        private bool HandleCaseHelper(ref string code, VariableEntry variable, Scope scope, bool isInFunctionBody, string currentScope, int argumentCount)
         {
             int searchStart = -1;
-            while ((searchStart = LineTools.IndexOfWord(code, paramsListData.Identifier, searchStart + 1, true)) > -1)
+            while ((searchStart = LineTools.IndexOfWord(code, variable.Identifier, searchStart + 1, true)) > -1)
             {
                 if (App.CancelRequested)
                 {
@@ -370,13 +370,13 @@ using System.Windows.Forms;
                 }
 
                 // The minimum and maximum argument counts are both the expected count.
-                string tempData;
+                string qualifier;
                 int thisIndex;
                 int callEndIndex;
-                string classVariableName;
-                if (CallMatcher.TryParseCall(code, paramsListData.Identifier, searchStart, out tempData, out thisIndex, out callEndIndex, out classVariableName))
+                string templateArguments;
+                if (CallMatcher.TryParseCall(code, variable.Identifier, searchStart, out qualifier, out thisIndex, out callEndIndex, out templateArguments))
                 {
-                    if (CallMatcher.IsMatchingCall(code, paramsListData.Identifier, searchStart, scope, paramsListData.IsStatic, paramsListData.OwnerClassName, paramsListData.OwnerScope, tempData, variableName, namesOfCsParamsCount, namesOfCsParamsCount))
+                    if (CallMatcher.IsMatchingCall(code, variable.Identifier, searchStart, scope, variable.IsStatic, variable.OwnerClassName, variable.OwnerScope, qualifier, currentScope, argumentCount, argumentCount))
                     {
                         // ".invoke" is inserted just before the argument list, so "fp(a)" becomes
                         // "fp.invoke(a)". Inserting before the open parenthesis leaves thisIndex,
@@ -390,7 +390,7 @@ using System.Windows.Forms;
                                 code = code.Insert(openParenIndex, ".invoke");
                                 // A non-static field used without an explicit object gets "self."
                                 // in front.
-                                if (paramsListData.IsInstanceField && !paramsListData.IsStatic && tempData.Length == 0)
+                                if (variable.IsInstanceField && !variable.IsStatic && qualifier.Length == 0)
                                 {
                                     code = code.Insert(thisIndex, "self.");
                                 }
@@ -459,7 +459,7 @@ using System.Windows.Forms;
         {
             get
             {
-                return ListElementParam != null && ListElementParam.IsEnumType;
+                return ListElementInfo != null && ListElementInfo.IsEnumType;
             }
         }
 
@@ -492,10 +492,10 @@ using System.Windows.Forms;
                             if (dimensionCount == ArrayRank)
                             {
                                 expression = expression + code.Substring(subscriptStart, 1 + subscriptEnd - subscriptStart);
-                                if (ArrayElementParam != null)
+                                if (ArrayElementInfo != null)
                                 {
                                     accessKind = ElementAccessKind.ArrayObjectType;
-                                    return ArrayElementParam;
+                                    return ArrayElementInfo;
                                 }
                                 return null;
                             }
@@ -505,7 +505,7 @@ using System.Windows.Forms;
             }
             else if (IsListType)
             {
-                if (ListElementParam == null)
+                if (ListElementInfo == null)
                 {
                     return null;
                 }
@@ -521,7 +521,7 @@ using System.Windows.Forms;
                             expression = expression + code.Substring(endIndex, 1 + subscriptEnd - endIndex);
                             endIndex = subscriptEnd + 1;
                             accessKind = ElementAccessKind.ListElement;
-                            return ListElementParam;
+                            return ListElementInfo;
                         }
                     }
                     else if (LineTools.HasAt(code, endIndex, ".get(", false, false, true))
@@ -533,12 +533,12 @@ using System.Windows.Forms;
                             expression = expression + code.Substring(endIndex, 1 + argumentsEnd - endIndex);
                             endIndex = argumentsEnd + 1;
                             accessKind = ElementAccessKind.ListElement;
-                            return ListElementParam;
+                            return ListElementInfo;
                         }
                     }
                 }
             }
-            else if (IndexerElementParam != null && endIndex < code.Length && LineTools.HasAt(code, endIndex, ".get(", false, false, true))
+            else if (IndexerElementInfo != null && endIndex < code.Length && LineTools.HasAt(code, endIndex, ".get(", false, false, true))
             {
                 int argumentsStart = code.IndexOf('(', endIndex);
                 // An empty ".get()" call is not an indexer read and is skipped.
@@ -550,7 +550,7 @@ using System.Windows.Forms;
                         expression = expression + code.Substring(endIndex, 1 + argumentsEnd - endIndex);
                         endIndex = argumentsEnd + 1;
                         accessKind = ElementAccessKind.NonGenericTypeWithIndexer;
-                        return IndexerElementParam;
+                        return IndexerElementInfo;
                     }
                 }
             }
@@ -562,7 +562,7 @@ using System.Windows.Forms;
         {
             get
             {
-                return ListElementParam != null && ListElementParam.IsArrayType;
+                return ListElementInfo != null && ListElementInfo.IsArrayType;
             }
         }
 
@@ -570,7 +570,7 @@ using System.Windows.Forms;
         {
             get
             {
-                return ListElementParam != null && ListElementParam.IsPointer;
+                return ListElementInfo != null && ListElementInfo.IsPointer;
             }
         }
 
@@ -596,27 +596,27 @@ using System.Windows.Forms;
                     }
 
                     HasIndexers = true;
-                    string tkType;
-                    string namEnclosingClas;
-                    string numStringLit;
-                    SplitType(typeArg, out tkType, out namEnclosingClas, out numStringLit);
-                    TypeCategory userType = MemberRegistry.Current.GetTypeCategory(tkType);
-                    ListElementParam = new CastInfo(tkType, false, false, userType, false, namEnclosingClas, numStringLit, new TemplateInfo(), false);
+                    string elementType;
+                    string elementTemplateArguments;
+                    string elementArraySuffix;
+                    SplitType(typeArg, out elementType, out elementTemplateArguments, out elementArraySuffix);
+                    TypeCategory elementCategory = MemberRegistry.Current.GetTypeCategory(elementType);
+                    ListElementInfo = new CastInfo(elementType, false, false, elementCategory, false, elementTemplateArguments, elementArraySuffix, new TemplateInfo(), false);
                 }
             }
             else if (HasIndexers && !TypesCreatingIndexerElement.Contains(ClassType) && Indexers != null)
             {
-                string tkType;
-                string namEnclosingClas;
-                string numStringLit;
-                SplitType(Indexers[0].ReturnType, out tkType, out namEnclosingClas, out numStringLit);
+                string elementType;
+                string elementTemplateArguments;
+                string elementArraySuffix;
+                SplitType(Indexers[0].ReturnType, out elementType, out elementTemplateArguments, out elementArraySuffix);
                 // While the declaring type is listed, an indexer that leads back to it (itself, a
                 // list of it, or through another type) builds no indexer element again.
                 TypesCreatingIndexerElement.Add(ClassType);
                 try
                 {
-                    TypeCategory userType = MemberRegistry.Current.GetTypeCategory(tkType);
-                    IndexerElementParam = new CastInfo(tkType, false, false, userType, false, namEnclosingClas, numStringLit, new TemplateInfo(), false);
+                    TypeCategory elementCategory = MemberRegistry.Current.GetTypeCategory(elementType);
+                    IndexerElementInfo = new CastInfo(elementType, false, false, elementCategory, false, elementTemplateArguments, elementArraySuffix, new TemplateInfo(), false);
                 }
                 finally
                 {
@@ -630,7 +630,7 @@ using System.Windows.Forms;
         /// on the moved text as the code is edited. If the use is wrapped in parentheses, the span
         /// is widened to include them and narrowed back in the finally block, even on early return.
         /// </summary>
-        public static void ConvertUsage(CastInfo paramInfo, ref string code, bool isAssignmentTarget, System.Collections.Generic.List<string> imports, ref int statementIndex, ref int startIndex, ref int endIndex, bool operatorsOnly, bool isCasting)
+        public static void ConvertUsage(CastInfo paramInfo, ref string code, bool isAssignmentTarget, System.Collections.Generic.List<string> lines, ref int lineIndex, ref int startIndex, ref int endIndex, bool operatorsOnly, bool isCasting)
         {
             bool isParenthesized = startIndex > 0 && endIndex < code.Length && code[startIndex - 1] == '(' && code[endIndex] == ')';
             if (isParenthesized)
@@ -655,7 +655,7 @@ using System.Windows.Forms;
                     }
 
                     int enclosingEndExclusive = enclosingEnd + 1;
-                    ConvertUsage(paramInfo, ref code, false, imports, ref statementIndex, ref enclosingStart, ref enclosingEndExclusive, false, isCasting);
+                    ConvertUsage(paramInfo, ref code, false, lines, ref lineIndex, ref enclosingStart, ref enclosingEndExclusive, false, isCasting);
                     int newStartIndex = TextTools.IndexOf(code, expression, startIndex);
                     if (newStartIndex != startIndex)
                     {
@@ -672,7 +672,7 @@ using System.Windows.Forms;
                 // The first pass converts the variable itself. Later passes step into the element
                 // reached by each following subscript or .get(...), so "a[i].x" converts both a
                 // and its element. The loop ends when no further element access is found.
-                while (isFirstPass || paramInfo.IsListType || paramInfo.IndexerElementParam != null || paramInfo.IsArrayType)
+                while (isFirstPass || paramInfo.IsListType || paramInfo.IndexerElementInfo != null || paramInfo.IsArrayType)
                 {
                     if (isFirstPass)
                     {
@@ -696,12 +696,12 @@ using System.Windows.Forms;
                         {
                             if (paramInfo.HasIndirectionOperator)
                             {
-                                UpdateMemberFunctionCallUpdateIfTemporaryPointer(ref code, paramInfo.OverloadedOperators, paramInfo.ClassType, expression, ref startIndex, ref endIndex);
+                                ConvertIndirectionOverloadUse(ref code, paramInfo.OverloadedOperators, paramInfo.ClassType, expression, ref startIndex, ref endIndex);
                             }
 
                             if (paramInfo.HasDereferenceOperator)
                             {
-                                UpdateMemberFunctionCallUpdateIfPointerDereference(ref code, paramInfo.OverloadedOperators, paramInfo.ClassType, endIndex);
+                                ConvertDereferenceOverloadUse(ref code, paramInfo.OverloadedOperators, paramInfo.ClassType, endIndex);
                             }
                         }
                     }
@@ -710,7 +710,7 @@ using System.Windows.Forms;
                         bool isClassReference = false;
                         if (paramInfo.OverloadedOperators.Count > 0)
                         {
-                            OperatorOverloads.ConvertOperatorUsage(ref code, expression, paramInfo.ClassType, paramInfo.OverloadedOperators, imports, paramInfo.IsPointer, out isClassReference, ref statementIndex, ref startIndex, ref endIndex);
+                            OperatorOverloads.ConvertOperatorUsage(ref code, expression, paramInfo.ClassType, paramInfo.OverloadedOperators, lines, paramInfo.IsPointer, out isClassReference, ref lineIndex, ref startIndex, ref endIndex);
                         }
 
                         if ((paramInfo.IsArrayType && !paramInfo.IsMultiDimensionalArray) || paramInfo.IsStringLike)
@@ -718,7 +718,7 @@ using System.Windows.Forms;
                             VariableUsageConverter.ConvertIndexableUsage(ref code, expression, ref startIndex, ref endIndex);
                         }
 
-                        UpdateMemberFunctionDeclarationUsage(ref code, paramInfo, expression, isClassReference, isCasting, ref startIndex, ref endIndex);
+                        UpdateVariableUsage(ref code, paramInfo, expression, isClassReference, isCasting, ref startIndex, ref endIndex);
                         paramInfo.UsageUpdater.Update(ref code, ref startIndex, ref endIndex);
                         // For arrays, the loop continues to the element whenever no whole-array
                         // assignment or call was converted. It also continues when the use ends
@@ -840,83 +840,83 @@ using System.Windows.Forms;
         /// class-reference check, then subscript index updates. Each step can shift the indices
         /// that the next one uses.
         /// </summary>
-        private static void UpdateMemberFunctionDeclarationUsage(ref string output, CastInfo var, string varName, bool isClassReference, bool isCasting, ref int varOutputDataIndex, ref int varOutputDataLength)
+        private static void UpdateVariableUsage(ref string output, CastInfo typeInfo, string varName, bool isClassReference, bool isCasting, ref int startIndex, ref int endIndex)
         {
             // Only the variable itself, in code: "s=" in a string literal or "abs=" stay as written.
             output = LineTools.ReplaceWords(output, varName + "=", varName + " =", true, true);
 
-            if (var.IsArrayVariable)
+            if (typeInfo.IsArrayVariable)
             {
                 output = output.Replace("]=", "] =");
             }
 
-            if (var.IsArrayVariable)
+            if (typeInfo.IsArrayVariable)
             {
-                ReferenceConversions.HandleSubscriptAssignment(ref output, varName, ref varOutputDataIndex, ref varOutputDataLength);
+                ReferenceConversions.HandleSubscriptAssignment(ref output, varName, ref startIndex, ref endIndex);
             }
 
-            bool isCsStaticClassReference;
+            bool refersToClassObject;
             if (isClassReference)
             {
-                isCsStaticClassReference = true;
+                refersToClassObject = true;
             }
             else
             {
-                if (var.IsPointer || var.IsStringType || var.IsArrayVariable)
+                if (typeInfo.IsPointer || typeInfo.IsStringType || typeInfo.IsArrayVariable)
                 {
-                    isCsStaticClassReference = ReferenceConversions.UpdateIfClassReference(ref output, varName, var.IsStringType || var.IsArrayVariable, ref varOutputDataIndex, ref varOutputDataLength);
+                    refersToClassObject = ReferenceConversions.UpdateIfClassReference(ref output, varName, typeInfo.IsStringType || typeInfo.IsArrayVariable, ref startIndex, ref endIndex);
                 }
                 else
                 {
-                    isCsStaticClassReference = false;
+                    refersToClassObject = false;
                 }
             }
 
-            if (var.IsArrayVariable)
+            if (typeInfo.IsArrayVariable)
             {
-                ReferenceConversions.UpdateSubscriptIndex(ref output, varName, ref varOutputDataIndex, ref varOutputDataLength);
+                ReferenceConversions.UpdateSubscriptIndex(ref output, varName, ref startIndex, ref endIndex);
             }
 
-            if (!isCasting && !var.IsStringType && !var.IsArrayVariable && !var.IsReference && !var.IsStringLike)
+            if (!isCasting && !typeInfo.IsStringType && !typeInfo.IsArrayVariable && !typeInfo.IsReference && !typeInfo.IsStringLike)
             {
                 // Copy semantics are added only for class values that are not casts, strings,
                 // arrays, references or string-like. A pointer qualifies only when it refers to a
                 // class, or when the name is "this" or "base".
-                if (isCsStaticClassReference || !var.IsPointer || varName == "this" || varName == "base")
+                if (refersToClassObject || !typeInfo.IsPointer || varName == "this" || varName == "base")
                 {
                     if (Options.Instance.AddCopyConstructorCalls)
                     {
                         // A statement that begins with "name=" gets a copy-constructor call. A
                         // plain "return name;" is instead wrapped so that a copy is returned.
-                        if (output.Substring(0, varOutputDataIndex).Trim().Length == 0 && LineTools.HasAt(output.TrimStart(), 0, varName + " =", false, false, true))
+                        if (output.Substring(0, startIndex).Trim().Length == 0 && LineTools.HasAt(output.TrimStart(), 0, varName + " =", false, false, true))
                         {
-                            VariableUsageConverter.AddCopyConstructorCall(ref output, varName, var.UserTypeCategory, var.IsPointer, var.ClassType, var.TemplateArguments, isCsStaticClassReference);
+                            VariableUsageConverter.AddCopyConstructorCall(ref output, varName, typeInfo.UserTypeCategory, typeInfo.IsPointer, typeInfo.ClassType, typeInfo.TemplateArguments, refersToClassObject);
                         }
-                        else if (output.Substring(0, varOutputDataIndex).Trim() == Keywords.Return && LineTools.NextNonSpaceChar(output, varOutputDataLength) == ';')
+                        else if (output.Substring(0, startIndex).Trim() == Keywords.Return && LineTools.NextNonSpaceChar(output, endIndex) == ';')
                         {
-                            UpdateReturnExpressionWithCast(ref output, varName, var, ref varOutputDataIndex, ref varOutputDataLength);
+                            UpdateReturnExpressionWithCast(ref output, varName, typeInfo, ref startIndex, ref endIndex);
                         }
                     }
                 }
             }
 
-            if (var.IsReferenceLikeType)
+            if (typeInfo.IsReferenceLikeType)
             {
-                ReferenceConversions.UpdateSubscriptIndex(ref output, varName, ref varOutputDataIndex, ref varOutputDataLength);
+                ReferenceConversions.UpdateSubscriptIndex(ref output, varName, ref startIndex, ref endIndex);
             }
         }
 
-        private static void UpdateReturnExpressionWithCast(ref string output, string varName, CastInfo var, ref int varOutputDataIndex, ref int varOutputDataLength)
+        private static void UpdateReturnExpressionWithCast(ref string output, string varName, CastInfo typeInfo, ref int startIndex, ref int endIndex)
         {
-            if (Options.Instance.AddCopyConstructorCalls && var.IsNonArrayClassType)
+            if (Options.Instance.AddCopyConstructorCalls && typeInfo.IsNonArrayClassType)
             {
-                string copyExpression = "new " + var.ClassType + var.TemplateArguments;
+                string copyExpression = "new " + typeInfo.ClassType + typeInfo.TemplateArguments;
                 // The whole statement is replaced, which keeps only its leading whitespace. The
                 // indices are then reset to the variable inside the new parentheses.
                 output = LineTools.GetIndent(output) + Keywords.Return + " " + copyExpression + "(" + varName + ");";
-                varOutputDataIndex = TextTools.IndexOf(output, "(" + varName + ")", 0) + 1;
-                varOutputDataLength = varOutputDataIndex + varName.Length;
-                ClassDefinition classInfo = MemberRegistry.Current.GetClass(var.ClassType);
+                startIndex = TextTools.IndexOf(output, "(" + varName + ")", 0) + 1;
+                endIndex = startIndex + varName.Length;
+                ClassDefinition classInfo = MemberRegistry.Current.GetClass(typeInfo.ClassType);
                 if (classInfo != null && !classInfo.HasCopyConstructor)
                 {
                     Notes.Add(ConversionNote.CopyConstructor);
@@ -946,31 +946,31 @@ using System.Windows.Forms;
             }
         }
 
-        private static void UpdateMemberFunctionCallUpdateIfTemporaryPointer(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, string varName, ref int varOutputDataIndex, ref int varOutputDataLength)
+        private static void ConvertIndirectionOverloadUse(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, string varName, ref int startIndex, ref int endIndex)
         {
             if (operators != null)
             {
                 // Only the first indirection overload is applied.
-                foreach (OperatorMethod param in operators)
+                foreach (OperatorMethod operatorMethod in operators)
                 {
-                    if (param.Kind == OperatorType.OpIndirection)
+                    if (operatorMethod.Kind == OperatorType.OpIndirection)
                     {
-                        VariableUsageConverter.ConvertIndirectionOperator(ref output, varName, classType, param.ReturnType, false, ref varOutputDataIndex, ref varOutputDataLength);
+                        VariableUsageConverter.ConvertIndirectionOperator(ref output, varName, classType, operatorMethod.ReturnType, false, ref startIndex, ref endIndex);
                         return;
                     }
                 }
             }
         }
 
-        private static void UpdateMemberFunctionCallUpdateIfPointerDereference(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, int varOutputDataLength)
+        private static void ConvertDereferenceOverloadUse(ref string output, System.Collections.Generic.List<OperatorMethod> operators, string classType, int endIndex)
         {
             if (operators != null)
             {
-                foreach (OperatorMethod param in operators)
+                foreach (OperatorMethod operatorMethod in operators)
                 {
-                    if (param.Kind == OperatorType.OpDereference)
+                    if (operatorMethod.Kind == OperatorType.OpDereference)
                     {
-                        VariableUsageConverter.ConvertDereferenceOperator(ref output, classType, param.ReturnType, varOutputDataLength);
+                        VariableUsageConverter.ConvertDereferenceOperator(ref output, classType, operatorMethod.ReturnType, endIndex);
                         return;
                     }
                 }

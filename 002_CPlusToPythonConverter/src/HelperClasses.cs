@@ -85,10 +85,10 @@ internal static class HelperClasses
             {
                 if (_helpers[helper].IsUsed)
                 {
-                    string trailingComments = Environment.NewLine + Environment.NewLine + "# Helper class added by " + App.ProductName + ":";
-                    trailingComments += Environment.NewLine + Environment.NewLine + _helpers[helper].Text;
+                    string helperBlock = Environment.NewLine + Environment.NewLine + "# Helper class added by " + App.ProductName + ":";
+                    helperBlock += Environment.NewLine + Environment.NewLine + _helpers[helper].Text;
 
-                    code += trailingComments;
+                    code += helperBlock;
 
                     // Clearing here means WriteHelperFiles and AnyUsed no longer see this helper
                     // after it has been appended.
@@ -113,9 +113,8 @@ internal static class HelperClasses
                 if (_helpers[helper].IsUsed)
                 {
                     string path = destinationPath + Path.DirectorySeparatorChar + _helpers[helper].FileName;
-                    string helperFileOutput = _helpers[helper].Text;
 
-                    File.WriteAllText(path, helperFileOutput, new UTF8Encoding(false));
+                    File.WriteAllText(path, _helpers[helper].Text, new UTF8Encoding(false));
                 }
             }
         }
