@@ -17,7 +17,7 @@ internal static class BlockEnd
         // marker follows the re-emitted line.
         static_local_section.Append_With_Trimmed_End(full_line_with_possible_white_space_before, converted_text, keep_line_end);
 
-        // With empty leading whitespace nothing is appended; otherwise it is used once and then
+        // With an empty trailing comment nothing is appended; otherwise it is used once and then
         // cleared so it is not appended twice.
         if (trailing_comment.Length > 0)
         {

@@ -19,7 +19,7 @@ internal sealed class ClassDefinition : TypeDefinition
 	private string _parameterNames = "";
 
 	public List<string> InstanceFields { get; private set; } = new List<string>();
-	public int Count { get; private set; }
+	public int ConstructorCount { get; private set; }
 
 	public ClassDefinition(string name, string qualifiedName, TypeCategory category, TypeKind kind, List<BaseClass> baseTypes, List<string> templateParameters) : base(name, qualifiedName, category, templateParameters, kind, baseTypes)
 	{
@@ -55,9 +55,9 @@ internal sealed class ClassDefinition : TypeDefinition
 		lines.Insert(lineIndex, "");
 	}
 
-	public void IncrementReferenceCount()
+	public void CountConstructor()
 	{
-		this.Count++;
+		this.ConstructorCount++;
 	}
 
 	/// <summary>

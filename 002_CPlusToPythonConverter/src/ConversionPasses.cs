@@ -19,9 +19,9 @@ internal static class ConversionPasses
 
 		public bool HasByRefParameters;
 
-		public bool HasPendingInitializers;
+		public bool HasVariableArguments;
 
-		public bool PendingInitializersWritten;
+		public bool VariableArgumentsWritten;
 
 		public bool IsConstMethod;
 
@@ -188,7 +188,7 @@ internal static class ConversionPasses
 			string attributes = "";
 			bool closesDoWhile = false;
 			bool isDoWhileEnd = false;
-			string conditionCode = "";
+			string trailingStatement = "";
 			try
 			{
 				lineIndex++;
@@ -238,7 +238,7 @@ internal static class ConversionPasses
 					}
 					if (!alreadyHandled)
 					{
-						LineAction action = ConvertStatement(ref line, ref state, lines, ref lineIndex, isFragment, separateGlobalCode, lineFilter, macros, ref output, mainOutput, headerOutput, pendingLines, ref pendingIndex, refArguments, methodDeclarations, tempRefCounts, arraySizes, conditionalStack, savedStates, savedScopes, ref comment, ref attributes, ref hasAttributes, ref closesDoWhile, ref isDoWhileEnd, ref conditionCode, ref hasMain, ref mainTakesArguments);
+						LineAction action = ConvertStatement(ref line, ref state, lines, ref lineIndex, isFragment, separateGlobalCode, lineFilter, macros, ref output, mainOutput, headerOutput, pendingLines, ref pendingIndex, refArguments, methodDeclarations, tempRefCounts, arraySizes, conditionalStack, savedStates, savedScopes, ref comment, ref attributes, ref hasAttributes, ref closesDoWhile, ref isDoWhileEnd, ref trailingStatement, ref hasMain, ref mainTakesArguments);
 						if (action == LineAction.Cancel)
 						{
 							return "";
@@ -278,12 +278,12 @@ internal static class ConversionPasses
 					output.Append(" " + Comments.Marker + comment);
 				}
 				// The body of a do-while is emitted as "while condition:". At its closing
-				// "while(...)" line the loop condition is converted as a separate fragment and
-				// written with the same indentation.
-				if (isDoWhileEnd && conditionCode.Length > 0)
+				// "while(...)" line a statement that follows it on the same line is converted as a
+				// separate fragment and written with the same indentation.
+				if (isDoWhileEnd && trailingStatement.Length > 0)
 				{
-					string convertedCondition = LineTools.GetIndent(line) + ConvertFragment(conditionCode, true, null, false).TrimStart();
-					output.Append("\r\n" + convertedCondition);
+					string convertedStatement = LineTools.GetIndent(line) + ConvertFragment(trailingStatement, true, null, false).TrimStart();
+					output.Append("\r\n" + convertedStatement);
 				}
 				// Closes the do-while block after its tail line, then drops locals declared deeper
 				// than the remaining nesting.
@@ -365,7 +365,7 @@ internal static class ConversionPasses
 	/// for example "math." is only looked for after ConvertMathCalls, and typedefs are replaced
 	/// before casts and new.
 	/// </summary>
-	private static LineAction ConvertStatement(ref string line, ref ConversionState state, List<string> lines, ref int lineIndex, bool isFragment, bool separateGlobalCode, LineFilter lineFilter, MacroTable macros, ref StringBuilder output, StringBuilder mainOutput, StringBuilder headerOutput, List<string> pendingLines, ref int pendingIndex, List<string> refArguments, List<string> methodDeclarations, Dictionary<string, int> tempRefCounts, Dictionary<string, List<int>> arraySizes, Stack<string> conditionalStack, Stack<ConversionState> savedStates, Stack<TypeScope> savedScopes, ref string comment, ref string attributes, ref bool hasAttributes, ref bool closesDoWhile, ref bool isDoWhileEnd, ref string conditionCode, ref bool hasMain, ref bool mainTakesArguments)
+	private static LineAction ConvertStatement(ref string line, ref ConversionState state, List<string> lines, ref int lineIndex, bool isFragment, bool separateGlobalCode, LineFilter lineFilter, MacroTable macros, ref StringBuilder output, StringBuilder mainOutput, StringBuilder headerOutput, List<string> pendingLines, ref int pendingIndex, List<string> refArguments, List<string> methodDeclarations, Dictionary<string, int> tempRefCounts, Dictionary<string, List<int>> arraySizes, Stack<string> conditionalStack, Stack<ConversionState> savedStates, Stack<TypeScope> savedScopes, ref string comment, ref string attributes, ref bool hasAttributes, ref bool closesDoWhile, ref bool isDoWhileEnd, ref string trailingStatement, ref bool hasMain, ref bool mainTakesArguments)
 	{
 		int originalIndex = lineIndex;
 		bool splitStatement = false;
@@ -939,11 +939,11 @@ internal static class ConversionPasses
 				DeclarationConverter.ConvertForLoop(ref line, lines, lineIndex, ref originalIndex, output, state, GlobalScope.IsGlobalOutput(output), out declarationText, out replaceLine, out replacement, out isWhileLoop);
 				if (isWhileLoop)
 				{
-					string condition;
-					ControlFlowConversion.ConvertWhileCondition(ref line, output, state.Blocks.Count, out condition);
+					string incrementLines;
+					ControlFlowConversion.ConvertWhileCondition(ref line, output, state.Blocks.Count, out incrementLines);
 					Block whileBlock = new Block(BlockType.WhileBlock);
-					whileBlock.SetCondition(condition);
-					if (condition.Length == 0)
+					whileBlock.SetCondition(incrementLines);
+					if (incrementLines.Length == 0)
 					{
 						ControlFlowConversion.RemoveOpeningBrace(lines, lineIndex);
 					}
@@ -1117,7 +1117,7 @@ internal static class ConversionPasses
 			ControlFlowConversion.ConvertBreak(ref line);
 			StatementConversion.ReplaceTypedefs(ref line, TypeScope.Current.LocalTypedefs);
 			StatementConversion.ReplaceTypedefs(ref line, TypeScope.Current.ClassTypedefs);
-			GlobalScope.AppendDeclarations(ref line, declarationText);
+			GlobalScope.QualifyGlobalMembers(ref line, declarationText);
 			StatementConversion.ConvertCasts(ref line, false);
 			StatementConversion.ConvertNew(ref line);
 			if (StatementConversion.IsRedundantLine(line, lines, lineIndex))
@@ -1142,11 +1142,11 @@ internal static class ConversionPasses
 			ControlFlowConversion.ConvertReturn(ref line);
 			StatementConversion.ConvertLogicalOperators(ref line);
 			StatementConversion.ConvertTernary(ref line);
-			if (state.HasPendingInitializers)
+			if (state.HasVariableArguments)
 			{
-				bool initializersWritten;
-				StatementConversion.WritePendingInitializers(ref line, output, ref state.PendingInitializersWritten, out initializersWritten);
-				if (initializersWritten)
+				bool writtenNow;
+				StatementConversion.ConvertVariableArguments(ref line, output, ref state.VariableArgumentsWritten, out writtenNow);
+				if (writtenNow)
 				{
 					return LineAction.Write;
 				}
@@ -1197,7 +1197,7 @@ internal static class ConversionPasses
 				}
 			}
 			ExpressionConversion.ConvertMemberAccess(ref line);
-			StatementConversion.QualifyMembers(ref line, TypeScope.Current.MemberNames, state.IsStaticMethod, "", isLocalDeclaration || isFieldDeclaration);
+			StatementConversion.QualifyMembers(ref line, TypeScope.Current.BaseClasses, state.IsStaticMethod, "", isLocalDeclaration || isFieldDeclaration);
 			StatementConversion.QualifyStaticMembers(ref line, state.IsStaticMethod);
 		}
 		if ((lineType == LineType.Other || lineType == LineType.FieldDeclaration) && MemberRegistry.Current.HasProperties)
@@ -1266,7 +1266,7 @@ internal static class ConversionPasses
 			// A conditional assignment can turn the line into an else branch. The enclosing block
 			// is then retyped as else and a new if block is pushed, so the nesting matches the
 			// rewritten code.
-			ControlFlowConversion.ConvertConditionalAssignment(ref line, lines, lineIndex, output, isDoWhileEnd, out conditionCode, out convertedToElse, GlobalScope.IsGlobalOutput(output) ? OutputFormat.IndentUnit : "");
+			ControlFlowConversion.ConvertConditionalAssignment(ref line, lines, lineIndex, output, isDoWhileEnd, out trailingStatement, out convertedToElse, GlobalScope.IsGlobalOutput(output) ? OutputFormat.IndentUnit : "");
 			if (convertedToElse)
 			{
 				state.Blocks.Peek().ConvertToElse();
@@ -1582,8 +1582,8 @@ internal static class ConversionPasses
 		state.HasByRefParameters = false;
 		state.IsConstMethod = false;
 		state.IsStaticMethod = false;
-		state.HasPendingInitializers = false;
-		state.PendingInitializersWritten = false;
+		state.HasVariableArguments = false;
+		state.VariableArgumentsWritten = false;
 		state.ReturnConversion = null;
 		methodDeclarations.Clear();
 		refArguments.Clear();
@@ -1597,7 +1597,7 @@ internal static class ConversionPasses
 	private static void ConvertMemberReferences(ref string line, LineType lineType, bool isLocalDeclaration, StringBuilder output, List<string> lines, int lineIndex, ref int originalIndex, Dictionary<string, int> tempRefCounts, Dictionary<string, List<int>> arraySizes, bool isFirstPass, ConversionState state)
 	{
 		MemberRegistry.Current.RenameMethodsInOuterType(ref line, TypeScope.Current.CurrentClassName(), tempRefCounts, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, arraySizes, isFirstPass, state);
-		MemberRegistry.Current.ConvertConstructorCalls(ref line, TypeScope.Current.CurrentClassName(), TypeScope.Current.MemberNames, tempRefCounts, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, arraySizes, isFirstPass, state);
+		MemberRegistry.Current.ConvertConstructorCalls(ref line, TypeScope.Current.CurrentClassName(), TypeScope.Current.BaseClasses, tempRefCounts, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, arraySizes, isFirstPass, state);
 		MemberRegistry.Current.ConvertMethodAccesses(ref line, TypeScope.Current.CurrentClassName(), tempRefCounts, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, arraySizes, isFirstPass, state);
 		MemberRegistry.Current.RenameMethodsInType(ref line, TypeScope.Current.CurrentClassName(), false, tempRefCounts, output, lines, ref originalIndex, isLocalDeclaration || lineType == LineType.FieldDeclaration, arraySizes, isFirstPass, state);
 		if (TypeScope.Current.CurrentClassName().Length <= 0)
@@ -1791,7 +1791,7 @@ internal static class ConversionPasses
 				}
 				else
 				{
-					line = Comments.CommentOut(line) + "Dorbevo Method Implementation Not Found" + TypeScope.Current.ClassQualifier + "-" + state.CurrentMethodName;
+					line = Comments.CommentOut(line) + ImplementationTools.DorbevoMethodImplementationNotFoundMarker + TypeScope.Current.ClassQualifier + "-" + state.CurrentMethodName;
 				}
 				writeHeader = true;
 			}
@@ -1799,7 +1799,7 @@ internal static class ConversionPasses
 		}
 		state.IsStaticMethod = isStatic;
 		MethodSignature signature;
-		DeclarationConverter.ConvertMethodHeader(ref line, state, lines, ref lineIndex, output, state.CurrentMethodName, out state.HasPendingInitializers, className, TypeScope.Current.MemberNames, isAbstract, isStatic, state.TemplateText, out state.IsConstMethod, isConstructor, refArguments, false, lineType, state.CurrentAccess, isLocalFunctionPointer, out signature, "");
+		DeclarationConverter.ConvertMethodHeader(ref line, state, lines, ref lineIndex, output, state.CurrentMethodName, out state.HasVariableArguments, className, TypeScope.Current.BaseClasses, isAbstract, isStatic, state.TemplateText, out state.IsConstMethod, isConstructor, refArguments, false, lineType, state.CurrentAccess, isLocalFunctionPointer, out signature, "");
 		string overloadName;
 		RenameKind renameKind;
 		// Overloads are renamed because the target language allows only one method per name. Later
@@ -1840,7 +1840,7 @@ internal static class ConversionPasses
 			}
 			else
 			{
-				line = Comments.CommentOut(line) + "Dorbevo Method Implementation Not Found" + TypeScope.Current.ClassQualifier + "-" + state.CurrentMethodName;
+				line = Comments.CommentOut(line) + ImplementationTools.DorbevoMethodImplementationNotFoundMarker + TypeScope.Current.ClassQualifier + "-" + state.CurrentMethodName;
 			}
 			writeHeader = true;
 			return;
@@ -1858,7 +1858,7 @@ internal static class ConversionPasses
 		{
 			comment = "";
 		}
-		else if (LineClassifier.IsOperator(line))
+		else if (LineClassifier.IsIndexerOperator(line))
 		{
 			isOperator = true;
 			bool returnsReference = TextTools.RemoveSpaces(App.CurrentLine).Contains("&operator");
@@ -1974,13 +1974,13 @@ internal static class ConversionPasses
 					// Constructors told apart by their argument counts get an __init__ that
 					// dispatches on the count; the others keep the note.
 					string initName = "", dispatcher = "";
-					bool dispatched = currentClass != null && currentClass.Count > 1 && MemberRegistry.Current.TryGetConstructorDispatch(LineTools.GetIndent(line), OutputFormat.IndentUnit, out initName, out dispatcher);
+					bool dispatched = currentClass != null && currentClass.ConstructorCount > 1 && MemberRegistry.Current.TryGetConstructorDispatch(LineTools.GetIndent(line), OutputFormat.IndentUnit, out initName, out dispatcher);
 					if (dispatched)
 					{
 						output.Append(dispatcher);
 						line = LineTools.ReplaceWords(line, className, initName, false, true);
 					}
-					if (currentClass != null && currentClass.Count > 1 && !dispatched)
+					if (currentClass != null && currentClass.ConstructorCount > 1 && !dispatched)
 					{
 						Notes.Add(ConversionNote.MultipleConstructors);
 					}
@@ -1997,11 +1997,11 @@ internal static class ConversionPasses
 					// Each constructor gets the field initializers inline: the fields are
 					// only known once their declarations were converted, after the class
 					// header, so a shared initializer method is not written there.
-					if (currentClass.Count >= 1)
+					if (currentClass.ConstructorCount >= 1)
 					{
 						currentClass.InsertInitializers(lines, ref insertIndex, indent);
 					}
-					else if (currentClass.Count > 1 && CodeTools.NextNonEmptyLine(lines, insertIndex + 1) > -1)
+					else if (currentClass.ConstructorCount > 1 && CodeTools.NextNonEmptyLine(lines, insertIndex + 1) > -1)
 					{
 						insertIndex++;
 						lines.Insert(insertIndex, indent + "this." + OutputFormat.InitializerMethodName + "();");
@@ -2275,7 +2275,7 @@ internal static class ConversionPasses
 			}
 			// With no constructor, a default one is created that holds the initializers. With
 			// several, a shared initializer method is added and each constructor calls it.
-			if (currentClass.Count == 0)
+			if (currentClass.ConstructorCount == 0)
 			{
 				insertIndex++;
 				lines.Insert(insertIndex, "");
@@ -2287,7 +2287,7 @@ internal static class ConversionPasses
 				insertIndex++;
 				lines.Insert(insertIndex, indent + "}");
 			}
-			else if (currentClass.Count > 1)
+			else if (currentClass.ConstructorCount > 1)
 			{
 				insertIndex++;
 				lines.Insert(insertIndex, "");
@@ -2312,10 +2312,10 @@ internal static class ConversionPasses
 		bool isTry;
 		bool isElse;
 		bool isDo;
-		bool isSwitchBrace;
+		bool isSwitchBreak;
 		bool isOpeningBrace;
 		bool isClosingBrace;
-		LineClassifier.ClassifyBlockLine(line, state.InEnum, out isBlockLine, out isTry, out isElse, out isDo, out isSwitchBrace, out isOpeningBrace, out isClosingBrace);
+		LineClassifier.ClassifyBlockLine(line, state.InEnum, out isBlockLine, out isTry, out isElse, out isDo, out isSwitchBreak, out isOpeningBrace, out isClosingBrace);
 		if (!isBlockLine)
 		{
 			return;
@@ -2357,13 +2357,13 @@ internal static class ConversionPasses
 			// its closing brace, which is then read again after it; its header puts the fields in
 			// and calls the base classes' constructors, as the implicit C++ one does.
 			ClassDefinition fieldsOwner = MemberRegistry.Current.CurrentClass;
-			if (state.Blocks.Count > 0 && (state.Blocks.Peek().Type == BlockType.ClassBlock || state.Blocks.Peek().Type == BlockType.StructureBlock) && fieldsOwner != null && fieldsOwner.Count == 0 && fieldsOwner.HasFieldInitializers)
+			if (state.Blocks.Count > 0 && (state.Blocks.Peek().Type == BlockType.ClassBlock || state.Blocks.Peek().Type == BlockType.StructureBlock) && fieldsOwner != null && fieldsOwner.ConstructorCount == 0 && fieldsOwner.HasFieldInitializers)
 			{
-				fieldsOwner.IncrementReferenceCount();
+				fieldsOwner.CountConstructor();
 				string indent = LineTools.GetIndent(line) + OutputFormat.IndentUnit;
 				int insertIndex = lineIndex;
 				List<string> baseInitializers = new List<string>();
-				foreach (BaseClass baseClass in TypeScope.Current.MemberNames ?? new List<BaseClass>())
+				foreach (BaseClass baseClass in TypeScope.Current.BaseClasses ?? new List<BaseClass>())
 				{
 					baseInitializers.Add(baseClass.QualifiedName.Replace(".", "::") + baseClass.TemplateArguments + "()");
 				}
@@ -2495,7 +2495,7 @@ internal static class ConversionPasses
 			state.Blocks.Push(new Block(BlockType.ElseBlock));
 			return;
 		}
-		if (isSwitchBrace)
+		if (isSwitchBreak)
 		{
 			if (state.Blocks.Peek().Type == BlockType.SwitchBlock)
 			{

@@ -1046,15 +1046,15 @@ internal static class DeclarationConverter
 			bool isArray = false;
 			bool isString = false;
 
-			string functionPointerName;
-			if (TypeAnalyzer.IsFunctionPointer(parameters[x], true, out functionPointerName))
+			string functionPointerDeclaration;
+			if (TypeAnalyzer.IsFunctionPointer(parameters[x], true, out functionPointerDeclaration))
 			{
-				if (functionPointerName.Length > 0)
+				if (functionPointerDeclaration.Length > 0)
 				{
-					parameters[x] = functionPointerName;
+					parameters[x] = functionPointerDeclaration;
 				}
 
-				DeclarationHelper.QualifyFunctionPointer(ref parameters[x], lines, ref lineIndex, false, true, false, Keywords.Public);
+				DeclarationHelper.NormalizeFunctionPointer(ref parameters[x], lines, ref lineIndex, false, true, false, Keywords.Public);
 
 				string functionPointerNameOnly = TypeAnalyzer.GetFunctionPointerName(parameters[x]);
 				string delegateName = functionPointerNameOnly + "Delegate";
@@ -1338,7 +1338,7 @@ internal static class DeclarationConverter
 
 					parameters[x] = parameters[x].Replace(template, templatePart);
 
-					DeclarationHelper.ConvertTemplateParameter(ref parameters[x], out isTemplateReference, out dereferencedExpression, ref baseTypeName, templatePart);
+					DeclarationHelper.ConvertSmartPointerParameter(ref parameters[x], out isTemplateReference, out dereferencedExpression, ref baseTypeName, templatePart);
 				}
 			}
 
@@ -2857,7 +2857,7 @@ internal static class DeclarationConverter
 
 	public static void ConvertFunctionPointerParameter(ref string line, ref string parameter, ConversionPasses.ConversionState context, List<string> lines, int lineIndex, ref int currentLineIndex, StringBuilder output, string accessModifier)
 	{
-		DeclarationHelper.QualifyFunctionPointer(ref parameter, lines, ref currentLineIndex, false, false, true, accessModifier);
+		DeclarationHelper.NormalizeFunctionPointer(ref parameter, lines, ref currentLineIndex, false, false, true, accessModifier);
 
 		string functionPointerName = TypeAnalyzer.GetFunctionPointerName(parameter);
 		string delegateClassName = functionPointerName + "Delegate";

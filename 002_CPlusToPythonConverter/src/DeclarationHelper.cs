@@ -374,7 +374,7 @@ internal static class DeclarationHelper
 	/// A smart pointer parameter, such as "shared_ptr&lt;Foo&gt; p", is declared with the type it
 	/// points to, since Python passes the object itself.
 	/// </summary>
-	public static void ConvertTemplateParameter(ref string parameter, out bool isTemplateReference, out string dereferencedExpression, ref string baseTypeName, string templatePart)
+	public static void ConvertSmartPointerParameter(ref string parameter, out bool isTemplateReference, out string dereferencedExpression, ref string baseTypeName, string templatePart)
 	{
 		isTemplateReference = false;
 		dereferencedExpression = "";
@@ -449,7 +449,7 @@ internal static class DeclarationHelper
 	/// "type name(parameters)": calling conventions are removed and a declaration continued on
 	/// the next lines is joined (those lines become "ignore").
 	/// </summary>
-	public static void QualifyFunctionPointer(ref string declaration, List<string> lines, ref int lineIndex, bool isTypedef, bool isParameter, bool isMember, string accessModifier)
+	public static void NormalizeFunctionPointer(ref string declaration, List<string> lines, ref int lineIndex, bool isTypedef, bool isParameter, bool isMember, string accessModifier)
 	{
 		int next = lineIndex + 1;
 		while (Unbalanced(declaration) && next < lines.Count && !isParameter)

@@ -95,7 +95,7 @@ internal static class ExpressionConversion
 			// Written straight out, so it takes the member qualification the line gets later ("self.n += 1").
 			string qualified = increment;
 			ConvertMemberAccess(ref qualified);
-			StatementConversion.QualifyMembers(ref qualified, TypeScope.Current.MemberNames, false, "", false);
+			StatementConversion.QualifyMembers(ref qualified, TypeScope.Current.BaseClasses, false, "", false);
 			StatementConversion.QualifyStaticMembers(ref qualified, false);
 			output.Append((output.Length > 0 ? "\r\n" : "") + outputIndent + indent + qualified);
 		}

@@ -123,7 +123,7 @@ internal static class GlobalScope
     /// declares: it is not qualified here, and from the next line on it is a local that hides a
     /// global member of the same name.
     /// </summary>
-    public static void AppendDeclarations(ref string line, string excludedName)
+    public static void QualifyGlobalMembers(ref string line, string excludedName)
     {
         LocalVariables.Add(excludedName);
         foreach (GlobalMember member in members)

@@ -667,7 +667,7 @@ internal static class LineClassifier
 	/// <summary>
 	/// The header declares the indexer operator[], which becomes a pair of get/set methods.
 	/// </summary>
-	public static bool IsOperator(string line)
+	public static bool IsIndexerOperator(string line)
 	{
 		return TextTools.RemoveSpaces(line).Contains("operator[]");
 	}

@@ -966,7 +966,7 @@ internal static class StatementConversion
 	/// va_list declaration usually reaches here already converted to "ap = None"; va_arg(ap, T)
 	/// takes the next value; va_end lines become empty.
 	/// </summary>
-	public static void WritePendingInitializers(ref string line, StringBuilder output, ref bool alreadyWritten, out bool writeNow)
+	public static void ConvertVariableArguments(ref string line, StringBuilder output, ref bool alreadyWritten, out bool writeNow)
 	{
 		writeNow = false;
 		string code = line.Trim();

@@ -62,7 +62,7 @@ internal abstract class SymbolTableBase
 			ClassDefinition type;
 			if (!types.TryGetValue(typeKey, out type))
 			{
-				type = new ClassDefinition(scope.CurrentClassName(), typeKey, TypeCategory.ClassicUserDefinedType, TypeKind.ClassType, scope.MemberNames, scope.TemplateParameters);
+				type = new ClassDefinition(scope.CurrentClassName(), typeKey, TypeCategory.ClassicUserDefinedType, TypeKind.ClassType, scope.BaseClasses, scope.TemplateParameters);
 				types.Add(typeKey, type);
 			}
 			return type;
@@ -84,7 +84,7 @@ internal abstract class SymbolTableBase
 	{
 		get
 		{
-			List<BaseClass> baseClasses = TypeScope.Current.MemberNames;
+			List<BaseClass> baseClasses = TypeScope.Current.BaseClasses;
 			if (baseClasses == null || baseClasses.Count == 0)
 				return null;
 			HashSet<string> names = new HashSet<string>();
@@ -213,7 +213,7 @@ internal abstract class SymbolTableBase
 			if (type == null || type.QualifiedName != typeKey)
 				return;
 		}
-		type.IncrementReferenceCount();
+		type.CountConstructor();
 		if (parameters != null && parameters.Count == 1 && parameters[0].TypeName == type.Name)
 			type.HasCopyConstructor = true;
 	}

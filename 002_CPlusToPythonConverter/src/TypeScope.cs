@@ -135,7 +135,7 @@ internal sealed class TypeScope
 	/// <summary>
 	/// The base classes of the current class, or null outside any class.
 	/// </summary>
-	public List<BaseClass> MemberNames
+	public List<BaseClass> BaseClasses
 	{
 		get
 		{

@@ -38,7 +38,7 @@ namespace CPlusToPythonConverter
         {
             ConversionJob job = e.Argument as ConversionJob;
 
-            bool isHeader = false;
+            bool isSnippet = false;
 
             string code = job.Source;
 
@@ -51,27 +51,27 @@ namespace CPlusToPythonConverter
                 if (App.CancelRequested)
                     return;
 
-                isHeader = TypeScanner.DetectHeader(code);
+                isSnippet = TypeScanner.IsSnippet(code);
 
                 // Scan passes run in a fixed order: types and static members, then base classes,
                 // then members, then base class members, since later passes can rely on what
                 // earlier ones recorded.
-                TypeScanner.Scan(code, ScanPass.TypesAndStaticMembers, isHeader, false, job.SourcePath);
+                TypeScanner.Scan(code, ScanPass.TypesAndStaticMembers, isSnippet, false, job.SourcePath);
 
                 if (App.CancelRequested)
                     return;
 
-                TypeScanner.Scan(code, ScanPass.BaseClasses, isHeader, false, job.SourcePath);
+                TypeScanner.Scan(code, ScanPass.BaseClasses, isSnippet, false, job.SourcePath);
 
                 if (App.CancelRequested)
                     return;
 
-                TypeScanner.Scan(code, ScanPass.Members, isHeader, job.HasDeclarations, job.SourcePath);
+                TypeScanner.Scan(code, ScanPass.Members, isSnippet, job.HasDeclarations, job.SourcePath);
 
                 if (App.CancelRequested)
                     return;
 
-                TypeScanner.Scan(code, ScanPass.BaseClassMembers, isHeader, false, job.SourcePath);
+                TypeScanner.Scan(code, ScanPass.BaseClassMembers, isSnippet, false, job.SourcePath);
 
                 if (App.CancelRequested)
                     return;
@@ -79,7 +79,7 @@ namespace CPlusToPythonConverter
 
             bool hasMain, mainTakesArgs;
 
-            code = ConversionPasses.MainPass(code, false, false, isHeader, job.HasDeclarations, job.SourcePath, job.Context, job.Symbols, out hasMain, out mainTakesArgs) + GlobalScope.GetAllClasses();
+            code = ConversionPasses.MainPass(code, false, false, isSnippet, job.HasDeclarations, job.SourcePath, job.Context, job.Symbols, out hasMain, out mainTakesArgs) + GlobalScope.GetAllClasses();
 
             if (App.CancelRequested)
                 return;

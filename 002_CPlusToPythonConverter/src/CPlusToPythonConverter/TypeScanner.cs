@@ -16,7 +16,7 @@ namespace CPlusToPythonConverter
         /// True when the source is a snippet of statements: no block at file scope other than a
         /// control statement's. Such a source is converted as if it stood in a method body.
         /// </summary>
-        public static bool DetectHeader(string code)
+        public static bool IsSnippet(string code)
         {
             int depth = 0;
             string previousCode = "";
@@ -223,7 +223,7 @@ namespace CPlusToPythonConverter
             // A method keeps the line it was recorded from (MethodEntry.SourceLine), by which the
             // main pass finds the header it is converting.
             App.CurrentLine = line;
-            DeclarationConverter.ConvertMethodHeader(ref header, state, lines, ref index, null, methodName, out hasVariableArguments, className, TypeScope.Current.MemberNames, lineType != LineType.MethodHeader, isGlobal, "", out returnsPointer, isConstructor, new List<string>(), true, lineType, access, !isGlobal, out signature, "");
+            DeclarationConverter.ConvertMethodHeader(ref header, state, lines, ref index, null, methodName, out hasVariableArguments, className, TypeScope.Current.BaseClasses, lineType != LineType.MethodHeader, isGlobal, "", out returnsPointer, isConstructor, new List<string>(), true, lineType, access, !isGlobal, out signature, "");
 
             if (isGlobal && recordGlobals)
             {
