@@ -9,22 +9,22 @@ namespace Options
     public static class CPlusOptions
     {
         private const string AnonymousEnumValuesKey = "convert_anonymous_enum_values_to_integer_constants";
-        public static bool ConvertAnonymousEnumValuesToIntegerConstants { get { return _g3304._g3267(AnonymousEnumValuesKey, true); } set { _g3304._g3273(AnonymousEnumValuesKey, value); } }
+        public static bool ConvertAnonymousEnumValuesToIntegerConstants { get { return DorbevoSettings.GetBoolean(AnonymousEnumValuesKey, true); } set { DorbevoSettings.SetBoolean(AnonymousEnumValuesKey, value); } }
 
         private const string TrueFalseMacrosKey = "convert_true_false_macros_to_bool_literals";
-        public static bool ConvertTrueFalseMacrosToBoolLiterals { get { return _g3304._g3267(TrueFalseMacrosKey, true); } set { _g3304._g3273(TrueFalseMacrosKey, value); } }
+        public static bool ConvertTrueFalseMacrosToBoolLiterals { get { return DorbevoSettings.GetBoolean(TrueFalseMacrosKey, true); } set { DorbevoSettings.SetBoolean(TrueFalseMacrosKey, value); } }
 
         private const string BoolTypedefKey = "convert_bool_typedef_to_boolean";
-        public static bool ConvertBoolTypedefToBoolean { get { return _g3304._g3267(BoolTypedefKey, true); } set { _g3304._g3273(BoolTypedefKey, value); } }
+        public static bool ConvertBoolTypedefToBoolean { get { return DorbevoSettings.GetBoolean(BoolTypedefKey, true); } set { DorbevoSettings.SetBoolean(BoolTypedefKey, value); } }
 
         private const string UsingNamespaceStdKey = "assume_using_namespace_std_for_snippets";
-        public static bool AssumeUsingNamespaceStdForSnippets { get { return _g3304._g3267(UsingNamespaceStdKey, true); } set { _g3304._g3273(UsingNamespaceStdKey, value); } }
+        public static bool AssumeUsingNamespaceStdForSnippets { get { return DorbevoSettings.GetBoolean(UsingNamespaceStdKey, true); } set { DorbevoSettings.SetBoolean(UsingNamespaceStdKey, value); } }
 
         private const string CharArraysKey = "convert_char_and_wchar_t_arrays_to_strings";
-        public static bool ConvertCharArraysToStrings { get { return _g3304._g3267(CharArraysKey, true); } set { _g3304._g3273(CharArraysKey, value); } }
+        public static bool ConvertCharArraysToStrings { get { return DorbevoSettings.GetBoolean(CharArraysKey, true); } set { DorbevoSettings.SetBoolean(CharArraysKey, value); } }
 
         private const string CharPointersKey = "convert_char_and_wchar_t_pointers_to_strings";
-        public static bool ConvertCharPointersToStrings { get { return _g3304._g3267(CharPointersKey, true); } set { _g3304._g3273(CharPointersKey, value); } }
+        public static bool ConvertCharPointersToStrings { get { return DorbevoSettings.GetBoolean(CharPointersKey, true); } set { DorbevoSettings.SetBoolean(CharPointersKey, value); } }
 
 
         /// <summary>
@@ -34,25 +34,25 @@ namespace Options
         public const string OriginalFileOptionStart = "Dorbevo Original File Option Start";
         public const string OriginalFileOptionEnd = "Dorbevo Original File Option End";
         private const string OriginalFileNotesKey = "include_original_file_notes";
-        public static bool IncludeOriginalFileNotes { get { return _g3304._g3267(OriginalFileNotesKey, false); } set { _g3304._g3273(OriginalFileNotesKey, value); } }
+        public static bool IncludeOriginalFileNotes { get { return DorbevoSettings.GetBoolean(OriginalFileNotesKey, false); } set { DorbevoSettings.SetBoolean(OriginalFileNotesKey, value); } }
 
         private const string CopyDetectionKey = "detect_copy_assignment_or_construction";
-        public static bool DetectCopyAssignmentOrConstruction { get { return _g3304._g3267(CopyDetectionKey, true); } set { _g3304._g3273(CopyDetectionKey, value); } }
+        public static bool DetectCopyAssignmentOrConstruction { get { return DorbevoSettings.GetBoolean(CopyDetectionKey, true); } set { DorbevoSettings.SetBoolean(CopyDetectionKey, value); } }
 
         private const string ExpandMacrosKey = "expand_macros";
-        public static bool ExpandMacros { get { return _g3304._g3267(ExpandMacrosKey, true); } set { _g3304._g3273(ExpandMacrosKey, value); } }
+        public static bool ExpandMacros { get { return DorbevoSettings.GetBoolean(ExpandMacrosKey, true); } set { DorbevoSettings.SetBoolean(ExpandMacrosKey, value); } }
 
         private const string CommentedDefineMacrosKey = "include_commented_define_macros";
-        public static bool IncludeCommentedDefineMacros { get { return _g3304._g3267(CommentedDefineMacrosKey, true); } set { _g3304._g3273(CommentedDefineMacrosKey, value); } }
+        public static bool IncludeCommentedDefineMacros { get { return DorbevoSettings.GetBoolean(CommentedDefineMacrosKey, true); } set { DorbevoSettings.SetBoolean(CommentedDefineMacrosKey, value); } }
 
         private const string PromptForHeaderFilesKey = "prompt_for_header_files";
-        public static bool PromptForHeaderFiles { get { return _g3304._g3267(PromptForHeaderFilesKey, true); } set { _g3304._g3273(PromptForHeaderFilesKey, value); } }
+        public static bool PromptForHeaderFiles { get { return DorbevoSettings.GetBoolean(PromptForHeaderFilesKey, true); } set { DorbevoSettings.SetBoolean(PromptForHeaderFilesKey, value); } }
 
         private const string EmbedAllHeaderFilesKey = "embed_all_header_files";
-        public static bool EmbedAllHeaderFiles { get { return _g3304._g3267(EmbedAllHeaderFilesKey, false); } set { _g3304._g3273(EmbedAllHeaderFilesKey, value); } }
+        public static bool EmbedAllHeaderFiles { get { return DorbevoSettings.GetBoolean(EmbedAllHeaderFilesKey, false); } set { DorbevoSettings.SetBoolean(EmbedAllHeaderFilesKey, value); } }
 
         private const string EmbedNonAngleBracketHeaderFilesKey = "embed_all_non_angle_bracket_header_files";
-        public static bool EmbedAllNonAngleBracketHeaderFiles { get { return _g3304._g3267(EmbedNonAngleBracketHeaderFilesKey, false); } set { _g3304._g3273(EmbedNonAngleBracketHeaderFilesKey, value); } }
+        public static bool EmbedAllNonAngleBracketHeaderFiles { get { return DorbevoSettings.GetBoolean(EmbedNonAngleBracketHeaderFilesKey, false); } set { DorbevoSettings.SetBoolean(EmbedNonAngleBracketHeaderFilesKey, value); } }
 
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace Options
             // would.
             get
             {
-                string ext = _g3304.Copyright_Dorbevo_Software_Solutions_g3266(FileExtensionsKey, DefaultFileExtensions);
+                string ext = DorbevoSettings.GetString(FileExtensionsKey, DefaultFileExtensions);
                 if (!ext.Contains(".h"))
                     ext += ";.h";
                 if (!ext.Contains(".hpp"))
@@ -127,7 +127,7 @@ namespace Options
                     if (!hasCPP)
                         val = ".cpp;" + val;
                 }
-                _g3304._g3272(FileExtensionsKey, val);
+                DorbevoSettings.SetString(FileExtensionsKey, val);
             }
         }
         /// <summary>
