@@ -4,7 +4,7 @@ using System.Text;
 
 internal static class _g3854
 {
-  private static readonly Stack<_g3854._g3855> StateStack = new Stack<_g3854._g3855>();
+  private static readonly Stack<_g3854.ConversionState> StateStack = new Stack<_g3854.ConversionState>();
 
   private enum LineOutcome
   {
@@ -18,16 +18,16 @@ internal static class _g3854
   /// and becomes the starting state of that conversion, and the main method flags it produces are
   /// thrown away.
   /// </summary>
-  public static string _g3885(string source, bool inBlock = true, _g3854._g3855 state = null, bool updateIndent = false)
+  public static string ConvertFragment(string source, bool inBlock = true, _g3854.ConversionState state = null, bool updateIndent = false)
   {
     try
     {
-      // The state is snapshotted through _g158 before it is pushed, so a nested conversion works
+      // The state is snapshotted through Clone before it is pushed, so a nested conversion works
       // on a copy and cannot disturb the caller's block stack, scope names or switch stack.
-      StateStack.Push(state == null ? null : state._g158);
+      StateStack.Push(state == null ? null : state.Clone);
       bool hasMainMethod;
       bool mainHasParameters;
-      return _g3854.Copyright_LorriVik_g3886(source, true, updateIndent, inBlock, false, "", null, null, out hasMainMethod, out mainHasParameters);
+      return _g3854.MainPass(source, true, updateIndent, inBlock, false, "", null, null, out hasMainMethod, out mainHasParameters);
     }
     finally
     {
@@ -39,11 +39,11 @@ internal static class _g3854
 
   /// <summary>
   /// Main pass. Each source line becomes one output line or none, while a shared block stack tracks
-  /// which construct each closing brace ends. Nested calls reuse the state that _g3885 pushed. Only
+  /// which construct each closing brace ends. Nested calls reuse the state that ConvertFragment pushed. Only
   /// a top-level call resets the global tables, flushes the pending lines, appends the trailing
   /// output and prepends the header.
   /// </summary>
-  public static string Copyright_LorriVik_g3886(
+  public static string MainPass(
     string source,
     bool isNested,
     bool updateIndent,
@@ -64,23 +64,23 @@ internal static class _g3854
     StringBuilder output = new StringBuilder();
     StringBuilder target = output;
     int lineOffset = 0;
-    _g3854._g3855 state;
-    // A nested call takes the snapshot that _g3885 pushed. A null entry, or a top-level call,
+    _g3854.ConversionState state;
+    // A nested call takes the snapshot that ConvertFragment pushed. A null entry, or a top-level call,
     // starts from fresh state whose in-block flag comes from the caller.
     if (isNested && StateStack.Count > 0 && StateStack.Peek() != null)
       state = StateStack.Peek();
     else
-      state = new _g3854._g3855() { _g3883 = inBlock };
-    Stack<_g3854._g3855> savedStates = new Stack<_g3854._g3855>();
-    Stack<_g3903> savedScopes = new Stack<_g3903>();
+      state = new _g3854.ConversionState() { InCodeBlock = inBlock };
+    Stack<_g3854.ConversionState> savedStates = new Stack<_g3854.ConversionState>();
+    Stack<TypeScope> savedScopes = new Stack<TypeScope>();
     List<string> pendingLines = new List<string>();
     StringBuilder header = new StringBuilder();
-    List<string> lines = new List<string>(Copyright_LorriVik_g2791._g2817(source));
+    List<string> lines = new List<string>(LineTools.SplitLines(source));
     // The global resets and whole-file pre-scans below run only for a top-level call. Running them
     // from a nested call would wipe the tables of the file that is still being converted.
     if (!isNested)
     {
-      _g3903._g3904._g2608();
+      TypeScope.Current.Reset();
       _g520._g589(lines);
       Copyright_LorriVik_g331._g333();
       Copyright_LorriVik_g331._g338();
@@ -102,7 +102,7 @@ internal static class _g3854
         return "";
       }
       if (!isNested)
-        Copyright_LorriVik_g2381.Copyright_LorriVik_g2396();
+        Notes.BeginLine();
       string comment = "";
       bool hasAttribute = false;
       string attribute = "";
@@ -128,17 +128,17 @@ internal static class _g3854
         if (timing)
           Copyright_LorriVik_g1301._g1319(line, "MainPass", fileName, isNested);
         if (!isNested | updateIndent)
-          Copyright_LorriVik_g2791.Copyright_LorriVik_g2816 = Copyright_LorriVik_g2791._g2813(line);
+          LineTools.CurrentIndent = LineTools.GetIndent(line);
         if (!isNested)
           App.Copyright_LorriVik_g16(line);
         bool skipLine;
-        Copyright_LorriVik_g606._g700(line, scopeStack, out skipLine);
+        StatementConversion.CheckConditionalSkip(line, scopeStack, out skipLine);
         if (skipLine)
           continue;
         // The indent is rebuilt from the converter's own state, not kept from the source.
         // Preprocessor lines and lines that _g2391 accepts keep their own leading whitespace.
-        if (!isNested && line.Trim().Length > 0 && !Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, '#', true) && !Copyright_LorriVik_g2381.Copyright_LorriVik_g2391(line.TrimStart()))
-          line = _g1099._g1108(line, state) + line.TrimStart();
+        if (!isNested && line.Trim().Length > 0 && !LineTools.HasAt(line, 0, '#', true) && !Notes.Copyright_LorriVik_g2391(line.TrimStart()))
+          line = ControlFlowConversion.Indentation(line, state) + line.TrimStart();
 
         // The local function converts one statement. Emit lets the shared tail below append the
         // line. Skip drops the line. Abort ends the whole conversion with an empty result.
@@ -146,13 +146,13 @@ internal static class _g3854
         {
           bool ignored;
           bool passThrough;
-          Copyright_LorriVik_g606._g699(line, state._g3883, false, state.Copyright_LorriVik_g3881, index, pendingLines, out ignored, out passThrough);
+          StatementConversion.PreprocessLine(line, state.InCodeBlock, false, state.InEnum, index, pendingLines, out ignored, out passThrough);
           if (ignored)
             return LineOutcome.Skip;
           if (passThrough)
             return LineOutcome.Emit;
           Copyright_LorriVik_g331._g334();
-          _g127.Copyright_LorriVik_g136(ref line, out comment);
+          Comments.Split(ref line, out comment);
           // A comment that starts with "Dorbevo type hint: " carries an annotation rather than
           // text. The rest of the comment is kept in typeHint and attached to the declaration
           // after conversion.
@@ -163,9 +163,9 @@ internal static class _g3854
           }
           bool emitAsIs;
           bool continueConversion;
-          if (Copyright_LorriVik_g606._g647(ref line, pendingLines, header, comment, out emitAsIs, out continueConversion, ref lineOffset, ref state._g3878, null))
+          if (StatementConversion.ConvertSpecialLine(ref line, pendingLines, header, comment, out emitAsIs, out continueConversion, ref lineOffset, ref state.TemplateText, null))
           {
-            state._g3870 = null;
+            state.TemplateParameters = null;
             if (emitAsIs)
               return LineOutcome.Emit;
             if (!continueConversion)
@@ -188,7 +188,7 @@ internal static class _g3854
           // Preprocessor lines are written out as comments and queued in pendingLines. The queue
           // is flushed before the next real output, so the directive comment comes out ahead of
           // it.
-          if (Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, '#', true))
+          if (LineTools.HasAt(line, 0, '#', true))
           {
             if (!isNested)
               App.Copyright_LorriVik_g16(line);
@@ -196,45 +196,45 @@ internal static class _g3854
             ConvertPreprocessorLine(ref line, ref state, lines, index, savedStates, savedScopes, pendingLines, definitions, ref comment, out handledDirective);
             if (handledDirective)
             {
-              if (pendingLines.Count > 0 && Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, "///#pragma endregion", true, true, true))
-                Copyright_LorriVik_g606._g692(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
+              if (pendingLines.Count > 0 && LineTools.HasAt(line, 0, "///#pragma endregion", true, true, true))
+                StatementConversion.FlushPendingLines(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
               return LineOutcome.Skip;
             }
           }
-          if (_g738._g794(line))
+          if (LineClassifier.IsUnsupportedDeclaration(line))
           {
-            Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496._g2963);
-            line = _g127._g138(line);
+            Notes.Add(ConversionNote.UnconvertedConstruct);
+            line = Comments.CommentOut(line);
             return LineOutcome.Emit;
           }
-          if (_g738.Copyright_LorriVik_g756(line))
+          if (LineClassifier.IsTemplateHeader(line))
           {
             // The template header itself is not emitted. Its type parameters are kept in state for
             // the declaration that follows. An explicit specialisation, "template<>", records
             // nothing.
             if (!_g2769._g2775(_g2769._g2770(line), "template<>"))
             {
-              _g738._g835(line, out state._g3878, out state._g3870, out state.Copyright_LorriVik_g3866);
-              if (Options._g1137.Copyright_LorriVik_g1146 && state._g3870 != null)
+              LineClassifier.ParseTemplateHeader(line, out state.TemplateText, out state.TemplateParameters, out state.TemplateDeclaration);
+              if (Options._g1137.Copyright_LorriVik_g1146 && state.TemplateParameters != null)
               {
-                foreach (string typeParameter in state._g3870)
-                  state._g3867.Add(typeParameter);
+                foreach (string typeParameter in state.TemplateParameters)
+                  state.TypeHintParameters.Add(typeParameter);
               }
               if (pendingLines.Count > 0)
-                Copyright_LorriVik_g606._g692(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
-              Copyright_LorriVik_g2381._g2397(target);
+                StatementConversion.FlushPendingLines(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
+              Notes.Write(target);
             }
             return LineOutcome.Skip;
           }
-          if (_g738._g777(line))
+          if (LineClassifier.IsUsingDirective(line))
           {
             bool consumedLine;
-            Copyright_LorriVik_g606._g697(ref line, lines, index, state._g3864, out consumedLine);
+            StatementConversion.ConvertUsingDirective(ref line, lines, index, state.NamespaceName, out consumedLine);
             if (!consumedLine)
               return LineOutcome.Emit;
             return LineOutcome.Skip;
           }
-          if (Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, '[', true))
+          if (LineTools.HasAt(line, 0, '[', true))
           {
             if (!isNested)
               App.Copyright_LorriVik_g16(line);
@@ -245,25 +245,25 @@ internal static class _g3854
             {
               line = attribute;
               attribute = "";
-              Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496._g287);
+              Notes.Add(ConversionNote.AttributesNotConverted);
               return LineOutcome.Emit;
             }
             if (line.Trim().Length == 0)
             {
-              Copyright_LorriVik_g606.Copyright_LorriVik_g696(ref line, ref attribute, lines, index);
+              StatementConversion.MergeAttributeLine(ref line, ref attribute, lines, index);
               return LineOutcome.Emit;
             }
             hasAttribute = true;
           }
           else if (!isNested)
             App.Copyright_LorriVik_g16(line);
-          if (!state._g3883)
+          if (!state.InCodeBlock)
             _g1188.Copyright_LorriVik_g1211(ref line, out statementFlag);
-          if (_g738._g830(line))
+          if (LineClassifier.IsIgnorable(line))
             return LineOutcome.Skip;
           // The in-block flag is read before the brace handler runs, because a closing brace can
           // clear it. The statement flag has to be recomputed once the line leaves a block.
-          bool wasInBlock = state._g3883;
+          bool wasInBlock = state.InCodeBlock;
           bool recognized;
           bool handledBrace;
           ConvertBraceLine(ref line, state, out recognized, out handledBrace, isNested, ref target, output, lines, index, ref comment, statementFlag, pendingLines, ref lineOffset);
@@ -271,13 +271,13 @@ internal static class _g3854
             return LineOutcome.Skip;
           if (recognized)
           {
-            if (wasInBlock && !state._g3883)
+            if (wasInBlock && !state.InCodeBlock)
               _g1188.Copyright_LorriVik_g1211(ref line, out statementFlag);
           }
           else if (line.Trim() == ";")
           {
-            if (state._g3883)
-              line = Copyright_LorriVik_g2791._g2813(line) + "pass";
+            if (state.InCodeBlock)
+              line = LineTools.GetIndent(line) + "pass";
             else
               line = "";
           }
@@ -286,22 +286,22 @@ internal static class _g3854
             string accessName;
             // An access label such as "public:" only changes the current access level. It replaces
             // the top of the access stack and produces no output.
-            if (_g738._g812(line, out accessName))
+            if (LineClassifier.IsAccessSpecifier(line, out accessName))
             {
-              state._g3859 = accessName;
-              if (state.Copyright_LorriVik_g3856.Count > 0)
-                state.Copyright_LorriVik_g3856.Pop();
-              state.Copyright_LorriVik_g3856.Push(state._g3859);
+              state.CurrentAccess = accessName;
+              if (state.AccessStack.Count > 0)
+                state.AccessStack.Pop();
+              state.AccessStack.Push(state.CurrentAccess);
               return LineOutcome.Skip;
             }
             // Inside an enum body every line goes to the enum handler instead of the statement
             // pipeline.
-            if (state.Copyright_LorriVik_g3881)
+            if (state.InEnum)
             {
               if (pendingLines.Count > 0)
-                Copyright_LorriVik_g606._g692(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
+                StatementConversion.FlushPendingLines(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
               bool handledEnumLine;
-              state._g3865._g3830(line, state, lines, index, target, attribute, ref comment, out handledEnumLine);
+              state.EnumConverter.ConvertLine(line, state, lines, index, target, attribute, ref comment, out handledEnumLine);
               if (handledEnumLine)
                 return LineOutcome.Skip;
             }
@@ -310,7 +310,7 @@ internal static class _g3854
               _g3805.Copyright_LorriVik_g3821(ref line, lines, index, state, output);
               if (_g2769._g2775(line.TrimStart(), "//"))
                 return LineOutcome.Emit;
-              Copyright_LorriVik_g606._g710(ref line, state._g3883);
+              StatementConversion.RemoveQualifiers(ref line, state.InCodeBlock);
               bool hasBody = _g1224._g1229(line, lines, index);
               bool isFunctionPointer;
               // A line that has a body is never treated as a function pointer. The function
@@ -318,11 +318,11 @@ internal static class _g3854
               if (hasBody)
                 isFunctionPointer = false;
               else
-                isFunctionPointer = _g738._g754(line);
+                isFunctionPointer = LineClassifier.IsFunctionPointer(line);
               _g737 purpose;
               // Inside a method body only function pointers get a full classification. Every other
               // line is treated as a plain statement (Other).
-              if (state._g3883 && !isFunctionPointer)
+              if (state.InCodeBlock && !isFunctionPointer)
               {
                 purpose = _g737.Other;
               }
@@ -332,32 +332,32 @@ internal static class _g3854
                 if (isFunctionPointer)
                 {
                   purpose = _g737.FunctionPointer;
-                  if (state._g3883)
+                  if (state.InCodeBlock)
                     functionPointerInBlock = true;
                 }
                 else
-                  purpose = _g738._g748(line, hasBody, _g3903._g3904._g2590(), lines, index, state._g3869.Length > 0, attribute);
+                  purpose = LineClassifier.Classify(line, hasBody, TypeScope.Current.CurrentClassName(), lines, index, state.LastTypeName.Length > 0, attribute);
                 // The pending field-declaration context survives only while field declarations
                 // keep following each other. Any other kind of statement clears it.
                 if (purpose != _g737.FieldDeclaration)
-                  state._g3869 = "";
+                  state.LastTypeName = "";
                 switch (purpose)
                 {
                   case _g737.APIDeclaration:
-                    Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.DllImportAPIDeclaration);
-                    line = _g127._g138(line);
+                    Notes.Add(ConversionNote.DllImportAPIDeclaration);
+                    line = Comments.CommentOut(line);
                     return LineOutcome.Emit;
                   case _g737.FunctionPointer:
                   case _g737.DeclspecProperty:
                   case _g737.AbstractMethodHeader:
                   case _g737.MethodHeader:
                   case _g737.MethodHeaderDeclaration:
-                    if (Copyright_LorriVik_g606._g708(ref line, lines, index))
+                    if (StatementConversion.SkipMethodHeader(ref line, lines, index))
                       return LineOutcome.Emit;
-                    if (state._g3870 != null)
+                    if (state.TemplateParameters != null)
                     {
-                      _g3903._g3904._g2614(state._g3870);
-                      state._g3870 = null;
+                      TypeScope.Current.SetTemplateParameters(state.TemplateParameters);
+                      state.TemplateParameters = null;
                     }
                     List<string> insertedLines = new List<string>();
                     bool skipStatement;
@@ -387,7 +387,7 @@ internal static class _g3854
                     }
                     if (skipStatement)
                     {
-                      Copyright_LorriVik_g2381._g2397(output);
+                      Notes.Write(output);
                       return LineOutcome.Skip;
                     }
                     if (emitStatement)
@@ -402,57 +402,57 @@ internal static class _g3854
                     break;
                   case _g737.EnumHeader:
                     target = output;
-                    state.Copyright_LorriVik_g3881 = true;
-                    state._g3868._g267();
-                    state._g3865._g3829(ref line, state);
+                    state.InEnum = true;
+                    state.Imports.UseEnum();
+                    state.EnumConverter.Begin(ref line, state);
                     break;
                   case _g737.AccessRedeclaration:
-                    Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.AccessDeclarations);
-                    line = _g127._g138(line);
+                    Notes.Add(ConversionNote.AccessDeclarations);
+                    line = Comments.CommentOut(line);
                     return LineOutcome.Emit;
                   case _g737.FieldDeclaration:
-                    if (state._g3878.Length > 0)
+                    if (state.TemplateText.Length > 0)
                     {
-                      state._g3878 = "";
-                      Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.TemplateOnVariable);
+                      state.TemplateText = "";
+                      Notes.Add(ConversionNote.TemplateOnVariable);
                     }
                     // A field declared at file scope, outside any class or nested type, is
                     // redirected into the globals buffer. Inside a namespace the field receives
                     // one extra indent level to match the class that stands in for the namespace.
-                    if (atFileScope && _g3903._g3904._g2582 == 0 && _g3903._g3904.Copyright_LorriVik_g2586 == 0)
+                    if (atFileScope && TypeScope.Current.ClassDepth == 0 && TypeScope.Current.NamespaceDepth == 0)
                     {
                       _g897._g910(ref target);
-                      if (state._g3864.Length > 0 && Copyright_LorriVik_g2791._g2813(line).Length == 0)
+                      if (state.NamespaceName.Length > 0 && LineTools.GetIndent(line).Length == 0)
                         line = _g3700._g3712 + line;
                     }
-                    if (Copyright_LorriVik_g2791._g2844(line, _g1239._g1255, 0, false, true) > -1)
+                    if (LineTools.IndexOfCode(line, Keywords.Extern, 0, false, true) > -1)
                     {
-                      Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.ExternVariableDeclarations);
-                      line = _g127._g138(line);
+                      Notes.Add(ConversionNote.ExternVariableDeclarations);
+                      line = Comments.CommentOut(line);
                       return LineOutcome.Emit;
                     }
                     isFieldDeclaration = true;
                     bool usesTypeHint;
                     bool commentedOut;
-                    _g3805.Copyright_LorriVik_g3806(ref line, lines, index, ref statementIndex, _g3903._g3904._g2590(), state._g3869, out declaredType, state._g3859, false, state, out string _, out usesTypeHint, out commentedOut, out typeHint);
+                    _g3805.ConvertField(ref line, lines, index, ref statementIndex, TypeScope.Current.CurrentClassName(), state.LastTypeName, out declaredType, state.CurrentAccess, false, state, out string _, out usesTypeHint, out commentedOut, out typeHint);
                     if (usesTypeHint)
                     {
                       if (Options._g1137.Copyright_LorriVik_g1146)
-                        state._g3868._g263();
+                        state.Imports.UseTyping();
                     }
                     else if (!_g897.Copyright_LorriVik_g911(target))
                     {
                       if (commentedOut)
                         return LineOutcome.Emit;
-                      if (_g3903._g3904._g2582 > 0)
+                      if (TypeScope.Current.ClassDepth > 0)
                         return LineOutcome.Skip;
                     }
-                    state._g3869 = "";
+                    state.LastTypeName = "";
                     break;
                   case _g737.NamespaceAlias:
                     target = output;
-                    Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.NoEquivalentToNamespaceAliases);
-                    line = _g127._g138(line);
+                    Notes.Add(ConversionNote.NoEquivalentToNamespaceAliases);
+                    line = Comments.CommentOut(line);
                     // A namespace alias is commented out. Every later use of "alias." in the rest
                     // of the file is then rewritten to the target, with "." turned into "::",
                     // because no alias exists any more to refer to.
@@ -467,15 +467,15 @@ internal static class _g3854
                       // Lines that are comments or empty are left alone. A trailing comment is
                       // split off first, so the replacement cannot touch it, and is joined back on
                       // afterwards.
-                      if (sourceLine.Length != 0 && !_g2769._g2775(sourceLine.TrimStart(), _g127._g129))
+                      if (sourceLine.Length != 0 && !_g2769._g2775(sourceLine.TrimStart(), Comments.Marker))
                       {
                         string rightCommentPart;
-                        _g127.Copyright_LorriVik_g136(ref sourceLine, out rightCommentPart);
+                        Comments.Split(ref sourceLine, out rightCommentPart);
                         int aliasPosition = -1;
                         // The search restarts one character after the last match, or after the
                         // target written in its place, so each occurrence is visited once. Only a
                         // match directly followed by '.' is replaced.
-                        while ((aliasPosition = Copyright_LorriVik_g2791._g2845(sourceLine, alias, aliasPosition + 1, true)) > -1)
+                        while ((aliasPosition = LineTools.IndexOfWord(sourceLine, alias, aliasPosition + 1, true)) > -1)
                         {
                           if (aliasPosition + alias.Length < sourceLine.Length && sourceLine[aliasPosition + alias.Length] == '.')
                           {
@@ -484,23 +484,23 @@ internal static class _g3854
                           }
                         }
                         if (rightCommentPart.Length > 0)
-                          sourceLine = sourceLine + " " + _g127._g129 + rightCommentPart;
+                          sourceLine = sourceLine + " " + Comments.Marker + rightCommentPart;
                         lines[lineIndex] = sourceLine;
                       }
                     }
                     return LineOutcome.Emit;
                   case _g737.NamespaceStatement:
                     target = output;
-                    string namespaceName = _g738._g763(line);
+                    string namespaceName = LineClassifier.GetNamespaceName(line);
                     // An anonymous namespace has no equivalent. The header is commented out and
                     // its braces are marked "ignore", so the members appear at the surrounding
                     // level.
                     if (namespaceName.Length == 0)
                     {
-                      Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.AnonymousNamespace);
-                      line = _g127._g138(line);
+                      Notes.Add(ConversionNote.AnonymousNamespace);
+                      line = Comments.CommentOut(line);
                       int bodyStart = _g2969._g3023(lines, index + 1, true);
-                      if (bodyStart <= -1 || !Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(lines[bodyStart], 0, '{', true))
+                      if (bodyStart <= -1 || !LineTools.HasAt(lines[bodyStart], 0, '{', true))
                         return LineOutcome.Emit;
                       int bodyEnd = _g1224._g1230(lines, bodyStart);
                       if (bodyEnd <= -1)
@@ -517,7 +517,7 @@ internal static class _g3854
                     if (_g2769._g2780(namespaceName, "::") > -1)
                     {
                       int nestedStart = _g2969._g3023(lines, index + 1, true);
-                      if (nestedStart > -1 && Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(lines[nestedStart], 0, '{', true))
+                      if (nestedStart > -1 && LineTools.HasAt(lines[nestedStart], 0, '{', true))
                       {
                         int nestedEnd = _g1224._g1230(lines, nestedStart);
                         if (nestedEnd > -1)
@@ -550,17 +550,17 @@ internal static class _g3854
                       }
                       return LineOutcome.Skip;
                     }
-                    state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.NamespaceBlock));
-                    state._g3864 = namespaceName;
-                    _g3903._g3904._g2587(namespaceName);
+                    state.Blocks.Push(new Block(BlockType.NamespaceBlock));
+                    state.NamespaceName = namespaceName;
+                    TypeScope.Current.EnterNamespace(namespaceName);
                     // The namespace turns into a class of the same name, and namespace scope is
                     // pushed so that later lines are indented and qualified inside it.
-                    line = Copyright_LorriVik_g2791._g2813(line) + "class " + namespaceName + ":";
+                    line = LineTools.GetIndent(line) + "class " + namespaceName + ":";
                     comment = "this class replaces the original namespace '" + namespaceName + "'";
                     if (App.Copyright_LorriVik_g21)
                       _g119._g122(namespaceName);
                     if (_g189.Copyright_LorriVik_g201 != _g188.None)
-                      _g189._g198(_g3903._g3904.Copyright_LorriVik_g2596.Replace("::", "."));
+                      _g189._g198(TypeScope.Current.OuterClassName.Replace("::", "."));
                     return LineOutcome.Emit;
                   // A line with a body that matches no known kind is still treated as a method, so
                   // its braces stay balanced on the block stack. The line is flagged and emitted
@@ -568,40 +568,40 @@ internal static class _g3854
                   default:
                     if (_g1224._g1229(line, lines, index))
                     {
-                      state._g3883 = true;
-                      _g3790 newBlockType = _g3790.MethodBlock;
-                      state._g3858.Push(new Copyright_LorriVik_g3791(newBlockType));
-                      Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.MethodFormatNotRecognized);
+                      state.InCodeBlock = true;
+                      BlockType newBlockType = BlockType.MethodBlock;
+                      state.Blocks.Push(new Block(newBlockType));
+                      Notes.Add(ConversionNote.MethodFormatNotRecognized);
                       return LineOutcome.Emit;
                     }
-                    Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.StatementNotRecognized);
+                    Notes.Add(ConversionNote.StatementNotRecognized);
                     return LineOutcome.Emit;
                 }
               }
               if (purpose == _g737.Other)
               {
-                state._g3869 = "";
-                if (Copyright_LorriVik_g606._g698(ref line, state._g3883, lines, index))
+                state.LastTypeName = "";
+                if (StatementConversion.ConvertSpecialStatement(ref line, state.InCodeBlock, lines, index))
                   return LineOutcome.Emit;
                 bool hasPointer;
                 bool hasRValueReference;
-                if (state._g3883 && _g2969._g3040(line, out hasPointer, out hasRValueReference))
+                if (state.InCodeBlock && _g2969.IsLocalDeclaration(line, out hasPointer, out hasRValueReference))
                 {
-                  if (Copyright_LorriVik_g2791._g2844(line, _g1239._g1255, 0, false, true) > -1)
+                  if (LineTools.IndexOfCode(line, Keywords.Extern, 0, false, true) > -1)
                   {
-                    Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.ExternVariableDeclarations);
-                    line = _g127._g138(line);
+                    Notes.Add(ConversionNote.ExternVariableDeclarations);
+                    line = Comments.CommentOut(line);
                     return LineOutcome.Emit;
                   }
                   if (hasPointer)
                   {
-                    Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.DataMemberPointer);
-                    line = _g127._g138(line);
+                    Notes.Add(ConversionNote.DataMemberPointer);
+                    line = Comments.CommentOut(line);
                     return LineOutcome.Emit;
                   }
                   if (hasRValueReference)
                   {
-                    Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.RValueReference);
+                    Notes.Add(ConversionNote.RValueReference);
                     return LineOutcome.Emit;
                   }
                   _g3805._g3808(ref line, lines, index, ref statementIndex, true, state, out declaredType, out typeHint);
@@ -609,44 +609,44 @@ internal static class _g3854
                 }
                 else if (_g1188.Copyright_LorriVik_g1206(line))
                 {
-                  state._g3883 = true;
+                  state.InCodeBlock = true;
                   _g1188._g1220(lines, index);
                   bool lineRemainsAsIs;
                   // When the condition spans several lines, the handler may rewrite the list and
                   // keep the line. The index then steps back by one, so the next pass looks at the
                   // same position again.
-                  _g738._g814(line, lines, index, _g2968.IfBlock, out lineRemainsAsIs);
+                  LineClassifier.SplitSingleLineBlock(line, lines, index, BlockKind.IfBlock, out lineRemainsAsIs);
                   if (lineRemainsAsIs)
                   {
                     --index;
                     return LineOutcome.Skip;
                   }
-                  _g1099._g1124(ref line);
+                  ControlFlowConversion.RemoveConditionParentheses(ref line);
                   line = line + ":";
-                  _g1099.Copyright_LorriVik_g1126(lines, index, false);
-                  state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.IfBlock));
+                  ControlFlowConversion.RemoveOpeningBrace(lines, index, false);
+                  state.Blocks.Push(new Block(BlockType.IfBlock));
                 }
                 else if (_g1188._g1207(line))
                 {
-                  state._g3883 = true;
+                  state.InCodeBlock = true;
                   bool lineRemainsAsIs;
-                  _g738._g814(line, lines, index, _g2968.ElseIfBlock, out lineRemainsAsIs);
+                  LineClassifier.SplitSingleLineBlock(line, lines, index, BlockKind.ElseIfBlock, out lineRemainsAsIs);
                   if (lineRemainsAsIs)
                   {
                     --index;
                     return LineOutcome.Skip;
                   }
-                  _g1099._g1124(ref line);
+                  ControlFlowConversion.RemoveConditionParentheses(ref line);
                   line = line + ":";
-                  _g1099.Copyright_LorriVik_g1126(lines, index, false);
+                  ControlFlowConversion.RemoveOpeningBrace(lines, index, false);
                   // The conversion to "elif" happens after the colon and the body handling, so the
                   // checks above still see "else if".
-                  line = Copyright_LorriVik_g2791._g2838(line, "else if", "elif", false, false, true);
-                  state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.ElseIfBlock));
+                  line = LineTools.ReplaceOnce(line, "else if", "elif", false, false, true);
+                  state.Blocks.Push(new Block(BlockType.ElseIfBlock));
                 }
                 else if (_g1188._g1209(line))
                 {
-                  state._g3883 = true;
+                  state.InCodeBlock = true;
                   _g1188._g1220(lines, index);
                   bool iteratesContainer;
                   string replacementLine;
@@ -658,19 +658,19 @@ internal static class _g3854
                   if (isRangeLoop)
                   {
                     string loopIncrement;
-                    _g1099._g1135(ref line, target, state._g3858.Count, out loopIncrement);
-                    Copyright_LorriVik_g3791 whileBlock = new Copyright_LorriVik_g3791(_g3790.WhileBlock);
-                    whileBlock.Copyright_LorriVik_g3796(loopIncrement);
+                    ControlFlowConversion.ConvertWhileCondition(ref line, target, state.Blocks.Count, out loopIncrement);
+                    Block whileBlock = new Block(BlockType.WhileBlock);
+                    whileBlock.SetCondition(loopIncrement);
                     if (loopIncrement.Length == 0)
-                      _g1099.Copyright_LorriVik_g1126(lines, index, false);
-                    state._g3858.Push(whileBlock);
+                      ControlFlowConversion.RemoveOpeningBrace(lines, index, false);
+                    state.Blocks.Push(whileBlock);
                   }
                   else
                   {
                     if (iteratesContainer)
                       line = replacementLine;
-                    _g1099.Copyright_LorriVik_g1126(lines, index, false);
-                    state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.ForBlock));
+                    ControlFlowConversion.RemoveOpeningBrace(lines, index, false);
+                    state.Blocks.Push(new Block(BlockType.ForBlock));
                   }
                 }
                 else
@@ -678,31 +678,31 @@ internal static class _g3854
                   bool hasWhile;
                   if (_g1188._g1208(line, out hasWhile, out endsDoWhile))
                   {
-                    state._g3883 = true;
+                    state.InCodeBlock = true;
                     if (hasWhile)
                     {
                       bool lineRemainsAsIs;
-                      _g738._g814(line, lines, index, _g2968.WhileBlock, out lineRemainsAsIs);
+                      LineClassifier.SplitSingleLineBlock(line, lines, index, BlockKind.WhileBlock, out lineRemainsAsIs);
                       if (lineRemainsAsIs)
                       {
                         --index;
                         return LineOutcome.Skip;
                       }
-                      _g1099._g1124(ref line);
+                      ControlFlowConversion.RemoveConditionParentheses(ref line);
                       // "while (...);" has an empty body. A separate body line holding only the
                       // indent and ";" is inserted, so the loop still gets a body after the colon
                       // is added.
                       if (_g2769._g2774(line, ';'))
                       {
-                        lines.Insert(index + 1, Copyright_LorriVik_g2791._g2813(line) + _g3700._g3712 + ";");
+                        lines.Insert(index + 1, LineTools.GetIndent(line) + _g3700._g3712 + ";");
                         line = line.TrimEnd(';');
                       }
                       _g1188._g1220(lines, index);
                       line = line + ":";
-                      _g1099.Copyright_LorriVik_g1126(lines, index, false);
-                      state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.WhileBlock));
+                      ControlFlowConversion.RemoveOpeningBrace(lines, index, false);
+                      state.Blocks.Push(new Block(BlockType.WhileBlock));
                     }
-                    else if (endsDoWhile && state._g3858.Count > 0 && state._g3858.Peek()._g3793 == _g3790.DoWhileBlock)
+                    else if (endsDoWhile && state.Blocks.Count > 0 && state.Blocks.Peek().Type == BlockType.DoWhileBlock)
                     {
                       isDoWhileEnd = true;
                       int conditionStart = line.IndexOf('(');
@@ -715,27 +715,27 @@ internal static class _g3854
                           // forever. No flag assignment is needed, so the line is dropped.
                           if (condition == "true")
                           {
-                            --state._g3879;
+                            --state.DoLoopDepth;
                             line = "ignore";
                             return LineOutcome.Emit;
                           }
                           // A nested do loop uses a numbered flag, loop_condition2 for example, so
                           // it does not overwrite the flag of the enclosing loop.
-                          if (state._g3879 > 1)
-                            line = Copyright_LorriVik_g2791._g2813(line) + "loop_condition" + state._g3879.ToString() + " = " + condition;
+                          if (state.DoLoopDepth > 1)
+                            line = LineTools.GetIndent(line) + "loop_condition" + state.DoLoopDepth.ToString() + " = " + condition;
                           else
-                            line = Copyright_LorriVik_g2791._g2813(line) + "loop_condition = " + condition;
+                            line = LineTools.GetIndent(line) + "loop_condition = " + condition;
                         }
                       }
-                      --state._g3879;
+                      --state.DoLoopDepth;
                     }
                   }
-                  else if (Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, _g1239._g1245, true, false, true))
+                  else if (LineTools.HasAt(line, 0, Keywords.Catch, true, false, true))
                   {
                     // A catch-all handler of the form "(...)" turns into a bare "except:".
-                    if (_g2769._g2770(line) == _g1239._g1245 + "(...)")
+                    if (_g2769._g2770(line) == Keywords.Catch + "(...)")
                     {
-                      line = Copyright_LorriVik_g2791._g2813(line) + "except:";
+                      line = LineTools.GetIndent(line) + "except:";
                     }
                     else
                     {
@@ -758,91 +758,91 @@ internal static class _g3854
                             string typeName;
                             string typeHintText;
                             _g2969._g3009(exceptionDeclaration.Substring(0, lastSpace).TrimEnd('&', '*', ' '), out typeName, out string _, out typeHintText);
-                            _g4008._g3904._g4015(varName, typeName, state._g3858.Count, false, false, Copyright_LorriVik_g736.ClassicUserDefinedType, false, typeHintText, typeHintText, false, false);
-                            line = Copyright_LorriVik_g2791._g2813(line) + "except " + typeName + " as " + varName + ":";
+                            MemberRegistry.Current.AddLocal(varName, typeName, state.Blocks.Count, false, false, TypeCategory.ClassicUserDefinedType, false, typeHintText, typeHintText, false, false);
+                            line = LineTools.GetIndent(line) + "except " + typeName + " as " + varName + ":";
                             if (App.Copyright_LorriVik_g21)
                               _g119._g122(typeName);
                           }
                           else
                           {
-                            line = Copyright_LorriVik_g2791._g2813(line) + "except " + exceptionDeclaration + ":";
+                            line = LineTools.GetIndent(line) + "except " + exceptionDeclaration + ":";
                             if (App.Copyright_LorriVik_g21)
                               _g119._g122(exceptionDeclaration);
                           }
                         }
                       }
                     }
-                    _g1099.Copyright_LorriVik_g1126(lines, index, false);
-                    state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.CatchBlock));
+                    ControlFlowConversion.RemoveOpeningBrace(lines, index, false);
+                    state.Blocks.Push(new Block(BlockType.CatchBlock));
                   }
-                  else if (Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, "__except", true, true, true))
+                  else if (LineTools.HasAt(line, 0, "__except", true, true, true))
                   {
-                    Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.ExceptBlocks);
-                    state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.ExceptBlock));
+                    Notes.Add(ConversionNote.ExceptBlocks);
+                    state.Blocks.Push(new Block(BlockType.ExceptBlock));
                     return LineOutcome.Emit;
                   }
-                  else if (Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, _g1239.Copyright_LorriVik_g1286, true, false, true))
+                  else if (LineTools.HasAt(line, 0, Keywords.Switch, true, false, true))
                   {
-                    state._g3883 = true;
+                    state.InCodeBlock = true;
                     bool lineRemainsAsIs;
-                    _g738._g814(line, lines, index, _g2968.SwitchBlock, out lineRemainsAsIs);
+                    LineClassifier.SplitSingleLineBlock(line, lines, index, BlockKind.SwitchBlock, out lineRemainsAsIs);
                     if (lineRemainsAsIs)
                     {
                       --index;
                       return LineOutcome.Skip;
                     }
-                    Copyright_LorriVik_g3791 switchBlock = new Copyright_LorriVik_g3791(_g3790.SwitchBlock);
-                    state._g3858.Push(switchBlock);
-                    _g1084 switchInfo = new _g1084(line, lines, index);
-                    state._g3877.Push(switchInfo);
-                    // The switch statement itself is dropped unless the option is on and _g1084
+                    Block switchBlock = new Block(BlockType.SwitchBlock);
+                    state.Blocks.Push(switchBlock);
+                    SwitchInfo switchInfo = new SwitchInfo(line, lines, index);
+                    state.Switches.Push(switchInfo);
+                    // The switch statement itself is dropped unless the option is on and SwitchInfo
                     // reports that the switch can be rewritten. Its case labels are handled in the
                     // case branch below.
                     if (!(Options._g1137._g1144 && switchInfo._g1089))
                       return LineOutcome.Skip;
-                    _g1099._g1107(ref line);
+                    ControlFlowConversion.ConvertSwitchToMatch(ref line);
                   }
-                  else if (Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, _g1239._g1244, true, false, true))
+                  else if (LineTools.HasAt(line, 0, Keywords.Case, true, false, true))
                   {
-                    state._g3883 = true;
+                    state.InCodeBlock = true;
                     if (_g2769._g2774(line, ':'))
                     {
                       bool handledCase;
-                      _g1099._g1132(ref line, state._g3877, lines, index, out handledCase);
+                      ControlFlowConversion.ConvertCase(ref line, state.Switches, lines, index, out handledCase);
                       if (handledCase)
                         return LineOutcome.Skip;
                     }
                   }
-                  else if (_g2769._g2770(line) == _g1239._g1249 + ":")
+                  else if (_g2769._g2770(line) == Keywords.Default + ":")
                   {
-                    state._g3883 = true;
+                    state.InCodeBlock = true;
                     bool handledDefault;
-                    _g1099._g1133(ref line, lines, ref index, target, state._g3877, out handledDefault);
+                    ControlFlowConversion.ConvertDefault(ref line, lines, ref index, target, state.Switches, out handledDefault);
                     if (!handledDefault)
                       return LineOutcome.Emit;
                     return LineOutcome.Skip;
                   }
-                  else if (_g738._g804(line))
+                  else if (LineClassifier.IsSpecialJump(line))
                   {
                     _g1188._g1204(ref line, lines, index);
                     return LineOutcome.Skip;
                   }
-                  else if (Copyright_LorriVik_g2791._g2822(line, -1, ':', true) || Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, _g1239._g1262 + " ", true, true, true))
+                  else if (LineTools.EndsWithCode(line, -1, ':', true) || LineTools.HasAt(line, 0, Keywords.Goto + " ", true, true, true))
                   {
-                    Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.NoGotosOrLabels);
+                    Notes.Add(ConversionNote.NoGotosOrLabels);
                     return LineOutcome.Emit;
                   }
                 }
-                _g1099._g1114(ref line);
-                Copyright_LorriVik_g606.Copyright_LorriVik_g641(ref line, _g3903._g3904._g2580);
-                Copyright_LorriVik_g606.Copyright_LorriVik_g641(ref line, _g3903._g3904._g2570);
+                ControlFlowConversion.ConvertBreak(ref line);
+                StatementConversion.ReplaceTypedefs(ref line, TypeScope.Current.LocalTypedefs);
+                StatementConversion.ReplaceTypedefs(ref line, TypeScope.Current.ClassTypedefs);
                 _g897._g913(ref line, declaredType);
-                Copyright_LorriVik_g606._g655(ref line, false);
-                Copyright_LorriVik_g606._g642(ref line);
-                if (Copyright_LorriVik_g606.Copyright_LorriVik_g636(line, lines, index))
+                StatementConversion.ConvertCasts(ref line, false);
+                StatementConversion.ConvertNew(ref line);
+                if (StatementConversion.IsRedundantLine(line, lines, index))
                   return LineOutcome.Skip;
-                Copyright_LorriVik_g606._g630(ref line);
-                Copyright_LorriVik_g606.Copyright_LorriVik_g631(ref line);
+                StatementConversion.ConvertIncrements(ref line);
+                StatementConversion.ConvertOperators(ref line);
                 bool consumed;
                 _g503.Copyright_LorriVik_g506(ref line, target, lines, index, isDoWhileEnd, out consumed);
                 if (consumed)
@@ -855,62 +855,62 @@ internal static class _g3854
                   return LineOutcome.Skip;
                 _g845.Copyright_LorriVik_g861(ref line);
                 Copyright_LorriVik_g4026._g4032(ref line);
-                Copyright_LorriVik_g4026.Copyright_LorriVik_g4031(ref line, state._g3868);
+                Copyright_LorriVik_g4026.Copyright_LorriVik_g4031(ref line, state.Imports);
                 Copyright_LorriVik_g4026._g4033(ref line);
                 _g3805.Copyright_LorriVik_g3816(ref line);
-                _g1099._g1118(ref line);
+                ControlFlowConversion.ConvertContinue(ref line);
                 _g3805._g3815(ref line);
                 _g3805._g3814(ref line);
-                _g738.Copyright_LorriVik_g796(line);
-                Copyright_LorriVik_g606._g632(ref line);
+                LineClassifier.CheckLine(line);
+                StatementConversion.ConvertReturn(ref line);
                 _g845.Copyright_LorriVik_g856(ref line, isDataMember);
-                Copyright_LorriVik_g606._g620(ref line);
-                // The setting of _g3873 comes from the method header handler. The line goes to
-                // _g629, which can ask for it to be emitted at once.
-                if (state._g3873)
+                StatementConversion.ConvertTernary(ref line);
+                // The setting of HasVariableArguments comes from the method header handler. The line goes to
+                // ConvertVariableArguments, which can ask for it to be emitted at once.
+                if (state.HasVariableArguments)
                 {
                   bool emitNow;
-                  Copyright_LorriVik_g606._g629(ref line, target, ref state._g3874, out emitNow);
+                  StatementConversion.ConvertVariableArguments(ref line, target, ref state.VariableArgumentsWritten, out emitNow);
                   if (emitNow)
                     return LineOutcome.Emit;
                 }
               }
-              if (!_g738._g770(purpose))
+              if (!LineClassifier.SkipsTypeConversion(purpose))
                 _g520._g600(ref line, isFieldDeclaration);
               if (purpose == _g737.Other || purpose == _g737.MethodHeader || purpose == _g737.FieldDeclaration)
-                _g510._g518(ref line, purpose == _g737.MethodHeader, state._g3864, "");
-              if (purpose == _g737.Other && Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, _g1239._g1280, true, false, true) && state._g3872 != null)
+                TypeNameConversion.Convert(ref line, purpose == _g737.MethodHeader, state.NamespaceName, "");
+              if (purpose == _g737.Other && LineTools.HasAt(line, 0, Keywords.Return, true, false, true) && state.ReturnConversion != null)
               {
-                int keywordIndex = _g2769._g2780(line, _g1239._g1280);
+                int keywordIndex = _g2769._g2780(line, Keywords.Return);
                 if (keywordIndex > -1)
                 {
-                  string returnExpression = line.Substring(keywordIndex + _g1239._g1280.Length).TrimStart().TrimEnd(';', ' ');
-                  if (state._g3872._g3900(ref returnExpression, false))
-                    line = Copyright_LorriVik_g2791._g2813(line) + _g1239._g1280 + " " + returnExpression + ";";
+                  string returnExpression = line.Substring(keywordIndex + Keywords.Return.Length).TrimStart().TrimEnd(';', ' ');
+                  if (state.ReturnConversion.Convert(ref returnExpression, false))
+                    line = LineTools.GetIndent(line) + Keywords.Return + " " + returnExpression + ";";
                 }
               }
-              Copyright_LorriVik_g606._g640(ref line);
-              _g1053._g1055(ref line, state._g3857);
-              _g1053.Copyright_LorriVik_g1056(ref line, _g1239._g1287);
+              StatementConversion.ConvertStringLiterals(ref line);
+              ArrayConversion.ConvertArrayDeclarations(ref line, state.ArraySizes);
+              ArrayConversion.ConvertSubscripts(ref line, Keywords.Property);
               if (purpose == _g737.Other || purpose == _g737.FieldDeclaration)
               {
-                _g1099._g1113(ref line);
-                _g1053._g1060(ref line);
+                ControlFlowConversion._g1113(ref line);
+                ArrayConversion.ConvertArrayAccess(ref line);
                 if (App.Copyright_LorriVik_g21)
                 {
                   _g119._g125(line);
                   if (purpose == _g737.Other)
                     _g119.Copyright_LorriVik_g126(line);
                 }
-                Copyright_LorriVik_g606._g638(ref line, _g3903._g3904._g2610, state._g3860, "", isDataMember | isFieldDeclaration);
-                Copyright_LorriVik_g606._g639(ref line, state._g3860);
+                StatementConversion.QualifyMembers(ref line, TypeScope.Current.BaseClasses, state.IsStaticMethod, "", isDataMember | isFieldDeclaration);
+                StatementConversion.QualifyStaticMembers(ref line, state.IsStaticMethod);
               }
               if (purpose == _g737.Other || purpose == _g737.FieldDeclaration)
               {
                 // The member replacements run twice. The early pass comes before the global and
                 // static rewrites, the late pass after them, and either pass can reduce the line
                 // to "ignore", which then drops it.
-                if (_g4008._g3904._g1159)
+                if (MemberRegistry.Current.HasProperties)
                 {
                   bool removedEarly;
                   ApplyLateMemberReplacements(ref line, purpose, isDataMember, lines, ref statementIndex, target, out removedEarly, true, state);
@@ -920,70 +920,70 @@ internal static class _g3854
                     ApplyMemberReplacements(ref line, purpose, isDataMember, target, lines, index, ref statementIndex, true, state);
                 }
               }
-              Copyright_LorriVik_g606._g643(ref line);
+              StatementConversion.ConvertPointerAccess(ref line);
               // Inside a class, every use of each global variable after the marker in
-              // _g1239._g1287 is rewritten by _g2439 with "get" and "set". The loop checks the
+              // Keywords.Property is rewritten by ConvertAccessor with "get" and "set". The loop checks the
               // cancel flag on every match.
-              if (_g3903._g3904._g2582 > 0)
+              if (TypeScope.Current.ClassDepth > 0)
               {
-                List<_g1038> globals = _g3903._g3904._g3912;
+                List<PropertyDefinition> globals = TypeScope.Current.Properties;
                 if (globals != null)
                 {
-                  foreach (_g1038 globalVariable in globals)
+                  foreach (PropertyDefinition globalVariable in globals)
                   {
                     int propertyIndex = -1;
-                    while ((propertyIndex = Copyright_LorriVik_g2791._g2845(line, _g1239._g1287, propertyIndex + 1, true)) > -1)
+                    while ((propertyIndex = LineTools.IndexOfWord(line, Keywords.Property, propertyIndex + 1, true)) > -1)
                     {
                       if (App._g73)
                         return LineOutcome.Abort;
-                      _g2435._g2439(ref line, propertyIndex + _g1239._g1287.Length, globalVariable._g477, "get", "set");
+                      PropertyConversion.ConvertAccessor(ref line, propertyIndex + Keywords.Property.Length, globalVariable.Name, "get", "set");
                     }
                   }
                 }
               }
               if (purpose == _g737.Other || purpose == _g737.FieldDeclaration)
               {
-                _g1184._g1185(ref line, state.Copyright_LorriVik_g3861, state.Copyright_LorriVik_g3876);
-                _g1099.Copyright_LorriVik_g1111(ref line, isFieldDeclaration | isDataMember);
+                MethodDeclarations.DropRedeclaration(ref line, state.CurrentMethodName, state.MethodDeclarations);
+                ControlFlowConversion.ConvertAssignmentsInConditions(ref line, isFieldDeclaration | isDataMember);
                 bool removedLate;
                 ApplyLateMemberReplacements(ref line, purpose, isDataMember, lines, ref statementIndex, target, out removedLate, false, state);
                 if (removedLate)
                   return LineOutcome.Skip;
                 if (purpose == _g737.Other)
-                  _g3805._g3822(ref line, state._g3862);
-                Copyright_LorriVik_g606._g648(ref line);
-                Copyright_LorriVik_g606._g617(ref line);
+                  _g3805.DereferenceRefArguments(ref line, state.RefArguments);
+                StatementConversion.ConvertArrays(ref line);
+                StatementConversion.ConvertCharLiterals(ref line);
                 if (purpose == _g737.Other)
                   ApplyMemberReplacements(ref line, purpose, isDataMember, target, lines, index, ref statementIndex, false, state);
-                Copyright_LorriVik_g606._g654(ref line);
+                StatementConversion.ConvertDelete(ref line);
                 _g845._g873(ref line);
-                _g1099._g1125(ref line);
-                _g1099._g1110(ref line);
+                ControlFlowConversion.ConvertElse(ref line);
+                ControlFlowConversion.ConvertIncrementStatements(ref line);
               }
               if (purpose == _g737.Other)
-                _g1099._g1129(ref line, lines, index, target, endsDoWhile, out followingStatement, state, _g897.Copyright_LorriVik_g911(target) ? _g3700._g3712 : "");
-              Copyright_LorriVik_g606._g645(ref line, state._g3880);
+                ControlFlowConversion.ConvertConditionalAssignment(ref line, lines, index, target, endsDoWhile, out followingStatement, state, _g897.Copyright_LorriVik_g911(target) ? _g3700._g3712 : "");
+              StatementConversion.ConvertRefArgumentUse(ref line, state.HasByRefParameters);
               _g845._g872(ref line);
               if (purpose == _g737.Other)
               {
-                Copyright_LorriVik_g606._g663(ref line);
+                StatementConversion.ConvertStreams(ref line);
                 if (Copyright_LorriVik_g4026._g4052(ref line, target))
                   return LineOutcome.Skip;
                 Copyright_LorriVik_g4026._g4035(ref line);
-                if (Copyright_LorriVik_g606.Copyright_LorriVik_g711(ref line))
+                if (StatementConversion.ConvertEmptyStatement(ref line))
                   return LineOutcome.Emit;
               }
-              Copyright_LorriVik_g606._g633(ref line);
+              StatementConversion.ConvertNegation(ref line);
               if (purpose == _g737.Other || purpose == _g737.FieldDeclaration)
               {
                 _g3805._g3809(ref line);
-                _g1099._g1109(ref line);
+                ControlFlowConversion.ConvertIntegerDivision(ref line);
               }
               if (purpose == _g737.Other)
               {
-                _g1099._g1119(ref line);
-                if (Copyright_LorriVik_g2791._g2845(line, "math.", 0, true) > -1)
-                  state._g3868._g270();
+                ControlFlowConversion.ConvertMathCalls(ref line);
+                if (LineTools.IndexOfWord(line, "math.", 0, true) > -1)
+                  state.Imports.UseMath();
               }
             }
             _g189._g247(ref line);
@@ -1016,37 +1016,37 @@ internal static class _g3854
             line += typeHint;
         }
         if (pendingLines.Count > 0)
-          Copyright_LorriVik_g606._g692(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
+          StatementConversion.FlushPendingLines(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
         if (hasAttribute && attribute.Length > 0)
-          Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496._g287);
+          Notes.Add(ConversionNote.AttributesNotConverted);
         if (!isNested)
-          Copyright_LorriVik_g2381._g2397(target);
+          Notes.Write(target);
         // Lines sent to the globals buffer get one extra indent level, except while a class scope
         // is open.
-        if (_g897.Copyright_LorriVik_g911(target) && line.Length > 0 && _g3903._g3904.Copyright_LorriVik_g2596.Length == 0)
+        if (_g897.Copyright_LorriVik_g911(target) && line.Length > 0 && TypeScope.Current.OuterClassName.Length == 0)
           target.Append((target.Length > 0 ? "\r\n" : "") + _g3700._g3712 + line.TrimEnd(';'));
         else
           target.Append((target.Length > 0 ? "\r\n" : "") + line.TrimEnd(';'));
         if (comment.Length > 0)
-          target.Append(" " + _g127._g129 + comment);
+          target.Append(" " + Comments.Marker + comment);
         // The statement found after a do-while condition is converted on its own through a nested
         // call and placed on the next line at the same indent.
         if (endsDoWhile && followingStatement.Length > 0)
         {
-          string translatedStatementText = Copyright_LorriVik_g2791._g2813(line) + _g3854._g3885(followingStatement, true, null, false).TrimStart();
+          string translatedStatementText = LineTools.GetIndent(line) + _g3854.ConvertFragment(followingStatement, true, null, false).TrimStart();
           target.Append("\r\n" + translatedStatementText);
         }
         // The end of a do-while closes its block here, because no separate closing brace arrives
         // for it.
-        if (isDoWhileEnd && state._g3858.Count > 0)
+        if (isDoWhileEnd && state.Blocks.Count > 0)
         {
           _g3799._g3804(state, lines, index, false, out bool _, out bool _, out bool _, out bool _, out bool _);
-          _g4008._g3904._g1212(state._g3858.Count + 1);
+          MemberRegistry.Current.TrimLocals(state.Blocks.Count + 1);
         }
       }
       catch (Exception ex)
       {
-        Copyright_LorriVik_g2381._g2413(target, isNested, ex);
+        Notes.ReportException(target, isNested, ex);
       }
     }
     hasMainMethod = foundMain;
@@ -1054,9 +1054,9 @@ internal static class _g3854
     if (!isNested)
     {
       if (pendingLines.Count > 0)
-        Copyright_LorriVik_g606._g692(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
-      _g1099.Copyright_LorriVik_g1106(state, output);
-      state._g3868._g275(output);
+        StatementConversion.FlushPendingLines(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
+      ControlFlowConversion.Copyright_LorriVik_g1106(state, output);
+      state.Imports.WriteImports(output);
     }
     if (timing)
       Copyright_LorriVik_g1301._g1318(fileName, Environment.TickCount - tickCount, "MP");
@@ -1082,27 +1082,27 @@ internal static class _g3854
   /// Clears all per-method state when a method or type ends, so that flags such as static, return
   /// handling and the in-block flag do not leak into the next member.
   /// </summary>
-  private static void ResetMethodState(_g3854._g3855 state)
+  private static void ResetMethodState(_g3854.ConversionState state)
   {
-    _g3903._g3904._g2609();
-    state._g3875.Clear();
-    state._g3883 = false;
-    state._g3882 = false;
-    state.Copyright_LorriVik_g3861 = "";
-    state._g3880 = false;
-    state._g3863 = false;
-    state._g3860 = false;
-    state._g3873 = false;
-    state._g3874 = false;
-    state._g3872 = null;
-    state.Copyright_LorriVik_g3876.Clear();
-    state._g3862.Clear();
+    TypeScope.Current.ResetGlobals();
+    state.TempRefCounts.Clear();
+    state.InCodeBlock = false;
+    state.HasMainMethod = false;
+    state.CurrentMethodName = "";
+    state.HasByRefParameters = false;
+    state.IsConstMethod = false;
+    state.IsStaticMethod = false;
+    state.HasVariableArguments = false;
+    state.VariableArgumentsWritten = false;
+    state.ReturnConversion = null;
+    state.MethodDeclarations.Clear();
+    state.RefArguments.Clear();
     Copyright_LorriVik_g331._g338();
   }
 
   /// <summary>
   /// Runs the member-access rewrites for the current class. When a class is in scope, the rewrite
-  /// in _g3930 runs again for each superclass name so that inherited members resolve.
+  /// in RenameMethodsInType runs again for each superclass name so that inherited members resolve.
   /// </summary>
   private static void ApplyMemberReplacements(
     ref string line,
@@ -1113,19 +1113,19 @@ internal static class _g3854
     int index,
     ref int statementIndex,
     bool firstPass,
-    _g3854._g3855 state)
+    _g3854.ConversionState state)
   {
-    _g4008._g3904.Copyright_LorriVik_g3931(ref line, _g3903._g3904._g2590(), target, lines, ref statementIndex, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
-    _g4008._g3904._g4013(ref line, _g3903._g3904._g2590(), _g3903._g3904._g2610, target, lines, ref statementIndex, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
-    _g4008._g3904._g4014(ref line, _g3903._g3904._g2590(), target, lines, ref statementIndex, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
-    _g4008._g3904._g3930(ref line, _g3903._g3904._g2590(), false, target, lines, ref statementIndex, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
-    if (!(_g3903._g3904._g2590().Length > 0))
+    MemberRegistry.Current.RenameMethodsInOuterType(ref line, TypeScope.Current.CurrentClassName(), target, lines, ref statementIndex, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
+    MemberRegistry.Current.ConvertConstructorCalls(ref line, TypeScope.Current.CurrentClassName(), TypeScope.Current.BaseClasses, target, lines, ref statementIndex, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
+    MemberRegistry.Current.ConvertMethodAccesses(ref line, TypeScope.Current.CurrentClassName(), target, lines, ref statementIndex, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
+    MemberRegistry.Current.RenameMethodsInType(ref line, TypeScope.Current.CurrentClassName(), false, target, lines, ref statementIndex, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
+    if (!(TypeScope.Current.CurrentClassName().Length > 0))
       return;
-    HashSet<string> superclassNames = _g4008._g3904._g2962;
+    HashSet<string> superclassNames = MemberRegistry.Current.BaseClassNames;
     if (superclassNames == null)
       return;
     foreach (string className in superclassNames)
-      _g4008._g3904._g3930(ref line, className, true, target, lines, ref statementIndex, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
+      MemberRegistry.Current.RenameMethodsInType(ref line, className, true, target, lines, ref statementIndex, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
   }
 
   /// <summary>
@@ -1141,20 +1141,20 @@ internal static class _g3854
     StringBuilder target,
     out bool removed,
     bool firstPass,
-    _g3854._g3855 state)
+    _g3854.ConversionState state)
   {
-    _g4008._g3904._g3962(ref line, _g3903._g3904._g2590(), lines, ref statementIndex, target, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
-    _g4008._g3904._g4023(ref line, _g3903._g3904._g2590(), lines, ref statementIndex, target, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
+    MemberRegistry.Current.RenameFieldsInOuterType(ref line, TypeScope.Current.CurrentClassName(), lines, ref statementIndex, target, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
+    MemberRegistry.Current.ConvertFieldAccesses(ref line, TypeScope.Current.CurrentClassName(), lines, ref statementIndex, target, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
     if (purpose == _g737.Other)
-      _g4008._g3904._g3963(ref line, lines, ref statementIndex, target, isDataMember, firstPass, state);
-    _g4008._g3904.Copyright_LorriVik_g3961(ref line, _g3903._g3904._g2590(), false, lines, ref statementIndex, target, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
-    if (_g3903._g3904._g2590().Length > 0)
+      MemberRegistry.Current.RenameLocals(ref line, lines, ref statementIndex, target, isDataMember, firstPass, state);
+    MemberRegistry.Current.RenameFieldsInType(ref line, TypeScope.Current.CurrentClassName(), false, lines, ref statementIndex, target, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
+    if (TypeScope.Current.CurrentClassName().Length > 0)
     {
-      HashSet<string> superclassNames = _g4008._g3904._g2962;
+      HashSet<string> superclassNames = MemberRegistry.Current.BaseClassNames;
       if (superclassNames != null)
       {
         foreach (string className in superclassNames)
-          _g4008._g3904.Copyright_LorriVik_g3961(ref line, className, true, lines, ref statementIndex, target, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
+          MemberRegistry.Current.RenameFieldsInType(ref line, className, true, lines, ref statementIndex, target, isDataMember || purpose == _g737.FieldDeclaration, firstPass, state);
       }
     }
     removed = line == "ignore";
@@ -1165,11 +1165,11 @@ internal static class _g3854
   /// language (true, false, this, null, base, throw), turns arrow lambdas into lambda expressions
   /// and applies the option-driven post-processing.
   /// </summary>
-  public static string _g3890(string source, string fileName, bool ignoreLineLimit = false)
+  public static string FinalPass(string source, string fileName, bool ignoreLineLimit = false)
   {
     int tickCount = Environment.TickCount;
     StringBuilder output = new StringBuilder();
-    List<string> lines = new List<string>(Copyright_LorriVik_g2791._g2817(source));
+    List<string> lines = new List<string>(LineTools.SplitLines(source));
     int convertedCount = 0;
     int currentIndex = -1;
     bool timing = Copyright_LorriVik_g1301._g1317;
@@ -1190,7 +1190,7 @@ internal static class _g3854
       {
         if (timing)
           Copyright_LorriVik_g1301._g1319(line, "FinalPass", fileName, false);
-        Copyright_LorriVik_g2381.Copyright_LorriVik_g2396();
+        Notes.BeginLine();
         string comment = "";
         try
         {
@@ -1208,18 +1208,18 @@ internal static class _g3854
                   continue;
                 else if (methodNotFound)
                 {
-                  Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.MethodImplementationNotFound);
-                  Copyright_LorriVik_g2381._g2397(output);
-                  line = Copyright_LorriVik_g2791.Copyright_LorriVik_g2871(line);
+                  Notes.Add(ConversionNote.MethodImplementationNotFound);
+                  Notes.Write(output);
+                  line = LineTools.NormalizeIndentation(line);
                 }
               }
               if (!methodNotFound)
               {
-                if (Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, _g127._g129, true, true, true))
+                if (LineTools.HasAt(line, 0, Comments.Marker, true, true, true))
                 {
                   isComment = true;
                   Copyright_LorriVik_g2616.Copyright_LorriVik_g2621(ref line, ref comment);
-                  line = Copyright_LorriVik_g2791._g2838(line, "//", "#", false, false, true);
+                  line = LineTools.ReplaceOnce(line, "//", "#", false, false, true);
                   line = Options._g1137._g1142(line);
                 }
                 else
@@ -1232,18 +1232,18 @@ internal static class _g3854
                       break;
                   }
                   App.Copyright_LorriVik_g16(line);
-                  _g127.Copyright_LorriVik_g136(ref line, out comment);
-                  if (Copyright_LorriVik_g2791._g2845(line, "sizeof", 0, true) > -1)
-                    Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.NoEquivalentToSizeOf);
-                  line = Copyright_LorriVik_g2791._g2839(line, _g1239._g1295 + " ", "", false, true);
-                  if (Copyright_LorriVik_g2791._g2845(line, _g1239._g1273, 0, true) > -1)
-                    line = Copyright_LorriVik_g2791._g2839(line, _g1239._g1273 + " ", "", false, true);
+                  Comments.Split(ref line, out comment);
+                  if (LineTools.IndexOfWord(line, "sizeof", 0, true) > -1)
+                    Notes.Add(ConversionNote.NoEquivalentToSizeOf);
+                  line = LineTools.ReplaceWords(line, Keywords.Virtual + " ", "", false, true);
+                  if (LineTools.IndexOfWord(line, Keywords.Inline, 0, true) > -1)
+                    line = LineTools.ReplaceWords(line, Keywords.Inline + " ", "", false, true);
                   _g2305._g2339(ref line);
                   _g189._g199(ref line);
-                  Copyright_LorriVik_g606._g643(ref line);
+                  StatementConversion.ConvertPointerAccess(ref line);
                   if (_g2769._g2775(line.TrimStart(), "throw "))
                   {
-                    line = Copyright_LorriVik_g2791._g2839(line, "throw", "raise", true, true);
+                    line = LineTools.ReplaceWords(line, "throw", "raise", true, true);
                     if (App.Copyright_LorriVik_g21)
                     {
                       int raisedStart = _g2769._g2780(line, "raise") + "raise".Length;
@@ -1252,30 +1252,30 @@ internal static class _g3854
                         _g119._g122(raisedType);
                     }
                   }
-                  line = Copyright_LorriVik_g2791._g2839(line, "true", "True", true, true);
-                  line = Copyright_LorriVik_g2791._g2839(line, "false", "False", true, true);
-                  line = Copyright_LorriVik_g2791._g2839(line, "this", "self", true, true);
-                  line = Copyright_LorriVik_g2791._g2839(line, "null", "None", true, true);
+                  line = LineTools.ReplaceWords(line, "true", "True", true, true);
+                  line = LineTools.ReplaceWords(line, "false", "False", true, true);
+                  line = LineTools.ReplaceWords(line, "this", "self", true, true);
+                  line = LineTools.ReplaceWords(line, "null", "None", true, true);
                   // Comparisons with None become "is None" and "is not None". The forms without a
                   // leading space get one added, so for example "x== None" becomes "x is None".
-                  line = Copyright_LorriVik_g2791._g2839(line, " == None", " is None", true, true);
-                  line = Copyright_LorriVik_g2791._g2839(line, "== None", " is None", true, true);
-                  line = Copyright_LorriVik_g2791._g2839(line, " != None", " is not None", true, true);
-                  line = Copyright_LorriVik_g2791._g2839(line, "!= None", " is not None", true, true);
-                  line = Copyright_LorriVik_g2791._g2839(line, "base(", "super().__init__(", true, true);
+                  line = LineTools.ReplaceWords(line, " == None", " is None", true, true);
+                  line = LineTools.ReplaceWords(line, "== None", " is None", true, true);
+                  line = LineTools.ReplaceWords(line, " != None", " is not None", true, true);
+                  line = LineTools.ReplaceWords(line, "!= None", " is not None", true, true);
+                  line = LineTools.ReplaceWords(line, "base(", "super().__init__(", true, true);
                   int baseIndex = -1;
-                  while ((baseIndex = Copyright_LorriVik_g2791._g2845(line, _g1239._g1242, baseIndex + 1, true)) > -1)
+                  while ((baseIndex = LineTools.IndexOfWord(line, Keywords.Base, baseIndex + 1, true)) > -1)
                   {
                     // When a base reference is followed by a member call, it becomes super(). When
                     // it is followed by a member that is not called, it becomes self.
-                    if (baseIndex + _g1239._g1242.Length < line.Length && line[baseIndex + _g1239._g1242.Length] == '.')
+                    if (baseIndex + Keywords.Base.Length < line.Length && line[baseIndex + Keywords.Base.Length] == '.')
                     {
-                      int memberStart = baseIndex + _g1239._g1242.Length + 1;
+                      int memberStart = baseIndex + Keywords.Base.Length + 1;
                       string memberName = _g2293._g2303(line.Substring(memberStart), 0);
-                      if (Copyright_LorriVik_g2791._g2860(line, memberStart + memberName.Length) == '(')
-                        line = _g2769.Copyright_LorriVik_g2771(line, baseIndex, _g1239._g1242.Length, "super()");
+                      if (LineTools.NextNonSpaceChar(line, memberStart + memberName.Length) == '(')
+                        line = _g2769.Copyright_LorriVik_g2771(line, baseIndex, Keywords.Base.Length, "super()");
                       else
-                        line = _g2769.Copyright_LorriVik_g2771(line, baseIndex, _g1239._g1242.Length, "self");
+                        line = _g2769.Copyright_LorriVik_g2771(line, baseIndex, Keywords.Base.Length, "self");
                     }
                   }
                   Copyright_LorriVik_g2456._g2489(ref line);
@@ -1283,7 +1283,7 @@ internal static class _g3854
                   int arrowIndex = -1;
                   // The search starts one character after the previous arrow. An arrow directly
                   // after '<' is not a lambda, so it is left alone.
-                  while ((arrowIndex = Copyright_LorriVik_g2791._g2844(line, "=>", arrowIndex + 1, false, true)) > -1)
+                  while ((arrowIndex = LineTools.IndexOfCode(line, "=>", arrowIndex + 1, false, true)) > -1)
                   {
                     if (App._g73)
                       break;
@@ -1292,7 +1292,7 @@ internal static class _g3854
                       // For a parenthesised parameter list, each parameter is reduced to its name
                       // plus any default value. For example, "(int a, int b = 2) =>" becomes
                       // "lambda a, b = 2 :".
-                      if (Copyright_LorriVik_g2791._g2862(line, arrowIndex - 1) == ')')
+                      if (LineTools.PreviousNonSpaceChar(line, arrowIndex - 1) == ')')
                       {
                         int parenEnd = line.LastIndexOf(')', arrowIndex - 1);
                         int parenStart = _g298.Copyright_LorriVik_g311(line, parenEnd);
@@ -1302,7 +1302,7 @@ internal static class _g3854
                           if (parameterList.Length > 0)
                           {
                             string lambdaParameters = "";
-                            string[] parameters = Copyright_LorriVik_g2791.Copyright_LorriVik_g2841(parameterList, ',', false);
+                            string[] parameters = LineTools.SplitOutsideBrackets(parameterList, ',', false);
                             for (int parameterIndex = 0; parameterIndex < parameters.Length; ++parameterIndex)
                             {
                               if (parameterIndex > 0)
@@ -1353,18 +1353,18 @@ internal static class _g3854
                     if (hintArrowIndex > -1)
                       line = _g2769.Copyright_LorriVik_g2771(line, hintArrowIndex, "-:>".Length, "->");
                   }
-                  _g1099._g1123(ref line);
-                  _g1099.Copyright_LorriVik_g1121(ref line);
+                  ControlFlowConversion.ConvertLogicalOperators(ref line);
+                  ControlFlowConversion.ConvertNot(ref line);
                   _g173.Copyright_LorriVik_g176(ref line);
                   if (_g2969._g3013(line, lines, ref currentIndex, comment))
                     continue;
-                  Copyright_LorriVik_g2381._g2398(output);
+                  Notes.WriteFinal(output);
                 }
               }
             }
             if (!methodNotFound)
             {
-              line = Copyright_LorriVik_g2791.Copyright_LorriVik_g2871(line);
+              line = LineTools.NormalizeIndentation(line);
               if (!isComment)
                 Options._g1137.Copyright_LorriVik_g1151(ref line);
             }
@@ -1372,7 +1372,7 @@ internal static class _g3854
           // The internal global-scope prefix is renamed to "Globals.". The length check skips
           // lines too short to contain it.
           if (line.IndexOf('.') > -1 && line.Length > "DorbevoGlobalScope".Length)
-            line = Copyright_LorriVik_g2791._g2839(line, "DorbevoGlobalScope.", "Globals.", true, true);
+            line = LineTools.ReplaceWords(line, "DorbevoGlobalScope.", "Globals.", true, true);
           if (!isComment)
             Options._g365._g455(ref line, lines, index);
           _g3805._g3824(ref line);
@@ -1385,7 +1385,7 @@ internal static class _g3854
         }
         catch
         {
-          Copyright_LorriVik_g2381._g2414(output);
+          Notes.ReportFailure(output);
         }
       }
     }
@@ -1407,7 +1407,7 @@ internal static class _g3854
   /// </summary>
   private static void ConvertMethodHeader(
     ref string line,
-    _g3854._g3855 state,
+    _g3854.ConversionState state,
     ref _g737 purpose,
     bool atFileScope,
     ref StringBuilder target,
@@ -1433,43 +1433,43 @@ internal static class _g3854
     skipLine = false;
     emitLine = false;
     closeConditional = false;
-    if (_g738._g789(line))
+    if (LineClassifier.IsUnsupportedMethod(line))
     {
       emitLine = true;
-      line = _g127._g138(line);
+      line = Comments.CommentOut(line);
       comment = "";
       return;
     }
-    Copyright_LorriVik_g606.Copyright_LorriVik_g651(ref line, ref purpose, lines, index);
+    StatementConversion.AdjustLineType(ref line, ref purpose, lines, index);
     bool isDefaultSignature = Copyright_LorriVik_g876._g890(purpose, line);
-    if (isDefaultSignature && _g738._g803(line, lines, index))
+    if (isDefaultSignature && LineClassifier.IsMethodDeclarationOnly(line, lines, index))
     {
       skipLine = true;
       return;
     }
-    string className = _g3903._g3904._g2590();
-    string methodName = _g738.Copyright_LorriVik_g801(line);
+    string className = TypeScope.Current.CurrentClassName();
+    string methodName = LineClassifier.GetMethodName(line);
     // main only counts at global scope, never as a member of a class. A parameter list other than
     // "()" means main takes parameters.
     bool isMain = methodName == "main" && className.Length == 0;
     if (isMain)
     {
       foundMain = true;
-      state._g3882 = true;
+      state.HasMainMethod = true;
       if (_g2769._g2780(line, "()") == -1)
         mainHasParameters = true;
     }
     // A free function at file scope goes into the globals buffer. Inside a namespace the header
     // and every non-empty line of its body receive one extra indent level, because the namespace
     // turns into a class.
-    if (atFileScope && _g3903._g3904._g2582 == 0 && _g3903._g3904.Copyright_LorriVik_g2586 == 0 && !isDefaultSignature && !isFunctionPointer && !isMain)
+    if (atFileScope && TypeScope.Current.ClassDepth == 0 && TypeScope.Current.NamespaceDepth == 0 && !isDefaultSignature && !isFunctionPointer && !isMain)
     {
       _g897._g910(ref target);
-      if (state._g3864.Length > 0 && Copyright_LorriVik_g2791._g2813(line).Length == 0)
+      if (state.NamespaceName.Length > 0 && LineTools.GetIndent(line).Length == 0)
       {
         line = _g3700._g3712 + line;
         int bodyStart = _g2969._g3023(lines, index + 1, true);
-        if (bodyStart > -1 && Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(lines[bodyStart], 0, '{', true))
+        if (bodyStart > -1 && LineTools.HasAt(lines[bodyStart], 0, '{', true))
         {
           int bodyEnd = _g1224._g1230(lines, bodyStart);
           if (bodyEnd > -1)
@@ -1489,23 +1489,23 @@ internal static class _g3854
     bool isPrototype;
     bool implementationMissing;
     bool keepOutsideBlock;
-    Copyright_LorriVik_g606._g694(ref line, ref purpose, true, lines, ref index, target, ref statementIndex, hasBody, className, state._g3869, attribute, _g2293._g2299(state._g3864, -1), out handled, out isPrototype, out state.Copyright_LorriVik_g3861, out implementationMissing, out keepOutsideBlock, insertedLines, out closeConditional, scopeStack);
+    StatementConversion.ParseMethodHeader(ref line, ref purpose, true, lines, ref index, target, ref statementIndex, hasBody, className, state.LastTypeName, attribute, _g2293._g2299(state.NamespaceName, -1), out handled, out isPrototype, out state.CurrentMethodName, out implementationMissing, out keepOutsideBlock, insertedLines, out closeConditional, scopeStack);
     bool isAbstract = false;
     bool isConstructor = false;
     bool markMethod = false;
     // The prototype, function pointer and type-parameter handling runs only for a header that
-    // _g694 neither consumed nor marked as a prototype.
+    // ParseMethodHeader neither consumed nor marked as a prototype.
     if (!handled && !isPrototype)
     {
       if (isFunctionPointer)
-        Copyright_LorriVik_g606._g689(ref line, lines, ref statementIndex, state._g3883, false, false, state._g3859);
+        StatementConversion.ConvertFunctionPointerHeader(ref line, lines, ref statementIndex, state.InCodeBlock, false, false, state.CurrentAccess);
       string typeParameterName;
-      if (_g738._g754(line) && _g738._g809(line, out typeParameterName))
-        _g3805._g3820(ref line, ref typeParameterName, state, lines, index, ref statementIndex, target, state._g3859);
-      Copyright_LorriVik_g606._g695(ref line, purpose, true, lines, index, className, out isPrototype, out state.Copyright_LorriVik_g3861, out isAbstract, out isConstructor, implementationMissing, out bool _, out bool _, out markMethod);
+      if (LineClassifier.IsFunctionPointer(line) && LineClassifier.GetFunctionPointerName(line, out typeParameterName))
+        _g3805.ConvertFunctionPointerParameter(ref line, ref typeParameterName, state, lines, index, ref statementIndex, target, state.CurrentAccess);
+      StatementConversion.ParseMethodSignature(ref line, purpose, true, lines, index, className, out isPrototype, out state.CurrentMethodName, out isAbstract, out isConstructor, implementationMissing, out bool _, out bool _, out markMethod);
     }
     if (markMethod)
-      state._g3880 = true;
+      state.HasByRefParameters = true;
     // Injected lines are converted on later passes, so the header stays unchanged for now.
     if (insertedLines.Count > 0)
       return;
@@ -1514,16 +1514,16 @@ internal static class _g3854
       skipLine = true;
       return;
     }
-    bool isStatic = Copyright_LorriVik_g2791._g2844(line, _g1239._g1283, 0, false, true) > -1;
+    bool isStatic = LineTools.IndexOfCode(line, Keywords.Static, 0, false, true) > -1;
     if (!isFunctionPointer && !isAbstract && !keepOutsideBlock)
     {
-      Copyright_LorriVik_g606._g712(lines, index);
+      StatementConversion.IsMethodBodyMissing(lines, index);
       // When _g1186 reports that the method should be dropped, the in-block flag is cleared and
       // index moves back by one. The main loop then resumes at the same list position.
-      if (_g1184.Copyright_LorriVik_g1186(lines, index, isStatic || (_g897.Copyright_LorriVik_g911(target) && !isDefaultSignature), state.Copyright_LorriVik_g3876, state.Copyright_LorriVik_g3861, state._g3859))
+      if (MethodDeclarations.Copyright_LorriVik_g1186(lines, index, isStatic || (_g897.Copyright_LorriVik_g911(target) && !isDefaultSignature), state.MethodDeclarations, state.CurrentMethodName, state.CurrentAccess))
       {
         skipLine = true;
-        state._g3883 = false;
+        state.InCodeBlock = false;
         index = index - 1;
         return;
       }
@@ -1531,8 +1531,8 @@ internal static class _g3854
     // Function pointers and headers that stay outside a block do not open a method block.
     if (!isFunctionPointer && !keepOutsideBlock)
     {
-      state._g3883 = true;
-      state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.MethodBlock));
+      state.InCodeBlock = true;
+      state.Blocks.Push(new Block(BlockType.MethodBlock));
     }
     if (isPrototype)
     {
@@ -1540,67 +1540,67 @@ internal static class _g3854
       {
         if (App.Copyright_LorriVik_g21)
         {
-          Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.MethodImplementationNotFound);
-          line = _g127._g138(line);
+          Notes.Add(ConversionNote.MethodImplementationNotFound);
+          line = Comments.CommentOut(line);
         }
         else
-          line = _g127._g138(line) + "Dorbevo Method Implementation Not Found" + _g3903._g3904._g2599 + "-" + state.Copyright_LorriVik_g3861;
+          line = Comments.CommentOut(line) + "Dorbevo Method Implementation Not Found" + TypeScope.Current.ClassQualifier + "-" + state.CurrentMethodName;
         emitLine = true;
       }
       return;
     }
-    state._g3860 = isStatic;
-    int headerKind = _g738._g780(line);
+    state.IsStaticMethod = isStatic;
+    int headerKind = LineClassifier.GetHeaderKind(line);
     _g487 returnType;
-    _g3805._g3812(ref line, state, lines, ref index, target, state.Copyright_LorriVik_g3861, out state._g3873, className, _g3903._g3904._g2610, isAbstract, isStatic, state._g3878, out state._g3863, isConstructor, false, purpose, state._g3859, functionPointerInBlock, out returnType, "");
+    _g3805.ConvertMethodHeader(ref line, state, lines, ref index, target, state.CurrentMethodName, out state.HasVariableArguments, className, TypeScope.Current.BaseClasses, isAbstract, isStatic, state.TemplateText, out state.IsConstMethod, isConstructor, false, purpose, state.CurrentAccess, functionPointerInBlock, out returnType, "");
     string qualifiedClassName;
     _g4007 access;
-    // When the class lookup in _g2927 succeeds, the method name in the line is replaced by the
+    // When the class lookup in TryGetOverloadName succeeds, the method name in the line is replaced by the
     // qualified class name returned with it, and the stored method name follows.
-    if (!isConstructor && _g4008._g3904._g2927(out qualifiedClassName, out access))
+    if (!isConstructor && MemberRegistry.Current.TryGetOverloadName(out qualifiedClassName, out access))
     {
       if (access != default(_g4007))
-        _g4008._g3904._g4025(state.Copyright_LorriVik_g3861, access);
-      line = Copyright_LorriVik_g2791._g2839(line, state.Copyright_LorriVik_g3861, qualifiedClassName, false, true);
-      state.Copyright_LorriVik_g3861 = qualifiedClassName;
+        MemberRegistry.Current.RegisterRename(state.CurrentMethodName, access);
+      line = LineTools.ReplaceWords(line, state.CurrentMethodName, qualifiedClassName, false, true);
+      state.CurrentMethodName = qualifiedClassName;
     }
     if (returnType != null)
-      state._g3872 = new Copyright_LorriVik_g3896(returnType._g279, returnType._g255, returnType._g280, state._g3863);
+      state.ReturnConversion = new ReturnValueConverter(returnType._g279, returnType._g255, returnType._g280, state.IsConstMethod);
     else
-      state._g3872 = null;
-    state._g3878 = "";
+      state.ReturnConversion = null;
+    state.TemplateText = "";
     if (line == "ignore" || purpose == _g737.FunctionPointer)
     {
       skipLine = true;
       return;
     }
-    if (state._g3862.Count > 0)
-      _g3832.Copyright_LorriVik_g3841(Copyright_LorriVik_g3831.RefObject);
+    if (state.RefArguments.Count > 0)
+      HelperClasses.Require(HelperClass.RefObject);
     if (implementationMissing)
     {
       if (App.Copyright_LorriVik_g21)
       {
-        Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.MethodImplementationNotFound);
-        line = _g127._g138(line);
+        Notes.Add(ConversionNote.MethodImplementationNotFound);
+        line = Comments.CommentOut(line);
       }
       else
-        line = _g127._g138(line) + "Dorbevo Method Implementation Not Found" + _g3903._g3904._g2599 + "-" + state.Copyright_LorriVik_g3861;
+        line = Comments.CommentOut(line) + "Dorbevo Method Implementation Not Found" + TypeScope.Current.ClassQualifier + "-" + state.CurrentMethodName;
       emitLine = true;
       return;
     }
     bool handledOperator = false;
-    if (Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, _g1239._g1295, true, false, true))
+    if (LineTools.HasAt(line, 0, Keywords.Virtual, true, false, true))
     {
       if (isAbstract)
-        line = Copyright_LorriVik_g2791._g2839(line, _g1239._g1295 + " ", "", false, true);
+        line = LineTools.ReplaceWords(line, Keywords.Virtual + " ", "", false, true);
     }
     if (isAbstract && _g2769._g2777(_g2769._g2770(line), "=0;"))
-      Copyright_LorriVik_g606._g683(ref line);
+      StatementConversion.RemovePureSpecifier(ref line);
     if (purpose == _g737.DeclspecProperty)
     {
       comment = "";
     }
-    else if (_g738.Copyright_LorriVik_g761(line))
+    else if (LineClassifier.IsIndexerOperator(line))
     {
       handledOperator = true;
       bool methodReturnsReference = _g2769._g2770(App._g15).Contains("&operator");
@@ -1608,23 +1608,23 @@ internal static class _g3854
     }
     if (!handledOperator)
     {
-      bool isOperatorMethod = Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(state.Copyright_LorriVik_g3861, 0, _g1239.Copyright_LorriVik_g1271, false, false, true);
+      bool isOperatorMethod = LineTools.HasAt(state.CurrentMethodName, 0, Keywords.Operator, false, false, true);
       if (isOperatorMethod)
       {
         // A copy assignment ("operator =") with no "&&" in the line becomes a named copy method. A
         // move assignment, which has "&&", is left as it is.
-        if (state.Copyright_LorriVik_g3861 == _g1239.Copyright_LorriVik_g1271 + " =")
+        if (state.CurrentMethodName == Keywords.Operator + " =")
         {
-          if (Copyright_LorriVik_g2791._g2844(line, "&&", 0, false, true) == -1)
+          if (LineTools.IndexOfCode(line, "&&", 0, false, true) == -1)
           {
-            Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.CopyFromMethodConvertedFromCopyAssignmentOperator);
-            line = Copyright_LorriVik_g2791._g2838(line, _g1239.Copyright_LorriVik_g1271 + " =", _g738._g834, false, false, true);
-            state.Copyright_LorriVik_g3861 = _g738._g834;
+            Notes.Add(ConversionNote.CopyFromMethodConvertedFromCopyAssignmentOperator);
+            line = LineTools.ReplaceOnce(line, Keywords.Operator + " =", LineClassifier.CopyFromName, false, false, true);
+            state.CurrentMethodName = LineClassifier.CopyFromName;
           }
         }
-        else if (state.Copyright_LorriVik_g3861 == _g1239.Copyright_LorriVik_g1271 + " ()")
+        else if (state.CurrentMethodName == Keywords.Operator + " ()")
         {
-          line = Copyright_LorriVik_g2791._g2839(line, _g1239.Copyright_LorriVik_g1271 + " ()", Copyright_LorriVik_g606.Copyright_LorriVik_g611, false, true);
+          line = LineTools.ReplaceWords(line, Keywords.Operator + " ()", StatementConversion.CallOperatorName, false, true);
         }
         else
         {
@@ -1632,12 +1632,12 @@ internal static class _g3854
           // its block popped and its body removed, because no def exists to hold it.
           if (_g1070._g1072(line) == _g1069.OpNotConverted)
           {
-            Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.OperatorCannotBeConverted);
-            line = Copyright_LorriVik_g2791._g2813(line) + _g127._g138(App._g15.TrimStart());
+            Notes.Add(ConversionNote.OperatorCannotBeConverted);
+            line = LineTools.GetIndent(line) + Comments.CommentOut(App._g15.TrimStart());
             if (!isAbstract)
             {
-              state._g3883 = false;
-              state._g3858.Pop();
+              state.InCodeBlock = false;
+              state.Blocks.Pop();
               _g1224._g1227(lines, index);
             }
           }
@@ -1649,14 +1649,14 @@ internal static class _g3854
             int operatorParenIndex = line.IndexOf('(');
             if (operatorParenIndex > -1)
             {
-              if (Copyright_LorriVik_g2791._g2860(line, operatorParenIndex + 1) == ')')
+              if (LineTools.NextNonSpaceChar(line, operatorParenIndex + 1) == ')')
                 line = line.Insert(operatorParenIndex + 1, "self");
               else
                 line = line.Insert(operatorParenIndex + 1, "self, ");
             }
-            line = Copyright_LorriVik_g2791._g2813(line) + "def " + line.TrimStart();
+            line = LineTools.GetIndent(line) + "def " + line.TrimStart();
             line = line + ":";
-            _g1099.Copyright_LorriVik_g1126(lines, index, false);
+            ControlFlowConversion.RemoveOpeningBrace(lines, index, false);
           }
           emitLine = true;
           return;
@@ -1664,61 +1664,61 @@ internal static class _g3854
       }
       // When the method name has more than one overload, a warning is raised. The target language
       // keeps only one definition per name.
-      if (!isConstructor && !isOperatorMethod && methodName.Length > 0 && _g4008._g3904._g2930(methodName) > 1)
-        Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.MethodOverloads);
+      if (!isConstructor && !isOperatorMethod && methodName.Length > 0 && MemberRegistry.Current.OverloadCount(methodName) > 1)
+        Notes.Add(ConversionNote.MethodOverloads);
     }
-    bool hasScopeModifier = Copyright_LorriVik_g2791._g2845(line, _g1239._g1295, 0, true) > -1;
-    bool hasStorageModifier = Copyright_LorriVik_g2791._g2845(line, _g1239._g1273, 0, true) > -1;
-    bool hasClassModifier = Copyright_LorriVik_g2791._g2845(line, _g1239._g1257, 0, true) > -1;
+    bool hasScopeModifier = LineTools.IndexOfWord(line, Keywords.Virtual, 0, true) > -1;
+    bool hasStorageModifier = LineTools.IndexOfWord(line, Keywords.Inline, 0, true) > -1;
+    bool hasClassModifier = LineTools.IndexOfWord(line, Keywords.Abstract, 0, true) > -1;
     if (hasScopeModifier)
     {
       if (hasClassModifier)
-        line = Copyright_LorriVik_g2791._g2839(line, _g1239._g1295 + " ", "", false, true);
+        line = LineTools.ReplaceWords(line, Keywords.Virtual + " ", "", false, true);
       else if (hasStorageModifier)
-        line = Copyright_LorriVik_g2791._g2839(line, _g1239._g1295 + " ", "", false, true);
+        line = LineTools.ReplaceWords(line, Keywords.Virtual + " ", "", false, true);
     }
-    if (!isConstructor && _g3903._g3904._g2582 > 0)
-      _g970._g985(ref line, ref state.Copyright_LorriVik_g3861, headerKind);
-    if (state.Copyright_LorriVik_g3866.Length > 0)
-      state.Copyright_LorriVik_g3866 = "";
+    if (!isConstructor && TypeScope.Current.ClassDepth > 0)
+      _g970._g985(ref line, ref state.CurrentMethodName, headerKind);
+    if (state.TemplateDeclaration.Length > 0)
+      state.TemplateDeclaration = "";
     // Static methods get an "@staticmethod" line before the def. Inside the globals buffer the
     // decorator is written one indent level deeper.
-    if (state._g3860)
+    if (state.IsStaticMethod)
     {
       if (!isConstructor)
       {
         if (pendingLines.Count > 0)
-          Copyright_LorriVik_g606._g692(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
+          StatementConversion.FlushPendingLines(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
         if (_g897.Copyright_LorriVik_g911(target))
         {
           if (pendingLines.Count > 0)
-            Copyright_LorriVik_g606._g692(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
+            StatementConversion.FlushPendingLines(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
           target.Append("\r\n" + _g3700._g3712 + "@staticmethod");
         }
         else
-          target.Append("\r\n" + Copyright_LorriVik_g2791._g2813(line) + "@staticmethod");
+          target.Append("\r\n" + LineTools.GetIndent(line) + "@staticmethod");
       }
-      line = Copyright_LorriVik_g2791._g2839(line, "static ", "", false, true);
+      line = LineTools.ReplaceWords(line, "static ", "", false, true);
     }
     else
     {
       if (isConstructor)
       {
-        Copyright_LorriVik_g3941 classConstructors = _g4008._g3904._g2892;
+        ClassDefinition classConstructors = MemberRegistry.Current.Constructor;
         if (className.Length > 0)
         {
           if (classConstructors != null && classConstructors._g3947 > 1)
-            Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.MultipleConstructors);
-          line = Copyright_LorriVik_g2791._g2839(line, className, "__init__", false, true);
+            Notes.Add(ConversionNote.MultipleConstructors);
+          line = LineTools.ReplaceWords(line, className, "__init__", false, true);
         }
         else
-          line = Copyright_LorriVik_g2791._g2839(line, state.Copyright_LorriVik_g3861, "__init__", false, true);
+          line = LineTools.ReplaceWords(line, state.CurrentMethodName, "__init__", false, true);
         // When the class needs generated initialisation, a single constructor gets the code
         // inline. With several constructors, each calls the shared helper named by _g3717 instead.
         if (classConstructors != null && classConstructors._g3950)
         {
           int constructorBodyIndex = _g2969.Copyright_LorriVik_g3021(lines, index + 1);
-          string indent = Copyright_LorriVik_g2791._g2813(line);
+          string indent = LineTools.GetIndent(line);
           if (classConstructors._g3947 == 1)
             classConstructors.Copyright_LorriVik_g3951(lines, ref constructorBodyIndex, indent);
           else if (classConstructors._g3947 > 1 && _g2969.Copyright_LorriVik_g3021(lines, constructorBodyIndex + 1) > -1)
@@ -1735,31 +1735,31 @@ internal static class _g3854
         if (_g897.Copyright_LorriVik_g911(target))
         {
           if (pendingLines.Count > 0)
-            Copyright_LorriVik_g606._g692(pendingLines, target, true, ref lineOffset);
+            StatementConversion.FlushPendingLines(pendingLines, target, true, ref lineOffset);
           target.Append("\r\n" + _g3700._g3712 + "@staticmethod");
         }
-        else if (_g3903._g3904._g2582 == 0 && _g3903._g3904.Copyright_LorriVik_g2586 > 0)
+        else if (TypeScope.Current.ClassDepth == 0 && TypeScope.Current.NamespaceDepth > 0)
         {
           if (pendingLines.Count > 0)
-            Copyright_LorriVik_g606._g692(pendingLines, target, false, ref lineOffset);
-          target.Append("\r\n" + Copyright_LorriVik_g2791._g2813(line) + "@staticmethod");
+            StatementConversion.FlushPendingLines(pendingLines, target, false, ref lineOffset);
+          target.Append("\r\n" + LineTools.GetIndent(line) + "@staticmethod");
         }
       }
       // Inside a class, instance methods get "self" as their first parameter. Static methods took
       // the other branch and never get it.
-      if (_g3903._g3904._g2590().Length > 0)
+      if (TypeScope.Current.CurrentClassName().Length > 0)
       {
         int parameterListStart = line.IndexOf('(');
         if (parameterListStart > -1)
         {
-          if (Copyright_LorriVik_g2791._g2860(line, parameterListStart + 1) == ')')
+          if (LineTools.NextNonSpaceChar(line, parameterListStart + 1) == ')')
             line = line.Insert(parameterListStart + 1, "self");
           else
             line = line.Insert(parameterListStart + 1, "self, ");
         }
       }
     }
-    line = Copyright_LorriVik_g2791._g2813(line) + "def " + line.TrimStart();
+    line = LineTools.GetIndent(line) + "def " + line.TrimStart();
     // With type hints on, the return type goes after the "-:>" marker. The final pass turns that
     // marker into "->".
     if (!isConstructor && Options._g1137.Copyright_LorriVik_g1146)
@@ -1774,12 +1774,12 @@ internal static class _g3854
     // index + 1 so they end up in the order "{", pass, "}".
     if (isAbstract)
     {
-      lines.Insert(index + 1, Copyright_LorriVik_g2791._g2813(line) + "}");
-      lines.Insert(index + 1, Copyright_LorriVik_g2791._g2813(line) + _g3700._g3712 + "pass");
-      lines.Insert(index + 1, Copyright_LorriVik_g2791._g2813(line) + "{");
+      lines.Insert(index + 1, LineTools.GetIndent(line) + "}");
+      lines.Insert(index + 1, LineTools.GetIndent(line) + _g3700._g3712 + "pass");
+      lines.Insert(index + 1, LineTools.GetIndent(line) + "{");
       return;
     }
-    _g1099.Copyright_LorriVik_g1126(lines, index, false);
+    ControlFlowConversion.RemoveOpeningBrace(lines, index, false);
   }
 
   /// <summary>
@@ -1789,18 +1789,18 @@ internal static class _g3854
   /// </summary>
   private static void ConvertPreprocessorLine(
     ref string line,
-    ref _g3854._g3855 state,
+    ref _g3854.ConversionState state,
     List<string> lines,
     int index,
-    Stack<_g3854._g3855> savedStates,
-    Stack<_g3903> savedScopes,
+    Stack<_g3854.ConversionState> savedStates,
+    Stack<TypeScope> savedScopes,
     List<string> pendingLines,
     Copyright_LorriVik_g2636 definitions,
     ref string comment,
     out bool handled)
   {
     bool replacedInLine = false;
-    if (Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(line, 0, "#define ", true, true, true))
+    if (LineTools.HasAt(line, 0, "#define ", true, true, true))
     {
       if (Options._g937._g957)
       {
@@ -1812,13 +1812,13 @@ internal static class _g3854
         if (definitions != null && definitions._g2649(macroName))
         {
           if (savedStates.Count > 0 && definition != macroName)
-            Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.DefineMacroDefinedInConditionalsCanOnlyBeReplacedWithinConditionalScope);
+            Notes.Add(ConversionNote.DefineMacroDefinedInConditionalsCanOnlyBeReplacedWithinConditionalScope);
         }
         else if (definition != macroName)
         {
           if (Options._g937._g959)
           {
-            Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.MacroReplacedInLine);
+            Notes.Add(ConversionNote.MacroReplacedInLine);
             replacedInLine = true;
           }
           else
@@ -1840,16 +1840,16 @@ internal static class _g3854
       // The "#else", "#elif" and "#endif" lines only continue a conditional that has already been
       // flagged, so they raise no new warning.
       if (!_g2769._g2775(directive, "#else") && !_g2769._g2775(directive, "#elif") && !_g2769._g2775(directive, "#endif"))
-        Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.NoPreprocessor);
+        Notes.Add(ConversionNote.NoPreprocessor);
       _g3700.Copyright_LorriVik_g3716(directive, lines, index, savedStates, ref state, savedScopes);
     }
     if (comment.Length > 0)
     {
-      line = line + " " + _g127._g129 + comment;
+      line = line + " " + Comments.Marker + comment;
       comment = "";
     }
-    line = Copyright_LorriVik_g2791._g2813(line) + "//" + line.TrimStart();
-    Copyright_LorriVik_g2381._g2399(pendingLines);
+    line = LineTools.GetIndent(line) + "//" + line.TrimStart();
+    Notes.WriteTo(pendingLines);
     // When a macro is replaced at its uses, its "#define" line is not kept as a comment.
     if (!replacedInLine)
       pendingLines.Add(line);
@@ -1862,23 +1862,23 @@ internal static class _g3854
   /// </summary>
   private static void ConvertTypeHeader(
     ref string line,
-    _g3854._g3855 state,
+    _g3854.ConversionState state,
     _g737 purpose,
     List<string> lines,
     int index)
   {
-    _g4008._g3904._g4018();
+    MemberRegistry.Current.PushScope();
     // Unions are not supported. The header is handled by _g1226, and when the line after the
     // closing brace ends in ';', it is commented out.
     if (purpose == _g737.UnionHeader)
     {
-      Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.UnionsNotSupported);
+      Notes.Add(ConversionNote.UnionsNotSupported);
       int unionEnd = _g1224._g1230(lines, index);
       if (unionEnd > -1)
       {
         _g1224.Copyright_LorriVik_g1226(ref line, lines, index);
         if (!_g2769._g2774(lines[unionEnd], ';') && unionEnd + 1 < lines.Count && _g2769._g2774(lines[unionEnd + 1], ';'))
-          lines[unionEnd + 1] = _g127._g138(lines[unionEnd + 1]);
+          lines[unionEnd + 1] = Comments.CommentOut(lines[unionEnd + 1]);
       }
       return;
     }
@@ -1886,51 +1886,51 @@ internal static class _g3854
     bool doAutoName;
     string typeKeyword;
     string typeName;
-    _g738._g790(line, purpose, out hasBaseClass, out doAutoName, out typeKeyword, out typeName);
+    LineClassifier.ParseTypeHeader(line, purpose, out hasBaseClass, out doAutoName, out typeKeyword, out typeName);
     if (purpose != _g737.UnionHeader)
     {
       bool containsUnconvertedModifiers;
-      Copyright_LorriVik_g606._g684(ref line, typeKeyword, typeName, out containsUnconvertedModifiers);
+      StatementConversion.RemoveTypeModifiers(ref line, typeKeyword, typeName, out containsUnconvertedModifiers);
       if (containsUnconvertedModifiers)
-        Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.OriginalTypeDeclarationContainedUnconvertedModifiers);
+        Notes.Add(ConversionNote.OriginalTypeDeclarationContainedUnconvertedModifiers);
     }
     int typeParameterCount;
-    if (state._g3870 == null)
+    if (state.TemplateParameters == null)
       typeParameterCount = 0;
     else
-      typeParameterCount = state._g3870.Count;
-    Copyright_LorriVik_g606._g627(ref line, typeName, typeParameterCount, typeKeyword, _g738._g812(line, out string _), state._g3859, doAutoName);
+      typeParameterCount = state.TemplateParameters.Count;
+    StatementConversion.RegisterTypeHeader(ref line, typeName, typeParameterCount, typeKeyword, LineClassifier.IsAccessSpecifier(line, out string _), state.CurrentAccess, doAutoName);
     List<_g488> superclasses = new List<_g488>();
     if (purpose == _g737.ClassHeader || purpose == _g737.StructureHeader)
     {
-      Copyright_LorriVik_g606.Copyright_LorriVik_g701(ref line, purpose == _g737.StructureHeader, superclasses, out _g1153 _);
-      _g738._g813(superclasses, state._g3870);
+      StatementConversion.ParseBaseClasses(ref line, purpose == _g737.StructureHeader, superclasses, out BaseClassInfo _);
+      LineClassifier.RemoveTemplateBases(superclasses, state.TemplateParameters);
     }
     if (typeName.Length == 0)
     {
       typeName = "AnonymousClass";
-      _g4008._g3904._g1160(ref typeName);
-      Copyright_LorriVik_g2381._g2404(Copyright_LorriVik_g496.ClassesMustBeNamed);
-      line = Copyright_LorriVik_g2791._g2838(line, typeKeyword, typeKeyword + " " + typeName, false, false, true);
+      MemberRegistry.Current.MakeUniqueName(ref typeName);
+      Notes.Add(ConversionNote.ClassesMustBeNamed);
+      line = LineTools.ReplaceOnce(line, typeKeyword, typeKeyword + " " + typeName, false, false, true);
     }
-    line = Copyright_LorriVik_g2791._g2839(line, _g1239._g1284, _g1239.Copyright_LorriVik_g1246, false, true);
-    Copyright_LorriVik_g606.Copyright_LorriVik_g656(ref line);
-    if (Copyright_LorriVik_g2791._g2844(line, " " + _g1239._g1257, 0, false, true) > -1)
+    line = LineTools.ReplaceWords(line, Keywords.Struct, Keywords.Class, false, true);
+    StatementConversion.RemoveFinal(ref line);
+    if (LineTools.IndexOfCode(line, " " + Keywords.Abstract, 0, false, true) > -1)
     {
-      line = Copyright_LorriVik_g2791._g2838(line, " " + _g1239._g1257, "", false, false, true);
-      int keywordIndex = Copyright_LorriVik_g2791._g2845(line, _g1239.Copyright_LorriVik_g1246, 0, true);
-      line = line.Insert(keywordIndex, _g1239._g1257 + " ");
+      line = LineTools.ReplaceOnce(line, " " + Keywords.Abstract, "", false, false, true);
+      int keywordIndex = LineTools.IndexOfWord(line, Keywords.Class, 0, true);
+      line = line.Insert(keywordIndex, Keywords.Abstract + " ");
     }
-    line = Copyright_LorriVik_g2791._g2839(line, _g1239._g1240 + " ", "", false, true);
-    line = Copyright_LorriVik_g2791._g2839(line, _g1239._g1257 + " ", "", false, true);
+    line = LineTools.ReplaceWords(line, Keywords.Sealed + " ", "", false, true);
+    line = LineTools.ReplaceWords(line, Keywords.Abstract + " ", "", false, true);
     if (purpose == _g737.ClassHeader)
-      state._g3859 = _g1239._g1275;
+      state.CurrentAccess = Keywords.Private;
     else
-      state._g3859 = _g1239._g1277;
-    state.Copyright_LorriVik_g3856.Push(state._g3859);
-    state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.ClassBlock, typeName));
-    if (state._g3878.Length > 0)
-      state._g3878 = "";
+      state.CurrentAccess = Keywords.Public;
+    state.AccessStack.Push(state.CurrentAccess);
+    state.Blocks.Push(new Block(BlockType.ClassBlock, typeName));
+    if (state.TemplateText.Length > 0)
+      state.TemplateText = "";
     string baseList = "";
     if (superclasses.Count > 0)
     {
@@ -1945,26 +1945,26 @@ internal static class _g3854
       }
     }
     // With type hints on, a generic class adds "Generic[T, ...]" to its list of bases.
-    if (Options._g1137.Copyright_LorriVik_g1146 && state._g3870 != null && state._g3870.Count > 0)
+    if (Options._g1137.Copyright_LorriVik_g1146 && state.TemplateParameters != null && state.TemplateParameters.Count > 0)
     {
       if (baseList.Length > 0)
         baseList += ", ";
       baseList += "Generic[";
-      for (int parameterIndex = 0; parameterIndex < state._g3870.Count; ++parameterIndex)
+      for (int parameterIndex = 0; parameterIndex < state.TemplateParameters.Count; ++parameterIndex)
       {
         if (parameterIndex > 0)
           baseList += ", ";
-        baseList += state._g3870[parameterIndex];
+        baseList += state.TemplateParameters[parameterIndex];
       }
       baseList += "]";
-      state._g3868._g268();
+      state.Imports.UseGeneric();
     }
     if (baseList.Length > 0)
       line = line + "(" + baseList + ")";
     line = line + ":";
-    _g3903._g3904.Copyright_LorriVik_g3911(typeName, state._g3870, _g345.ClassType, superclasses, hasBaseClass, doAutoName);
-    _g970._g982(typeName, _g2223._g2224(state._g3870));
-    state._g3870 = null;
+    TypeScope.Current.EnterClass(typeName, state.TemplateParameters, TypeKind.ClassType, superclasses, hasBaseClass, doAutoName);
+    _g970._g982(typeName, _g2223._g2224(state.TemplateParameters));
+    state.TemplateParameters = null;
     if (superclasses != null)
     {
       List<string> superclassNames = new List<string>();
@@ -1972,20 +1972,20 @@ internal static class _g3854
         superclassNames.Add(superclass.Copyright_LorriVik_g491 + superclass._g492);
       _g970._g983(superclassNames);
     }
-    _g3903._g3904._g2615(superclasses);
-    if (state.Copyright_LorriVik_g3866.Length > 0)
-      state.Copyright_LorriVik_g3866 = "";
-    _g1099.Copyright_LorriVik_g1126(lines, index, false);
-    Copyright_LorriVik_g3941 classConstructors = _g4008._g3904._g2892;
+    TypeScope.Current.SetBaseClasses(superclasses);
+    if (state.TemplateDeclaration.Length > 0)
+      state.TemplateDeclaration = "";
+    ControlFlowConversion.RemoveOpeningBrace(lines, index, false);
+    ClassDefinition classConstructors = MemberRegistry.Current.Constructor;
     if (classConstructors != null && classConstructors._g3950)
     {
       int insertIndex = _g2969.Copyright_LorriVik_g3021(lines, index + 1);
-      if (insertIndex > -1 && Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(lines[insertIndex], 0, '{', true))
+      if (insertIndex > -1 && LineTools.HasAt(lines[insertIndex], 0, '{', true))
       {
-        string indent = Copyright_LorriVik_g2791._g2813(line) + _g3700._g3712;
+        string indent = LineTools.GetIndent(line) + _g3700._g3712;
         // Inside a nested type the class line already carries the indent of the enclosing class,
         // so one indent level is removed.
-        if (_g3903._g3904.Copyright_LorriVik_g2586 > 0 && indent.Length > _g3700._g3712.Length)
+        if (TypeScope.Current.NamespaceDepth > 0 && indent.Length > _g3700._g3712.Length)
           indent = indent.Substring(_g3700._g3712.Length);
         // A class with no constructor gets a generated default constructor that holds the
         // initialisation. A class with several constructors gets a shared helper that each of them
@@ -1995,7 +1995,7 @@ internal static class _g3854
           insertIndex++;
           lines.Insert(insertIndex, "");
           insertIndex++;
-          lines.Insert(insertIndex, indent + _g3903._g3904._g2590() + "()");
+          lines.Insert(insertIndex, indent + TypeScope.Current.CurrentClassName() + "()");
           insertIndex++;
           lines.Insert(insertIndex, indent + "{");
           classConstructors.Copyright_LorriVik_g3951(lines, ref insertIndex, indent);
@@ -2018,7 +2018,7 @@ internal static class _g3854
     }
     string renamedTypeName;
     if (_g189._g230(typeName, out renamedTypeName))
-      line = Copyright_LorriVik_g2791._g2839(line, typeName, renamedTypeName, false, true);
+      line = LineTools.ReplaceWords(line, typeName, renamedTypeName, false, true);
   }
 
   /// <summary>
@@ -2028,7 +2028,7 @@ internal static class _g3854
   /// </summary>
   private static void ConvertBraceLine(
     ref string line,
-    _g3854._g3855 state,
+    _g3854.ConversionState state,
     out bool recognized,
     out bool handled,
     bool isNested,
@@ -2049,35 +2049,35 @@ internal static class _g3854
     bool isContinue;
     bool isOpeningBrace;
     bool isClosingBrace;
-    _g738._g747(line, state.Copyright_LorriVik_g3881, out recognized, out isTry, out isElse, out isDo, out isBreak, out isContinue, out isOpeningBrace, out isClosingBrace);
+    LineClassifier.ClassifyBlockLine(line, state.InEnum, out recognized, out isTry, out isElse, out isDo, out isBreak, out isContinue, out isOpeningBrace, out isClosingBrace);
     if (!recognized)
       return;
     if (isOpeningBrace)
     {
-      Copyright_LorriVik_g3791 block;
-      if (state._g3858.Count > 0)
-        block = state._g3858.Peek();
+      Block block;
+      if (state.Blocks.Count > 0)
+        block = state.Blocks.Peek();
       else
-        block = new Copyright_LorriVik_g3791(_g3790.UnknownBlock);
+        block = new Block(BlockType.UnknownBlock);
       // The opening brace of an __except block is absorbed into the ExceptBlock that is already
       // open.
-      if (state._g3858.Count > 0 && block._g3794 != _g1187.WaitingForClosingBrace && block._g3793 == _g3790.ExceptBlock)
+      if (state.Blocks.Count > 0 && block.Status != BlockStatus.WaitingForClosingBrace && block.Type == BlockType.ExceptBlock)
       {
-        block._g3797();
+        block.ExpectClosingBrace();
         return;
       }
       // An opening brace that matches no pending block pushes an UnknownBlock that waits for its
       // closing brace. This keeps the stack in step with the braces.
-      if (state._g3858.Count == 0 || block._g3794 != default(_g1187))
-        state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.UnknownBlock, _g1187.WaitingForClosingBrace));
+      if (state.Blocks.Count == 0 || block.Status != default(BlockStatus))
+        state.Blocks.Push(new Block(BlockType.UnknownBlock, BlockStatus.WaitingForClosingBrace));
       else
-        block._g3797();
+        block.ExpectClosingBrace();
       handled = true;
       return;
     }
     if (isClosingBrace)
     {
-      if (state._g3858.Count > 0)
+      if (state.Blocks.Count > 0)
       {
         bool closedType;
         bool closedNestedType;
@@ -2086,103 +2086,103 @@ internal static class _g3854
         bool closedNamespace;
         if (resetCondition)
         {
-          state._g3869 = "";
+          state.LastTypeName = "";
         }
         else
         {
-          // After an if, else-if or else block closes, its condition is kept in _g3869, so a
+          // After an if, else-if or else block closes, its condition is kept in LastTypeName, so a
           // following else chain can refer to it.
-          switch (state._g3858.Peek()._g3793)
+          switch (state.Blocks.Peek().Type)
           {
-            case _g3790.ElseBlock:
-            case _g3790.IfBlock:
-            case _g3790.ElseIfBlock:
-              state._g3869 = state._g3858.Peek()._g3792;
+            case BlockType.ElseBlock:
+            case BlockType.IfBlock:
+            case BlockType.ElseIfBlock:
+              state.LastTypeName = state.Blocks.Peek().Name;
               break;
-            case _g3790.SwitchBlock:
-              if (state._g3877.Count > 0)
-                state._g3877.Pop();
+            case BlockType.SwitchBlock:
+              if (state.Switches.Count > 0)
+                state.Switches.Pop();
               break;
             default:
-              state._g3869 = "";
+              state.LastTypeName = "";
               break;
           }
         }
         _g3799._g3804(state, lines, index, true, out closedType, out closedNestedType, out closedMethod, out closedEnum, out closedNamespace);
         if (closedEnum)
         {
-          state.Copyright_LorriVik_g3881 = false;
-          state._g3865._g3828();
+          state.InEnum = false;
+          state.EnumConverter.End();
         }
         else if (closedNamespace)
         {
-          _g3903._g3904._g2588();
-          state._g3864 = _g3903._g3904._g2595();
+          TypeScope.Current.ExitNamespace();
+          state.NamespaceName = TypeScope.Current.CurrentNamespaceName();
           target = output;
         }
         else if (closedMethod)
           ResetMethodState(state);
-        if ((closedType || closedNestedType) && state.Copyright_LorriVik_g3856.Count > 0)
+        if ((closedType || closedNestedType) && state.AccessStack.Count > 0)
         {
-          state.Copyright_LorriVik_g3856.Pop();
-          if (state.Copyright_LorriVik_g3856.Count > 0)
-            state._g3859 = state.Copyright_LorriVik_g3856.Peek();
+          state.AccessStack.Pop();
+          if (state.AccessStack.Count > 0)
+            state.CurrentAccess = state.AccessStack.Peek();
           else
-            state._g3859 = "";
+            state.CurrentAccess = "";
         }
         if (closedNestedType)
         {
-          if (_g3903._g3904._g2582 > 0)
-            _g4008._g3904._g4019();
-          _g3903._g3904._g2585();
+          if (TypeScope.Current.ClassDepth > 0)
+            MemberRegistry.Current.PopScope();
+          TypeScope.Current.ExitClass();
         }
         else if (closedType)
         {
           Copyright_LorriVik_g331._g333();
-          if (_g3903._g3904._g2582 > 0)
-            _g4008._g3904._g4019();
-          _g3903._g3904._g2585();
+          if (TypeScope.Current.ClassDepth > 0)
+            MemberRegistry.Current.PopScope();
+          TypeScope.Current.ExitClass();
           ResetMethodState(state);
         }
         if (!isNested)
-          Copyright_LorriVik_g2381._g2397(target);
+          Notes.Write(target);
         if (pendingLines.Count > 0)
-          Copyright_LorriVik_g606._g692(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
-        _g3799._g3803(line, target, ref comment, state._g3883);
+          StatementConversion.FlushPendingLines(pendingLines, target, _g897.Copyright_LorriVik_g911(target), ref lineOffset);
+        _g3799.WriteEnd(line, target, ref comment, state.InCodeBlock);
         handled = true;
-        if (closedMethod && !state._g3883 && state.Copyright_LorriVik_g3871.Count > 0)
+        if (closedMethod && !state.InCodeBlock && state.DeferredLines.Count > 0)
         {
-          foreach (string str in state.Copyright_LorriVik_g3871)
+          foreach (string str in state.DeferredLines)
           {
             if (_g897.Copyright_LorriVik_g911(target))
-              target.Append("\r\n" + _g3700._g3712 + Copyright_LorriVik_g2791._g2813(line) + str);
+              target.Append("\r\n" + _g3700._g3712 + LineTools.GetIndent(line) + str);
             else
-              target.Append("\r\n" + Copyright_LorriVik_g2791._g2813(line) + str);
+              target.Append("\r\n" + LineTools.GetIndent(line) + str);
           }
-          state.Copyright_LorriVik_g3871.Clear();
+          state.DeferredLines.Clear();
         }
       }
-      _g4008._g3904._g1212(state._g3858.Count + 1);
+      MemberRegistry.Current.TrimLocals(state.Blocks.Count + 1);
       handled = true;
       return;
     }
     if (isElse)
     {
-      state._g3883 = true;
+      state.InCodeBlock = true;
       line = line + ":";
-      _g1099.Copyright_LorriVik_g1126(lines, index, false);
-      state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.ElseBlock));
+      ControlFlowConversion.RemoveOpeningBrace(lines, index, false);
+      state.Blocks.Push(new Block(BlockType.ElseBlock));
       return;
     }
     // A break that ends a case is dropped, because case blocks do not fall through. A break
     // directly inside the switch, or inside an unnamed block within it, counts.
     if (isBreak)
     {
-      Copyright_LorriVik_g3791[] blocks = state._g3858.ToArray();
+      Block[] blocks = state.Blocks.ToArray();
       bool insideSwitch;
-      if (blocks.Length >= 1 && blocks[0]._g3793 == _g3790.SwitchBlock)
+      if (blocks.Length >= 1 && blocks[0].Type == BlockType.SwitchBlock)
         insideSwitch = true;
-      else if (blocks.Length >= 2 && blocks[1]._g3793 == _g3790.SwitchBlock && blocks[0]._g3793 == default(_g3790))
+      else if (blocks.Length >= 2 && blocks[1].Type == BlockType.SwitchBlock && blocks[0].Type == default(BlockType))
         insideSwitch = true;
       else
         insideSwitch = false;
@@ -2193,42 +2193,42 @@ internal static class _g3854
     {
       // A continue in a rewritten counted loop first emits the loop's increment, so the increment
       // is not skipped.
-      Copyright_LorriVik_g3791 loopBlock = _g3847._g3848(state._g3858);
-      if (loopBlock != null && loopBlock._g3795.Length > 0)
-        target.Append("\r\n" + Copyright_LorriVik_g2791._g2813(line) + loopBlock._g3795.TrimStart());
+      Block loopBlock = _g3847._g3848(state.Blocks);
+      if (loopBlock != null && loopBlock.Leading_Whitespace.Length > 0)
+        target.Append("\r\n" + LineTools.GetIndent(line) + loopBlock.Leading_Whitespace.TrimStart());
     }
     else
     {
       if (isTry)
       {
-        state._g3883 = true;
+        state.InCodeBlock = true;
         line = line + ":";
-        _g1099.Copyright_LorriVik_g1126(lines, index, false);
-        state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.TryBlock));
+        ControlFlowConversion.RemoveOpeningBrace(lines, index, false);
+        state.Blocks.Push(new Block(BlockType.TryBlock));
         return;
       }
       if (isDo)
       {
-        state._g3883 = true;
+        state.InCodeBlock = true;
         _g1188._g1220(lines, index);
-        ++state._g3879;
-        string indent = Copyright_LorriVik_g2791._g2813(line);
+        ++state.DoLoopDepth;
+        string indent = LineTools.GetIndent(line);
         if (_g897.Copyright_LorriVik_g911(target))
           indent += _g3700._g3712;
         // A do loop becomes "while loop_condition:" with the flag set to True in front of it.
         // Nested loops get numbered flags, for example loop_condition2.
-        if (state._g3879 > 1)
+        if (state.DoLoopDepth > 1)
         {
-          target.Append("\r\n" + indent + "loop_condition" + state._g3879.ToString() + " = True");
-          line = indent + "while loop_condition" + state._g3879.ToString() + ":";
+          target.Append("\r\n" + indent + "loop_condition" + state.DoLoopDepth.ToString() + " = True");
+          line = indent + "while loop_condition" + state.DoLoopDepth.ToString() + ":";
         }
         else
         {
           target.Append("\r\n" + indent + "loop_condition = True");
           line = indent + "while loop_condition:";
         }
-        _g1099.Copyright_LorriVik_g1126(lines, index, true);
-        state._g3858.Push(new Copyright_LorriVik_g3791(_g3790.DoWhileBlock));
+        ControlFlowConversion.RemoveOpeningBrace(lines, index, true);
+        state.Blocks.Push(new Block(BlockType.DoWhileBlock));
       }
     }
   }
@@ -2245,7 +2245,7 @@ internal static class _g3854
     bool flag = false;
     for (int index = namespaceIndex + 1; index < statementEndingIx; ++index)
     {
-      if (lines[index].Trim().Length > 0 && !(lines[index].Trim() == "{") && !(lines[index].Trim() == "}") && (!Copyright_LorriVik_g2791.Copyright_LorriVik_g2821(lines[index], 0, "namespace ", true, true, true) && !(lines[index] == "ignore")))
+      if (lines[index].Trim().Length > 0 && !(lines[index].Trim() == "{") && !(lines[index].Trim() == "}") && (!LineTools.HasAt(lines[index], 0, "namespace ", true, true, true) && !(lines[index] == "ignore")))
       {
         flag = true;
         break;
@@ -2258,58 +2258,58 @@ internal static class _g3854
     return true;
   }
 
-  internal sealed class _g3855
+  internal sealed class ConversionState
   {
-    public bool _g3860;
-    public bool _g3863;
-    public List<string> _g3870;
-    public Copyright_LorriVik_g3896 _g3872;
-    public bool _g3873;
-    public bool _g3874;
-    public int _g3879;
-    public bool _g3880;
-    public bool Copyright_LorriVik_g3881;
-    public bool _g3882;
-    public bool _g3883;
-    public Stack<string> Copyright_LorriVik_g3856 = new Stack<string>();
-    public Dictionary<string, List<int>> _g3857 = new Dictionary<string, List<int>>();
-    public Stack<Copyright_LorriVik_g3791> _g3858 = new Stack<Copyright_LorriVik_g3791>();
-    public string _g3859 = "";
-    public string Copyright_LorriVik_g3861 = "";
-    public List<string> _g3862 = new List<string>();
-    public string _g3864 = "";
-    public Copyright_LorriVik_g3826 _g3865 = new Copyright_LorriVik_g3826();
-    public string Copyright_LorriVik_g3866 = "";
-    public HashSet<string> _g3867 = new HashSet<string>();
-    public _g248 _g3868 = new _g248();
-    public string _g3869 = "";
-    public List<string> Copyright_LorriVik_g3871 = new List<string>();
-    public Dictionary<string, int> _g3875 = new Dictionary<string, int>();
-    public List<string> Copyright_LorriVik_g3876 = new List<string>();
-    public Stack<_g1084> _g3877 = new Stack<_g1084>();
-    public string _g3878 = "";
+    public bool IsStaticMethod;
+    public bool IsConstMethod;
+    public List<string> TemplateParameters;
+    public ReturnValueConverter ReturnConversion;
+    public bool HasVariableArguments;
+    public bool VariableArgumentsWritten;
+    public int DoLoopDepth;
+    public bool HasByRefParameters;
+    public bool InEnum;
+    public bool HasMainMethod;
+    public bool InCodeBlock;
+    public Stack<string> AccessStack = new Stack<string>();
+    public Dictionary<string, List<int>> ArraySizes = new Dictionary<string, List<int>>();
+    public Stack<Block> Blocks = new Stack<Block>();
+    public string CurrentAccess = "";
+    public string CurrentMethodName = "";
+    public List<string> RefArguments = new List<string>();
+    public string NamespaceName = "";
+    public EnumConversion EnumConverter = new EnumConversion();
+    public string TemplateDeclaration = "";
+    public HashSet<string> TypeHintParameters = new HashSet<string>();
+    public ImportTracker Imports = new ImportTracker();
+    public string LastTypeName = "";
+    public List<string> DeferredLines = new List<string>();
+    public Dictionary<string, int> TempRefCounts = new Dictionary<string, int>();
+    public List<string> MethodDeclarations = new List<string>();
+    public Stack<SwitchInfo> Switches = new Stack<SwitchInfo>();
+    public string TemplateText = "";
 
     /// <summary>
     /// Returns a copy that shares no mutable collections with this instance. Scalars and strings
     /// are copied by MemberwiseClone, and each stack, list, map and nested state is copied on its
     /// own.
     /// </summary>
-    public _g3854._g3855 _g158
+    public _g3854.ConversionState Clone
     {
       get
       {
-        _g3854._g3855 copy = (_g3854._g3855) this.MemberwiseClone();
-        copy.Copyright_LorriVik_g3856 = _g340._g158<string>(this.Copyright_LorriVik_g3856, null);
-        copy._g3857 = _g340._g158<string, List<int>>(this._g3857, c => _g340._g158<int>(c, null));
-        copy._g3858 = _g340._g158<Copyright_LorriVik_g3791>(this._g3858, c => c._g158);
-        copy._g3862 = _g340._g158<string>(this._g3862, null);
-        copy._g3865 = this._g3865._g158;
-        copy._g3867 = _g340._g158<string>(this._g3867, null);
-        copy._g3870 = _g340._g158<string>(this._g3870, null);
-        copy.Copyright_LorriVik_g3871 = _g340._g158<string>(this.Copyright_LorriVik_g3871, null);
-        copy._g3875 = _g340._g158<string, int>(this._g3875, null);
-        copy.Copyright_LorriVik_g3876 = _g340._g158<string>(this.Copyright_LorriVik_g3876, null);
-        copy._g3877 = _g340._g158<_g1084>(this._g3877, s => s._g158);
+        _g3854.ConversionState copy = (_g3854.ConversionState) this.MemberwiseClone();
+        copy.AccessStack = CollectionCopier.Copy<string>(this.AccessStack, null);
+        copy.ArraySizes = CollectionCopier.Copy<string, List<int>>(this.ArraySizes, c => CollectionCopier.Copy<int>(c, null));
+        copy.Blocks = CollectionCopier.Copy<Block>(this.Blocks, c => c.Clone);
+        copy.RefArguments = CollectionCopier.Copy<string>(this.RefArguments, null);
+        copy.EnumConverter = this.EnumConverter.Clone;
+        copy.TypeHintParameters = CollectionCopier.Copy<string>(this.TypeHintParameters, null);
+        copy.TemplateParameters = CollectionCopier.Copy<string>(this.TemplateParameters, null);
+        copy.DeferredLines = CollectionCopier.Copy<string>(this.DeferredLines, null);
+        copy.TempRefCounts = CollectionCopier.Copy<string, int>(this.TempRefCounts, null);
+        copy.MethodDeclarations = CollectionCopier.Copy<string>(this.MethodDeclarations, null);
+        copy.Switches = CollectionCopier.Copy<SwitchInfo>(this.Switches, s => s.Clone);
         return copy;
       }
     }
